@@ -1,0 +1,27 @@
+using System.Security;
+
+/// <summary>
+/// Node that reports a hit by noticing that HP has changed since the last check.
+/// </summary>
+public class SNode_BeHit : SBehaviorTreeBase {
+    private bool btemp;
+
+	public SNode_BeHit() {
+	}
+
+	public override bool Init(SecurityElement Obj) {
+		return true;
+	}
+
+    public override bool Execute(CFighter Fighter) {
+        if (Fighter.curHP != Fighter.HP.Value)
+        {
+            btemp = true;
+            // Caching the current HP means only a later change counts as a new hit.
+            Fighter.curHP = Fighter.HP.Value;
+        }
+
+        // btemp is only ever set to true in the shown code.
+        return btemp;	
+	}
+}

@@ -1,0 +1,9 @@
+public struct SNoticeItem
+{
+    /// <summary>
+    /// index orders the notices.
+    /// </summary>
+    public byte index;
+    public string name;
+    public string desc;
+}

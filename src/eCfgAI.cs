@@ -1,0 +1,11 @@
+using System;
+
+public enum eCfgAI
+{
+    /// <summary>
+    /// Column order of the AI table.
+    /// </summary>
+    Type = 0,
+    FriendAIID,
+    EnemyAIID,
+}

@@ -1,0 +1,31 @@
+//---------------------------Config enum---------------------------//
+public enum eCfgMonster
+{
+	ID,
+	ModleID,
+	pictureID,
+	Name,
+	Type,
+	DeadAnimaFlag,
+	DeadParticle,
+	DeadParticleLifeTime,
+	HurtSound,
+	BornSound,
+	DeathSound,
+	Quality,
+	Star,
+	MoveSpeed,
+	Floating,
+	Radis,
+	Height,
+	Scale,
+	ShadowSize,
+	Alpha,
+	Introduction,
+	AIID,
+	SkillID,
+	Attribute,
+	ElementType,
+	ElementSize,
+	Level
+}

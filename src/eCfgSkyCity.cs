@@ -1,0 +1,14 @@
+//---------------------------Config enum---------------------------//
+public enum eCfgSkyCity
+{
+	SceneID,
+	Icon,
+	Force,
+	Activity,
+	RewardList,
+	Count,
+	Des,
+	GiftID,
+	WingID,
+	BuyCountType,
+}

@@ -1,0 +1,6 @@
+//---------------------------Config enum---------------------------//
+public enum eCfgSuit
+{
+	SuitID,
+	SuitName
+}

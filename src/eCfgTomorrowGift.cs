@@ -1,0 +1,12 @@
+//---------------------------Config enum---------------------------//
+public enum eCfgTomorrowGift
+{
+	TadkID,
+	OpenDay,
+	TimeRemain,
+	Item,
+	ModelID,
+	DayRemain,
+	Des,
+	Pos
+}

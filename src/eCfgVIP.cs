@@ -1,0 +1,9 @@
+//---------------------------Config enum---------------------------//
+public enum eCfgVIP
+{
+	VIPLevel,
+	VIPItem,
+	PayMin,
+	PayMax,
+	VIPFunction,
+}

@@ -1,0 +1,9 @@
+//---------------------------Config enum---------------------------//
+public enum eCfgVipShopItem
+{
+	ItemID,
+	Number,
+	PurchasePrice,
+	PriceMax,
+	PurchaseNumber,
+}

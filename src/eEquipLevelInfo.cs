@@ -1,0 +1,10 @@
+/// <summary>
+/// Values 0 to 3 in declaration order.
+/// </summary>
+public enum eEquipLevelInfo
+{
+	ItemID,
+	Level,
+	Attribute,
+	Gold,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Max is 2, the count of equip and resolve.
+/// </summary>
+public enum eEquipMainFuncType
+{
+	equip, 
+	resolve,
+	Max,
+}

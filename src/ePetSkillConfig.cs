@@ -1,0 +1,8 @@
+/// <summary>
+/// eNumber is 0 and eProbability 1.
+/// </summary>
+public enum ePetSkillConfig
+{
+	eNumber,
+	eProbability,
+}
