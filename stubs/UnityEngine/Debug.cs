@@ -1,0 +1,12 @@
+// Stand-in for the Unity engine: Debug prints to standard error.
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static void Log(object message) { Console.Error.WriteLine(message); }
+        public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
+        public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
+    }
+}
