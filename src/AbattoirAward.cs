@@ -1,5 +1,3 @@
-using Utility;
-using UnityWeb;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Module.Log;
 using Mono.Xml;
 using System;
-using ExitGames.Client.Photon.LoadBalancing;
 
 /// <summary>
 /// Shared state for the limited-time event. It is created lazily on first access.

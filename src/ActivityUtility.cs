@@ -9,6 +9,7 @@ using UnityEngine;
 /// </summary>
 public class ActivityUtility
 {
+    public static ActivityUtility Instance { get { return Single<ActivityUtility>.Instance; } }
     private CCalculagraph m_EnergyCD;
 
     /// <summary>

@@ -1,4 +1,3 @@
-using Games.ActivityLogic;
 using UnityEngine;
 
 /// <summary>

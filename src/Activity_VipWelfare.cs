@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Games.ActivityLogic;
 using UnityEngine;
 
 /// <summary>

@@ -82,7 +82,7 @@ public class AllCardItem : MonoBehaviour {
            }
            else
            {
-               if (ChangeCardDataManage.Instance.ChoiceStrongCardType == StrongCardType.mainCard)///强化的主卡片
+               if (ChangeCardDataManage.Instance.ChoiceStrongCardType == StrongCardType.MainCard)///强化的主卡片
                {
                    // Clicking the current main card does nothing. A new main card discards the
                    // chosen feed cards and becomes the only main card, keyed by list index.

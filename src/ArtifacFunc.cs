@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Message;
 
 /// <summary>
 /// Forge and promote panel for one artifact, comparing current and next stars, stats and power,

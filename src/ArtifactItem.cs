@@ -89,7 +89,7 @@ public class ArtifactItem : MonoBehaviour
             eItemState state = Single<ArtifactUtility>.Instance.GetUseState(m_ItemInfo);
 			// Only unlocked or activated artifacts show their level and power; the others are
 			// greyed out and show the state text.
-			bool flag = state == eItemState.UnLock || state == eItemState.activate;
+			bool flag = state == eItemState.use || state == eItemState.activate;
 		
 			ColorEffect.changeGrey(gameObject, !flag);
                         

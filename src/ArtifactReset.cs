@@ -33,7 +33,7 @@ public class ArtifactReset : MonoBehaviour
         LevelMusicManager.instance.PlayMusic(0, false, MusicTag.button);
         // When the player has too few gems, the top-up screen opens instead of sending the
         // request.
-        if (Single<CAccountData>.Instance.m_CoinArray[(int)eCoinType.Gem] < needGem)
+        if (Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] < needGem)
         {
             Single<CUIManager>.Instance.UIState = eUIState.eUI_Topup;
             if (TopupWindow.Instance != null)

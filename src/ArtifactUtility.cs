@@ -7,6 +7,7 @@ using System;
 /// </summary>
 public class ArtifactUtility
 {
+    public static ArtifactUtility Instance { get { return Single<ArtifactUtility>.Instance; } }
     public bool m_bUpdateSecond = false;
     public bool m_bUpdateEnergy = false;
     public CCalculagraph m_ArtifactCD = null;
@@ -39,7 +40,7 @@ public class ArtifactUtility
             return eLevelUpState.level;
         }
         // Skill.iGem is compared against artifact energy, not a gem balance.
-        if (Single<CAccountData>.Instance.m_CoinArray[(int)eCoinType.Gold] < Skill.iGold || Single<CAccountData>.Instance.ArtifactEnergy < Skill.iGem)
+        if (Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] < Skill.iGold || Single<CAccountData>.Instance.ArtifactEnergy < Skill.iGem)
         {
             return eLevelUpState.material;
         }
@@ -163,7 +164,7 @@ public class ArtifactUtility
         ushort usId2 = 0;
         ushort usId3 = 0;
         // The three ids are only out-parameters; only the bool result is used here.
-        return MGUtility.GetMaterialInfo(info.usID, ref usId1, ref usId2, ref usId3) ? eItemState.CanActivate : eItemState.Noactivate;
+        return MGUtility.GetMaterialInfo(info.usID, ref usId1, ref usId2, ref usId3) ? eItemState.CanActivate : eItemState.CanNotActicate;
     }
 
     /// <summary>

@@ -16,7 +16,7 @@ public class AsyncLoadGameObject{
     public Vector3 vRotate;
     public ushort usID;
     public WWW assetsWWW = null;
-    public Action1 action = null;
+    public Action action = null;
     public ushort usTextureID;
     public byte btIncreate = 1;
     public AsyncLoadGameObject(string Name, LoadDoneCallBack callbkFunc)

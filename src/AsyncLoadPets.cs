@@ -8,7 +8,7 @@ public class AsyncLoadGameCharacter:AsyncLoadGameObject
 {
     public bool bActive = false;
     public bool bCity;
-    public eResourceType ResourceType = eResourceType.eRT_Char;
+    public eResourceType ResourceType = eResourceType.eRT_Character;
     public object Info;
     public Vector3 Position;
     public ushort usWaveID;
@@ -27,7 +27,7 @@ public class AsyncLoadGameCharacter:AsyncLoadGameObject
 /// </summary>
 public class AsyncLoadPets : AsyncLoadGameObject
 {
-    public eResourceType ResourceType = eResourceType.eRT_Char;
+    public eResourceType ResourceType = eResourceType.eRT_Character;
     public object Info;
     public Vector3 Position;
     public bool bActive = false;

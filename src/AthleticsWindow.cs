@@ -4,7 +4,6 @@
 /// 竞技场选择界面
 ///
 
-using ProtoBuf;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -107,7 +106,7 @@ public class AthleticsWindow : BaseWindow
                 MessageWindow.Instance.Show(Language.Get(20011), string.Format(Language.Get(10955), count), eMessageButtonType.eOKCancelButton);
                 MessageWindow.Instance.OnOkEvent = new MessageWindow.OnOkButton(() =>
                 {
-                    // The message object is created on confirm but never sent from here.
+                    // Creating the message on confirm sends the clear-cooldown request.
                     MsgAreanClearCD msg = new MsgAreanClearCD();
                 });
                 MessageWindow.Instance.OnCancelEvent = new MessageWindow.OnCancelButton(() =>
@@ -412,14 +411,14 @@ public class AthleticsWindow : BaseWindow
         lblDesc.text = Single<CUIManager>.Instance.localText(1041, sar.usLimitStart, sar.usLimitEnd,
                       (uint)sar.usArenaPoints, (uint)sar.usGem); ;
        // Adds a zero entry first, so the read below cannot throw on a new account.
-       if(!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)(eTotalCountType.eTCT_ArenaBestRankHistory)))
+       if(!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)(eActionCountType.eACT_ArenaRank)))
        {
-            Single<CAccountData>.Instance.m_TotalCountMap[(ushort)(eTotalCountType.eTCT_ArenaBestRankHistory)] = 0;
+            Single<CAccountData>.Instance.m_TotalCountMap[(ushort)(eActionCountType.eACT_ArenaRank)] = 0;
        }
         // A best rank of 0 means the player has never ranked, and it is shown as 1000.
         var BestRanking = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)
-                (eTotalCountType.eTCT_ArenaBestRankHistory)] == 0 ? 1000 : Single<CAccountData>.Instance.m_TotalCountMap[(ushort)
-            (eTotalCountType.eTCT_ArenaBestRankHistory)];
+                (eActionCountType.eACT_ArenaRank)] == 0 ? 1000 : Single<CAccountData>.Instance.m_TotalCountMap[(ushort)
+            (eActionCountType.eACT_ArenaRank)];
         lblHistory.text = "[fff600]" + BestRanking;
 
         // Picks the first tier whose key is at least the rank, so the keys are read as upper

@@ -1,6 +1,4 @@
 using System;
-using Games.GlobeDefine;
-using Games.Item;
 using UnityEngine;
 
 public class CLevelUpAttribute

@@ -48,7 +48,7 @@ public class AuctionBid : MonoBehaviour {
 	void onClickbtn_Buy(GameObject go) {
 		// A bid over the player's blue currency is refused here, since typed input may not have
 		// gone through the clamp yet.
-		if (result >  Single<CAccountData>.Instance.m_CoinArray[(int)eCurrencyType.BULE_CURRENCY]) {
+		if (result >  Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_GuildActivity]) {
 			Debug.LogError("货币不足");
 			return;
 		}
@@ -75,8 +75,8 @@ public class AuctionBid : MonoBehaviour {
 		result += value;
 		if(result <= 0)
 			result = 0;
-		else if(result >= Single<CAccountData>.Instance.m_CoinArray[(int)eCurrencyType.BULE_CURRENCY])
-			result = (int)Single<CAccountData>.Instance.m_CoinArray[(int)eCurrencyType.BULE_CURRENCY];
+		else if(result >= Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_GuildActivity])
+			result = (int)Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_GuildActivity];
 		m_UIInput.value = result.ToString ();
 		m_lb_BuyNum.text = result.ToString();
 	}
@@ -91,8 +91,8 @@ public class AuctionBid : MonoBehaviour {
 	{
 		if (string.IsNullOrEmpty(m_UIInput.value))
 			return;
-		if(int.Parse(m_UIInput.value) >= Single<CAccountData>.Instance.m_CoinArray[(int)eCurrencyType.BULE_CURRENCY])
-			m_UIInput.value = Single<CAccountData>.Instance.m_CoinArray[(int)eCurrencyType.BULE_CURRENCY].ToString();
+		if(int.Parse(m_UIInput.value) >= Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_GuildActivity])
+			m_UIInput.value = Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_GuildActivity].ToString();
 		else if(int.Parse(m_UIInput.value) <= 0)
             m_UIInput.value = "0";
 		result = int.Parse(m_UIInput.value);

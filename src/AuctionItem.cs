@@ -69,7 +69,7 @@ public class AuctionItem : MonoBehaviour {
 		m_sp_Icon.spriteName = item.PictureName;
 		m_Itemquality.spriteName = "quality" + item.btQuality;
 		m_PriceIcon.spriteName = "liveness";
-        m_lb_Debris.gameObject.SetActive(item.btType == (byte)eKnapsackItemType.Fragment);
+        m_lb_Debris.gameObject.SetActive(item.btType == (byte)eEquip.eEquip_Debris);
 		m_ItemCount.text = info.usItemCount.ToString();
 		m_lb_Name.text = StringX.GetStringX(item.sName);     
 		// Only started auctions show a price; others show a localized text in its place.

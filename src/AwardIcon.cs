@@ -63,7 +63,7 @@ public class AwardIcon : MonoBehaviour
             AwardItemCount.text = value;
     }
 
-    public void InitICon(CItem item, bool showName, bool isFirst = false, uint count = 0, string strCount = null)
+    public void InitICon(CItem item, bool showName = false, bool isFirst = false, uint count = 0, string strCount = null)
     {
         usID = item.uiID;
         AwardIconSprite.atlas = IConManager.Instance.ItemAtlas;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SPacket;
 
 /// <summary>
 /// A feature button under a root button. Visibility needs both m_show and m_bOpen, so it is hidden
@@ -71,7 +70,7 @@ public class BtnItem : MonoBehaviour
         m_spIcon.color = Color.white;
         UIEventListener.Get(this.gameObject).onClick = d;
 
-        if(info.ucUIState == (byte)eUImmediately.eUI_Lncredible)
+        if(info.ucUIState == (byte)eUIState.eUI_Artifact)
         {
             foreach (var pair in Single<GameConfig>.Instance.m_ArtifactDic)
             {
@@ -81,7 +80,7 @@ public class BtnItem : MonoBehaviour
                 // and the unconditional break below ends it after one pass.
                 if (taskInfo == null)
                     break;
-                if(taskInfo.usCompleteType == (ushort)eTASKCHECK.TASK_PASS_STAGE)
+                if(taskInfo.usCompleteType == (ushort)eTaskCompleteType.eCT_PassEctype)
                 {
                     uint temp = 0;
                     uint target = 0;

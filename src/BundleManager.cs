@@ -100,7 +100,7 @@ public class BundleManager
             Name = name;
         }
 
-        public void AddPart(string name, string partnode)
+        public void AddPart(string name, string partnode = null)
         {
             PartList.Add(new KeyValuePair<String, String>(name, partnode));
         }

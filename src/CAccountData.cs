@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 public class CAccountData : IS2C
 {
+    public static CAccountData Instance { get { return Single<CAccountData>.Instance; } }
     public enum eCoinType
     {
         eCT_Gold,
@@ -2092,7 +2093,7 @@ public class CAccountData : IS2C
         }
         else
         {
-            return (GetChapterStarCount(btChapterIndex) < index) ? eChestStatus.eCS_Locked : eChestStatus.eCS_Ready;
+            return (GetChapterStarCount(btChapterIndex) < index) ? eChestStatus.eCS_Close : eChestStatus.eCS_CanOpen;
         }
     }
 
@@ -2666,20 +2667,20 @@ public class CAccountData : IS2C
 
     public uint AtkFurnaceCD()
     {
-        if (!m_TotalCountMap.ContainsKey((ushort)eActionCountType.eActionCountType_GuildHit))
+        if (!m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_AttFurnaceCD))
         {
-            m_TotalCountMap.Add((ushort)eActionCountType.eActionCountType_GuildHit, 0);
+            m_TotalCountMap.Add((ushort)eActionCountType.eACT_AttFurnaceCD, 0);
         }
-        return m_TotalCountMap[(ushort)eActionCountType.eActionCountType_GuildHit];
+        return m_TotalCountMap[(ushort)eActionCountType.eACT_AttFurnaceCD];
     }
 
     public uint DefFurnaceCD()
     {
-        if (!m_TotalCountMap.ContainsKey((ushort)eActionCountType.eActionCountType_GuildAssist))
+        if (!m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_DefFurnaceCD))
         {
-            m_TotalCountMap.Add((ushort)eActionCountType.eActionCountType_GuildAssist, 0);
+            m_TotalCountMap.Add((ushort)eActionCountType.eACT_DefFurnaceCD, 0);
         }
-        return m_TotalCountMap[(ushort)eActionCountType.eActionCountType_GuildAssist];
+        return m_TotalCountMap[(ushort)eActionCountType.eACT_DefFurnaceCD];
     }
 
     public bool IsAtkFurnaceCD()

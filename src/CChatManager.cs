@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using xnetwork;
 using UnityEngine;
 
 public class CChatManager : IS2C

@@ -4,6 +4,7 @@ using UnityEngine;
 
 public class CFighterManager
 {
+	public static CFighterManager Instance { get { return Single<CFighterManager>.Instance; } }
 	public List<CFighter> AllianceList;		//友方数组
 
 	public LinkedList<CFighter> MonsterList;	//敌方数组

@@ -38,6 +38,7 @@ public class CConfig
 
 public class FenleVexConfig
 {
+    public static FenleVexConfig Instance { get { return Single<FenleVexConfig>.Instance; } }
     private int m_iGamePlatform = 1;
 
     private Dictionary<int, CConfig> m_oGameConfig = new Dictionary<int, CConfig>();

@@ -72,7 +72,7 @@ public abstract class CGuildDonate
         }
 
         // The balance check always uses the Diamond balance, whatever coin type m_consume holds.
-        if(Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.Diamond] < m_consume.m_uiCoinNumber)
+        if(Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] < m_consume.m_uiCoinNumber)
         {
             // The UI state is switched before the popup is shown, even when MessageWindow.Instance
             // is null.

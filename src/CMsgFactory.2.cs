@@ -48,70 +48,70 @@ public partial class CMsgFactory
 		case eCampaignType.eCT_ARENA:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 5u;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 5;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_BOSSTOWER:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 6u;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 6;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_SPIRITWORLD:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 8u;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 8;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_FALLENNEST:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 9u;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 9;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_GOLDENLAND:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 10u;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 10;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_DEVIL:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 11u;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 11;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_ZOMBIE:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 12u;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 12;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_SKULL:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 13u;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 13;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_EXPEDITION:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 14u;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 14;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_FRESHENEMY:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 15u;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 15;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
@@ -132,56 +132,56 @@ public partial class CMsgFactory
 		case eCampaignType.eCT_BIGBOSS:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 16u;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 16;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_GUILDEXPLORE:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 17u;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 17;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_GUILDBOSS:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 18u;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 18;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_LIFEWELL:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 19u;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 19;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_TRAP:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 20u;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 20;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_STORM:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 21u;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 21;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_SKYCITY:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 22u;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 22;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_PVP:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 23u;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 23;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
@@ -237,7 +237,7 @@ public partial class CMsgFactory
 			Single<CAccountData>.Instance.m_EctypeCountMap.Add(num, 0);
 		}
 		Single<CCityManager>.Instance.Clear();
-		CSceneData sceneInfo = Single<GameConfig>.Instance.GetSceneInfo((int)num);
+		CSceneData sceneInfo = Single<GameConfig>.Instance.GetSceneInfo(num);
 		if (sceneInfo == null)
 		{
 			UnityEngine.Debug.LogError("场景不存在,ID:" + num);
@@ -266,7 +266,7 @@ public partial class CMsgFactory
 		uint num2 = Msg.PopU32();
 		uint fightTime = Msg.PopU32();
 		UnityEngine.Debug.Log("ID = " + num);
-		CSceneData sceneInfo = Single<GameConfig>.Instance.GetSceneInfo((int)num);
+		CSceneData sceneInfo = Single<GameConfig>.Instance.GetSceneInfo(num);
 		if (sceneInfo == null)
 		{
 			UnityEngine.Debug.LogError("场景不存在,ID:" + num);
@@ -327,7 +327,7 @@ public partial class CMsgFactory
 		}
 		Single<CSceneManager>.Instance.SetArmageddonFriendsInfo(dictionary);
 		Single<CSceneManager>.Instance.SetArenaFriendListInfo(dictionary2);
-		CSceneData sceneInfo = Single<GameConfig>.Instance.GetSceneInfo((int)num);
+		CSceneData sceneInfo = Single<GameConfig>.Instance.GetSceneInfo(num);
 		if (sceneInfo == null)
 		{
 			UnityEngine.Debug.LogError("场景不存在,ID:" + num);
@@ -494,7 +494,7 @@ public partial class CMsgFactory
 		uint fightTime = Msg.PopU32();
 		// Parsed only to move past its bytes. The scene config lookup comes after this read.
 		SMsgGetCoin sMsgGetCoin = new SMsgGetCoin(Msg);
-		CSceneData sceneInfo = Single<GameConfig>.Instance.GetSceneInfo((int)usSceneId);
+		CSceneData sceneInfo = Single<GameConfig>.Instance.GetSceneInfo(usSceneId);
 		if (sceneInfo == null)
 		{
 			UnityEngine.Debug.LogError("场景不存在,ID:" + usSceneId);
@@ -551,7 +551,7 @@ public partial class CMsgFactory
 			}
 			Single<CAccountData>.Instance.m_usActivityValue = sMsgFinishEctype.usActivityValue;
 			Single<CAccountData>.Instance.m_uiBattleValue = sMsgFinishEctype.uiBattleValue;
-			CHeroInfo heroInfo = Single<GameConfig>.Instance.GetHeroInfo((int)sMsgFinishEctype.usHeroId);
+			CHeroInfo heroInfo = Single<GameConfig>.Instance.GetHeroInfo(sMsgFinishEctype.usHeroId);
 			if (heroInfo == null)
 			{
 				// A missing hero config exits before the result UI and before the trailing item is
@@ -595,24 +595,24 @@ public partial class CMsgFactory
 			// Only scene types 11, 15 and 17 record a best evaluation per scene.
 			if (Single<CSceneManager>.Instance.m_SceneData.type == 11 || Single<CSceneManager>.Instance.m_SceneData.type == 15 || Single<CSceneManager>.Instance.m_SceneData.type == 17)
 			{
-				if (!Single<CAccountData>.Instance.m_EctypeEvaluateMap.ContainsKey((int)usSceneID))
+				if (!Single<CAccountData>.Instance.m_EctypeEvaluateMap.ContainsKey(usSceneID))
 				{
-					Single<CAccountData>.Instance.m_EctypeEvaluateMap[(int)usSceneID] = 0;
+					Single<CAccountData>.Instance.m_EctypeEvaluateMap[usSceneID] = 0;
 				}
 				byte b = 0;
 				// Counts the set bits among the three lowest bits of uiEvaluate as stars, for a
 				// range of 0 to 3. Example: 0b101 gives 2.
 				for (byte b2 = 0; b2 < 3; b2 += 1)
 				{
-					if (GameGlobal.BitIsOn((int)Single<CUIManager>.Instance.uiEvaluate, (ushort)b2))
+					if (GameGlobal.BitIsOn(Single<CUIManager>.Instance.uiEvaluate, (ushort)b2))
 					{
 						b += 1;
 					}
 				}
 				// Keeps the highest star count, so a worse run never lowers the stored value.
-				if (Single<CAccountData>.Instance.m_EctypeEvaluateMap.ContainsKey((int)usSceneID) && Single<CAccountData>.Instance.m_EctypeEvaluateMap[(int)usSceneID] < b)
+				if (Single<CAccountData>.Instance.m_EctypeEvaluateMap.ContainsKey(usSceneID) && Single<CAccountData>.Instance.m_EctypeEvaluateMap[usSceneID] < b)
 				{
-					Single<CAccountData>.Instance.m_EctypeEvaluateMap[(int)usSceneID] = b;
+					Single<CAccountData>.Instance.m_EctypeEvaluateMap[usSceneID] = b;
 				}
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_TaskWin;
@@ -629,7 +629,7 @@ public partial class CMsgFactory
 		}
 		byte b3 = Msg.PopU8();
 		ushort num = Msg.PopU16();
-		CItem itemInfo = Single<GameConfig>.Instance.GetItemInfo((int)num);
+		CItem itemInfo = Single<GameConfig>.Instance.GetItemInfo(num);
 		if (itemInfo == null)
 		{
 			return;
@@ -696,7 +696,7 @@ public partial class CMsgFactory
 		Single<CLevelUpAttribute>.Instance.curBattleValue = Single<CAccountData>.Instance.m_uiBattleValue;
 		Single<CLevelUpAttribute>.Instance.nextBattleValue = sMsgSweepEctype.uiBattleValue;
 		Single<CAccountData>.Instance.m_uiBattleValue = sMsgSweepEctype.uiBattleValue;
-		CHeroInfo heroInfo = Single<GameConfig>.Instance.GetHeroInfo((int)sMsgSweepEctype.usHeroId);
+		CHeroInfo heroInfo = Single<GameConfig>.Instance.GetHeroInfo(sMsgSweepEctype.usHeroId);
 		if (heroInfo == null)
 		{
 			return;

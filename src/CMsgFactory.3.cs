@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Enter;
 using UnityEngine;
 
 public partial class CMsgFactory
@@ -43,7 +42,7 @@ public partial class CMsgFactory
 		{
 			byte b = Msg.PopU8();
 			ushort index = Msg.PopU16();
-			CHeroInfo heroInfo = Single<GameConfig>.Instance.GetHeroInfo((int)index);
+			CHeroInfo heroInfo = Single<GameConfig>.Instance.GetHeroInfo(index);
 			// An unknown hero id stops here, after level and coins were read but before level,
 			// role and screen change.
 			if (heroInfo == null)
@@ -129,7 +128,7 @@ public partial class CMsgFactory
 			// message position.
 			SMsgS2CReward s2CReward = new SMsgS2CReward(Msg);
 			Single<CAccountData>.Instance.currentPvpWin++;
-			CHeroInfo heroInfo = Single<GameConfig>.Instance.GetHeroInfo((int)Single<CAccountData>.Instance.m_usRoleID);
+			CHeroInfo heroInfo = Single<GameConfig>.Instance.GetHeroInfo(Single<CAccountData>.Instance.m_usRoleID);
 			if (heroInfo != null && WinWindow.Instance != null)
 			{
 				WinWindow.Instance.InitPvP(m_uiCoinID, m_uiCoinNum, lostCoinID, lostCoinNum, s2CReward);
@@ -224,7 +223,7 @@ public partial class CMsgFactory
 			// The play is counted before the hero check, so it counts even if the hero id is
 			// unknown.
 			Single<CAccountData>.Instance.AddEctypePlayCount(usEctypeId);
-			CHeroInfo heroInfo = Single<GameConfig>.Instance.GetHeroInfo((int)index);
+			CHeroInfo heroInfo = Single<GameConfig>.Instance.GetHeroInfo(index);
 			if (heroInfo == null)
 			{
 				return;
@@ -309,7 +308,7 @@ public partial class CMsgFactory
 		if (BossTowerWindow.Instance != null)
 		{
 			BossTowerWindow.Instance.ShowDareCount(BossTowerWindow.Instance.selectBossTowerInfo);
-			BossTowerWindow.Instance.selectBar.SetLableCount((int)usEctypeId);
+			BossTowerWindow.Instance.selectBar.SetLableCount(usEctypeId);
 			BossTowerWindow.Instance.RefreshPlayerInfo();
 		}
 	}
@@ -414,7 +413,7 @@ public partial class CMsgFactory
 		}
 		Single<CAccountData>.Instance.m_ucLevel = b;
 		Single<CAccountData>.Instance.m_uiBattleValue = Msg.PopU32();
-		CHeroInfo heroInfo = Single<GameConfig>.Instance.GetHeroInfo((int)Single<CAccountData>.Instance.m_usRoleID);
+		CHeroInfo heroInfo = Single<GameConfig>.Instance.GetHeroInfo(Single<CAccountData>.Instance.m_usRoleID);
 		if (heroInfo == null)
 		{
 			return;
@@ -792,7 +791,7 @@ public partial class CMsgFactory
 		{
 			bool flag = sMsgAddPetExp.ucPetLV > Single<CAccountData>.Instance.m_PetDataDic[sMsgAddPetExp.usPetID].btLevel;
 			Single<CAccountData>.Instance.m_PetDataDic[sMsgAddPetExp.usPetID].btLevel = sMsgAddPetExp.ucPetLV;
-			CItem itemInfo = Single<GameConfig>.Instance.GetItemInfo((int)sMsgAddPetExp.usUseItemID);
+			CItem itemInfo = Single<GameConfig>.Instance.GetItemInfo(sMsgAddPetExp.usUseItemID);
 			// These checks run after the pet dictionary was already used, so they only guard the
 			// item step and what follows.
 			if (Single<CAccountData>.Instance == null)

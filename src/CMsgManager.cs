@@ -1,4 +1,3 @@
-using Enter;
 using UnityEngine;
 
 public class CMsgManager

@@ -77,7 +77,7 @@ public class CMsgPacket : CMsg
         
         GameMain.Instance.loadData.SetActive(isShowLoad);
         // Marks the scene change and stops GameMain coroutines before the message is queued.
-        if (this.GetMsgType() == (ushort)eServerPrivate.GameGetReady)
+        if (this.GetMsgType() == (ushort)eServerPrivate.MSG_C2SV_REQ_START_CAMPAIGN)
         {
             Single<CMsgFactory>.Instance.m_bIsChangingScene = true;
             GameMain.Instance.StopAllCoroutines();

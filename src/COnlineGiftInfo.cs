@@ -1,4 +1,3 @@
-using Protocol;
 
 //在线赠送奖励
 public class COnlineGiftInfo : CBonus

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System;
 public class CPetsManager
 {
+    public static CPetsManager Instance { get { return Single<CPetsManager>.Instance; } }
     public Dictionary<ushort, CPetsInfo> m_PetsPropDic  = new Dictionary<ushort,CPetsInfo>();
     void PrintError(ushort ID, string StringTag)
     {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using ProtoTable;
 
 public partial class CSceneManager : CTimerCallManager {
 
@@ -139,7 +138,7 @@ public partial class CSceneManager : CTimerCallManager {
 
         // BitOnCount turns the flag mask into a star count for the SDK. For example, mask 7
         // reports 3.
-        GameMain.GetSDKManager().DnySubmitDate("PassEctype", m_SceneData.usID, GameGlobal.BitOnCount(ucStarFlags));
+        GameMain.GetSDKManager().DnySubmitDate("PassEctype", m_SceneData.usID, (int)GameGlobal.BitOnCount(ucStarFlags));
 
         // Base-protect scenes end here, so they never report kill counts.
         if (Single<CSceneManager>.Instance.m_SceneData.type == (byte)EctypeType.EctypeType_BaseProtect)

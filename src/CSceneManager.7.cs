@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using CSProtocol;
 
-using pbc = global::ProtoBuf.Compiler;
-using pb = global::ProtoBuf;
 
 public partial class CSceneManager : CTimerCallManager
 {
@@ -464,6 +461,13 @@ public partial class CSceneManager : CTimerCallManager
         AsynLoader.Init(GameMain.Instance, LoadAll);
         StartLoad();
         AsynLoader.StartAll();
+    }
+    /// <summary>
+    /// Queues the scene's background music, which LoadAll takes from AsynAudio.
+    /// </summary>
+    private void StartLoad()
+    {
+        new CSoundModel(ushort.Parse(m_SceneData.soundName.Replace("BGM_Scene_", string.Empty)));
     }
 
     private void LoadAll()

@@ -1,15 +1,13 @@
 using System;
 using System.Collections.Generic;
-using ProtoBuf;
 using UnityEngine;
-using LinqTools;
-using Dxx.Util;
 
 /// <summary>
 /// 负责资源的加载,场景内怪物 英雄 NPC属性的设置
 /// </summary>
 public partial class CSceneManager : CTimerCallManager
 {
+    public static CSceneManager Instance { get { return Single<CSceneManager>.Instance; } }
     private CMsgPacket MsgPacket;
     public ushort usResourceTotal;
     private ushort usCurrentResource;
@@ -71,7 +69,7 @@ public partial class CSceneManager : CTimerCallManager
     private GameObject sceneAction;
     private string Actionname;
 
-    public CCameraSetting CurCameraSetting;
+    public CSkillConfig.CCameraSetting CurCameraSetting;
     private byte ucStarNum = 0;   //星级
     private byte ucUINum = 0;    //难度
 

@@ -141,6 +141,16 @@ public class CSkillConfig
         public float fXAngle;
         public float fRotateAngle;
         public float fSmoothSpeed;
+        public float fHeight;
+        public float fRuleAngle;
+        public float fMinDistance;
+        public float fMaxDistance;
+        public float fCameraSpeed;
+        public float fOffsetAngle;
+        public Vector3 LookOffset;
+        public bool bResetCameraPos;
+        public bool bLockBoss;
+        public float fResetSpeed;
     }
 
     public class CShakeScreen

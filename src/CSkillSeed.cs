@@ -428,7 +428,7 @@ public class CSkillSeed
 			}
 		}
 		
-		if(Charc.bIsMainRole && Charc.m_eType == AreaData._eAreaType._eAreaType_Normal && skCfg.CameraSetting != null)
+		if(Charc.bIsMainRole && Charc.m_eType == eFighterType.eFT_Player && skCfg.CameraSetting != null)
 		{
 			// A victory camera is never overridden. Returning here also skips the particles,
 			// sounds and damage below.

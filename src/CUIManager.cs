@@ -1,14 +1,13 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Games.GlobeDefine;
-using Games.Mails;
 
 /// <summary>
 /// 界面管理器;
 /// </summary>
 public class CUIManager
 {
+    public static CUIManager Instance { get { return Single<CUIManager>.Instance; } }
     public const ushort PetCrystalId = 101;
     public const ushort LegionConsumeGold = 1000;
     public const ushort LegionConsumeGem = 1000;
@@ -327,7 +326,7 @@ public class CUIManager
     }
 
 
-    public void DesortyPopupUI(eUIState uiState, bool bImmediate)
+    public void DesortyPopupUI(eUIState uiState, bool bImmediate = false)
     {
         // This throws for a state that is not in uiMap. A window that is already gone is ignored.
         Transform tra = m_GamePopupUI.transform.Find(uiMap[uiState]);

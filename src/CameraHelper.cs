@@ -1,6 +1,7 @@
 using UnityEngine;
 
 public class CameraHelper  {
+    public static CameraHelper Instance { get { return Single<CameraHelper>.Instance; } }
 
     //震动和拉远
     Transform m_Boss;
@@ -91,7 +92,7 @@ public class CameraHelper  {
     {
         SavePos = Camera.main.transform.position;
     }
-    public void ResetCamera(CCameraSetting CameraSetting)
+    public void ResetCamera(CSkillConfig.CCameraSetting CameraSetting)
     {
         if (CameraSetting != null)
         {

@@ -18,7 +18,7 @@ public class ChapterObject : MonoBehaviour {
             Debug.Log("cdata == null =="+chapterID);
                return;
         }
-        if (Single<CAccountData>.Instance.ectypeType == EctypeType.Ordinary)
+        if (Single<CAccountData>.Instance.ectypeType == EctypeType.Normal)
         {
             // Background choice depends on the dungeon type; for any other type the previous
             // texture stays.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Games.GlobeDefine;
 
 public class ChapterWindow : BaseWindow
 {
@@ -117,7 +116,7 @@ public class ChapterWindow : BaseWindow
             LevelMusicManager.instance.PlayMusic(0, false, MusicTag.button);
             Single<CUIManager>.Instance.UIState = eUIState.eUI_Topup;
             if (TopupWindow.Instance != null)
-                TopupWindow.Instance.show(eBuyCountType.eBCT_Elite, (int)selectSceneId);
+                TopupWindow.Instance.show(eBuyCountType.eBCT_Elite, selectSceneId);
         };
     }
 
@@ -1369,7 +1368,7 @@ public class ChapterWindow : BaseWindow
                 MessageWindow.Instance.PopupMessage(Single<CUIManager>.Instance.localText(1421));
             return;
         }
-        if (mytype == SweepType.Diamond && (long)Single<CAccountData>.Instance.m_CoinArray[(int)eCurrencyType.eMCT_Diamond] < combatCount)
+        if (mytype == SweepType.Diamonds && (long)Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] < combatCount)
         {
             Single<CUIManager>.Instance.UIState = eUIState.eUI_Message;
             if (MessageWindow.Instance != null)
@@ -1390,11 +1389,11 @@ public class ChapterWindow : BaseWindow
         CMsgPacket packet = new CMsgPacket(eServerPrivate.MSG_BM_REQ_SWEEP_ECTYPE);
         if (Single<CAccountData>.Instance.ectypeType == EctypeType.Elite)
         {
-            packet.SetMsgExtra((int)eMopupMoudleType.eEliteChapter);
+            packet.SetMsgExtra((int)eCampaignType.eCT_SENIOR_ECTYPE);
         }
         else if (Single<CAccountData>.Instance.ectypeType == EctypeType.Normal)
         {
-            packet.SetMsgExtra((int)eMopupMoudleType.eNormalChapter);
+            packet.SetMsgExtra((int)eCampaignType.eCT_ECTYPE);
         }
         // The field order of the sweep packet is fixed: type (u8), scene (u16), count (u8),
         // trigger (u8), gift (u16), card (u16). The server reads the fields in this order.

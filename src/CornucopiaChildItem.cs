@@ -62,7 +62,7 @@ public class CornucopiaChildItem : MonoBehaviour
         }
         else
         {
-            System.UInt32 activateTime = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActivityCount.eAC_CornucopiaGetTime];
+            System.UInt32 activateTime = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_Cornucopia];
             System.DateTime dt = GameGlobal.ConvertDateTime(activateTime);
             byte lastDay = cb.ucOpenDay;
             //不可领取
@@ -78,7 +78,7 @@ public class CornucopiaChildItem : MonoBehaviour
                 {
                     // The unlock is checked again on click, since the row may have been built
                     // before the day opened.
-                    activateTime = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActivityCount.eAC_CornucopiaGetTime];
+                    activateTime = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_Cornucopia];
                     dt = GameGlobal.ConvertDateTime(activateTime);
                     lastDay = cb.ucOpenDay;
                     if (dt.AddDays(lastDay - 1) > GameGlobal.Now)

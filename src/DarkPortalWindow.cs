@@ -442,7 +442,7 @@ public class DarkPortalWindow : BaseWindow
     }
     private void Enter()
     {
-        CMsgPacket msgPacket = new CMsgPacket((ushort)eServerPrivate.MSG_C2SV_REQ_START_CAMPAIGN);
+        CMsgPacket msgPacket = new CMsgPacket(eServerPrivate.MSG_C2SV_REQ_START_CAMPAIGN);
         // The scene type travels as the message extra and the scene id as a 16-bit value.
         msgPacket.SetMsgExtra(GameConfig.Instance.m_DarkPortalList[selectDarkIndex].btSceneType);
         msgPacket.PushU16(selectSceneId);

@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ProtoBuf;
-using Module.Log;
-using ProtoTable;
 using UnityEngine;
-using ExitGames.Client.Photon.LoadBalancing; 
 
 /// <summary>
 /// Boss event panel. SetInfo rebuilds it; Update drives two timers: _refurbishTime for the attack
@@ -66,11 +62,11 @@ public class DemonWindow : MonoBehaviour
             
         // The dictionary indexer throws on a missing key, so the counter is seeded with 0 before
         // it is read. The same pattern repeats below.
-        if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_ChallengeNumber))
+        if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_BigBossCourage))
         {
-            Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_ChallengeNumber] = 0;
+            Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_BigBossCourage] = 0;
         }
-        _attBossTiems = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_ChallengeNumber];
+        _attBossTiems = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_BigBossCourage];
         // SetBossTime reads _attBossTiems, so it must run after the line above.
         SetBossTime();
         SetActiveTime();
@@ -221,11 +217,11 @@ public class DemonWindow : MonoBehaviour
             return;
         }
 
-        if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_ChallengeCD))
+        if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_BigBossChallenge))
         {
-            Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_ChallengeCD] = 0;
+            Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_BigBossChallenge] = 0;
         }
-        uint fightCoolTime = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_ChallengeCD];
+        uint fightCoolTime = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_BigBossChallenge];
         System.DateTime time = GameGlobal.ConvertDateTime(fightCoolTime);
         // The stored value becomes a DateTime. When this test holds, the timer gets the seconds
         // left until it; otherwise the timer is stopped.
@@ -350,7 +346,7 @@ public class DemonWindow : MonoBehaviour
                 return;
             }
             uint needCoinNumber = Single<GameConfig>.Instance.m_worldBoss.m_encourageDataDic[(byte)temIndex].m_coin.m_uiCoinNumber;
-            if (Single<CAccountData>.Instance.m_CoinArray[(uint)eCoinType.GoldType] < needCoinNumber)
+            if (Single<CAccountData>.Instance.m_CoinArray[(uint)CAccountData.eCoinType.eCT_Gem] < needCoinNumber)
             {
                 Tips(Language.Get(1121));
                 return;
@@ -408,7 +404,7 @@ public class DemonWindow : MonoBehaviour
             }
 
             CMsgPacket msg = new CMsgPacket(eServerPrivate.MSG_CBM_REQ_START_BIGBOSS);
-            msg.SetMsgExtra((ushort)eMsgFromPlayerType.ACT_BIGBOSS);
+            msg.SetMsgExtra((byte)eMsgFromPlayerType.ACT_BIGBOSS);
             msg.PushU16(Single<GameConfig>.Instance.m_worldBoss.m_usSceneID);
             msg.SendMsgToServer(true, 10f, null);
         };
@@ -439,7 +435,7 @@ public class DemonWindow : MonoBehaviour
     public void BuyBuffer()
     {
         CMsgPacket msg = new CMsgPacket(eServerPrivate.MSG_CBM_REQ_ENCOURAGE);
-        msg.SetMsgExtra((ushort)eMsgFromPlayerType.ACT_BIGBOSS);
+        msg.SetMsgExtra((byte)eMsgFromPlayerType.ACT_BIGBOSS);
         msg.PushU16(Single<GameConfig>.Instance.m_worldBoss.m_usSceneID);
         msg.SendMsgToServer(true, 10f, null);
     }
@@ -493,7 +489,7 @@ public class DemonWindow : MonoBehaviour
                 MessageWindow.Instance.useGem(delegate()
                 {
                     CMsgPacket msg = new CMsgPacket(eServerPrivate.MSG_CBM_REQ_BUY_WORLDBOSS_CD);
-                    msg.SetMsgExtra((ushort)eMsgFromPlayerType.ACT_BIGBOSS);
+                    msg.SetMsgExtra((byte)eMsgFromPlayerType.ACT_BIGBOSS);
                     msg.PushU16(Single<GameConfig>.Instance.m_worldBoss.m_usSceneID);
                     msg.SendMsgToServer(true, 10f, null);
                 }, string.Format(Language.Get(10817), needCoinNumber));
@@ -502,7 +498,7 @@ public class DemonWindow : MonoBehaviour
         else
         {
             CMsgPacket msg = new CMsgPacket(eServerPrivate.MSG_CBM_REQ_BUY_WORLDBOSS_CD);
-            msg.SetMsgExtra((ushort)eMsgFromPlayerType.ACT_BIGBOSS);
+            msg.SetMsgExtra((byte)eMsgFromPlayerType.ACT_BIGBOSS);
             msg.PushU16(Single<GameConfig>.Instance.m_worldBoss.m_usSceneID);
             msg.SendMsgToServer(true, 10f, null);
         }
@@ -589,13 +585,13 @@ public class DemonWindow : MonoBehaviour
         // AddBuffer is skipped too.
         if (!data.ContainsKey((byte)_buyBufferTiems))
             return;
-        if (data[(byte)_buyBufferTiems].attChangeDic.ContainsKey((byte)eAttribute.eAT_ExtPhysicalAtt))
+        if (data[(byte)_buyBufferTiems].attChangeDic.ContainsKey((byte)eAttribute.eAT_Attack))
         {
-            dePhysicalAtt = data[(byte)_buyBufferTiems].attChangeDic[(byte)eAttribute.eAT_ExtPhysicalAtt].fValue;
+            dePhysicalAtt = data[(byte)_buyBufferTiems].attChangeDic[(byte)eAttribute.eAT_Attack].fValue;
         }
-        if (data[(byte)_buyBufferTiems].attChangeDic.ContainsKey((byte)eAttribute.eAT_HarmRatio))
+        if (data[(byte)_buyBufferTiems].attChangeDic.ContainsKey((byte)eAttribute.eAT_DamageRate))
         {
-            deMagicAtt = data[(byte)_buyBufferTiems].attChangeDic[(byte)eAttribute.eAT_HarmRatio].fValue;
+            deMagicAtt = data[(byte)_buyBufferTiems].attChangeDic[(byte)eAttribute.eAT_DamageRate].fValue;
         }
         int i1 = 0;
         foreach (KeyValuePair<byte, CSkillConfig.CAttributeChange> change in data[(byte)_buyBufferTiems].attChangeDic)
@@ -616,7 +612,7 @@ public class DemonWindow : MonoBehaviour
     {
         switch (index)
         {
-            case (byte)eCoinType.GoldType:
+            case (byte)CAccountData.eCoinType.eCT_Gem:
                 return Language.Get(1404);
         }
         return null;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Games.GlobeDefine;
 
 /// <summary>
 /// Gem id 0 means an empty socket and always maps to the "baoshi_bg" sprite.

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using Ixlarel.Config;
-using Ixlarel.Asset;
 
 /// <summary>
 /// Popup confirming an attack on one listed opponent; the caller sets _page, _levelID, _index and

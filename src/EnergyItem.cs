@@ -45,10 +45,10 @@ public class EnergyItem : MonoBehaviour
 		if (item == null) {
 			// Seeds a zero purchase count so the lookup below cannot throw on an account with no
 			// stamina purchases yet.
-			if(!Single<CAccountData>.Instance.m_BuyCountMap.ContainsKey((byte)eBuyCountType.BUYTYPE_STAMINA))
-				Single<CAccountData>.Instance.m_BuyCountMap.Add((byte)eBuyCountType.BUYTYPE_STAMINA, 0);
-			curCount = Single<CAccountData>.Instance.m_BuyCountMap[(byte)eBuyCountType.BUYTYPE_STAMINA];
-			SBuyCount buyCount = Single<GameConfig>.Instance.m_buyCountList[(int)eBuyCountType.BUYTYPE_STAMINA];
+			if(!Single<CAccountData>.Instance.m_BuyCountMap.ContainsKey((byte)eBuyCountType.eBCT_Activity))
+				Single<CAccountData>.Instance.m_BuyCountMap.Add((byte)eBuyCountType.eBCT_Activity, 0);
+			curCount = Single<CAccountData>.Instance.m_BuyCountMap[(byte)eBuyCountType.eBCT_Activity];
+			SBuyCount buyCount = Single<GameConfig>.Instance.m_buyCountList[(int)eBuyCountType.eBCT_Activity];
 			List<ushort> costList = buyCount.vipCountList[Single<CAccountData>.Instance.m_ucVIPLevel].costGemList;
 			// Clamps to the last price, so once purchases pass the list length every further buy
 			// costs the final entry; with 3 prices and curCount 5 the index is 2.
@@ -137,7 +137,7 @@ public class EnergyItem : MonoBehaviour
 
 		// Gem shortage is checked before the daily limit, so a player out of both sees the top-up
 		// prompt rather than the limit message.
-		if (Single<CAccountData>.Instance.m_CoinArray[(int)eCoinType.GoldType_SaPhire] < needGem) {
+		if (Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] < needGem) {
 			showHint(Single<CUIManager>.Instance.localText(1941), Single<CUIManager>.Instance.localText(1942), false);
 			// The cancel handler is replaced on each click, so only the latest delegate stays
 			// attached.
@@ -160,7 +160,7 @@ public class EnergyItem : MonoBehaviour
 
 		CMsgPacket msg = new CMsgPacket(eServerPrivate.MSG_CBM_REQ_BUYCOUNTS);
 		// The buy type travels in the message extra field; the pushed zero is an unused parameter.
-		msg.SetMsgExtra((byte)eBuyCountType.BUYTYPE_STAMINA);
+		msg.SetMsgExtra((byte)eBuyCountType.eBCT_Activity);
 		msg.PushU16(0);/*param*/
 		msg.SendMsgToServer(true, 10.0f);
 	}

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Games.GlobeDefine;
 using UnityEngine;
 
 /// <summary>
@@ -249,7 +248,7 @@ public class EquipBack : MonoBehaviour
         // Tab 0 has no red point check here. Only tabs 1 and 2 are checked.
         for (byte i = 1; i < 3; ++i)
         {
-            RedPointUtility.ShowRedPoint(new EquipRed().IsMeetByPart(i), tabArray[i].gameObject);
+            HomeWindow.Instance.ShowRedPoint(new EquipRed().IsMeetByPart(i), tabArray[i].gameObject);
         }
     }
 
@@ -344,7 +343,7 @@ public class EquipBack : MonoBehaviour
             kvp.Value.Active();
         }
         tabArray[(int)curTab].spriteName = "Tab01";
-        RedPointUtility.ShowRedPoint(false, tabArray[(int)curTab].gameObject);
+        HomeWindow.Instance.ShowRedPoint(false, tabArray[(int)curTab].gameObject);
         tabRed[(int)curTab].gameObject.SetActive(false);
         gridCell.Reposition();
         gridCell.repositionNow = true;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Games.GlobeDefine;
 using UnityEngine;
 
 public class EquipCellM : MBase

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Games.Item;
-using Games.GlobeDefine;
 
 /// <summary>
 /// 单个宝石

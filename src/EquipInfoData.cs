@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Games.Item;
-using Games.GlobeDefine;
 
 /// <summary>
 /// Equip的额基本信息，等级，名字，图标

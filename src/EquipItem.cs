@@ -1,5 +1,4 @@
 using System;
-using Games.GlobeDefine;
 using UnityEngine;
 
 public class EquipItem : MonoBehaviour

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ProtoTable;
 
 /// <summary>
 /// One stage node on the expedition map: the stage icon opens team setup, the chest icon claims the

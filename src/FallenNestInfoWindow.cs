@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GameUI;
-using ProtoBuf;
 
 /// <summary>
 /// Difficulty picker for the fallen nest dungeon; shows power, stamina and remaining entries for

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using ProtoTable;
 
 /// <summary>
 /// One quality tier of a costume suit; a null skin shows a locked "not open" slot.

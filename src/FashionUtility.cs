@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ProtoTable;
 
 /// <summary>
 /// Helpers for costume suits: which suits the current hero can use, material and price totals per
@@ -8,6 +7,7 @@ using ProtoTable;
 /// </summary>
 public class FashionUtility
 {
+    public static FashionUtility Instance { get { return Single<FashionUtility>.Instance; } }
     public CItem usDefaultWeapon;
     public Dictionary<ushort, CFashionSuit> GetAllSuit()
     {

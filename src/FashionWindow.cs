@@ -1,5 +1,3 @@
-using Games.Item;
-using Games.LogicObj;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -39,8 +37,8 @@ public class FashionWindow : BaseWindow
     GameObject m_effectCanActivate;
     GameObject m_goBaseSuitNotActivate;
 
-    Dictionary<Games.Item.eAttribute, PetAttributeInfo> m_AllAttObjDic = new Dictionary<Games.Item.eAttribute, PetAttributeInfo>();
-    private Dictionary<Games.Item.eAttribute, PetAttributeInfo> m_AttObjDic = new Dictionary<Games.Item.eAttribute, PetAttributeInfo>();
+    Dictionary<eAttribute, PetAttributeInfo> m_AllAttObjDic = new Dictionary<eAttribute, PetAttributeInfo>();
+    private Dictionary<eAttribute, PetAttributeInfo> m_AttObjDic = new Dictionary<eAttribute, PetAttributeInfo>();
 
     UILabel lblAllBattle;
     UILabel lblAllFashionCount;
@@ -516,16 +514,16 @@ public class FashionWindow : BaseWindow
         m_lbDes.text = StringX.GetStringX(fashion.strIntroduction);
         // Drops the first 8 characters of the configured name; a name shorter than 8 throws.
         m_lbName.text = StringX.GetStringX(fashion.strName).Remove(0, 8);
-        ushort curCount;
-        ushort needCount;
-        ushort itemId = Single<FashionUtility>.Instance.GetMetiralInfo(m_SuitInfo.usSuitID, m_btQuality, out curCount, out needCount);
+        ushort needCount = 0;
+        ushort itemId = 0;
+        ushort curCount = Single<FashionUtility>.Instance.GetMetiralInfo(m_SuitInfo.usSuitID, m_btQuality, ref itemId, ref needCount);
         m_lbStoneNum.text = string.Format("{0}/{1}", curCount, needCount);
         // needCount 0 gives a division by zero; in float this yields infinity or NaN rather than
         // an exception.
         m_spStoneNum.fillAmount = (float)curCount / (float)needCount;
         m_spMetiral.spriteName = "no3_s";
         string str = string.Empty;
-        Dictionary<Games.Item.eAttribute, float> m_Attribute = new Dictionary<eAttribute, float>();
+        Dictionary<eAttribute, float> m_Attribute = new Dictionary<eAttribute, float>();
         var skinItems = Single<FashionUtility>.Instance.GetItemInSkin(m_SuitInfo.usSuitID, m_btQuality);
         //計算屬性加成
         foreach (var t in skinItems)
@@ -659,9 +657,9 @@ public class FashionWindow : BaseWindow
     private uint GetSortId(ushort suitId)
     {
         eFashionState suitState = GetSuitState(suitId);
-        ushort iCurCount;
-        ushort iNeedCount;
-        Single<FashionUtility>.Instance.GetMetiralInfo(suitId, 0, out iCurCount, out iNeedCount);
+        ushort iCurCount = 0;
+        ushort iNeedCount = 0;
+        Single<FashionUtility>.Instance.GetMetiralInfo(suitId, 0, ref iCurCount, ref iNeedCount);
         // The state byte dominates the key: each state step adds 20000000, so all suits of a lower
         // state sort before any of a higher one. Example: state byte 1, suit 42, not eNotActivate
         // gives 2*20000000 + 0 + 42 = 40000042.

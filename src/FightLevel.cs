@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Ixlarel.Config;
 using UnityEngine;
-using string_table = ProtoTable.string_table;
 
 /// <summary>
 /// Opponent selection for a plunder level: shuffles up to three opponent slots, shows attempts

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using string_table = ProtoTable.string_table;
 
 /// <summary>
 /// Chapter map for plunder: pages through chapters and lays out one item per level from the config.

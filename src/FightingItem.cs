@@ -5,7 +5,6 @@
 /// 
 
 using UnityEngine;
-using ProtoBuf;
 using System;
 
 /// <summary>

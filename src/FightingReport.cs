@@ -8,7 +8,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using ProtoBuf;
 
 /// <summary>
 /// Battle-report panel. It reuses ten fixed rows, which are hidden on enable and filled after a

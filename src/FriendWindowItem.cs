@@ -231,9 +231,9 @@ public class FriendWindowItem : MonoBehaviour
     }
     private void onClickEvent(GameObject go)
     {
-        // Tapping a row does nothing on the black list; FriendWindow.Instance must exist here, as
-        // it is not null-checked.
-        if (FriendWindow.Instance.curState ==  FriendWindowState.FriendList)
+        // Tapping a row acts only on the friend list; FriendWindow.Instance must exist here, as it
+        // is not null-checked.
+        if (FriendWindow.Instance.curState ==  FriendWindow.FriendState.eFriend)
         {
             FriendWindow.Instance.selectFriendItem = this;
             FriendWindow.Instance.m_character = m_character;

@@ -7,6 +7,7 @@ using UnityEngine;
 
 public class GameConfig
 {
+	public static GameConfig Instance { get { return Single<GameConfig>.Instance; } }
 	public bool isCryptograph;
 	public string APPStoreURL;
 	public CNameGenerate cname_generate;
@@ -1281,7 +1282,7 @@ public class GameConfig
 									{
 										if (cXMLItemChild6.Tag == "Camera")
 										{
-											eventTrigger.CameraSetting = new CCameraSetting();
+											eventTrigger.CameraSetting = new CSkillConfig.CCameraSetting();
 											if (cXMLItemChild6.Exist("FHeight"))
 											{
 												eventTrigger.CameraSetting.fHeight = cXMLItemChild6.asFloat("FHeight");
@@ -3429,7 +3430,7 @@ public class GameConfig
 			};
 			cAIData.ucType = csvReader[0].asByte();
 			cAIData.FriendAIDic = csvReader[1].asByte_UShortDic('|', '=');
-			cAIData.FriendAIDic = csvReader[1].asByte_UShortDic('|', '=');
+			cAIData.EnemyAIDic = csvReader[2].asByte_UShortDic('|', '=');
 			this.m_AIDataDic.Add(cAIData.ucType, cAIData);
 		}
 	}

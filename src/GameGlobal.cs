@@ -296,7 +296,7 @@ public static class GameGlobal
     }
 
     //设置timeScale
-    public static void ScaleTimeup(float fScale,float fTime)
+    public static void ScaleTimeup(float fScale,float fTime = 0f)
     {
         UnityEngine.Time.timeScale = fScale;
         // The restore time uses real time, so the timeScale just set here does not stretch the

@@ -294,7 +294,7 @@ public class GameMain : MonoBehaviour
         // dialog each frame.
         if (Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape))
         {
-            if (g_SDKManager.m_eSDKType == eSDKType.eSDK_None)
+            if (g_SDKManager.m_eSDKType == ESDKType.ESDK_None)
             {
                 Single<CUIManager>.Instance.UIState = eUIState.eUI_Message;
                 if (MessageWindow.Instance != null)
@@ -398,7 +398,7 @@ public class GameMain : MonoBehaviour
             MessageWindow.Instance.Show(Language.Get("20016"), Language.Get("20128"), eMessageButtonType.eOKCancelButton);
             MGUtility.CloseConnected();
             // OK runs the reconnect path through OnMessageAgainEvent, and Cancel quits the app.
-            MessageWindow.Instance.OnOkEvent += OnMessageAgainEvent;
+            MessageWindow.Instance.OnOkEvent += () => OnMessageAgainEvent();
             MessageWindow.Instance.OnCancelEvent += OnMessageQuitEvent;
         }
     }
@@ -797,11 +797,11 @@ public class GameMain : MonoBehaviour
     {
         godTreeTime = new CCalculagraph(true);
         // A missing countdown entry is stored as 0 so that the read below always finds the key.
-        if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_ClickCountdown))
+        if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_TreePlantTime))
         {
-            Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_ClickCountdown] = 0;
+            Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TreePlantTime] = 0;
         }
-        uint time = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_ClickCountdown];
+        uint time = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TreePlantTime];
         DateTime CDTime = GameGlobal.ConvertDateTime(time);
         // A deadline already passed starts the timer at 0 instead of a negative time.
         if (CDTime > GameGlobal.Now)
@@ -840,12 +840,12 @@ public class GameMain : MonoBehaviour
     public void SetTimedLotteryFreeTime()
     {
         // A missing timed-draw entry is seeded as 0 before it is handed to SetCountdown.
-        if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_TimedDraw))
+        if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_TimedLotteryFree))
         {
-            Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TimedDraw] = 0;
+            Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TimedLotteryFree] = 0;
         }
         //设置限时限抢时间
-        MGUtility.SetCountdown(Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TimedDraw], (byte)eActiveLevelInfo.eALI_Lottery, ref m_TimedLotteyCD);
+        MGUtility.SetCountdown(Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TimedLotteryFree], (byte)eActiveLevelInfo.eALI_Lottery, ref m_TimedLotteyCD);
     }
 
     //刷新限时限抢抽卡免费

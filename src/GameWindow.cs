@@ -1,11 +1,9 @@
-using Module.Log;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using Vector3 = UnityEngine.Vector3;
-using Effect;
 
 /// <summary>
 /// 游戏界面逻辑处理类

@@ -68,11 +68,11 @@ public class GoldLandlevelData
     /// <summary>
     /// boss 最小等级
     /// </summary>
-    public byte uiMinBossLv;
+    public uint uiMinBossLv;
     /// <summary>
     /// boss 最大等级
     /// </summary>
-    public byte uiMaxBossLv;
+    public uint uiMaxBossLv;
     /// <summary>
     /// boss 怪物ID
     /// </summary>

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GameUI;
-using ProtoBuf;
 
 /// <summary>
 /// Difficulty picker for the gold nation dungeon; its entry count is tracked under the fixed id

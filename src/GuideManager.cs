@@ -7,6 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class GuideManager
 {
+    public static GuideManager Instance { get { return Single<GuideManager>.Instance; } }
     /// <summary>
     /// GuideState.Close makes IsMeet false, so no event runs.
     /// </summary>

@@ -802,7 +802,7 @@ public class HomeWindow : BaseWindow
 		}
 		// The bonus entry must exist and not be uint.MaxValue before the online-gift timer is
 		// armed. The same MaxValue test gates the limited-lottery button below.
-		if (CAccountData.Instance.m_BonusDic.InDic((byte)eRewardActivityType.eRAT_OnlineActive) && CAccountData.Instance.m_BonusDic[(byte)eRewardActivityType.eRAT_OnlineActive] != uint.MaxValue)
+		if (CAccountData.Instance.m_BonusDic.InDic((byte)eRewardActivityType.eRAT_OnlineGift) && CAccountData.Instance.m_BonusDic[(byte)eRewardActivityType.eRAT_OnlineGift] != uint.MaxValue)
 		{
 			SetOnlineGiftDate();
 		}
@@ -810,7 +810,7 @@ public class HomeWindow : BaseWindow
 		{
 			// The limited-lottery button is shown only while its bonus entry exists and is not set
 			// to uint.MaxValue.
-			LimitLotteryBtn.GetComponent<BtnItem>().ShowBtn(CAccountData.Instance.m_BonusDic.InDic((byte)eRewardActivityType.eRAT_LimitActivity) && CAccountData.Instance.m_BonusDic[(byte)eRewardActivityType.eRAT_LimitActivity] != uint.MaxValue);
+			LimitLotteryBtn.GetComponent<BtnItem>().ShowBtn(CAccountData.Instance.m_BonusDic.InDic((byte)eRewardActivityType.eRAT_TimedLottery) && CAccountData.Instance.m_BonusDic[(byte)eRewardActivityType.eRAT_TimedLottery] != uint.MaxValue);
 		}
 
 		//如果是每日第一次登陆的话，自动弹出活动界面
@@ -1306,7 +1306,7 @@ public class HomeWindow : BaseWindow
         {
             return;
         }
-        else if (CAccountData.Instance.m_BonusDic[(byte)eRewardActivityType.eRAT_FirstActive] == uint.MaxValue)
+        else if (CAccountData.Instance.m_BonusDic[(byte)eRewardActivityType.eRAT_First] == uint.MaxValue)
         {
             // 充钱替换 
             firstGiftButton.GetComponent<BtnItem>().m_spIcon.spriteName = "icon_cz";
@@ -1464,11 +1464,11 @@ public class HomeWindow : BaseWindow
     public void OnRefreshGodTree()
     {
         // A missing god-tree timestamp is stored as 0. That time is in the past, so the dot shows.
-        if (!CAccountData.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_GODTREETIME))
+        if (!CAccountData.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_TreePlantTime))
         {
-            CAccountData.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_GODTREETIME] = 0;
+            CAccountData.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TreePlantTime] = 0;
         }
-        uint time = CAccountData.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_GODTREETIME];
+        uint time = CAccountData.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TreePlantTime];
         DateTime dt = GameGlobal.ConvertDateTime(time);
         ShowRedPoint((float)(dt - GameGlobal.Now).TotalSeconds <= 0f, GodLocalityButton);
     }
@@ -1542,7 +1542,7 @@ public class HomeWindow : BaseWindow
                 }
                 else
                 {
-                    if (gem.btType == (byte)eBag.eBT_Gem)
+                    if (gem.btType == (byte)eEquip.eEquip_Diamond)
                     {
                         Count++;
                         break;
@@ -1604,7 +1604,7 @@ public class HomeWindow : BaseWindow
             return;
         }
 
-        RedPointUtility.ShowRedPoint(new EquipRed().IsMeet() || OnRefreshFashion() || ShowWingRed() || RefreshBloodRed(), EquipButton);
+        ShowRedPoint(new EquipRed().IsMeet() || OnRefreshFashion() || ShowWingRed() || RefreshBloodRed(), EquipButton);
     }
 
     public bool RefreshBloodRed()
@@ -1923,7 +1923,7 @@ public class HomeWindow : BaseWindow
     {
         GameMain.Instance.UIAudioSourceComp.Stop();
 
-        if (!CAccountData.Instance.isSystem[(int)setUpState.music])
+        if (!CAccountData.Instance.isSystem[(int)sysType.sysMUSIC])
         {
             return;
         }
@@ -2193,22 +2193,22 @@ public class HomeWindow : BaseWindow
             switch (StoreWindow.Instance.shopType)
             {
                 case eShopType.eST_GuildShop:
-                    accumulateLabel.text = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_GuildDevelop].ToString();
+                    accumulateLabel.text = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_GuildActivity].ToString();
                     accumulateLabel.transform.parent.GetComponent<UISprite>().spriteName = "liveness";
                     accumulateLabel.transform.parent.gameObject.SetActive(true);
                     break;
                 case eShopType.eST_CourageShop:
-                    accumulateLabel.text = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_TrialCashPoint].ToString();
+                    accumulateLabel.text = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_CourageShop].ToString();
                     accumulateLabel.transform.parent.GetComponent<UISprite>().spriteName = "yqzs";
                     accumulateLabel.transform.parent.gameObject.SetActive(true);
                     break;
                 case eShopType.eST_ArenaPointShop:
-                    accumulateLabel.text = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_AthleticsPoint].ToString();
+                    accumulateLabel.text = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_ArenaPoints].ToString();
                     accumulateLabel.transform.parent.GetComponent<UISprite>().spriteName = "jifen";
                     accumulateLabel.transform.parent.gameObject.SetActive(true);
                     break;
                 case eShopType.eST_ExpeditionShop:
-                    accumulateLabel.text = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_ExpeditionPoint].ToString();
+                    accumulateLabel.text = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_DreamStone].ToString();
                     accumulateLabel.transform.parent.GetComponent<UISprite>().spriteName = "yzhb";
                     accumulateLabel.transform.parent.gameObject.SetActive(true);
                     break;
@@ -2218,7 +2218,7 @@ public class HomeWindow : BaseWindow
                     accumulateLabel.transform.parent.gameObject.SetActive(true);
                     break;
                 case eShopType.eST_Feather:
-                    accumulateLabel.text = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Artifact].ToString();
+                    accumulateLabel.text = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Feather].ToString();
                     accumulateLabel.transform.parent.GetComponent<UISprite>().spriteName = "feather";
                     accumulateLabel.transform.parent.gameObject.SetActive(true);
                     break;
@@ -2245,7 +2245,7 @@ public class HomeWindow : BaseWindow
 
         if (AthleticsWindow.Instance != null && AthleticsWindow.Instance.gameObject.activeInHierarchy)
         {
-            accumulateLabel.text = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_AthleticsPoint].ToString();
+            accumulateLabel.text = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_ArenaPoints].ToString();
             accumulateLabel.transform.parent.GetComponent<UISprite>().spriteName = "jifen";
             accumulateLabel.transform.parent.gameObject.SetActive(true);
         }
@@ -2646,7 +2646,7 @@ public class HomeWindow : BaseWindow
         GameMain.Instance.ErlaAngle.y += delta.x * GameMain.Instance.dragOffset;
     }
 
-    public void InitMaskUI(int collVal)
+    public void InitMaskUI(int collVal = -1)
     {
         maskPanel.depth = CUIManager.Instance.m_depth + 59;
     }
@@ -2928,7 +2928,7 @@ public class HomeWindow : BaseWindow
 
     public bool OnRefreshFashion()
     {
-        return CAccountData.Instance.m_ucLevel >= GameConfig.Instance.GetLockLevel((byte)eUnlockType.eUt_Fashion)
+        return CAccountData.Instance.m_ucLevel >= GameConfig.Instance.GetLockLevel((byte)eUIState.eUI_Fashion)
             && FashionUtility.Instance.CanActivity();
     }
 
@@ -3079,7 +3079,7 @@ public class HomeWindow : BaseWindow
         // The open flag is cleared first so that every early return leaves the world boss marked
         // as closed.
         GameConfig.Instance.isOpenDeamActive = false;
-        if (CAccountData.Instance.m_ucLevel < GameConfig.Instance.GetLockLevel((byte)eUnlockType.eUt_WorldBoss))
+        if (CAccountData.Instance.m_ucLevel < GameConfig.Instance.GetLockLevel((byte)eUIState.eUI_LimitActivity))
         {
             DemonButton.SetActive(false);
             return;

@@ -1,7 +1,4 @@
 using UnityEngine;
-using Games.Item;
-using Games.LogicObj;
-using Games.GlobeDefine;
 
 /// <summary>
 /// 升级界面右角相应部分

@@ -69,7 +69,7 @@ public class LimitLotteryGift : MonoBehaviour
             Single<CUIManager>.Instance.UIState = eUIState.eUI_ChestAwardView;
             TaskAwardWindow.Instance.SetItemMapDic(item.uiGold, item.uiGem, 0u, item.GetItemMap);
             TaskAwardWindow.Instance.SetTitleName(Language.Get("20140"));
-            TaskAwardWindow.Instance.OnLoadMapChestsAwardItem(flag);
+            TaskAwardWindow.Instance.OnLoadMapChestsAwardItem(flag, 0, false);
             // The claim request goes out only when the award window's close button is pressed, not
             // on opening it.
             UIEventListener.Get(TaskAwardWindow.Instance.BottomCloseButton).onClick = (GameObject a) =>

@@ -74,12 +74,12 @@ public class LimitPurchaseItem : MonoBehaviour
     {
         // Purchases are counted per item index under the timed-shop event; no entry means none
         // bought yet.
-        bool isAlreadyBuy = Single<CAccountData>.Instance.m_OperateEventDic.ContainsKey((ushort)OperationActiviytType.OATT_TiemdShop) && Single<CAccountData>.Instance.m_OperateEventDic[(ushort)OperationActiviytType.OATT_TiemdShop].ContainsKey(m_ItemInfo.usIndex);
-        bool isFinish = isAlreadyBuy && !(Single<CAccountData>.Instance.m_OperateEventDic[(ushort)OperationActiviytType.OATT_TiemdShop][m_ItemInfo.usIndex] < m_ItemInfo.usLimitCount);
+        bool isAlreadyBuy = Single<CAccountData>.Instance.m_OperateEventDic.ContainsKey((ushort)eRewardActivityType.eRAT_LimitPurchase) && Single<CAccountData>.Instance.m_OperateEventDic[(ushort)eRewardActivityType.eRAT_LimitPurchase].ContainsKey(m_ItemInfo.usIndex);
+        bool isFinish = isAlreadyBuy && !(Single<CAccountData>.Instance.m_OperateEventDic[(ushort)eRewardActivityType.eRAT_LimitPurchase][m_ItemInfo.usIndex] < m_ItemInfo.usLimitCount);
 
         // Shows remaining/limit, red once sold out; e.g. limit 5 with 2 bought shows 3/5.
         m_lbLimitCount.text = string.Format("{0}[9DFF00]/{1}", 
-            isAlreadyBuy ? (isFinish ? "[ef0000]" : "[9DFF00]") + (m_ItemInfo.usLimitCount - Single<CAccountData>.Instance.m_OperateEventDic[(ushort)OperationActiviytType.OATT_TiemdShop][m_ItemInfo.usIndex]) : "[9DFF00]" + m_ItemInfo.usLimitCount,
+            isAlreadyBuy ? (isFinish ? "[ef0000]" : "[9DFF00]") + (m_ItemInfo.usLimitCount - Single<CAccountData>.Instance.m_OperateEventDic[(ushort)eRewardActivityType.eRAT_LimitPurchase][m_ItemInfo.usIndex]) : "[9DFF00]" + m_ItemInfo.usLimitCount,
             m_ItemInfo.usLimitCount);
 
         if (isFinish)

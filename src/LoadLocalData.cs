@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Text;
-using FastBuf;
 using System.Collections.Generic;
 /// <summary>
 /// Routes decoded config tables into per-stage dictionaries, then hands each table to its manager

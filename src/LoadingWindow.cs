@@ -99,7 +99,7 @@ public class LoadingWindow : MonoBehaviour
     /// <param name="Num">进度的实际值。</param>
     /// <param name="Total">进度最大值。</param>
     /// <param name="bCompleteHide">是否在进度条达到最大值后自动隐藏加载窗口。</param>
-    public void OnChangeLoadProgress(int Num, int Total,bool bCompleteHide)
+    public void OnChangeLoadProgress(int Num, int Total,bool bCompleteHide = false)
     {
         // Total of zero gives NaN (or infinity) here rather than throwing, because the division is
         // done in float.

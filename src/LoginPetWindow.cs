@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ProtoBuf;
 
 public class LoginPetWindow : BaseWindow
 {

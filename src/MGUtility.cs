@@ -720,7 +720,7 @@ public class MGUtility
 		}
 		// Only reached when not already claimed. Completion decides between claimable and
 		// incomplete, and haveNum and needNum are filled for display.
-		return Single<TaskUtility>.Instance.TaskComplete(info, ref haveNum, ref needNum) ? eTaskState.ToGet : eTaskState.Incomplete;
+		return Single<TaskUtility>.Instance.TaskComplete(info, ref haveNum, ref needNum) ? eTaskState.CanGet : eTaskState.CanDo;
 	}
 
 	public static DateTime ZeroOclock(DateTime time)
@@ -729,7 +729,7 @@ public class MGUtility
 		return new DateTime(time.Year, time.Month, time.Day, 0, 0, 0);
 	}
 
-	public static string GetItemNumWithColor(ushort itemID, ushort needNum, bool red)
+	public static string GetItemNumWithColor(ushort itemID, ushort needNum, bool red = true)
 	{
 		if (red)
 		{
@@ -840,7 +840,7 @@ public class MGUtility
 			}
 			result += "\n" + baseStr;
 		}
-		else if(ItemInfo.btType >= (byte)eEquip.eItem_Type_Equip && ItemInfo.btType <= (byte)eEquip.eItem_Type_EquipSoul)
+		else if(ItemInfo.btType >= (byte)eEquip.eEquip_Armet && ItemInfo.btType <= (byte)eEquip.eEquip_Weapon)
 		{
 			result = baseStr;
 			result += "\n" + Single<EquipUtility>.Instance.GetBaseAttDes(ItemInfo.uiID);

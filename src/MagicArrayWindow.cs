@@ -62,6 +62,7 @@ public class MagicArraySkillItem : MonoBehaviour
 }
 public class MagicArrayUtility
 {
+		public static MagicArrayUtility Instance { get { return Single<MagicArrayUtility>.Instance; } }
 		
 		public ushort			GetSkillMetiralNum(CMagicArraySkillInfo	info)
 		{

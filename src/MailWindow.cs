@@ -306,27 +306,27 @@ public   class MailWindow :BaseWindow
 
         // Each coin type gets an icon only if it is present and above zero, taking the next free
         // slot in order: type 1, 2, 3, then 4.
-        if (data.CoinDic.ContainsKey((byte)CAccountData.eCoinType.eCT_CoinType1) && data.CoinDic[(byte)CAccountData.eCoinType.eCT_CoinType1] > 0)
+        if (data.CoinDic.ContainsKey((byte)CAccountData.eCoinType.eCT_Gold) && data.CoinDic[(byte)CAccountData.eCoinType.eCT_Gold] > 0)
         {
-            AwardArray[iconIndex].InitICon("gold", data.CoinDic[(byte)CAccountData.eCoinType.eCT_CoinType1], Single<CUIManager>.Instance.localText(1402), Single<CUIManager>.Instance.localText(1403));
+            AwardArray[iconIndex].InitICon("gold", data.CoinDic[(byte)CAccountData.eCoinType.eCT_Gold], Single<CUIManager>.Instance.localText(1402), Single<CUIManager>.Instance.localText(1403));
             AwardArray[iconIndex].gameObject.SetActive(true);
             iconIndex++;
         }
-        if (data.CoinDic.ContainsKey((byte)CAccountData.eCoinType.eCT_CoinType2) && data.CoinDic[(byte)CAccountData.eCoinType.eCT_CoinType2] > 0)
+        if (data.CoinDic.ContainsKey((byte)CAccountData.eCoinType.eCT_Gem) && data.CoinDic[(byte)CAccountData.eCoinType.eCT_Gem] > 0)
         {
-            AwardArray[iconIndex].InitICon("gem", data.CoinDic[(byte)CAccountData.eCoinType.eCT_CoinType2], Single<CUIManager>.Instance.localText(1404), Single<CUIManager>.Instance.localText(1405));
+            AwardArray[iconIndex].InitICon("gem", data.CoinDic[(byte)CAccountData.eCoinType.eCT_Gem], Single<CUIManager>.Instance.localText(1404), Single<CUIManager>.Instance.localText(1405));
             AwardArray[iconIndex].gameObject.SetActive(true);
             iconIndex++;
         }
-        if (data.CoinDic.ContainsKey((byte)CAccountData.eCoinType.eCT_CoinType3) && data.CoinDic[(byte)CAccountData.eCoinType.eCT_CoinType3] > 0)
+        if (data.CoinDic.ContainsKey((byte)CAccountData.eCoinType.eCT_ArenaPoints) && data.CoinDic[(byte)CAccountData.eCoinType.eCT_ArenaPoints] > 0)
         {
-            AwardArray[iconIndex].InitICon("jifen", data.CoinDic[(byte)CAccountData.eCoinType.eCT_CoinType3], Single<CUIManager>.Instance.localText(1406), Single<CUIManager>.Instance.localText(1407));
+            AwardArray[iconIndex].InitICon("jifen", data.CoinDic[(byte)CAccountData.eCoinType.eCT_ArenaPoints], Single<CUIManager>.Instance.localText(1406), Single<CUIManager>.Instance.localText(1407));
             AwardArray[iconIndex].gameObject.SetActive(true);
             iconIndex++;
         }
-        if (data.CoinDic.ContainsKey((byte)CAccountData.eCoinType.eCT_CoinType4) && data.CoinDic[(byte)CAccountData.eCoinType.eCT_CoinType4] > 0)
+        if (data.CoinDic.ContainsKey((byte)CAccountData.eCoinType.eCT_GuildActivity) && data.CoinDic[(byte)CAccountData.eCoinType.eCT_GuildActivity] > 0)
         {
-            AwardArray[iconIndex].InitICon("liveness", data.CoinDic[(byte)CAccountData.eCoinType.eCT_CoinType4], Single<CUIManager>.Instance.localText(10905), Single<CUIManager>.Instance.localText(10908));
+            AwardArray[iconIndex].InitICon("liveness", data.CoinDic[(byte)CAccountData.eCoinType.eCT_GuildActivity], Single<CUIManager>.Instance.localText(10905), Single<CUIManager>.Instance.localText(10908));
             AwardArray[iconIndex].gameObject.SetActive(true);
             iconIndex++;
         }
@@ -390,7 +390,7 @@ public   class MailWindow :BaseWindow
             {              
                 // If any item is a contract card, the request goes through TipsContractCard with
                 // GetAwardItem as the callback, and the button sound is not played.
-                if (itemInfo.btType == (byte)toyGame.ItemType.ContractCard)
+                if (itemInfo.btType == (byte)eEquip.eItem_Contrect)
                 {
                     GameConfig.Instance.TipsContractCard(GetAwardItem);
                     return;

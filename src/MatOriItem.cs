@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using ProtoBuf;
 
 /// <summary>
 /// One source cell in a material-origin grid: shows its icon and name, greys it when locked, and on

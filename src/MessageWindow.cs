@@ -76,7 +76,7 @@ public class MessageWindow : BaseWindow
 
     public void Show(string text, string msg, eMessageButtonType buttonType)
     {
-        if (buttonType == eMessageButtonType.eNull)
+        if (buttonType == eMessageButtonType.eNone)
         {
             this.ConfirmButton.SetActive(false);
             this.OkButton.SetActive(false);
@@ -153,7 +153,7 @@ public class MessageWindow : BaseWindow
 
     private void InitBar(eMessageButtonType buttonType)
     {
-        if (buttonType == eMessageButtonType.eNull)
+        if (buttonType == eMessageButtonType.eNone)
         {
             this.ConfirmButton.SetActive(false);
             this.OkButton.SetActive(false);

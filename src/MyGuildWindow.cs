@@ -188,13 +188,13 @@ public class MyGuildWindow : MonoBehaviour {
 		
 		LevelMusicManager.instance.PlayMusic(0, false, MusicTag.button);
 		GameObject obj = (GameObject)GameObject.Instantiate(Resources.Load(CHANGE_CONDITION_PATH));
-		m_obj.Attach(obj);
+		MGUtility.Attach(m_obj, obj);
 		
 		TemplateChangeGuildCondition condition = obj.GetComponent<TemplateChangeGuildCondition>();
 		condition.SetGuildInfo(m_GuildInfo.ucJoinLevelMin, m_GuildInfo.ucAotuJoin);
 		// The condition editor is placed 50 depth units above this window so it draws over the
 		// panel.
-		gameObject.AddDepth(obj, 50);
+		MGUtility.AddDepth(gameObject, obj, 50);
 	}
 	
 	#region 销毁物体 
@@ -259,7 +259,7 @@ public class MyGuildWindow : MonoBehaviour {
 			objDic[m_myGuildState].SetActive(true);
 		}else{
 			GameObject obj = (GameObject)GameObject.Instantiate(Resources.Load(GetStateName(m_myGuildState)));
-			this.gameObject.Attach(obj);
+			MGUtility.Attach(this.gameObject, obj);
 			// The tab's own panel depth is treated as an offset from this window's depth, so tabs
 			// stay layered above the window.
 			obj.GetComponent<UIPanel>().depth = obj.GetComponent<UIPanel>().depth + gameObject.GetComponent<UIPanel>().depth;

@@ -216,9 +216,9 @@ public class MyGuildWindow_Main : MyGuildChild {
 	{
 		LevelMusicManager.instance.PlayMusic(8, false, MusicTag.button);
 		GameObject obj = (GameObject)GameObject.Instantiate(Resources.Load(CHILD_UI_BASE_PATH));
-		this.gameObject.Attach(obj);
+		MGUtility.Attach(this.gameObject, obj);
 		// Child screens are placed 50 depth units above this tab so they draw over it.
-		gameObject.AddDepth(obj, 50);
+		MGUtility.AddDepth(gameObject, obj, 50);
 		TemplateChildUIBase childUI = obj.GetComponent<TemplateChildUIBase>();
 		childUI.ShowGuildChildUI(childType);
 	}

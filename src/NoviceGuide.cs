@@ -4,7 +4,6 @@ using System.IO;
 using System.Collections.Generic;
 using Mono.Xml;
 using UnityEngine;
-using HURBase;
 
 
 
@@ -14,6 +13,7 @@ using HURBase;
 /// </summary>
 public class NoviceGuide
 {
+    public static NoviceGuide Instance { get { return Single<NoviceGuide>.Instance; } }
     public enum eGuideType
     {
         City = 0,

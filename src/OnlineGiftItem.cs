@@ -1,4 +1,3 @@
-using Protocol;
 using System;
 using UnityEngine;
 
@@ -53,7 +52,7 @@ public class OnlineGiftItem : MonoBehaviour
             }
 
             GameObject icon = Instantiate( m_preAwardIcon ) as GameObject;
-            this.m_gridAwardIcon.gameObject.Attach( icon );
+            MGUtility.Attach( this.m_gridAwardIcon.gameObject, icon );
             icon.GetComponent<AwardIcon>().InitICon( item , false , false , giftInfo.uiGold );
         }
 
@@ -68,7 +67,7 @@ public class OnlineGiftItem : MonoBehaviour
             }
 
             GameObject icon = Instantiate( m_preAwardIcon ) as GameObject;
-            this.m_gridAwardIcon.gameObject.Attach( icon );
+            MGUtility.Attach( this.m_gridAwardIcon.gameObject, icon );
             icon.GetComponent<AwardIcon>().InitICon( item , false , false , giftInfo.uiGem );
         }
 
@@ -83,7 +82,7 @@ public class OnlineGiftItem : MonoBehaviour
             }
 
             GameObject icon = Instantiate( m_preAwardIcon ) as GameObject;
-            this.m_gridAwardIcon.gameObject.Attach( icon );
+            MGUtility.Attach( this.m_gridAwardIcon.gameObject, icon );
             icon.GetComponent<AwardIcon>().InitICon( item , false , false , (uint)kv.Value );
         }
     }

@@ -1,4 +1,3 @@
-using Protocol;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -28,7 +27,7 @@ public class OnlineGiftWindow : RewardActivityBase
         foreach ( KeyValuePair<byte , COnlineGiftInfo> kv in Single<CAccountData>.Instance.m_onlineGiftInfoDic )
         {
             GameObject tmpGo = Instantiate( m_preOnlineGiftItem ) as GameObject;
-            this.m_gridItem.gameObject.Attach( tmpGo );
+            MGUtility.Attach( this.m_gridItem.gameObject, tmpGo );
             tmpGo.GetComponent<OnlineGiftItem>().SetUI( kv.Value );
             tmpGo.name = kv.Key.ToString();
         }

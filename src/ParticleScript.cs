@@ -225,7 +225,7 @@ public class ParticleScript : MonoBehaviour
                             {
                                 continue;
                             }
-                            if (node.Value.HP.Value == 0 || !node.Value.gameObject.activeSelf || node.Value.btType == (byte)eActorType.Door)
+                            if (node.Value.HP.Value == 0 || !node.Value.gameObject.activeSelf || node.Value.btType == (byte)eMonsterType.eMT_SceneObject)
                             {
                                 continue;
                             }
@@ -288,7 +288,7 @@ public class ParticleScript : MonoBehaviour
                             {
                                 continue;
                             }
-                            if (node.Value.HP.Value == 0 || !node.Value.gameObject.activeSelf || node.Value.btType == (byte)eActorType.Door)
+                            if (node.Value.HP.Value == 0 || !node.Value.gameObject.activeSelf || node.Value.btType == (byte)eMonsterType.eMT_SceneObject)
                             {
                                 continue;
                             }
@@ -355,7 +355,7 @@ public class ParticleScript : MonoBehaviour
                             {
                                 continue;
                             }
-                            if (node.Value.HP.Value == 0 || !node.Value.gameObject.activeSelf || node.Value.btType == (byte)eActorType.Door)
+                            if (node.Value.HP.Value == 0 || !node.Value.gameObject.activeSelf || node.Value.btType == (byte)eMonsterType.eMT_SceneObject)
                             {
                                 continue;
                             }
@@ -421,7 +421,7 @@ public class ParticleScript : MonoBehaviour
                             {
                                 continue;
                             }
-                            if (node.Value.HP.Value == 0 || !node.Value.gameObject.activeSelf || node.Value.btType == (byte)eActorType.Door)
+                            if (node.Value.HP.Value == 0 || !node.Value.gameObject.activeSelf || node.Value.btType == (byte)eMonsterType.eMT_SceneObject)
                             {
                                 continue;
                             }
@@ -485,7 +485,7 @@ public class ParticleScript : MonoBehaviour
                             {
                                 continue;
                             }
-                            if (node.Value.HP.Value == 0 || !node.Value.gameObject.activeSelf || node.Value.btType == (byte)eActorType.Door)
+                            if (node.Value.HP.Value == 0 || !node.Value.gameObject.activeSelf || node.Value.btType == (byte)eMonsterType.eMT_SceneObject)
                             {
                                 continue;
                             }

@@ -85,7 +85,7 @@ public class PlayerEquipCellItem : MonoBehaviour
         SetEquipRedPoint();
 
         //表明是装备
-        if (HomeWindow.Instance!=null && itemInfo.btType <= (byte) eEquip.HELMET)
+        if (HomeWindow.Instance!=null && itemInfo.btType <= (byte) eEquip.eEquip_Weapon)
         {
             SetGemIcon();
         }

@@ -1,7 +1,4 @@
 using UnityEngine;
-using Games.Item;
-using Games.GlobeDefine;
-using Games.LogicObj;
 
 /// <summary>
 /// 洗练

@@ -130,17 +130,17 @@ public class RewardActivity_7DayCornucopia : RewardActivityBase
 
         cornucopiaBonusDic = _cornuucopiaBonusDic;
         InitCornucopiaByTypeDic();
-        if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eFinanceID.eFI_SevenDay_State))
+        if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_7DayCornucopiaType))
         {
             // A missing state is treated as 0, which means none, so UpdateCornucopia can index the
             // map without checking.
-            Single<CAccountData>.Instance.m_TotalCountMap.Add((ushort)eFinanceID.eFI_SevenDay_State, 0);
+            Single<CAccountData>.Instance.m_TotalCountMap.Add((ushort)eActionCountType.eACT_7DayCornucopiaType, 0);
         }
         UpdateCornucopia();
     }
     public void UpdateCornucopia()
     {
-        uint state = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eFinanceID.eFI_SevenDay_State];
+        uint state = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_7DayCornucopiaType];
         // A state of none shows the three tiers for sale. Any other state is the type of the
         // active tier, and its daily claims are shown.
         if (state == eCornucopiaState.none.GetHashCode())
@@ -203,7 +203,7 @@ public class RewardActivity_7DayCornucopia : RewardActivityBase
             }
             var tmp = cornucopiaBonusByTypeDic[(byte)state];
 
-            uint stateTime = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eFinanceID.eFI_SevenDay_ActiveTime];
+            uint stateTime = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_7DayCornucopiaTime];
 
             DateTime linkTime = GameGlobal.ConvertDateTime(stateTime);
 

@@ -138,9 +138,9 @@ public class RewardActivity_Cornucopia : RewardActivityBase
 
         // Seeds state 0 (not activated) so the lookup in UpdateCornucopia cannot throw on a
         // missing key.
-        if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)CountType.CountType_Cornucopia))
+        if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_CornucopiaType))
         {
-            Single<CAccountData>.Instance.m_TotalCountMap.Add((ushort)CountType.CountType_Cornucopia, 0);
+            Single<CAccountData>.Instance.m_TotalCountMap.Add((ushort)eActionCountType.eACT_CornucopiaType, 0);
         }
 
         UpdateCornucopia();
@@ -150,7 +150,7 @@ public class RewardActivity_Cornucopia : RewardActivityBase
     {
         // The stored count doubles as the active tier: 0 for none, otherwise the ucType of the
         // bought bowl.
-        uint curState = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)CountType.CountType_Cornucopia];
+        uint curState = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CornucopiaType];
         if (curState == (uint)eCornucopiaState.none)
         {
             noActivateRoot.gameObject.SetActive(true);
@@ -216,7 +216,7 @@ public class RewardActivity_Cornucopia : RewardActivityBase
 
             // Payout countdown starts from the time stored under CountType_CornucopiaBonus, plus
             // the first row's ucBonusTime in days.
-            uint time = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)CountType.CountType_CornucopiaBonus];
+            uint time = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_Cornucopia];
             DateTime timeFormat = GameGlobal.ConvertDateTime(time);
             bool isFirst = true;
             for (int i = 0; i < items.Length; i++)

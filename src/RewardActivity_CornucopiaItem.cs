@@ -55,7 +55,7 @@ public class RewardActivity_CornucopiaItem : MonoBehaviour {
             LevelMusicManager.instance.PlayMusic(LevelMusicManager.MusicType.EFFECT, false, MusicTag.button);
             // Too few gems opens top-up instead. Otherwise a gem confirmation is shown, and the
             // request is sent only after the player confirms.
-            if (Single<CAccountData>.Instance.m_CoinArray[(int)eCoinType.GEM] < cornucopic.uiActivatePrice)
+            if (Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] < cornucopic.uiActivatePrice)
             {
                 Single<CUIManager>.Instance.UIState = eUIState.eUI_Topup;
                 if (TopupWindow.Instance != null)

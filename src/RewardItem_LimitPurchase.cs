@@ -24,12 +24,12 @@ public class RewardItem_LimitPurchase : RewardItemBase
         {
             // No purchase record for this index means purchases are still left, handled in the
             // else branch.
-            if (Single<CAccountData>.Instance.m_OperateEventDic.ContainsKey((ushort)OPERATION_TYPE.OP_LIMIT_PURCHASE_TIMES) &&
-                Single<CAccountData>.Instance.m_OperateEventDic[(ushort)OPERATION_TYPE.OP_LIMIT_PURCHASE_TIMES].ContainsKey(item.Value.usIndex))
+            if (Single<CAccountData>.Instance.m_OperateEventDic.ContainsKey((ushort)eRewardActivityType.eRAT_LimitPurchase) &&
+                Single<CAccountData>.Instance.m_OperateEventDic[(ushort)eRewardActivityType.eRAT_LimitPurchase].ContainsKey(item.Value.usIndex))
             {
                 // Remaining purchases = limit minus purchases made; e.g. limit 3, bought 1 leaves
                 // 2 and the dot follows the flag.
-                if (item.Value.usLimitCount - Single<CAccountData>.Instance.m_OperateEventDic[(ushort)OPERATION_TYPE.OP_LIMIT_PURCHASE_TIMES][item.Value.usIndex] > 0)
+                if (item.Value.usLimitCount - Single<CAccountData>.Instance.m_OperateEventDic[(ushort)eRewardActivityType.eRAT_LimitPurchase][item.Value.usIndex] > 0)
                 {
                     if (HomeWindow.Instance != null && btn != null)
                     {

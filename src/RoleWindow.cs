@@ -1,4 +1,3 @@
-using Engine.Utility;
 using System;
 using UnityEngine;
 
@@ -75,7 +74,7 @@ public class RoleWindow : BaseWindow
         // The loop starts at 1, so the Equip button never gets a red dot when the screen opens.
         for (int i = 1; i < (int)eBtn.Max; i++)
         {
-            RedPointUtility.ShowRedPoint(IsMeet((RoleWindow.eBtn)i), new GameObject[] { Btns[i].gameObject });
+            HomeWindow.Instance.ShowRedPoint(IsMeet((RoleWindow.eBtn)i), new GameObject[] { Btns[i].gameObject });
         }
     }
 
@@ -248,7 +247,7 @@ public class RoleWindow : BaseWindow
 
         curBtn = type;
         // Opening a tab clears its red dot.
-        RedPointUtility.ShowRedPoint(false, new GameObject[] { Btns[(int)curBtn].gameObject });
+        HomeWindow.Instance.ShowRedPoint(false, new GameObject[] { Btns[(int)curBtn].gameObject });
         Btns[(byte)curBtn].spriteName = "jszh_anniu2";
         // This puts the panel at the depth CUIManager currently holds.
         panel.depth = Single<CUIManager>.Instance.m_depth;

@@ -124,8 +124,8 @@ public class RuneGrooveWindow : BaseWindow
             go.transform.localPosition = new Vector3(x, y, 0);
 
             // Yellow and purple slots are drawn 1.4 times larger than the others.
-            if (existingRuneGrooveList[i].Type == (uint)RuneType.RuneType_yellow ||
-                existingRuneGrooveList[i].Type == (uint)RuneType.RuneType_purple)
+            if (existingRuneGrooveList[i].Type == (uint)RuneType.eHURTADD ||
+                existingRuneGrooveList[i].Type == (uint)RuneType.eHURTSUBTRACTING)
             {
                 go.transform.localScale = new Vector3(1.4f, 1.4f, 1);
             }
@@ -150,7 +150,7 @@ public class RuneGrooveWindow : BaseWindow
         {
             if (runeAttribute[i].ItemID == itemId)
             {
-                // Attribute is "type=value", e.g. "12=30" adds 30 to the property whose EHeroProp
+                // Attribute is "type=value", e.g. "12=30" adds 30 to the property whose eAttribute
                 // value is 12; the first matching ItemID row wins.
                 typeAndValue = runeAttribute[i].Attribute.Split('=');
                 break;
@@ -162,7 +162,7 @@ public class RuneGrooveWindow : BaseWindow
             int value = int.Parse(typeAndValue[1]);
             switch (type)
             {
-                case (int)CAccountData.EHeroProp.HP_ColdAttack:
+                case (int)eAttribute.eAT_IceEnhancement:
                     if (bPutOn)
                     {
                         coldReinforce += value;
@@ -172,7 +172,7 @@ public class RuneGrooveWindow : BaseWindow
                         coldReinforce -= value;
                     }
                     break;
-                case (int)CAccountData.EHeroProp.HP_ColdResist:
+                case (int)eAttribute.eAT_IceResist:
                     if (bPutOn)
                         {
                             coldResistance += value;
@@ -182,7 +182,7 @@ public class RuneGrooveWindow : BaseWindow
                         coldResistance -= value;
                     }
                     break;
-                case (int)CAccountData.EHeroProp.HP_FireAttack:
+                case (int)eAttribute.eAT_FireEnhancement:
                     if (bPutOn)
                     { 
                         fireReinforce += value;
@@ -192,7 +192,7 @@ public class RuneGrooveWindow : BaseWindow
                         fireReinforce -= value;
                     }
                     break;
-                case (int)CAccountData.EHeroProp.HP_FireResist:
+                case (int)eAttribute.eAT_FireResist:
                     if (bPutOn)
                     {
                         fireResistance += value;
@@ -202,7 +202,7 @@ public class RuneGrooveWindow : BaseWindow
                         fireResistance -= value;
                     }
                     break;
-                case (int)CAccountData.EHeroProp.HP_LightningAttack:
+                case (int)eAttribute.eAT_LightEnhancement:
                     if (bPutOn)
                     {
                         thunderReinforce += value;
@@ -212,7 +212,7 @@ public class RuneGrooveWindow : BaseWindow
                         thunderReinforce -= value;
                     }
                     break;
-                case (int)CAccountData.EHeroProp.HP_LightningResist:
+                case (int)eAttribute.eAT_LightResist:
                     if (bPutOn)
                     {
                         thunderResistance += value;
@@ -223,9 +223,9 @@ public class RuneGrooveWindow : BaseWindow
                     }
                     break;
                 // Strength and magic runes are recognised but change none of the displayed totals.
-                case (int)CAccountData.EHeroProp.HP_MaxStr:
+                case (int)eAttribute.eAT_Strength:
                     break;
-                case (int)CAccountData.EHeroProp.HP_MaxMagic:
+                case (int)eAttribute.eAT_MaxXPoint:
                     break;
             }
             // All six labels are rewritten after every change, even if only one total moved.

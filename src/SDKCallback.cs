@@ -345,7 +345,7 @@ public class SDKCallback : MonoBehaviour
 			"&actionType=paySuccess&appExt=",
 			GameMain.GetSDKManager().G_appExt,
 			"&amt=",
-			GameMain.GetSDKManager().G_Price
+			GameMain.GetSDKManager().G_Price.ToString()
 		}));
 		cMsgPacket.SendMsgToServer(false, -1f, null);
 	}

@@ -210,7 +210,7 @@ public class SelectEquipWindow : MonoBehaviour {
         }
 
         // Type 25 goes to the gift-chip open request; the rest use the generic use-item request.
-        CMsgPacket msg = new CMsgPacket(Item.btType == 25? eServerPrivate.MSG_CBM_REQ_OPEN_GIFT_CHIPS :eServerPrivate.MSG_CBM_REQ_USE_ITEM);
+        CMsgPacket msg = new CMsgPacket(Item.btType == 25? eServerPrivate.MSG_CBM_REQ_BREAK_CHIPS :eServerPrivate.MSG_C2SV_REQ_USE_ITEM);
         msg.PushU16(ItemId);
         msg.PushU16(num);
         msg.SendMsgToServer();
@@ -283,7 +283,7 @@ public class SelectEquipWindow : MonoBehaviour {
         SelectEquipItemLvLabel.text = "Lv:" + ItemData.btLevel;
         updateSelectEquipCount(tmpItemData.uiID);
 
-        if (ItemData.btType == (byte)eEquip.eGemstone)
+        if (ItemData.btType == (byte)eEquip.eEquip_Diamond)
         {
             System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
             Dictionary<eAttribute, float> attributeDic = Single<GameConfig>.Instance.GetGemAttributeDic(ItemData.uiID);

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Msg;
-using ccU3DEngine;
 
 /// <summary>
 /// One cell in a store grid, filled by one of three setters (premium shop, explore shop, regular

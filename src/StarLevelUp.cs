@@ -103,7 +103,7 @@ public class PetAptitudeRoot : MonoBehaviour
             {
                 MGUtility.Message(Language.Get("10139"));
             }
-            else if (state == eLevelUpState.sucess)
+            else if (state == eLevelUpState.can)
             {
                 CMsgPacket msg = new CMsgPacket(eServerPrivate.MSG_CBM_REQ_PET_PROMOTE);
                 msg.PushU16(PetWindow.Instance.m_Info.usPetID);
@@ -149,8 +149,8 @@ public class PetAptitudeRoot : MonoBehaviour
         }
         eLevelUpState state = PetDataManage.Instance.GetPromoteState(PetWindow.Instance.m_Info.usPetID);
         // The promote button and the not-ready root are shown exactly opposite to each other.
-        m_btnPromote.SetActive(state == eLevelUpState.sucess||state==eLevelUpState.maxLv);
-        m_rootUnfill.SetActive(state!=eLevelUpState.sucess&&state!=eLevelUpState.maxLv);
+        m_btnPromote.SetActive(state == eLevelUpState.can||state==eLevelUpState.maxLv);
+        m_rootUnfill.SetActive(state!=eLevelUpState.can&&state!=eLevelUpState.maxLv);
         CItem gold = Single<GameConfig>.Instance.GetItemInfo(GameGlobal.goldItemID);
         if (gold == null)
         {

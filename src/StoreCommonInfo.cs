@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Msg;
 
 /// <summary>
 /// Detail panel for the regular and explore shops; a single Instance is shared, and SetUI must run

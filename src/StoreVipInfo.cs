@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Msg;
 
 /// <summary>
 /// Premium-shop detail panel: picks a quantity up to today's remaining allowance and totals the

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Module.Log;
 
 
 public class StoreWindow : BaseWindow
@@ -352,7 +351,7 @@ public class StoreWindow : BaseWindow
         }
     }
 
-    public CAccountData.eCoinType coinType = CAccountData.eCoinType.eCT_Max;
+    public CAccountData.eCoinType coinType = CAccountData.eCoinType.eCT_CoinTypeMax;
     public uint useValue = 0;
     public void loadItemData(CAccountData.eCoinType _coinType, eBuyCountType _buyCountType, eShopType _shoptype)
     {

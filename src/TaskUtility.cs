@@ -4,6 +4,7 @@ using UnityEngine;
 
 public class TaskUtility
 {
+	public static TaskUtility Instance { get { return Single<TaskUtility>.Instance; } }
 	/// <summary>
 	/// Fills have and need for the progress label and returns whether the task counts as met.
 	/// Branches that return early may leave have and need untouched.
@@ -420,7 +421,7 @@ public class TaskUtility
 		}
 		// Only weekly reads the weekly counter. Every other type, including monthly, reads the
 		// daily counter.
-		uint totalCountMap = Single<CAccountData>.Instance.GetTotalCountMap((type != eTaskType.eTT_WeeklyTask) ? eActionCountType.eACT_DaliyTask : eActionCountType.eACT_WeeklyTask);
+		uint totalCountMap = Single<CAccountData>.Instance.GetTotalCountMap((type != eTaskType.eTT_WeeklyTask) ? eActionCountType.eACT_FinishDailyTask : eActionCountType.eACT_FinishWeeklyTask);
 		// have is clamped to btTotalCount. For example, with a total of 5, a counter of 7 shows
 		// 5/5.
 		have = ((totalCountMap < (uint)taskConfig.btTotalCount) ? totalCountMap : ((uint)taskConfig.btTotalCount));

@@ -1,10 +1,6 @@
 using UnityEngine;
-using Games.GlobeDefine;
-using Games.LogicObj;
-using Module.Log;
 using System.Collections.Generic;
 using System;
-using Games;
 
 /// <summary>
 /// Guild war screen: searches for an opponent and shows the attack, ready or defence state. It also

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Games.GlobeDefine;
 
 /// <summary>
 /// One furnace row: icon, guard details and a single action button whose role (attack, retake,

@@ -1,7 +1,4 @@
 using UnityEngine;
-using Game.Item;
-using ProtoBuf;
-using Games.LevelModule;
 using System;
 
 /// <summary>
@@ -211,7 +208,7 @@ public class TemplateSweepChose : BaseWindow
             }
             return;
         }
-        if (mytype == SweepType.Diamonds && Single<CAccountData>.Instance.m_CoinArray[(int)COIN.COIN_DDIAMOND] < combatCount)
+        if (mytype == SweepType.Diamonds && Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] < combatCount)
         {
             Single<CUIManager>.Instance.UIState = eUIState.eUI_Message;
             if (null != MessageWindow.Instance)

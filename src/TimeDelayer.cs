@@ -116,6 +116,7 @@ public class TimeDelayer
 /// </summary>
 public class CTimeDelayerManager
 {
+    public static CTimeDelayerManager Instance { get { return Single<CTimeDelayerManager>.Instance; } }
     private LinkedList<TimeDelayer> TimerList = new LinkedList<TimeDelayer>();
 
     public TimeDelayer SetTimeDelayer(float time, TimeDelayer.TimeDelayerCallBack cb, int count = 1,

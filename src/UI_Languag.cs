@@ -1,4 +1,3 @@
-using NetMessage;
 using UnityEngine;
 using System;
 using System.IO;

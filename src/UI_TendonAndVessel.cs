@@ -382,9 +382,9 @@ public class UI_TendonAndVessel : BaseWindow
     /// </summary>
     public void Refresh()
     {
-        RedPointUtility.ShowRedPoint(new BloodRed().IsMeet(eBloodType.titan), m_btn1.gameObject);
-        RedPointUtility.ShowRedPoint(new BloodRed().IsMeet(eBloodType.demon), m_btn2.gameObject);
-        RedPointUtility.ShowRedPoint(new BloodRed().IsMeet(eBloodType.gods), m_btn3.gameObject);
+        HomeWindow.Instance.ShowRedPoint(new BloodRed().IsMeet(eBloodType.titan), m_btn1.gameObject);
+        HomeWindow.Instance.ShowRedPoint(new BloodRed().IsMeet(eBloodType.demon), m_btn2.gameObject);
+        HomeWindow.Instance.ShowRedPoint(new BloodRed().IsMeet(eBloodType.gods), m_btn3.gameObject);
         eBloodType temp = currentBlood;
         currentBlood = eBloodType.none;
         GetAllAttr();

@@ -13,7 +13,7 @@ public class CCalculagraph
     float m_fPauseTime;
     bool m_bRealTime;
     bool m_bPause;
-    public CCalculagraph(bool bRealTime)
+    public CCalculagraph(bool bRealTime = false)
     {
         m_bRealTime = bRealTime;
     }
@@ -319,7 +319,7 @@ public class CDotHurt : CCCalcSeed
             }
             else        //角色死亡
             {
-                if(eFighterType.eFT_MainRole == Enemy.m_eType)
+                if(eFighterType.eFT_Player == Enemy.m_eType)
                 {
                     Single<CUIManager>.Instance.UIState = eUIState.eUI_TaskLose;
                     Single<CFighterManager>.Instance.Player.StopAll();

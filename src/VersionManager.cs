@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using UnityEngine;
-using U3D_Render.CameraController;
 
 public enum eVersionState
 {
@@ -137,7 +136,7 @@ public class VersionManager : BaseWindow
             {
                 login.mainTexture = icon;
                 login.MakePixelPerfect();
-                login.gameObject.SetActive(!MGUtility.IsJTEN() && !MGUtility.IsJTZH() && !MGUtility.IsYogrt() && Single<FenleVexConfig>.Instance.GetCurConfig().m_strDesc != "dnyMZW");  
+                login.gameObject.SetActive(!MGUtility.IsJTEN() && !MGUtility.IsJTZH() && !MGUtility.IsBrilaren() && Single<FenleVexConfig>.Instance.GetCurConfig().m_strDesc != "dnyMZW");  
             }
         }
         

@@ -202,7 +202,7 @@ public class WinWindow : BaseWindow
 
         // The courage/energy row is shown only for guild boss, explore and guild-boss scenes, and
         // hidden in all other scenes.
-        m_labCourageNum.transform.parent.gameObject.SetActive(CSceneManager.Instance.m_SceneData.type == eSceneSegmen.eGuildBoss|| CSceneManager.Instance.IsExplore()|| CSceneManager.Instance.IsGuildBoss());//工会探索
+        m_labCourageNum.transform.parent.gameObject.SetActive(CSceneManager.Instance.m_SceneData.usID == (ushort)eSceneSegmen.eGuildBoss|| CSceneManager.Instance.IsExplore()|| CSceneManager.Instance.IsGuildBoss());//工会探索
 
     }
 

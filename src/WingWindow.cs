@@ -371,7 +371,7 @@ public class WingWindow : BaseWindow
             eItemState state = Single<WingUtility>.Instance.GetItemState(item.Value.m_ItemInfo.uiID);
             GameObject goItem = item.Value.gameObject;
             int order;
-            if (state == eItemState.equip)
+            if (state == eItemState.use)
             {
                 order = 0;
             }
@@ -437,7 +437,7 @@ public class WingWindow : BaseWindow
             }
 
             m_SelectInfo = info;
-            HomeWindow.Instance.ShowRedPoint(Single<WingUtility>.Instance.GetLvUpState(ItemID) == eLevelUpState.enough || Single<WingUtility>.Instance.CanExchange(ItemID), m_WingObjDic[itemInfo.usRWeapon].gameObject);
+            HomeWindow.Instance.ShowRedPoint(Single<WingUtility>.Instance.GetLvUpState(ItemID) == eLevelUpState.can || Single<WingUtility>.Instance.CanExchange(ItemID), m_WingObjDic[itemInfo.usRWeapon].gameObject);
         }
         else
         {
@@ -506,7 +506,7 @@ public class WingWindow : BaseWindow
 
         // Sending 0 asks to remove the wing when the selected one is equipped. Any other ID asks
         // to equip that wing.
-        msg.PushU16(itemState == eItemState.equip ? (ushort)0 : m_SelectInfo.usID);
+        msg.PushU16(itemState == eItemState.use ? (ushort)0 : m_SelectInfo.usID);
         msg.SendMsgToServer(true, 10f);
     }
 

@@ -1,9 +1,6 @@
 using UnityEngine;
-using GameUI;
-using Games.SkillTree;
 using System.Collections.Generic;
 using System;
-using ProtoBuf;
 
 /// <summary>
 /// Boss塔层级项

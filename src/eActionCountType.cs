@@ -114,6 +114,7 @@ public enum eActionCountType
     eACT_ChallengeCDTime,  //勇士挑战CD
 
     eACT_CourageFlag = 104,   //勇敢者远征开启时间点
+    eACT_WordBossAttFlag = 105,   //世界BOSS鼓舞购买次数
 
     /// <summary>
     /// 110 to 116.

@@ -43,7 +43,8 @@ public enum eAttribute
 	/// <summary>
 	/// Equals the number of attributes, 36, and can size per-attribute arrays.
 	/// </summary>
-	eAT_Max
+	eAT_Max,
+	eAT_ReplaceStiff,           //替换僵直
 };
 
 public enum eAttributeExtra

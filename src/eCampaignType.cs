@@ -34,4 +34,5 @@ public enum  eCampaignType
 	/// Added at the end so the values above keep their indices.
 	/// </summary>
 	eCT_LevelBoss,          //限时缔造boss
+	eCT_SINGLE,				//单人
 }

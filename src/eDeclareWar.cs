@@ -1,5 +1,5 @@
 /// <summary>
-/// Values 0 to 4 follow declaration order; defended comes after defend.
+/// Values 0 to 5 follow declaration order; defended comes after defend.
 /// </summary>
 public enum eDeclareWar
 {
@@ -8,4 +8,5 @@ ready, // 准备完毕
 attack, // 攻方
 defend, // 守方
 defended, // 防守方
+none, // 无宣战
 }

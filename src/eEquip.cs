@@ -35,12 +35,21 @@ public enum eEquip
 	eItem_Contrect,
 	eItem_Task,
 	/// <summary>
-	/// Explicit values leave 31, 32 and 36 to 98 unnamed; 34 is declared after 35 but keeps its own
+	/// Explicit values leave 43 to 98 unnamed; 34 is declared after 35 but keeps its own
 	/// value.
 	/// </summary>
 	eItem_Feather = 33,
 	ePet_PassiveSkillBook = 35,
     eItem_PetLvCL = 34,
+	eEquip_Diamond = 31,	//宝石
+	eGift = 32,	//礼包
+	eAvatar = 36,
+	eVipGift = 37,	//VIP礼包
+	eMonthCard = 38,	//月卡
+	eItem_Type_Material = 39,	//材料
+	eItem_Type_SpRelic = 40,
+	eItem_Type_ArtifactMaterial = 41,	//神器材料
+	eItem_Type_LegendMaterial = 42,	//传说材料
 	/// <summary>
 	/// eEquip_Gold is 99 and eEquipMax is 100, one past every member.
 	/// </summary>

@@ -8,5 +8,6 @@ public enum eGrowState
 	canGet,
 	canNotGet, //达到领取条件
 	CanBuy,  //可以购买
+	canNotBuy, //钻石不足, 不能购买
 
 }

@@ -14,4 +14,5 @@ enum ePetState
 	ePassiveLock7, //关联出战的精灵的被动技能七
 	ePassiveLock8, //关联出战的精灵的被动技能八
     ePS_Mining, //挖掘中的
+    IsAdvanced, //已进阶
 }

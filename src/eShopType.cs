@@ -1,4 +1,3 @@
-using Markup;
 using UnityEngine;
 
 

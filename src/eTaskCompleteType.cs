@@ -218,4 +218,5 @@ public enum eTaskCompleteType
     eNCT_SerialBattleValue = 355,
     eNCT_SerialAttack = 356,
     eNCT_SerialDefend = 357,
+    ALL, // 刷新全部
 }

@@ -10,4 +10,6 @@ public enum eTaskType
     eTT_DailyTask = 3,
     eTT_WeeklyTask = 4,
     eTT_MonthlyTask = 5,
+    eTT_BranchTask = 6, // 支线任务
+    KILL_CERTAIN_MONSTERS = 7, // 剧情任务: 击杀指定怪物
 }

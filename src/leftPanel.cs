@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MG;
 /// <summary>
 /// Left panel of the card screen: rarity, the two base stats, and the equip, lock, show, strengthen
 /// and sell buttons for one card.

@@ -68,7 +68,7 @@ public class stroyInfo : MonoBehaviour
     /// Undoes init: shows the game UI again, restores the scene camera and normal camera state,
     /// then fires scene trigger 1.
     /// </summary>
-    private void FinishStory(params object[] par)
+    public void FinishStory(params object[] par)
     {
         GameWindow.Instance.ObjUI.gameObject.SetActive(true);
         Single<CSceneManager>.Instance.OnSetCamera();

@@ -350,7 +350,7 @@ public class SDKManager : MonoBehaviour
 
     public void SubmitDate(string type, string guideId = "0", string eventID = "0")
     {
-        string goldCoin = Single<CAccountData>.Instance.m_CoinArray[(byte)CAccountData.ECOIN_VAR.ECOIN_GOLD].ToString();
+        string goldCoin = Single<CAccountData>.Instance.m_CoinArray[(byte)CAccountData.eCoinType.eCT_Gold].ToString();
         string guildName = GameGlobal.GuildName;
         string vipLevel = Single<CAccountData>.Instance.m_ucVIPLevel.ToString();
 
@@ -471,7 +471,7 @@ public class SDKManager : MonoBehaviour
     #region 元宝消耗
     public void Givecurrency(double giveAmount, string eventname)
     {
-        string goldCoin = Single<CAccountData>.Instance.m_CoinArray[(byte)CAccountData.ECOIN_VAR.ECOIN_GOLD].ToString();
+        string goldCoin = Single<CAccountData>.Instance.m_CoinArray[(byte)CAccountData.eCoinType.eCT_Gold].ToString();
 
         StringBuilder submitJson = new StringBuilder();
         submitJson.Append("{");
@@ -500,7 +500,7 @@ public class SDKManager : MonoBehaviour
     #region 元宝花费
     public void ConsumeCurrency(int giveAmount, string eventname)
     {
-        string goldCoin = Single<CAccountData>.Instance.m_CoinArray[(byte)CAccountData.ECOIN_VAR.ECOIN_GOLD].ToString();
+        string goldCoin = Single<CAccountData>.Instance.m_CoinArray[(byte)CAccountData.eCoinType.eCT_Gold].ToString();
 
         StringBuilder submitJson = new StringBuilder();
         submitJson.Append("{");

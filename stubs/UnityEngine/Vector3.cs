@@ -34,6 +34,14 @@ namespace UnityEngine
         public void Normalize() { this = normalized; }
         public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
 
+        public static float Magnitude(Vector3 vector) { return vector.magnitude; }
+        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
+        {
+            return new Vector3(
+                Mathf.SmoothDamp(current.x, target.x, ref currentVelocity.x, smoothTime),
+                Mathf.SmoothDamp(current.y, target.y, ref currentVelocity.y, smoothTime),
+                Mathf.SmoothDamp(current.z, target.z, ref currentVelocity.z, smoothTime));
+        }
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
         public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
         public static Vector3 Cross(Vector3 a, Vector3 b)
@@ -52,6 +60,8 @@ namespace UnityEngine
             if (m <= maxDistanceDelta || m == 0f) return target;
             return current + d / m * maxDistanceDelta;
         }
+        public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
+        public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         public static float Angle(Vector3 from, Vector3 to)
         {

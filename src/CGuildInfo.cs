@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// 自己所在公会的信息 (CAccountData.m_selfGuildInfo), 由公会信息回复 (MSG_MBC_ACK_GUILDINFO) 读出.
+/// 消息中的顺序: 公会ID(u32), 名字(utf8), 图标(u8), 等级(u8), 经验(u32), 公告(utf8), 加入最低等级(u8),
+/// 自动加入(u8), 管理人数(u8), 进攻的公会ID(u32), 向我宣战的公会ID(u32), 宣战时间(u32), 今日宣战次数(u32),
+/// 成员角色ID列表(u16 数量, 再每项 u32).
+/// </summary>
+public class CGuildInfo
+{
+    /// <summary>
+    /// 成员职位, 值越大职位越高
+    /// </summary>
+    public enum eJobTitle
+    {
+        eJT_Member,     // 成员
+        eJT_Manager,    // 管理
+        eJT_Founder,    // 团长
+    }
+
+    public uint uiGuildID;
+    public string GuildName;
+    /// <summary>
+    /// 图标在 CGuild.EmblemList 中的序号
+    /// </summary>
+    public byte ucIcon;
+    public byte ucGuildLevel;
+    public uint uiGuildExp;
+    public string Notice;
+    public byte ucJoinLevelMin;
+    public byte ucAotuJoin;
+    /// <summary>
+    /// 已任命的管理人数
+    /// </summary>
+    public byte ucManageNum;
+    /// <summary>
+    /// 本公会宣战进攻的公会, 0 表示没有
+    /// </summary>
+    public uint uiGuildAtkID;
+    /// <summary>
+    /// 向本公会宣战的公会, 0 表示没有
+    /// </summary>
+    public uint uiGuildDefID;
+    /// <summary>
+    /// 最近一次宣战的时间 (服务器秒数)
+    /// </summary>
+    public uint uiWarTime;
+    /// <summary>
+    /// 今日已宣战 (匹配) 次数
+    /// </summary>
+    public uint uiGuildCount;
+    public List<uint> MemberList = new List<uint>();
+
+    public CGuildInfo()
+    {
+    }
+
+    public CGuildInfo(CMsg Msg)
+    {
+        Msg.Deserialize(ref uiGuildID)
+            .Deserialize(ref GuildName)
+            .Deserialize(ref ucIcon)
+            .Deserialize(ref ucGuildLevel)
+            .Deserialize(ref uiGuildExp)
+            .Deserialize(ref Notice)
+            .Deserialize(ref ucJoinLevelMin)
+            .Deserialize(ref ucAotuJoin)
+            .Deserialize(ref ucManageNum)
+            .Deserialize(ref uiGuildAtkID)
+            .Deserialize(ref uiGuildDefID)
+            .Deserialize(ref uiWarTime)
+            .Deserialize(ref uiGuildCount)
+            .Deserialize(ref MemberList);
+    }
+
+    public string GetEmblemName()
+    {
+        return Single<GameConfig>.Instance.m_guildData.EmblemList[ucIcon];
+    }
+
+    public bool IsDeclareAtk()
+    {
+        return uiGuildAtkID != 0;
+    }
+
+    public bool IsDeclareDef()
+    {
+        return uiGuildDefID != 0;
+    }
+
+    /// <summary>
+    /// 公会等级达到公会战的解锁等级
+    /// </summary>
+    public bool IsGuildWarUnlock()
+    {
+        return ucGuildLevel >= Single<GameConfig>.Instance.m_guildData.m_GuildWarUnlock;
+    }
+
+    /// <summary>
+    /// 宣战冷却已过, 可以再次宣战
+    /// </summary>
+    public bool IsWarCD()
+    {
+        return GameGlobal.Now >= GameGlobal.ConvertDateTime(uiWarTime).AddSeconds(Single<GameConfig>.Instance.m_GuildWar.DeclareWarCD);
+    }
+
+    /// <summary>
+    /// 本次公会战结束的时间: 宣战时间加持续时间 (秒)
+    /// </summary>
+    public DateTime NextWarTime(uint warDuration)
+    {
+        return GameGlobal.ConvertDateTime(uiWarTime).AddSeconds(warDuration);
+    }
+}

@@ -1,0 +1,16 @@
+/// <summary>
+/// 明日礼包的时装预览: 套装ID, 皮肤ID, 适用的职业 (btHeroType).
+/// </summary>
+public struct STomorrowFashion
+{
+    public ushort usSuitId;
+    public byte btSkinId;
+    public byte btHeroType;
+
+    public STomorrowFashion(ushort suitId, byte skinId, byte heroType)
+    {
+        usSuitId = suitId;
+        btSkinId = skinId;
+        btHeroType = heroType;
+    }
+}

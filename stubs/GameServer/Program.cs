@@ -1,0 +1,323 @@
+// Stand-in for the game's servers: not a rebuilt game server, no game rules in it.
+//   dotnet run --project stubs/GameServer -- <http port> <tcp port> [version] [last version]
+// HTTP on 127.0.0.1: serves data/ as files (the bundle root /Android/ and /AndroidCheck/ both map to
+// data/Android/), makes Android/Version.obj from the files there, answers AddDevice.aspx (empty) and
+// notice.aspx (data/notice.txt).
+// TCP on 127.0.0.1: the client's framing (12-byte header) and stream XOR; logs every request by its
+// eServerPrivate name and answers with the replies written for it in replies.txt.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+
+public static class Program
+{
+    static string s_strDataDir;
+    static byte[] s_Version;
+
+    public static int Main(string[] args)
+    {
+        if (args.Length < 2)
+        {
+            Console.Error.WriteLine("usage: GameServer <http port> <tcp port> [version] [last version]");
+            return 2;
+        }
+        int httpPort = int.Parse(args[0]);
+        int tcpPort = int.Parse(args[1]);
+        uint version = args.Length > 2 ? uint.Parse(args[2]) : 811;
+        uint lastVersion = args.Length > 3 ? uint.Parse(args[3]) : 1;
+        string root = FindRoot();
+        s_strDataDir = Path.Combine(root, "data");
+        s_Version = MakeVersion(Path.Combine(s_strDataDir, "Android"), version, lastVersion);
+        Replies replies = Replies.Load(Path.Combine(root, "stubs", "GameServer", "replies.txt"));
+
+        HttpListener http = new HttpListener();
+        http.Prefixes.Add("http://127.0.0.1:" + httpPort + "/");
+        http.Start();
+        new Thread(() => ServeHttp(http)) { IsBackground = true }.Start();
+
+        TcpListener tcp = new TcpListener(IPAddress.Loopback, tcpPort);
+        tcp.Start();
+        Console.WriteLine("http on 127.0.0.1:" + httpPort + ", tcp on 127.0.0.1:" + tcpPort);
+        while (true)
+        {
+            TcpClient client = tcp.AcceptTcpClient();
+            new Thread(() => new Session(client, replies).Run()) { IsBackground = true }.Start();
+        }
+    }
+
+    static string FindRoot()
+    {
+        string dir = AppContext.BaseDirectory;
+        while (dir != null && !File.Exists(Path.Combine(dir, "Game.slnx")))
+        {
+            dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+        }
+        return dir ?? Directory.GetCurrentDirectory();
+    }
+
+    /// <summary>
+    /// The layout VersionWindow.cs reads: u32 version, u32 last version, utf8 download url, u8 data
+    /// seed (0: the files are plain), u32 total bytes, u32 count, then per file name, md5, u32 bytes.
+    /// </summary>
+    static byte[] MakeVersion(string dir, uint version, uint lastVersion)
+    {
+        MemoryStream body = new MemoryStream();
+        BinaryWriter w = new BinaryWriter(body);
+        string[] files = Directory.Exists(dir) ? Directory.GetFiles(dir) : new string[0];
+        Array.Sort(files, StringComparer.Ordinal);
+        uint total = 0;
+        List<string> names = new List<string>();
+        foreach (string f in files)
+        {
+            if (Path.GetFileName(f) == "Version.obj") continue;
+            names.Add(f);
+            total += (uint)new FileInfo(f).Length;
+        }
+        w.Write(version);
+        w.Write(lastVersion);
+        WriteString(w, "");
+        w.Write((byte)0);
+        w.Write(total);
+        w.Write((uint)names.Count);
+        foreach (string f in names)
+        {
+            byte[] data = File.ReadAllBytes(f);
+            WriteString(w, Path.GetFileName(f));
+            WriteString(w, Convert.ToHexString(MD5.HashData(data)).ToLowerInvariant());
+            w.Write((uint)data.Length);
+        }
+        return body.ToArray();
+    }
+
+    static void WriteString(BinaryWriter w, string s)
+    {
+        byte[] b = Encoding.UTF8.GetBytes(s);
+        w.Write((ushort)b.Length);
+        w.Write(b);
+    }
+
+    static void ServeHttp(HttpListener http)
+    {
+        while (true)
+        {
+            HttpListenerContext ctx = http.GetContext();
+            string path = ctx.Request.Url.AbsolutePath.TrimStart('/');
+            if (path.StartsWith("AndroidCheck/")) path = "Android/" + path.Substring("AndroidCheck/".Length);
+            byte[] answer = null;
+            if (path.EndsWith("AddDevice.aspx"))
+            {
+                answer = new byte[0];
+            }
+            else if (path.EndsWith("notice.aspx"))
+            {
+                answer = File.ReadAllBytes(Path.Combine(s_strDataDir, "notice.txt"));
+            }
+            else if (path == "Android/Version.obj")
+            {
+                answer = s_Version;
+            }
+            else
+            {
+                string file = Path.GetFullPath(Path.Combine(s_strDataDir, path));
+                if (file.StartsWith(s_strDataDir) && File.Exists(file)) answer = File.ReadAllBytes(file);
+            }
+            Console.WriteLine("http " + ctx.Request.HttpMethod + " /" + path + (answer == null ? " 404" : " 200"));
+            ctx.Response.StatusCode = answer == null ? 404 : 200;
+            if (answer != null) ctx.Response.OutputStream.Write(answer, 0, answer.Length);
+            ctx.Response.Close();
+        }
+    }
+}
+
+/// <summary>
+/// One reply as written in replies.txt: message type, extra byte, id and the body bytes.
+/// </summary>
+public class Reply
+{
+    public ushort m_usType;
+    public byte m_btExtra;
+    public uint m_uiId;
+    public byte[] m_Body;
+
+    public byte[] ToBytes()
+    {
+        byte[] msg = new byte[12 + m_Body.Length];
+        BitConverter.GetBytes((uint)msg.Length).CopyTo(msg, 0);
+        msg[5] = m_btExtra;
+        BitConverter.GetBytes(m_usType).CopyTo(msg, 6);
+        BitConverter.GetBytes(m_uiId).CopyTo(msg, 8);
+        m_Body.CopyTo(msg, 12);
+        return msg;
+    }
+}
+
+/// <summary>
+/// replies.txt: `REQUEST_NAME -> REPLY_NAME [extra] [id:N] values…`, a line starting with white space
+/// goes on with the entry above, `#` starts a comment. Values: u8: i8: u16: i16: u32: i32: u64: i64:
+/// f32: f64: and str:"text" (u16 length and UTF-8, as CMsg reads strings).
+/// </summary>
+public class Replies
+{
+    Dictionary<string, List<Reply>> m_dicReplies = new Dictionary<string, List<Reply>>();
+
+    public List<Reply> For(string request)
+    {
+        List<Reply> list;
+        return m_dicReplies.TryGetValue(request, out list) ? list : new List<Reply>();
+    }
+
+    public static Replies Load(string path)
+    {
+        Replies r = new Replies();
+        List<string> entries = new List<string>();
+        foreach (string raw in File.ReadAllLines(path))
+        {
+            string line = StripComment(raw);
+            if (line.Trim().Length == 0) continue;
+            if (char.IsWhiteSpace(line[0]) && entries.Count > 0) entries[entries.Count - 1] += " " + line.Trim();
+            else entries.Add(line.Trim());
+        }
+        foreach (string e in entries)
+        {
+            List<string> tokens = Tokens(e);
+            if (tokens.Count < 3 || tokens[1] != "->") throw new FormatException("replies.txt: " + e);
+            Reply reply = new Reply();
+            reply.m_usType = (ushort)(eServerPrivate)Enum.Parse(typeof(eServerPrivate), tokens[2]);
+            MemoryStream body = new MemoryStream();
+            BinaryWriter w = new BinaryWriter(body);
+            for (int i = 3; i < tokens.Count; i++)
+            {
+                string t = tokens[i];
+                int colon = t.IndexOf(':');
+                if (colon < 0) { reply.m_btExtra = byte.Parse(t); continue; }
+                string kind = t.Substring(0, colon), v = t.Substring(colon + 1);
+                switch (kind)
+                {
+                    case "id": reply.m_uiId = uint.Parse(v); break;
+                    case "u8": w.Write(byte.Parse(v)); break;
+                    case "i8": w.Write(sbyte.Parse(v)); break;
+                    case "u16": w.Write(ushort.Parse(v)); break;
+                    case "i16": w.Write(short.Parse(v)); break;
+                    case "u32": w.Write(uint.Parse(v)); break;
+                    case "i32": w.Write(int.Parse(v)); break;
+                    case "u64": w.Write(ulong.Parse(v)); break;
+                    case "i64": w.Write(long.Parse(v)); break;
+                    case "f32": w.Write(float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)); break;
+                    case "f64": w.Write(double.Parse(v, System.Globalization.CultureInfo.InvariantCulture)); break;
+                    case "str":
+                        byte[] b = Encoding.UTF8.GetBytes(v.Substring(1, v.Length - 2));
+                        w.Write((ushort)b.Length);
+                        w.Write(b);
+                        break;
+                    default: throw new FormatException("replies.txt: value " + t);
+                }
+            }
+            reply.m_Body = body.ToArray();
+            if (!r.m_dicReplies.ContainsKey(tokens[0])) r.m_dicReplies[tokens[0]] = new List<Reply>();
+            r.m_dicReplies[tokens[0]].Add(reply);
+        }
+        return r;
+    }
+
+    static string StripComment(string line)
+    {
+        bool quoted = false;
+        for (int i = 0; i < line.Length; i++)
+        {
+            if (line[i] == '"') quoted = !quoted;
+            else if (line[i] == '#' && !quoted) return line.Substring(0, i);
+        }
+        return line;
+    }
+
+    static List<string> Tokens(string e)
+    {
+        List<string> tokens = new List<string>();
+        StringBuilder cur = new StringBuilder();
+        bool quoted = false;
+        foreach (char c in e)
+        {
+            if (c == '"') quoted = !quoted;
+            if (char.IsWhiteSpace(c) && !quoted)
+            {
+                if (cur.Length > 0) { tokens.Add(cur.ToString()); cur.Clear(); }
+            }
+            else cur.Append(c);
+        }
+        if (cur.Length > 0) tokens.Add(cur.ToString());
+        return tokens;
+    }
+}
+
+/// <summary>
+/// One client connection: the stream is XOR-coded both ways with a running key (the client sends
+/// with seed 201 and reads with seed 102; each key step takes the coded byte).
+/// </summary>
+public class Session
+{
+    TcpClient m_Client;
+    Replies m_Replies;
+    byte m_btRecvKey = 201;
+    byte m_btSendKey = 102;
+
+    public Session(TcpClient client, Replies replies)
+    {
+        m_Client = client;
+        m_Replies = replies;
+    }
+
+    public void Run()
+    {
+        NetworkStream stream = m_Client.GetStream();
+        List<byte> pending = new List<byte>();
+        byte[] buf = new byte[4096];
+        try
+        {
+            int n;
+            while ((n = stream.Read(buf, 0, buf.Length)) > 0)
+            {
+                for (int i = 0; i < n; i++)
+                {
+                    byte c = buf[i];
+                    pending.Add((byte)(c ^ m_btRecvKey));
+                    m_btRecvKey ^= c;
+                }
+                while (pending.Count >= 12)
+                {
+                    int len = (int)BitConverter.ToUInt32(pending.ToArray(), 0);
+                    if (len < 12 || pending.Count < len) break;
+                    byte[] msg = pending.GetRange(0, len).ToArray();
+                    pending.RemoveRange(0, len);
+                    Answer(stream, msg);
+                }
+            }
+        }
+        catch (IOException) { }
+        Console.WriteLine("tcp: client left");
+        m_Client.Close();
+    }
+
+    void Answer(NetworkStream stream, byte[] msg)
+    {
+        ushort type = BitConverter.ToUInt16(msg, 6);
+        string name = Enum.IsDefined(typeof(eServerPrivate), (int)type) ? ((eServerPrivate)type).ToString() : type.ToString();
+        Console.WriteLine("tcp request " + name + " extra " + msg[5] + " body " + (msg.Length - 12) + " bytes");
+        foreach (Reply reply in m_Replies.For(name))
+        {
+            byte[] plain = reply.ToBytes();
+            byte[] coded = new byte[plain.Length];
+            for (int i = 0; i < plain.Length; i++)
+            {
+                coded[i] = (byte)(plain[i] ^ m_btSendKey);
+                m_btSendKey ^= coded[i];
+            }
+            stream.Write(coded, 0, coded.Length);
+            Console.WriteLine("tcp reply " + (eServerPrivate)reply.m_usType + " " + plain.Length + " bytes");
+        }
+    }
+}

@@ -1,0 +1,78 @@
+// Replaces NGUI's UICamera (written from the game's calls): the interface camera and the object the
+// pointer is over. There is no touch screen here: Click, Press and Drag are how the start program
+// acts on an object, sending the same messages that NGUI sends to it and to all of its components
+// (UIEventListener, UIButton, UIToggle, UIDragScrollView and the game's own OnClick/OnPress/OnDrag).
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UICamera : MonoBehaviour
+{
+    static List<UICamera> s_list = new List<UICamera>();
+
+    /// <summary>The object the pointer is over (the object last clicked, pressed or dragged).</summary>
+    public static GameObject hoveredObject;
+
+    /// <summary>The camera of the first enabled UICamera.</summary>
+    public static Camera mainCamera
+    {
+        get { return s_list.Count > 0 ? s_list[0].GetComponent<Camera>() : null; }
+    }
+
+    void OnEnable()
+    {
+        s_list.Add(this);
+    }
+
+    void OnDisable()
+    {
+        s_list.Remove(this);
+    }
+
+    /// <summary>
+    /// A tap on go, as NGUI makes it: OnPress(true), OnPress(false), then OnClick. This runs its
+    /// UIEventListener's onPress and onClick, its UIButton's pressed state and onClick
+    /// EventDelegates, turns its UIToggle, and calls the OnPress/OnClick methods of the game's own
+    /// components on go. False, and nothing sent, when go is not active in the scene.
+    /// </summary>
+    public static bool Click(GameObject go)
+    {
+        if (!Press(go, true))
+        {
+            return false;
+        }
+        Press(go, false);
+        if (go != null && go.activeInHierarchy)
+        {
+            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        }
+        return true;
+    }
+
+    /// <summary>Presses (true) or releases (false) go: sends OnPress(pressed).</summary>
+    public static bool Press(GameObject go, bool pressed)
+    {
+        if (go == null || !go.activeInHierarchy)
+        {
+            return false;
+        }
+        hoveredObject = go;
+        go.SendMessage("OnPress", pressed, SendMessageOptions.DontRequireReceiver);
+        return true;
+    }
+
+    /// <summary>
+    /// A drag on go by delta (pixels): sends OnDrag(delta) then OnDragEnd. This runs its
+    /// UIEventListener's onDrag and OnDragEndFun and moves the scroll view under a UIDragScrollView.
+    /// </summary>
+    public static bool Drag(GameObject go, Vector2 delta)
+    {
+        if (go == null || !go.activeInHierarchy)
+        {
+            return false;
+        }
+        hoveredObject = go;
+        go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+        go.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
+        return true;
+    }
+}

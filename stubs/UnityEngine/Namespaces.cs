@@ -1,0 +1,16 @@
+// Stand-in for the Unity engine: the namespaces UnityEngine.UI, UnityEngine.Rendering and
+// UnityEngine.Internal, which game files name in using lines without using any of their types.
+namespace UnityEngine.UI
+{
+    internal static class NamespaceMarker { }
+}
+
+namespace UnityEngine.Rendering
+{
+    internal static class NamespaceMarker { }
+}
+
+namespace UnityEngine.Internal
+{
+    internal static class NamespaceMarker { }
+}

@@ -1,0 +1,58 @@
+// Stand-in for the Unity engine: Ray, RaycastHit, Physics (no physics here: a ray hits nothing) and
+// LayerMask with the named layers.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public struct Ray
+    {
+        Vector3 m_origin;
+        Vector3 m_direction;
+
+        public Ray(Vector3 origin, Vector3 direction) { m_origin = origin; m_direction = direction.normalized; }
+
+        public Vector3 origin { get { return m_origin; } set { m_origin = value; } }
+        public Vector3 direction { get { return m_direction; } set { m_direction = value.normalized; } }
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point { get; internal set; }
+        public float distance { get; internal set; }
+        public Collider collider { get; internal set; }
+    }
+
+    public static class Physics
+    {
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = new RaycastHit(); return false; }
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return new RaycastHit[0]; }
+    }
+
+    /// <summary>A set of layers as bits. The layer names are Unity's built-in ones and those the game uses.</summary>
+    public struct LayerMask
+    {
+        int m_Mask;
+
+        static readonly List<string> s_names = new List<string>
+        {
+            "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI",
+        };
+
+        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
+        public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
+
+        /// <summary>The number of a layer by name; a name not met before gets the next free layer (up to 31).</summary>
+        public static int NameToLayer(string layerName)
+        {
+            int i = s_names.IndexOf(layerName);
+            if (i >= 0) return i;
+            if (string.IsNullOrEmpty(layerName) || s_names.Count >= 32) return -1;
+            s_names.Add(layerName);
+            return s_names.Count - 1;
+        }
+
+        public static string LayerToName(int layer) { return layer >= 0 && layer < s_names.Count ? s_names[layer] : ""; }
+    }
+}
