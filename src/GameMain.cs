@@ -249,6 +249,8 @@ public class GameMain : MonoBehaviour
         Single<CNetwork>.Instance.m_DisCallBack = new CNetwork.DisconnectCallBack(Instance.OnEventDisConnect);
 
         Single<BundleManager>.Instance.MonoBehaviourInstance = this;
+        // The sound, music and other toggles saved on this device.
+        Single<CAccountData>.Instance.getSystemInfo();
     }
     bool _isOpenCtiy = false;
     //劳模的hack代码

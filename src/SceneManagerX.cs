@@ -204,6 +204,7 @@ public class SceneManagerX
 
         CCityCharacter tempCharacter = new CCityCharacter();
         tempCharacter.uiID = Single<CAccountData>.Instance.m_uiAccountID;
+        tempCharacter.m_stNickName = Single<CAccountData>.Instance.m_stNickName;
 
         tempCharacter.characterControllert = go.GetComponent<CharacterController>();
         tempCharacter.gameObject = go;

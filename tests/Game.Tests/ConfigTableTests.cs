@@ -15,3 +15,26 @@ public class ConfigTableTests
         Assert.Throws<FormatException>(() => list.asInt());
     }
 }
+
+public class XmlTableTests
+{
+    // The XML tables reach GameConfig through CXMLReaderWrapper and the SecurityParser tree:
+    // one row per child element, values from its attributes.
+    [Fact]
+    public void LoadingTipsTableFillsRowsByTipId()
+    {
+        GameConfig config = new GameConfig();
+        config.LoadLoadingTips("<Root><Item TipID=\"3\" Text=\"Rest\\nwell\" Pic=\"tip3\"/><Item TipID=\"7\" Text=\"Hi\" Pic=\"\"/></Root>");
+        Assert.Equal(2, config.m_CLoadingTips.Count);
+        Assert.Equal("Rest\nwell", config.m_CLoadingTips[3].Text);
+        Assert.Equal("tip3", config.m_CLoadingTips[3].Pic);
+    }
+
+    // Bad XML leaves the table empty instead of throwing.
+    [Fact]
+    public void BrokenXmlGivesNoRows()
+    {
+        CXMLItemChild child;
+        Assert.False(new CXMLReaderWrapper("<Root><Item", "Broken.xml").TryGetChild(out child));
+    }
+}
