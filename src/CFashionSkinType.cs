@@ -1,16 +1,14 @@
 /// <summary>
-/// 已拥有的一件时装：时装ID、所属套装和品级，存在 CAccountData.m_FashionDataMap（键为时装ID）。
+/// 已拥有的一件时装：时装ID和所属套装，存在 CAccountData.m_FashionDataMap（键为时装ID）。
 /// </summary>
 public class CFashionSkinType
 {
     public ushort usFashionID;
     public ushort usSuitID;
-    public byte btQuality;
 
     public CFashionSkinType(ushort fashionID, ushort suitID, byte quality)
     {
         usFashionID = fashionID;
         usSuitID = suitID;
-        btQuality = quality;
     }
 }

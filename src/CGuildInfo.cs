@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// 自己所在公会的信息 (CAccountData.m_selfGuildInfo), 由公会信息回复 (MSG_MBC_ACK_GUILDINFO) 读出.
-/// 消息中的顺序: 公会ID(u32), 名字(utf8), 图标(u8), 等级(u8), 经验(u32), 公告(utf8), 加入最低等级(u8),
-/// 自动加入(u8), 管理人数(u8), 进攻的公会ID(u32), 向我宣战的公会ID(u32), 宣战时间(u32), 今日宣战次数(u32),
-/// 成员角色ID列表(u16 数量, 再每项 u32).
+/// 自己所在公会的信息 (CAccountData.m_selfGuildInfo).
 /// </summary>
 public class CGuildInfo
 {
@@ -51,29 +48,6 @@ public class CGuildInfo
     /// </summary>
     public uint uiGuildCount;
     public List<uint> MemberList = new List<uint>();
-
-    public CGuildInfo()
-    {
-    }
-
-    public CGuildInfo(CMsg Msg)
-    {
-        Msg.Deserialize(ref uiGuildID)
-            .Deserialize(ref GuildName)
-            .Deserialize(ref ucIcon)
-            .Deserialize(ref ucGuildLevel)
-            .Deserialize(ref uiGuildExp)
-            .Deserialize(ref Notice)
-            .Deserialize(ref ucJoinLevelMin)
-            .Deserialize(ref ucAotuJoin)
-            .Deserialize(ref ucManageNum)
-            .Deserialize(ref uiGuildAtkID)
-            .Deserialize(ref uiGuildDefID)
-            .Deserialize(ref uiWarTime)
-            .Deserialize(ref uiGuildCount)
-            .Deserialize(ref MemberList);
-    }
-
     public string GetEmblemName()
     {
         return Single<GameConfig>.Instance.m_guildData.EmblemList[ucIcon];

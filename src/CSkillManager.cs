@@ -83,7 +83,7 @@ public class CSkillManager
     }
 
     /// <summary>
-    /// 读 DmgSttleFml.txt: 每行一个公式, 列依次为 CFormula 的各字段
+    /// 读 DmgSttleFml.txt: 每行一条结算, 列见 eCfgDmgSttleFml, 按结算ID(技能受击配置的 stmID)存
     /// </summary>
     public void LoadFormula(string text)
     {
@@ -91,26 +91,26 @@ public class CSkillManager
         while (csvReader.Next)
         {
             CSkillConfig.CFormula formula = new CSkillConfig.CFormula();
-            formula.FormulaID = csvReader[0].asByte();
-            formula.AddATK = csvReader[1].asShort();
-            formula.AddATKR = csvReader[2].asFloat();
-            formula.AddCRV = csvReader[3].asShort();
-            formula.AddCRD = csvReader[4].asFloat();
-            formula.AddIAV = csvReader[5].asShort();
-            formula.AddBL = csvReader[6].asShort();
-            formula.AddDMR = csvReader[7].asShort();
-            formula.AddFE = csvReader[8].asShort();
-            formula.AddIE = csvReader[9].asShort();
-            formula.AddLE = csvReader[10].asShort();
-            formula.AddAR = csvReader[11].asShort();
-            formula.AddDR = csvReader[12].asShort();
-            formula.AddFR = csvReader[13].asShort();
-            formula.AddIR = csvReader[14].asShort();
-            formula.AddLR = csvReader[15].asShort();
-            formula.AddCR = csvReader[16].asShort();
-            formula.AddTD = csvReader[17].asShort();
-            formula.DeadEnable = csvReader[18].asByte() != 0;
-            m_dicFormula[formula.FormulaID] = formula;
+            formula.FormulaID = csvReader[(int)eCfgDmgSttleFml.FormulaID].asByte();
+            formula.AddATK = csvReader[(int)eCfgDmgSttleFml.AddATK].asShort();
+            formula.AddATKR = csvReader[(int)eCfgDmgSttleFml.AddATKR].asFloat();
+            formula.AddCRV = csvReader[(int)eCfgDmgSttleFml.AddCRV].asShort();
+            formula.AddCRD = csvReader[(int)eCfgDmgSttleFml.AddCRD].asFloat();
+            formula.AddIAV = csvReader[(int)eCfgDmgSttleFml.AddIAV].asShort();
+            formula.AddBL = csvReader[(int)eCfgDmgSttleFml.AddBL].asShort();
+            formula.AddDMR = csvReader[(int)eCfgDmgSttleFml.AddDMR].asShort();
+            formula.AddFE = csvReader[(int)eCfgDmgSttleFml.AddFE].asShort();
+            formula.AddIE = csvReader[(int)eCfgDmgSttleFml.AddIE].asShort();
+            formula.AddLE = csvReader[(int)eCfgDmgSttleFml.AddLE].asShort();
+            formula.AddAR = csvReader[(int)eCfgDmgSttleFml.AddAR].asShort();
+            formula.AddDR = csvReader[(int)eCfgDmgSttleFml.AddDR].asShort();
+            formula.AddFR = csvReader[(int)eCfgDmgSttleFml.AddFR].asShort();
+            formula.AddIR = csvReader[(int)eCfgDmgSttleFml.AddIR].asShort();
+            formula.AddLR = csvReader[(int)eCfgDmgSttleFml.AddLR].asShort();
+            formula.AddCR = csvReader[(int)eCfgDmgSttleFml.AddCR].asShort();
+            formula.AddTD = csvReader[(int)eCfgDmgSttleFml.AddTE].asShort();
+            formula.DeadEnable = csvReader[(int)eCfgDmgSttleFml.IsDead].asByte() != 0;
+            m_dicFormula[csvReader[(int)eCfgDmgSttleFml.SettlementID].asUShort()] = formula;
         }
     }
 

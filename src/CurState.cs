@@ -1,5 +1,5 @@
 /// <summary>
-/// 界面管理器当前状态的类型(CUIManager.m_curState); 代码中还没有用到的成员.
+/// 界面管理器当前状态的类型(CUIManager.m_curState); 代码中没有按名字用到的成员.
 /// </summary>
 public enum CurState
 {

@@ -1,7 +1,7 @@
 // Replaces NGUI's UICamera (written from the game's calls): the interface camera and the object the
-// pointer is over. There is no touch screen here: Click, Press and Drag are how the start program
-// acts on an object, sending the same messages that NGUI sends to it and to all of its components
-// (UIEventListener, UIButton, UIToggle, UIDragScrollView and the game's own OnClick/OnPress/OnDrag).
+// pointer is over. There is no touch screen here: Click is how the start program taps an object,
+// sending the same messages that NGUI sends to it and to all of its components (UIEventListener,
+// UIButton, UIToggle and the game's own OnClick/OnPress).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,7 +9,7 @@ public class UICamera : MonoBehaviour
 {
     static List<UICamera> s_list = new List<UICamera>();
 
-    /// <summary>The object the pointer is over (the object last clicked, pressed or dragged).</summary>
+    /// <summary>The object the pointer is over (the object last clicked or pressed).</summary>
     public static GameObject hoveredObject;
 
     /// <summary>The camera of the first enabled UICamera.</summary>
@@ -57,22 +57,6 @@ public class UICamera : MonoBehaviour
         }
         hoveredObject = go;
         go.SendMessage("OnPress", pressed, SendMessageOptions.DontRequireReceiver);
-        return true;
-    }
-
-    /// <summary>
-    /// A drag on go by delta (pixels): sends OnDrag(delta) then OnDragEnd. This runs its
-    /// UIEventListener's onDrag and OnDragEndFun and moves the scroll view under a UIDragScrollView.
-    /// </summary>
-    public static bool Drag(GameObject go, Vector2 delta)
-    {
-        if (go == null || !go.activeInHierarchy)
-        {
-            return false;
-        }
-        hoveredObject = go;
-        go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
-        go.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
         return true;
     }
 }

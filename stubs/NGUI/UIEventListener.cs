@@ -1,5 +1,5 @@
 // Replaces NGUI's UIEventListener (written from the game's calls): a component that holds the
-// handlers of an object's clicks, presses and drags and runs them when UICamera sends the events.
+// handlers of an object's clicks, presses and drags and runs them when the object gets the events.
 using System;
 using UnityEngine;
 

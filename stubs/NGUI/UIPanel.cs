@@ -9,8 +9,6 @@ public class UIPanel : MonoBehaviour
     public enum RenderQueue
     {
         Automatic,
-        StartAt,
-        Explicit,
     }
 
     /// <summary>One side of the clip region: a point between the target's edges plus pixels.</summary>

@@ -120,11 +120,6 @@ public abstract class UITweener : MonoBehaviour
         Play(true);
     }
 
-    public void PlayReverse()
-    {
-        Play(false);
-    }
-
     /// <summary>Back to the start of the current direction, delay included.</summary>
     public void ResetToBeginning()
     {

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: Animation (legacy), AnimationState, AnimationClip, Animator and
 // AnimatorStateInfo, state only. There is no art here, so every clip is a blank one of length 0: a
 // state asked by name is made on demand, a played clip is over at once (IsPlaying is false and an
-// Animator's normalizedTime is 1), and the names, speeds and parameters the game sets are kept.
+// Animator's normalizedTime is 1), and the speeds and Animator states the game sets are kept.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,15 +17,12 @@ namespace UnityEngine
     {
         internal AnimationState(string name)
         {
-            this.name = name;
             clip = new AnimationClip();
             clip.name = name;
         }
 
-        public string name { get; set; }
         public AnimationClip clip { get; private set; }
         public float speed { get; set; } = 1f;
-        public float time { get; set; }
         public float length { get { return clip.length; } }
     }
 
@@ -34,7 +31,6 @@ namespace UnityEngine
         Dictionary<string, AnimationState> m_states = new Dictionary<string, AnimationState>();
 
         public AnimationClip clip { get; set; }
-        public bool isPlaying { get { return false; } }
 
         public AnimationState this[string name]
         {
@@ -51,7 +47,7 @@ namespace UnityEngine
         }
 
         public bool Play() { return clip != null; }
-        public bool Play(string animation) { this[animation].time = 0f; return true; }
+        public bool Play(string animation) { return this[animation] != null; }
         public void CrossFade(string animation) { Play(animation); }
         public AnimationState PlayQueued(string animation) { return this[animation]; }
         public bool IsPlaying(string name) { return false; }

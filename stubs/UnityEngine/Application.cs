@@ -30,8 +30,6 @@ namespace UnityEngine
             }
         }
 
-        public static string streamingAssetsPath { get { return Folder("StreamingAssets"); } }
-
         public static RuntimePlatform platform
         {
             get
@@ -42,7 +40,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The language of the user's culture (Unknown when it has none).</summary>
+        /// <summary>The language of the user's culture: Chinese (simplified or traditional), else Unknown.</summary>
         public static SystemLanguage systemLanguage
         {
             get
@@ -53,9 +51,7 @@ namespace UnityEngine
                     if (c.Name.Contains("Hant") || c.Name.EndsWith("TW") || c.Name.EndsWith("HK")) return SystemLanguage.ChineseTraditional;
                     return SystemLanguage.ChineseSimplified;
                 }
-                CultureInfo neutral = c.IsNeutralCulture ? c : c.Parent;
-                SystemLanguage lang;
-                return Enum.TryParse(neutral.EnglishName, out lang) ? lang : SystemLanguage.Unknown;
+                return SystemLanguage.Unknown;
             }
         }
 
@@ -63,7 +59,6 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; }
         public static bool runInBackground { get; set; }
 
-        public static void LoadLevel(string name) { EngineLoop.QueueSceneLoad(name); }
         public static AsyncOperation LoadLevelAsync(string levelName) { return EngineLoop.QueueSceneLoad(levelName); }
 
         /// <summary>Sends OnApplicationQuit to the running behaviours and sets EngineLoop.QuitRequested.</summary>
@@ -83,11 +78,8 @@ namespace UnityEngine
 
     public enum SystemLanguage
     {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English,
-        Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian = 18, Icelandic, Indonesian,
-        Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian,
-        SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese,
-        ChineseSimplified, ChineseTraditional, Unknown,
+        Chinese = 6,
+        ChineseSimplified = 40, ChineseTraditional, Unknown,
     }
 
     public static class Screen

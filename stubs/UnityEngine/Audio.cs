@@ -15,7 +15,6 @@ namespace UnityEngine
 
         public void Play() { m_isPlaying = clip != null; }
         public void Stop() { m_isPlaying = false; }
-        public void Pause() { m_isPlaying = false; }
         /// <summary>No sound here: a one-shot leaves no state.</summary>
         public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }

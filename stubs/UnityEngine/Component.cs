@@ -31,7 +31,6 @@ namespace UnityEngine
         public Renderer renderer { get { return m_gameObject.GetComponent<Renderer>(); } }
         public AudioSource audio { get { return m_gameObject.GetComponent<AudioSource>(); } }
 
-        public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
@@ -39,7 +38,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
 
         public void SendMessage(string methodName, SendMessageOptions options) { m_gameObject.SendMessage(methodName, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
 
         internal override void DestroyNow()
         {

@@ -93,6 +93,5 @@ namespace UnityEngine
         internal bool m_isDone;
 
         public bool isDone { get { return m_isDone; } }
-        public float progress { get { return m_isDone ? 1f : 0f; } }
     }
 }

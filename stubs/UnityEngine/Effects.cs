@@ -4,17 +4,13 @@ namespace UnityEngine
 {
     public sealed class ParticleSystem : Component
     {
-        bool m_isPlaying;
-
-        public bool isPlaying { get { return m_isPlaying; } }
-        public void Play() { m_isPlaying = true; }
-        public void Stop() { m_isPlaying = false; }
+        /// <summary>Nothing is shown here: playing and stopping leave no state.</summary>
+        public void Play() { }
+        public void Stop() { }
     }
 
     public sealed class NavMeshAgent : Behaviour
     {
-        Vector3 m_destination;
-
         public float speed { get; set; } = 3.5f;
         public ObstacleAvoidanceType obstacleAvoidanceType { get; set; }
         public float stoppingDistance { get; set; }
@@ -27,10 +23,9 @@ namespace UnityEngine
         /// <summary>There is no navigation mesh: no path, so nothing remains to walk.</summary>
         public float remainingDistance { get { return 0f; } }
 
-        /// <summary>There is no navigation mesh: the destination is kept, no path is found.</summary>
+        /// <summary>There is no navigation mesh: no path to the destination is found.</summary>
         public bool SetDestination(Vector3 target)
         {
-            m_destination = target;
             return false;
         }
 
@@ -45,10 +40,6 @@ namespace UnityEngine
     public enum ObstacleAvoidanceType
     {
         NoObstacleAvoidance = 0,
-        LowQualityObstacleAvoidance = 1,
-        MedQualityObstacleAvoidance = 2,
-        GoodQualityObstacleAvoidance = 3,
-        HighQualityObstacleAvoidance = 4,
     }
 
     public enum NavMeshPathStatus

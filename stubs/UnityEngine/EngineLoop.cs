@@ -5,19 +5,18 @@
 //       Time.timeScale for Time.deltaTime/Time.time; Time.realtimeSinceStartup advances unscaled):
 //       1. Time advances, Time.frameCount + 1
 //       2. Start for each enabled behaviour of an active object that has not started
-//       3. FixedUpdate, 4. Update, 5. due Invoke/InvokeRepeating calls,
+//       3. FixedUpdate, 4. Update, 5. due Invoke calls,
 //       6. coroutines whose wait is over (null, WaitForSeconds, WWW, AsyncOperation, a Coroutine),
 //       7. LateUpdate, 8. coroutines waiting for WaitForEndOfFrame,
-//       9. Destroy(obj[, t]) whose time has come, then a requested scene load (Application.LoadLevel*,
-//          SceneManager.LoadScene): every root not kept by DontDestroyOnLoad is destroyed.
+//       9. Destroy(obj[, t]) whose time has come, then a requested scene load
+//          (Application.LoadLevelAsync): every root not kept by DontDestroyOnLoad is destroyed.
 //   Awake and OnEnable are not frame steps: they run at once when a behaviour is added to an active
 //   object (AddComponent, Instantiate) or its object becomes active; OnDisable/OnDestroy likewise.
 //   UnityEngine.EngineLoop.QuitRequested  true once the game called Application.Quit (which first
 //       sends OnApplicationQuit to the running behaviours); the start program then stops stepping.
 //   An exception thrown by a script is printed to standard error and the frame goes on, as in Unity.
-// The device's part, also for the start program: Input.SetMousePosition, Input.SetMouseButton and
-// Input.SetKey (see Input.cs). Folders of the run (beside the assembly): Resources/ (Resources.Load),
-// Data/ (Application.dataPath), StreamingAssets/, persistent/ (Application.persistentDataPath, or the
+// There is no device (see Input.cs). Folders of the run (beside the assembly): Resources/
+// (Resources.Load), Data/ (Application.dataPath), persistent/ (Application.persistentDataPath, or the
 // folder in the environment variable GAME_PERSISTENT_PATH; PlayerPrefs.txt is kept there).
 using System;
 using System.Collections;
@@ -37,7 +36,6 @@ namespace UnityEngine
             public MonoBehaviour m_owner;
             public string m_method;
             public float m_time;
-            public float m_rate;
             public bool m_cancelled;
         }
 
@@ -135,13 +133,12 @@ namespace UnityEngine
         }
 
         // ---- Invoke ----
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
             InvokeCall call = new InvokeCall();
             call.m_owner = owner;
             call.m_method = method;
             call.m_time = Time.time + time;
-            call.m_rate = rate;
             s_invokes.Add(call);
         }
 
@@ -149,7 +146,7 @@ namespace UnityEngine
         {
             foreach (InvokeCall call in s_invokes)
             {
-                if (call.m_owner == (object)owner && (method == null || call.m_method == method)) call.m_cancelled = true;
+                if (call.m_owner == (object)owner && call.m_method == method) call.m_cancelled = true;
             }
         }
 
@@ -157,7 +154,7 @@ namespace UnityEngine
         {
             foreach (InvokeCall call in s_invokes)
             {
-                if (!call.m_cancelled && call.m_owner == (object)owner && (method == null || call.m_method == method)) return true;
+                if (!call.m_cancelled && call.m_owner == (object)owner && call.m_method == method) return true;
             }
             return false;
         }
@@ -172,8 +169,7 @@ namespace UnityEngine
                     call.m_cancelled = true;
                     continue;
                 }
-                if (call.m_rate > 0f) call.m_time += call.m_rate;
-                else call.m_cancelled = true;
+                call.m_cancelled = true;
                 if (!Lifecycle.CallByName(call.m_owner, call.m_method, null))
                 {
                     Debug.LogError("Trying to Invoke method: " + call.m_owner.GetType().Name + "." + call.m_method + " couldn't be called.");

@@ -15,8 +15,6 @@ namespace UnityEngine
         internal bool m_started;
         internal bool m_tornDown;
 
-        public static void print(object message) { Debug.Log(message); }
-
         // ---- coroutines ----
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -46,16 +44,12 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutines(this, c => c.m_routine == routine); }
-        public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutines(this, c => c == routine); }
         public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, c => c.m_methodName == methodName); }
         public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, c => true); }
 
         // ---- delayed calls ----
-        public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { EngineLoop.CancelInvokes(this, null); }
+        public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time); }
         public void CancelInvoke(string methodName) { EngineLoop.CancelInvokes(this, methodName); }
-        public bool IsInvoking() { return EngineLoop.IsInvoking(this, null); }
         public bool IsInvoking(string methodName) { return EngineLoop.IsInvoking(this, methodName); }
     }
 }

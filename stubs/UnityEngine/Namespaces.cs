@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine: the namespaces UnityEngine.UI, UnityEngine.Rendering and
-// UnityEngine.Internal, which game files name in using lines without using any of their types.
+// Stand-in for the Unity engine: the namespaces UnityEngine.UI, UnityEngine.Rendering,
+// UnityEngine.Internal and UnityEngine.SceneManagement, which game files name in using lines without
+// using any of their types.
 namespace UnityEngine.UI
 {
     internal static class NamespaceMarker { }
@@ -11,6 +12,11 @@ namespace UnityEngine.Rendering
 }
 
 namespace UnityEngine.Internal
+{
+    internal static class NamespaceMarker { }
+}
+
+namespace UnityEngine.SceneManagement
 {
     internal static class NamespaceMarker { }
 }

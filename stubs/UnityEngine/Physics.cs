@@ -8,12 +8,10 @@ namespace UnityEngine
     public struct Ray
     {
         Vector3 m_origin;
-        Vector3 m_direction;
 
-        public Ray(Vector3 origin, Vector3 direction) { m_origin = origin; m_direction = direction.normalized; }
+        public Ray(Vector3 origin, Vector3 direction) { m_origin = origin; }
 
         public Vector3 origin { get { return m_origin; } set { m_origin = value; } }
-        public Vector3 direction { get { return m_direction; } set { m_direction = value.normalized; } }
     }
 
     public struct RaycastHit

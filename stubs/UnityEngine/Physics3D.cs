@@ -9,8 +9,6 @@ namespace UnityEngine
     public class BoxCollider : Collider
     {
         public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
         public Vector3 size { get; set; } = Vector3.one;
     }
 
@@ -31,8 +29,5 @@ namespace UnityEngine
     public enum CollisionFlags
     {
         None = 0,
-        Sides = 1,
-        Above = 2,
-        Below = 4,
     }
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         Material[] m_materials = new Material[] { new Material() };
 
-        public bool enabled { get; set; } = true;
         public Material material { get { return m_materials[0]; } set { m_materials = new Material[] { value }; } }
         public Material sharedMaterial { get { return m_materials[0]; } set { m_materials = new Material[] { value }; } }
         public Material[] materials { get { return m_materials; } set { m_materials = value; } }

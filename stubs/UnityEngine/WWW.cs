@@ -41,6 +41,9 @@ namespace UnityEngine
             string path = url;
             if (path.StartsWith("jar:", StringComparison.OrdinalIgnoreCase)) path = path.Substring(4);
             if (path.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) path = path.Substring(7);
+            // A query (the game's ?t= cache breaker) is not part of the file's name.
+            int query = path.IndexOf('?');
+            if (query >= 0) path = path.Substring(0, query);
             path = Uri.UnescapeDataString(path);
             int bang = path.IndexOf("!/");
             if (bang >= 0) path = Path.Combine(path.Substring(0, bang), path.Substring(bang + 2));
