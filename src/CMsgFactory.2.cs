@@ -48,70 +48,70 @@ public partial class CMsgFactory
 		case eCampaignType.eCT_ARENA:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 5;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 5u;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_BOSSTOWER:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 6;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 6u;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_SPIRITWORLD:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 8;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 8u;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_FALLENNEST:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 9;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 9u;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_GOLDENLAND:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 10;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 10u;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_DEVIL:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 11;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 11u;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_ZOMBIE:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 12;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 12u;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_SKULL:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 13;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 13u;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_EXPEDITION:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 14;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 14u;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_FRESHENEMY:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 15;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 15u;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
@@ -132,56 +132,56 @@ public partial class CMsgFactory
 		case eCampaignType.eCT_BIGBOSS:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 16;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 16u;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_GUILDEXPLORE:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 17;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 17u;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_GUILDBOSS:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 18;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 18u;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_LIFEWELL:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 19;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 19u;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_TRAP:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 20;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 20u;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_STORM:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 21;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 21u;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_SKYCITY:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 22;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 22u;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;
 		case eCampaignType.eCT_PVP:
 			if (Single<CUIManager>.Instance.OpenHomeMenuID == 0u)
 			{
-				Single<CUIManager>.Instance.OpenHomeMenuID = 23;
+				Single<CUIManager>.Instance.OpenHomeMenuID = 23u;
 			}
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
 			break;

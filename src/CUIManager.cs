@@ -78,7 +78,7 @@ public class CUIManager
     LinkedList<BaseWindow> linkList = new LinkedList<BaseWindow>();
 
 	public eUIState cacheUIState;
-    public byte OpenHomeMenuID;
+    public uint OpenHomeMenuID;
     public List<byte> btNewTitleList = new List<byte>();
     #region//属性常量
     private string[] _propertyTextArray;
