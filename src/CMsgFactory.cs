@@ -144,6 +144,26 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_FACEBOOK_INFO: act.ShareInfo(Msg, true); break;
 			case eServerPrivate.MSG_MBC_ACK_FACEBOOK_BONUS: act.ShareBonus(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_UPDATE_FACEBOOK: act.ShareClick(Msg); break;
+
+			// ---- 主界面与通用界面: 背包, 体力, 购买次数, 玩家信息 ----
+
+			// ---- 关卡与战斗 ----
+
+			// ---- 其他副本 ----
+
+			// ---- 竞技与排行 ----
+
+			// ---- 角色养成 ----
+
+			// ---- 宠物 ----
+
+			// ---- 商店, 宝箱, 充值与 VIP ----
+
+			// ---- 活动, 任务与邮件 ----
+
+			// ---- 社交: 聊天, 好友, 公会 ----
+
+			// ---- SDK 回调 ----
 			}
 		}
 	}
