@@ -5,6 +5,8 @@
 //   type <path> <text>   sets the text of the object's UIInput
 //   screen               prints the active windows with their labels' text and sprites
 //   wait <seconds>       lets the game run
+//   send <object> <method> <text>
+//                        the host's UnitySendMessage: SendMessage on that object (the SDK's callbacks)
 //   quit
 // A path is below the popup parent that holds the windows (e.g. UI_Login/btn_register), or from a
 // root object. Nothing here does the game's work.
@@ -91,6 +93,15 @@ public class Player
                     Wait(FrameTime);
                     return "typed into " + words[1];
                 }
+            case "send":
+                {
+                    string[] parts = line.Trim().Split(new char[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
+                    GameObject go = parts.Length > 2 ? Find(parts[1]) : null;
+                    if (go == null) return "no object " + (parts.Length > 1 ? parts[1] : "");
+                    go.SendMessage(parts[2], parts.Length > 3 ? parts[3] : string.Empty, SendMessageOptions.RequireReceiver);
+                    Wait(FrameTime);
+                    return "sent " + parts[2] + " to " + parts[1];
+                }
             case "screen":
                 return Screen();
             case "wait":
@@ -100,7 +111,7 @@ public class Player
                 Application.Quit();
                 return string.Empty;
         }
-        return "commands: click <path>, type <path> <text>, screen, wait <seconds>, quit";
+        return "commands: click <path>, type <path> <text>, send <object> <method> <text>, screen, wait <seconds>, quit";
     }
 
     /// <summary>The active windows, each with the text of its active labels and its sprites.</summary>

@@ -164,6 +164,7 @@ public partial class CMsgFactory
 			// ---- 社交: 聊天, 好友, 公会 ----
 
 			// ---- SDK 回调 ----
+			case eServerPrivate.MSG_CBMH_IOS_CHECK_PAY: if (IOSIAPCallback.Instance != null) IOSIAPCallback.Instance.RemoveOrder(); break;
 			}
 		}
 	}

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: WWW, a download. "file://" (and Android's "jar:file://<package>!/<path>",
 // whose package is read as a folder) is read at once from disk; "http://" and "https://" are real
 // requests (GET, or POST when post data is given, with the given headers) that finish on a later frame.
+// This machine has no network: an address that is not on this machine fails at once with an error.
 using System;
 using System.Collections;
 using System.IO;
@@ -27,6 +28,13 @@ namespace UnityEngine
             m_url = url;
             if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
+                Uri uri;
+                if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || !uri.IsLoopback)
+                {
+                    m_error = "Cannot resolve destination host";
+                    m_isDone = true;
+                    return;
+                }
                 Task.Run(() => Request(postData, headers));
             }
             else
