@@ -45,7 +45,7 @@ public class LoginTests
 
     // LoginWindow reads the server list, connects to the chosen area and asks for the roles of the
     // typed account; the role-list reply goes through the dispatcher to CAccountData, which opens
-    // the role window, and the reply ends the wait.
+    // the role window.
     [Fact]
     public void LoginSendsRoleRequestAndRoleReplyOpensRoleWindow()
     {
@@ -65,11 +65,12 @@ public class LoginTests
             reply.PushU32(10001);
             reply.PushU16(0);
             server.Send(reply, m_Scene.m_Player);
+            // The role window, once open, asks for the city lord's data with a wait of its own.
+            Assert.Equal((ushort)eServerPrivate.MSG_CBMR_REQ_CITYMASTER_DATA, server.Read(m_Scene.m_Player).GetMsgType());
         }
 
         Assert.Equal(10001u, CAccountData.Instance.m_uiAccountID);
         Assert.Equal(new List<int> { 3 }, Single<CUIManager>.Instance.m_listLockId);
         Assert.Equal(eUIState.eUI_CreateRole, Single<CUIManager>.Instance.UIState);
-        Assert.False(GameMain.Instance.loadData.activeSelf);
     }
 }
