@@ -5,9 +5,10 @@ using Xunit;
 
 /// <summary>
 /// The game's first scene, built once per test run as the start builds it (the engine stand-in
-/// holds one scene per process), booted as the README's run boots it: the servers' stand-in
-/// serves the data, the game downloads its language and config tables and shows the notice, and
-/// its OK opens the login window. The tests then open their windows from there.
+/// holds one scene per process), and played as the README's run plays it: against the servers'
+/// stand-in, the commands of player/start-to-home.txt go from the splash (the language and config
+/// tables downloaded and loaded) through login and a new role to the home screen, which the tests
+/// start from.
 /// </summary>
 public class GameScene : IDisposable
 {
@@ -40,15 +41,11 @@ public class GameScene : IDisposable
 
         Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", dir);
         m_Player.Start(8180);
-        for (int i = 0; i < 600 && !Shown("UI_Version/btnOK"); i++) m_Player.Wait(0.1f);
-        m_Player.Do("click UI_Version/btnOK");
-        m_Player.Wait(0.5f);
-    }
-
-    bool Shown(string path)
-    {
-        UnityEngine.GameObject go = m_Player.Find(path);
-        return go != null && go.activeInHierarchy;
+        foreach (string line in File.ReadAllLines(Path.Combine(root, "player", "start-to-home.txt")))
+        {
+            if (line != "quit") m_Player.Do(line);
+        }
+        Assert.NotNull(HomeWindow.Instance);
     }
 
     public void Dispose()
