@@ -16,6 +16,10 @@ public class GameScene : IDisposable
 
     Process m_Server;
 
+    string[] m_Start;
+
+    string m_strServerIP;
+
     /// <summary>The project's root (the folder of Game.slnx) and the build's folder below a project.</summary>
     public static string Root(out string build)
     {
@@ -41,7 +45,31 @@ public class GameScene : IDisposable
 
         Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", dir);
         m_Player.Start(8180);
-        foreach (string line in File.ReadAllLines(Path.Combine(root, "player", "start-to-home.txt")))
+        m_Start = File.ReadAllLines(Path.Combine(root, "player", "start-to-home.txt"));
+        foreach (string line in m_Start)
+        {
+            if (line != "quit") m_Player.Do(line);
+        }
+        m_strServerIP = GameGlobal.ServerIP;
+        Assert.NotNull(HomeWindow.Instance);
+    }
+
+    /// <summary>
+    /// Back to the home screen, connected to the servers' stand-in: after a test that logged out or
+    /// talked to a server of its own, logs in again from a new login window as the start does.
+    /// </summary>
+    public void Home()
+    {
+        if (HomeWindow.Instance != null && GameMain.Instance.IsConnected && GameGlobal.ServerIP == m_strServerIP) return;
+        GameGlobal.ServerIP = m_strServerIP;
+        MGUtility.CloseConnected();
+        Single<CUIManager>.Instance.DesortyPopupUI(eUIState.eUI_Home, true);
+        Single<CUIManager>.Instance.DesortyPopupUI(eUIState.eUI_CreateRole, true);
+        Single<CUIManager>.Instance.DesortyPopupUI(eUIState.eUI_Login, true);
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Login;
+        m_Player.Wait(0.5f);
+        LoginWindow.Instance.bSendLogin = false;
+        foreach (string line in m_Start[Array.FindIndex(m_Start, l => l.StartsWith("type UI_Login"))..])
         {
             if (line != "quit") m_Player.Do(line);
         }
