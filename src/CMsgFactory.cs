@@ -158,6 +158,10 @@ public partial class CMsgFactory
 			// ---- 宠物 ----
 
 			// ---- 商店, 宝箱, 充值与 VIP ----
+			case eServerPrivate.MSG_SV2C_ACK_OPEN_SHOPMENU: OnOpenShopMenu(Msg); break;
+			case eServerPrivate.MSG_SV2C_ACK_BUY_ITEM: OnBuyShopItem(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_VIPSHOP_BUY: OnBuyVipShopItem(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_VIPLEVEL_BONUS: OnVipLevelBonus(Msg); break;
 
 			// ---- 活动, 任务与邮件 ----
 

@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using Xunit;
+
+[Collection("scene")]
+public class ShopTests
+{
+    GameScene m_Scene;
+
+    public ShopTests(GameScene scene)
+    {
+        m_Scene = scene;
+        GameConfig config = Single<GameConfig>.Instance;
+        if (config.GetItemInfo(101) == null) config.LoadItemInfo(Table("Item.txt"));
+        if (config.m_ShopItemInfoDic.Count == 0) config.LoadShopItemInfo(Table("ShopItem.xml"));
+        if (config.m_VipShopItemDic.Count == 0) config.LoadVipShopInfo(Table("VIPShopItem.txt"));
+    }
+
+    static string Table(string name)
+    {
+        string root = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(root, "Game.slnx"))) root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
+        return File.ReadAllText(Path.Combine(root, "data", "Android", name));
+    }
+
+    // A reply as the network hands it on: the dispatcher reads it on the next fixed update.
+    void Reply(CMsgPacket reply)
+    {
+        CMsg msg = new CMsg(reply.m_Buffer, (int)reply.GetLength(), 0);
+        msg.SetOffset(12);
+        Single<CNetwork>.Instance.DebugLocalMessage(msg);
+        m_Scene.m_Player.Wait(0.1f);
+    }
+
+    // The gold shop's menu puts its package in the account; buying place 0 takes the coins the reply names,
+    // puts the goods in the bag and marks the place bought.
+    [Fact]
+    public void ShopMenuAndPurchaseChangeCoinsBagAndBoughtFlags()
+    {
+        CAccountData account = Single<CAccountData>.Instance;
+        account.m_ShopInfoArray[(int)eShopType.eST_GoldShop] = new CShopInfo();
+        account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] = 50000;
+        ushort before = account.GetItemCount(101);
+
+        CMsgPacket menu = new CMsgPacket(eServerPrivate.MSG_SV2C_ACK_OPEN_SHOPMENU);
+        menu.PushU16(8); menu.PushU16(1); menu.PushU32(0);
+        menu.PushU16(1); menu.PushU8(6);
+        menu.PushU16(1); menu.PushU16(101); menu.PushU16(0);
+        Reply(menu);
+        Assert.Equal(1, account.m_ShopInfoArray[(int)eShopType.eST_GoldShop].usCurPackageID);
+        Assert.Equal(0u, account.m_ShopBuyStateDic[8]);
+
+        CMsgPacket buy = new CMsgPacket(eServerPrivate.MSG_SV2C_ACK_BUY_ITEM);
+        buy.PushU16(8); buy.PushU32(1); buy.PushU8(0); buy.PushU32(2000); buy.PushU16(101); buy.PushU16(5);
+        Reply(buy);
+        Assert.Equal(48000u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.Equal(before + 5, account.GetItemCount(101));
+        Assert.Equal(1u, account.m_ShopBuyStateDic[8]);
+    }
+
+    // A VIP shop purchase counts today's purchases of the item (its price tier) and spends the gems.
+    [Fact]
+    public void VipShopPurchaseCountsTodaysBuysAndSpendsGems()
+    {
+        CAccountData account = Single<CAccountData>.Instance;
+        account.m_VipShopSoldMap.Remove(111);
+        account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = 1000;
+
+        CMsgPacket buy = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_VIPSHOP_BUY);
+        buy.PushU16(111); buy.PushU16(1); buy.PushU32(20); buy.PushU16(1);
+        Reply(buy);
+        Assert.Equal(1, account.GetVipShopSoldInfo(111));
+        Assert.Equal(980u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+    }
+
+    // The VIP tier gift adds its bonus to the account and marks the tier's key claimed.
+    [Fact]
+    public void VipLevelBonusAddsGemsAndMarksTheTierClaimed()
+    {
+        CAccountData account = Single<CAccountData>.Instance;
+        account.SetBonusState(eRewardActivityType.eRAT_VIP, 0);
+        account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = 1000;
+
+        CMsgPacket bonus = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_VIPLEVEL_BONUS);
+        bonus.PushU8(1); bonus.PushU32(0); bonus.PushU32(100); bonus.PushU16(0); bonus.PushU32(2);
+        Reply(bonus);
+        Assert.Equal(1100u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        Assert.True(account.GetBonusState(eRewardActivityType.eRAT_VIP, 1));
+        Assert.False(account.GetBonusState(eRewardActivityType.eRAT_VIP, 2));
+    }
+}
