@@ -118,4 +118,21 @@ public partial class CMsgFactory
 			RewardActivity_VIP.Instance.updateItem(btIndex);
 		}
 	}
+
+	/// <summary>
+	/// 魂匣回复 (同小宝箱): 今日免费次数, 总次数, 距下次免费的秒数, 抽到的物品 (u16 数量, 每项物品ID, 数量).
+	/// </summary>
+	public void OnPetSoulBox(CMsg Msg)
+	{
+		SMsgGiftBox sMsgGiftBox = new SMsgGiftBox(Msg);
+		Single<CAccountData>.Instance.HunxiaBox.ucCounts = sMsgGiftBox.ucCounts;
+		Single<CAccountData>.Instance.HunxiaBox.ucTotal = sMsgGiftBox.ucTotal;
+		Single<CAccountData>.Instance.HunxiaBox.fTimeup = Time.realtimeSinceStartup + (float)sMsgGiftBox.uiTime;
+		if (StorehouseView.Instance != null)
+		{
+			StorehouseView.Instance.RefreshPlayerInfo();
+			StorehouseView.Instance.LoadVipView((float)sMsgGiftBox.uiTime);
+			StorehouseView.Instance.InitAwarData(sMsgGiftBox);
+		}
+	}
 }

@@ -162,6 +162,7 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_SV2C_ACK_BUY_ITEM: OnBuyShopItem(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_VIPSHOP_BUY: OnBuyVipShopItem(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_VIPLEVEL_BONUS: OnVipLevelBonus(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_PET_SOULBOX: OnPetSoulBox(Msg); break;
 
 			// ---- 活动, 任务与邮件 ----
 

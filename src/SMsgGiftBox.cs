@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// 礼包开启结果: 今日次数、总次数、免费剩余秒数和获得的道具.
+/// 礼包开启结果: 今日次数、总次数、免费剩余秒数和获得的道具 (读出时加入背包).
 /// </summary>
 public class SMsgGiftBox
 {
@@ -22,6 +22,8 @@ public class SMsgGiftBox
         {
             SItemCountInfo item = new SItemCountInfo();
             Msg.Deserialize(ref item.usItemId).Deserialize(ref item.usCount);
+            // The drawn items go into the bag; StorehouseView pops their names once the award view has shown them.
+            Single<CAccountData>.Instance.AddItem(item.usItemId, item.usCount, true, true);
             list.Add(item);
         }
     }

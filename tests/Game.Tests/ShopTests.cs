@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 [Collection("scene")]
@@ -87,5 +88,21 @@ public class ShopTests
         Assert.Equal(1100u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
         Assert.True(account.GetBonusState(eRewardActivityType.eRAT_VIP, 1));
         Assert.False(account.GetBonusState(eRewardActivityType.eRAT_VIP, 2));
+    }
+
+    // A pet soul box draw puts the drawn souls in the bag and starts the box's free-draw timer.
+    [Fact]
+    public void PetSoulBoxDrawFillsBagAndStartsFreeDrawTimer()
+    {
+        CAccountData account = Single<CAccountData>.Instance;
+        ushort before = account.GetItemCount(131);
+
+        CMsgPacket draw = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_PET_SOULBOX);
+        draw.PushU8(0); draw.PushU8(1); draw.PushU32(600);
+        draw.PushU16(1); draw.PushU16(131); draw.PushU16(5);
+        Reply(draw);
+        Assert.Equal(before + 5, account.GetItemCount(131));
+        Assert.Equal(1, account.HunxiaBox.ucTotal);
+        Assert.InRange(account.HunxiaBox.fTimeup - Time.realtimeSinceStartup, 590f, 600f);
     }
 }
