@@ -135,4 +135,60 @@ public partial class CMsgFactory
 			StorehouseView.Instance.InitAwarData(sMsgGiftBox);
 		}
 	}
+
+	/// <summary>
+	/// 公会探险商店回复: 货物 (u16 数量, 每项 u16 物品ID, u16 库存); 价格取自 Guildpricelist.txt. 商店界面在探险页时显示.
+	/// </summary>
+	public void OnOpenExploreShop(CMsg Msg)
+	{
+		StoreWindow window = StoreWindow.Instance;
+		if (window != null && (window.shopType != eShopType.eST_GuildShop || window.currentGuildShopType != StoreWindow.eGuildShopType.explore))
+		{
+			window = null;
+		}
+		if (window != null)
+		{
+			window.clearChild();
+		}
+		ushort usCount = Msg.PopU16();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			SItemCountInfo info = default(SItemCountInfo);
+			info.usItemId = Msg.PopU16();
+			info.usCount = Msg.PopU16();
+			if (window != null)
+			{
+				window.showShopItem(info, CAccountData.eCoinType.eCT_GuildActivity);
+			}
+		}
+	}
+
+	/// <summary>
+	/// 公会探险商店购买回复: 物品ID, 买到的数量, 剩余库存, 花费的公会活跃.
+	/// </summary>
+	public void OnBuyExploreShop(CMsg Msg)
+	{
+		ushort usItemID = Msg.PopU16();
+		ushort usNum = Msg.PopU16();
+		ushort usStock = Msg.PopU16();
+		uint uiCost = Msg.PopU32();
+		CAccountData account = Single<CAccountData>.Instance;
+		account.ChangeItem(CAccountData.eCoinType.eCT_GuildActivity, -(int)uiCost);
+		account.AddItem(usItemID, usNum, true, true);
+		if (StoreCommonInfo.Instance != null)
+		{
+			StoreCommonInfo.Instance.gameObject.SetActive(false);
+		}
+		if (StoreWindow.Instance != null)
+		{
+			Transform row = StoreWindow.Instance.grid.transform.Find(usItemID.ToString());
+			CItem item = Single<GameConfig>.Instance.GetItemInfo(usItemID);
+			if (row != null && item != null)
+			{
+				row.GetComponent<ShopItem>().SetItemInfo(item, CAccountData.eCoinType.eCT_GuildActivity, (uint)usStock);
+			}
+			StoreWindow.Instance.RefreshPlayerInfo();
+		}
+		account.PopUpAddItemMsg();
+	}
 }

@@ -163,6 +163,8 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_VIPSHOP_BUY: OnBuyVipShopItem(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_VIPLEVEL_BONUS: OnVipLevelBonus(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_PET_SOULBOX: OnPetSoulBox(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_OPEN_EXPLORE_SHOP: OnOpenExploreShop(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_BUY_EXPLORE_SHOP: OnBuyExploreShop(Msg); break;
 
 			// ---- 活动, 任务与邮件 ----
 

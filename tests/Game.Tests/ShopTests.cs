@@ -59,6 +59,21 @@ public class ShopTests
         Assert.Equal(1u, account.m_ShopBuyStateDic[8]);
     }
 
+    // A guild explore shop purchase spends guild activity and fills the bag.
+    [Fact]
+    public void ExploreShopPurchaseSpendsGuildActivity()
+    {
+        CAccountData account = Single<CAccountData>.Instance;
+        account.m_CoinArray[(int)CAccountData.eCoinType.eCT_GuildActivity] = 500;
+        ushort before = account.GetItemCount(106);
+
+        CMsgPacket buy = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_BUY_EXPLORE_SHOP);
+        buy.PushU16(106); buy.PushU16(1); buy.PushU16(2); buy.PushU32(200);
+        Reply(buy);
+        Assert.Equal(300u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_GuildActivity]);
+        Assert.Equal(before + 1, account.GetItemCount(106));
+    }
+
     // A VIP shop purchase counts today's purchases of the item (its price tier) and spends the gems.
     [Fact]
     public void VipShopPurchaseCountsTodaysBuysAndSpendsGems()
