@@ -120,4 +120,30 @@ public class ShopTests
         Assert.Equal(1, account.HunxiaBox.ucTotal);
         Assert.InRange(account.HunxiaBox.fTimeup - Time.realtimeSinceStartup, 590f, 600f);
     }
+
+    // A recharge pack goes to the SDK's doPay with its id and price (gems / 10); billing has no device, so
+    // the purchase stays unpaid and no gems are credited.
+    [Fact]
+    public void RechargePackGoesToDoPayAndCreditsNothing()
+    {
+        GameConfig config = Single<GameConfig>.Instance;
+        // Pay.txt's first pack as GameConfig.LoadPayInfo keeps it (its loader is internal to the game).
+        SPay pack = new SPay { ID = 1, btPayLevel = 1, usChannelID = 2, MoneyCost = 600, DiamondGet = 60, pictureID = "pay_1" };
+        if (config.m_payList.Count == 0) config.m_payList.Add(pack);
+        CAccountData account = Single<CAccountData>.Instance;
+        account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = 1000;
+
+        GameObject go = new GameObject("pack");
+        go.AddComponent<UISprite>();
+        go.AddComponent<PayItem>().m_Info = pack;
+        go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        m_Scene.m_Player.Wait(0.1f);
+        UnityEngine.Object.Destroy(go);
+
+        SDKManager sdk = GameMain.GetSDKManager();
+        Assert.Equal(1, sdk.G_indexID);
+        Assert.Equal(6, sdk.G_Price);
+        Assert.StartsWith("1_", sdk.G_appExt);
+        Assert.Equal(1000u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+    }
 }
