@@ -55,6 +55,12 @@ public class UICamera : MonoBehaviour
         {
             return false;
         }
+        // A disabled collider takes no touch (the game greys a button out by turning its collider off).
+        Collider collider = go.GetComponent<Collider>();
+        if (collider != null && !collider.enabled)
+        {
+            return false;
+        }
         hoveredObject = go;
         go.SendMessage("OnPress", pressed, SendMessageOptions.DontRequireReceiver);
         return true;
