@@ -158,6 +158,13 @@ public partial class CMsgFactory
 			// ---- 宠物 ----
 
 			// ---- 商店, 宝箱, 充值与 VIP ----
+			case eServerPrivate.MSG_SV2C_ACK_OPEN_SHOPMENU: OnOpenShopMenu(Msg); break;
+			case eServerPrivate.MSG_SV2C_ACK_BUY_ITEM: OnBuyShopItem(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_VIPSHOP_BUY: OnBuyVipShopItem(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_VIPLEVEL_BONUS: OnVipLevelBonus(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_PET_SOULBOX: OnPetSoulBox(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_OPEN_EXPLORE_SHOP: OnOpenExploreShop(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_BUY_EXPLORE_SHOP: OnBuyExploreShop(Msg); break;
 
 			// ---- 活动, 任务与邮件 ----
 
