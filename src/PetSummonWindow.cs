@@ -88,6 +88,10 @@ public class PetSummonWindow : BaseWindow
 
 	private void initPetStar(byte starVal)
 	{
+		for (int i = 0; i < this.petStarArray.Length; i++)
+		{
+			this.petStarArray[i].spriteName = i < starVal ? "star0" : "star1";
+		}
 	}
 
 	private void OnClosePetInfoEvent(GameObject obj)

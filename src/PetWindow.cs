@@ -25,6 +25,10 @@ public class PetWindow : BaseWindow
     /// </summary>
     public PetSkillSub m_rootSubSkill;
     public GameObject m_btnClose;
+    /// <summary>
+    /// 打开出战宠物窗口
+    /// </summary>
+    public GameObject m_btnGoBattle;
 
     /// <summary>
     /// 当前选中的宠物
@@ -49,6 +53,16 @@ public class PetWindow : BaseWindow
                 HomeWindow.Instance.OpenActionLockRoot();
             }
             gameObject.SetActive(false);
+        };
+        UIEventListener.Get(m_btnGoBattle).onClick = (go) =>
+        {
+            LevelMusicManager.instance.PlayMusic(0, false, MusicTag.button);
+            Single<CUIManager>.Instance.UIState = eUIState.eUI_PetGoBattle;
+            if (PetGoBattle.Instance != null)
+            {
+                int count = 0;
+                PetGoBattle.Instance.UpDatePet(ref count);
+            }
         };
         // 格子名是按状态排序的数字
         m_gridPet.onCustomSort = new Comparison<Transform>(new SortByGameObjName().Compare);

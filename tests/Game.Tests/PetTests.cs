@@ -1,0 +1,175 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("scene")]
+public class PetTests : IDisposable
+{
+    GameScene m_Scene;
+
+    public PetTests(GameScene scene)
+    {
+        m_Scene = scene;
+    }
+
+    // The windows these tests opened are closed again, and no wait is left, for the tests that
+    // share the scene.
+    public void Dispose()
+    {
+        foreach (eUIState state in new eUIState[] { eUIState.eUI_PetSummon, eUIState.eUI_PetLvItem, eUIState.eUI_PetGoBattle,
+            eUIState.eUI_Pet, eUIState.eUI_Message, eUIState.eUI_Home })
+        {
+            Single<CUIManager>.Instance.DesortyPopupUI(state, true);
+        }
+        CMsgPacket.LockTimeStop();
+        GameMain.Instance.loadData.SetActive(false);
+        // the atlases made below go too, as the scene had none (the boot's downloads fail)
+        if (m_Icons != null)
+        {
+            UnityEngine.Object.DestroyImmediate(m_Icons.gameObject);
+            typeof(IConManager).GetProperty("Instance").GetSetMethod(true).Invoke(null, new object[] { null });
+        }
+    }
+
+    IConManager m_Icons;
+
+    static string Root()
+    {
+        string root = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(root, "Game.slnx"))) root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
+        return root;
+    }
+
+    static string Data(string name)
+    {
+        return File.ReadAllText(Path.Combine(Root(), "data", "Android", name));
+    }
+
+    // The first reply that stubs/GameServer/replies.txt writes for the request, as the stand-in
+    // sends it: 12-byte header (length, extra, type, id), then the typed values.
+    static CMsg ScriptReply(string request)
+    {
+        string entry = null;
+        foreach (string raw in File.ReadAllLines(Path.Combine(Root(), "stubs", "GameServer", "replies.txt")))
+        {
+            string line = raw.Split('#')[0];
+            if (line.Trim().Length == 0) continue;
+            if (entry != null && char.IsWhiteSpace(line[0])) entry += " " + line.Trim();
+            else if (entry != null) break;
+            else if (line.StartsWith(request + " ")) entry = line.Trim();
+        }
+        string[] tokens = entry.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        MemoryStream body = new MemoryStream();
+        BinaryWriter w = new BinaryWriter(body);
+        byte extra = 0;
+        uint id = 0;
+        for (int i = 3; i < tokens.Length; i++)
+        {
+            string[] kv = tokens[i].Split(':');
+            if (kv.Length == 1) { extra = byte.Parse(kv[0]); continue; }
+            switch (kv[0])
+            {
+                case "id": id = uint.Parse(kv[1]); break;
+                case "u8": w.Write(byte.Parse(kv[1])); break;
+                case "u16": w.Write(ushort.Parse(kv[1])); break;
+                case "u32": w.Write(uint.Parse(kv[1])); break;
+                case "u64": w.Write(ulong.Parse(kv[1])); break;
+                case "f32": w.Write(float.Parse(kv[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+                case "str":
+                    byte[] text = System.Text.Encoding.UTF8.GetBytes(kv[1].Trim('"'));
+                    w.Write((ushort)text.Length);
+                    w.Write(text);
+                    break;
+            }
+        }
+        byte[] msg = new byte[12 + body.Length];
+        BitConverter.GetBytes((uint)msg.Length).CopyTo(msg, 0);
+        msg[5] = extra;
+        BitConverter.GetBytes((ushort)(eServerPrivate)Enum.Parse(typeof(eServerPrivate), tokens[2])).CopyTo(msg, 6);
+        BitConverter.GetBytes(id).CopyTo(msg, 8);
+        body.ToArray().CopyTo(msg, 12);
+        return new CMsg(msg);
+    }
+
+    // The reply goes through the dispatcher on the next frames, as a reply from the server does.
+    void Reply(string request)
+    {
+        Single<CNetwork>.Instance.DebugLocalMessage(ScriptReply(request));
+        m_Scene.m_Player.Wait(0.2f);
+    }
+
+    // The tables that the pet windows read, the role data reply (the Fox owned, soul stones, pills
+    // and talent fruit in the bag), the home screen, and the pet window opened from its home button.
+    void OpenPets()
+    {
+        GameConfig config = Single<GameConfig>.Instance;
+        Language.DoSwitch(LanguageCode.EN, Data("HintEN.txt"));
+        config.m_CItemDic.Clear();
+        config.LoadItemInfo(Data("Item.txt"));
+        config.PetInfoDic.Clear();
+        Single<CPetInfoConfig>.Instance.LoadCPetInfoConfig(Data("PetInfo.txt"));
+        config.PetAttributeDic.Clear();
+        Single<CPetAttributeConfig>.Instance.LoadCPetAttributeConfig(Data("PetAttribute.txt"));
+        Single<CSkillManager>.Instance.LoadConfig2(Data("Skill.xml"));
+        config.m_IconInfoDic.Clear();
+        config.LoadLevelLock(Data("LevelLock.xml"));
+        config.m_CFashionDic.Clear();
+        config.LoadFashionInfo(Data("Fashion.txt"));
+        config.m_HeroInfoDic.Clear();
+        config.LoadHeroInfo(Data("Hero.txt"));
+        Single<GuideManager>.Instance.guideAssembleList = null;
+        Single<GuideManager>.Instance.LoadGuideInfo(Data("Guide.xml"));
+
+        // the icon atlases that the language bundle brings (IConManagerEN.unity3d)
+        if (IConManager.Instance == null)
+        {
+            m_Icons = new GameObject("IConManager").AddComponent<IConManager>();
+            m_Icons.ItemAtlas = m_Icons.gameObject.AddComponent<UIAtlas>();
+            m_Icons.UIAtlas = m_Icons.ItemAtlas;
+            m_Icons.LanguagAtlas = m_Icons.ItemAtlas;
+        }
+        Reply("MSG_CBMD_REQ_SELECTROLE");
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
+        m_Scene.m_Player.Wait(0.2f);
+        // the home screen's own requests are taken as answered: a wait from here on is the pets'
+        CMsgPacket.LockTimeStop();
+        GameMain.Instance.loadData.SetActive(false);
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_chongwu");
+        m_Scene.m_Player.Wait(0.1f);
+    }
+
+    // Roster: owned, callable and locked pets are listed by state; a pet whose soul stones are short
+    // is refused with the code's message; calling the Owl sends the request, and its reply adds the
+    // pet, takes the stones and shows the summon result.
+    [Fact]
+    public void RosterCallsPetFromItsSoulStones()
+    {
+        OpenPets();
+        Transform grid = PetWindow.Instance.m_gridPet.transform;
+        Assert.NotNull(grid.Find("1003001"));
+        Assert.NotNull(grid.Find("3011"));
+        Assert.NotNull(grid.Find("10003021"));
+
+        m_Scene.m_Player.Do("click UI_PetWindow/m_gridPet/10003021");
+        Assert.Equal("Wolf", PetWindow.Instance.m_lbPetName.text);
+        m_Scene.m_Player.Do("click UI_PetWindow/m_rootAttribute/m_btnActive");
+        Assert.Contains("Not enough materials.", m_Scene.m_Player.Screen());
+        Assert.False(GameMain.Instance.loadData.activeSelf);
+
+        m_Scene.m_Player.Do("click UI_PetWindow/m_gridPet/3011");
+        Assert.Equal("10/10", PetWindow.Instance.m_rootAttribute.m_lbSoul.text);
+        m_Scene.m_Player.Do("click UI_PetWindow/m_rootAttribute/m_btnActive");
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+
+        Reply("MSG_C2SV_REQ_ADD_PET");
+
+        Assert.False(GameMain.Instance.loadData.activeSelf);
+        Assert.True(Single<CAccountData>.Instance.m_PetDataDic.ContainsKey(3011));
+        Assert.Equal(0, Single<CAccountData>.Instance.GetItemCount(3111));
+        Assert.NotNull(grid.Find("1003011"));
+        Assert.Equal("Star up", PetWindow.Instance.m_rootAttribute.m_lbActive.text);
+        Assert.Equal("star0", PetSummonWindow.Instance.petStarArray[0].spriteName);
+        Assert.Equal("star1", PetSummonWindow.Instance.petStarArray[1].spriteName);
+    }
+}
