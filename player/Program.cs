@@ -2,6 +2,7 @@
 // engine stand-in's frame loop at 30 frames a second, and takes the device's input as typed
 // commands on standard input:
 //   click <path>         a tap on the object (its UIEventListener, UIButton, UIToggle, OnClick)
+//   press <path> <sec>   holds the object pressed for the seconds, then lets it go (OnPress)
 //   type <path> <text>   sets the text of the object's UIInput
 //   screen               prints the active windows with their labels' text and sprites
 //   wait <seconds>       lets the game run
@@ -81,6 +82,16 @@ public class Player
                     bool done = UICamera.Click(go);
                     Wait(FrameTime);
                     return done ? "clicked " + words[1] : words[1] + " is not active";
+                }
+            case "press":
+                {
+                    GameObject go = words.Length > 1 ? Find(words[1]) : null;
+                    if (go == null) return "no object " + (words.Length > 1 ? words[1] : "");
+                    if (!UICamera.Press(go, true)) return words[1] + " is not active";
+                    Wait(words.Length > 2 ? float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture) : 1f);
+                    UICamera.Press(go, false);
+                    Wait(FrameTime);
+                    return "pressed " + words[1];
                 }
             case "type":
                 {

@@ -172,4 +172,39 @@ public class PetTests : IDisposable
         Assert.Equal("star0", PetSummonWindow.Instance.petStarArray[0].spriteName);
         Assert.Equal("star1", PetSummonWindow.Instance.petStarArray[1].spriteName);
     }
+
+    // Level, promote and talent: holding a pill feeds the chosen pet (the role above its level) and
+    // the reply raises its level and takes the pill; a talent raise costs gold and fruit and is
+    // refused when the fruit is short; with every talent at its top the pet is promoted.
+    [Fact]
+    public void PillRaisesLevelAndTalentsLeadToPromote()
+    {
+        OpenPets();
+        Single<CAccountData>.Instance.m_ucLevel = 10;
+        m_Scene.m_Player.Do("click UI_PetWindow/m_gridPet/1003001");
+        m_Scene.m_Player.Do("click UI_PetWindow/m_rootAttribute/m_btnLevelUp");
+        m_Scene.m_Player.Do("click PetLvUp/m_gridPet/m_petLvItem(Clone)/OnclickObj");
+        m_Scene.m_Player.Do("press PetLvUp/m_gridCL/m_cailiaoObj0 0.5");
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply("MSG_BM_REQ_USE_PETPILL");
+        CPetData fox = Single<CAccountData>.Instance.GetPetData(3001);
+        Assert.Equal(2, fox.btLevel);
+        Assert.Equal(9, Single<CAccountData>.Instance.GetItemCount(3201));
+        Assert.Equal("2", PetLvUp.Instance.m_gridPet.transform.GetChild(0).GetComponent<PetLvItem>().m_lvText.text);
+        m_Scene.m_Player.Do("click PetLvUp/m_closeBtn");
+
+        m_Scene.m_Player.Do("click UI_PetWindow/m_rootAptitude/m_btnDevelop");
+        Reply("MSG_CBM_REQ_PET_TALENT_UP");
+        Assert.Equal(30000u, Single<CAccountData>.Instance.m_CoinArray[0]);
+        Assert.Equal(0, Single<CAccountData>.Instance.GetItemCount(3401));
+        Assert.Contains("150/150", m_Scene.m_Player.Screen());
+        m_Scene.m_Player.Do("click UI_PetWindow/m_rootAptitude/m_btnDevelop");
+        Assert.Contains("Not enough materials.", m_Scene.m_Player.Screen());
+        Assert.False(GameMain.Instance.loadData.activeSelf);
+
+        m_Scene.m_Player.Do("click UI_PetWindow/m_rootAptitude/m_btnPromote");
+        Reply("MSG_CBM_REQ_PET_PROMOTE");
+        Assert.Equal(2, Single<CAccountData>.Instance.GetPetData(3001).btQuality);
+        Assert.Contains("150/300", m_Scene.m_Player.Screen());
+    }
 }
