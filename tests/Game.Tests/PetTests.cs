@@ -207,4 +207,45 @@ public class PetTests : IDisposable
         Assert.Equal(2, Single<CAccountData>.Instance.GetPetData(3001).btQuality);
         Assert.Contains("150/300", m_Scene.m_Player.Screen());
     }
+
+    // Pet skills: a book from the bag, chosen in the sub panel, is learnt by the request whose reply
+    // adds the passive and takes the book; the same book again is refused with the code's message.
+    [Fact]
+    public void SkillBookTeachesPassiveOnceThenIsRefused()
+    {
+        OpenPets();
+        m_Scene.m_Player.Do("click UI_PetWindow/m_gridPet/1003001");
+        m_Scene.m_Player.Do("click UI_PetWindow/m_rootSkill/m_rootBook/m_spBookQuality");
+        m_Scene.m_Player.Do("click UI_PetWindow/m_rootSubSkill/m_rootBook/m_gridBook/m_preBookItem(Clone)/m_btnUse");
+        Assert.Equal(3301, PetSkillRoot.Instance.m_SelectBook.uiID);
+        m_Scene.m_Player.Do("click UI_PetWindow/m_rootSkill/m_rootBook/m_btnLearn");
+        Reply("MSG_CBM_REQ_CHANGE_PET_PASSIVE_SKILL");
+        Assert.Equal(5102, Single<CAccountData>.Instance.GetPetData(3001).usSkillArray[3]);
+        Assert.Equal(1, Single<CAccountData>.Instance.GetItemCount(3301));
+        Assert.Equal("skill_5102", PetSkillRoot.Instance.m_PetSkillList[1].m_spIcon.spriteName);
+
+        m_Scene.m_Player.Do("click UI_PetWindow/m_rootSkill/m_rootBook/m_spBookQuality");
+        m_Scene.m_Player.Do("click UI_PetWindow/m_rootSubSkill/m_rootBook/m_gridBook/m_preBookItem(Clone)/m_btnUse");
+        m_Scene.m_Player.Do("click UI_PetWindow/m_rootSkill/m_rootBook/m_btnLearn");
+        Assert.Contains("The pet knows this skill already.", m_Scene.m_Player.Screen());
+        Assert.False(GameMain.Instance.loadData.activeSelf);
+    }
+
+    // Pet lock: a passive is marked in the lock panel (one lock stone each), the save sends the
+    // locked slots, and the reply's lock bits show the lock on the skill.
+    [Fact]
+    public void LockPanelLocksPassiveSlot()
+    {
+        OpenPets();
+        m_Scene.m_Player.Do("click UI_PetWindow/m_gridPet/1003001");
+        m_Scene.m_Player.Do("click UI_PetWindow/m_rootSkill/m_btnLock");
+        m_Scene.m_Player.Do("click UI_PetWindow/m_rootSubSkill/m_rootPassive/m_gridLock/m_preLockItem(Clone)/m_spBtnLock");
+        Assert.Equal("1/1", PetSkillSub.Instance.m_lbLockCount.text);
+        m_Scene.m_Player.Do("click UI_PetWindow/m_rootSubSkill/m_rootPassive/m_btnLock");
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply("MSG_CBM_REQ_LOCK_PET_PASSIVE_SKILL");
+        Assert.Equal(4u, Single<CAccountData>.Instance.GetPetData(3001).uiState);
+        Assert.Equal(new byte[] { 2 }, PetSkillRoot.Instance.m_LockIDList.ToArray());
+        Assert.True(PetSkillRoot.Instance.m_PetSkillList[0].m_goLock.activeSelf);
+    }
 }
