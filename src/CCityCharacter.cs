@@ -1521,12 +1521,12 @@ public class CCityCharacter
     {
         AsyncLoadPets LoadPets = loader as AsyncLoadPets;
         Pets pets = GmObj.AddComponent<Pets>();
-        CPetsData petData = (CPetsData)LoadPets.Info;
-        pets.btPetLevel = petData.btPetLv;
+        CPetData petData = (CPetData)LoadPets.Info;
+        pets.btPetLevel = petData.btLevel;
         pets.transform.position = LoadPets.Position;
         for (int i = 0; i < 10; i++)
         {
-            pets.m_skillVec[i] = petData.PetSkillArray[i];
+            pets.m_skillVec[i] = petData.usSkillArray[i];
         }
         pets.InitPets(petData.usPetID, gameObject.transform, true);
 

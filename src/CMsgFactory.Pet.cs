@@ -61,4 +61,43 @@ public partial class CMsgFactory
 			PetWindow.Instance.RefreshUI();
 		}
 	}
+
+	/// <summary>
+	/// 宠物出战返回: extra 为 1 上阵, 0 下阵; 宠物ID. 刷新出战界面, 主界面的宠物和主城里跟随主角的宠物
+	/// </summary>
+	public void OnChangePet(CMsg Msg)
+	{
+		ushort usPetID = Msg.PopU16();
+		CAccountData account = Single<CAccountData>.Instance;
+		if (Msg.GetMsgExtra() == 1)
+		{
+			if (!account.currentPetID.Contains(usPetID))
+			{
+				account.currentPetID.Add(usPetID);
+			}
+		}
+		else
+		{
+			account.currentPetID.Remove(usPetID);
+		}
+		if (PetGoBattle.Instance != null)
+		{
+			int count = 0;
+			PetGoBattle.Instance.UpDatePet(ref count);
+		}
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.InitPet();
+		}
+		CCityCharacter mainRole = Single<CCityManager>.Instance.MainRole;
+		if (mainRole != null && Msg.GetMsgExtra() == 1)
+		{
+			mainRole.ChangePet(usPetID);
+		}
+		else if (mainRole != null && mainRole.m_Pet.ContainsKey(usPetID))
+		{
+			UnityEngine.Object.Destroy(mainRole.m_Pet[usPetID].gameObject);
+			mainRole.m_Pet.Remove(usPetID);
+		}
+	}
 }

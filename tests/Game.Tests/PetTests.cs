@@ -17,11 +17,7 @@ public class PetTests : IDisposable
     // share the scene.
     public void Dispose()
     {
-        foreach (eUIState state in new eUIState[] { eUIState.eUI_PetSummon, eUIState.eUI_PetLvItem, eUIState.eUI_PetGoBattle,
-            eUIState.eUI_Pet, eUIState.eUI_Message, eUIState.eUI_Home })
-        {
-            Single<CUIManager>.Instance.DesortyPopupUI(state, true);
-        }
+        Single<CUIManager>.Instance.ClearCachePopupUI();
         CMsgPacket.LockTimeStop();
         GameMain.Instance.loadData.SetActive(false);
         // the atlases made below go too, as the scene had none (the boot's downloads fail)
@@ -247,5 +243,23 @@ public class PetTests : IDisposable
         Assert.Equal(4u, Single<CAccountData>.Instance.GetPetData(3001).uiState);
         Assert.Equal(new byte[] { 2 }, PetSkillRoot.Instance.m_LockIDList.ToArray());
         Assert.True(PetSkillRoot.Instance.m_PetSkillList[0].m_goLock.activeSelf);
+    }
+
+    // Battle pets: from the pet window's battle button a pet row is put into battle; the reply puts
+    // it in the first slot and on the home screen (the Fox at star 2, as the star-up reply leaves it).
+    [Fact]
+    public void PetRowGoesIntoBattleSlot()
+    {
+        OpenPets();
+        Reply("MSG_C2SV_REQ_PET_STARUP");
+        m_Scene.m_Player.Do("click UI_PetWindow/m_btnGoBattle");
+        Assert.Equal("black", PetGoBattle.Instance.m_PetGoObj[0].GetComponent<PetCailiaoItem>().m_icon.spriteName);
+        m_Scene.m_Player.Do("click PetGoBattle/m_gridPet/m_petLvItem(Clone)/OnclickObj");
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply("MSG_C2SV_REQ_CHANGE_PET");
+        Assert.Equal(new ushort[] { 3002 }, Single<CAccountData>.Instance.currentPetID.ToArray());
+        Assert.Equal("pet_3001", PetGoBattle.Instance.m_PetGoObj[0].GetComponent<PetCailiaoItem>().m_icon.spriteName);
+        Assert.Equal("black", PetGoBattle.Instance.m_PetGoObj[1].GetComponent<PetCailiaoItem>().m_icon.spriteName);
+        Assert.Equal("Fox", HomeWindow.Instance.petName.text);
     }
 }
