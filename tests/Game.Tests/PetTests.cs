@@ -262,4 +262,20 @@ public class PetTests : IDisposable
         Assert.Equal("black", PetGoBattle.Instance.m_PetGoObj[1].GetComponent<PetCailiaoItem>().m_icon.spriteName);
         Assert.Equal("Fox", HomeWindow.Instance.petName.text);
     }
+
+    // The pet exp window, as a pet exp item of the bag opens it (SelectEquipWindow): one row per
+    // owned pet with its name, level and stars.
+    [Fact]
+    public void StarUpWindowListsOwnedPets()
+    {
+        OpenPets();
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_PetStarUp;
+        PetStarUpWindow.Instance.LoadSimplePetItem(16);
+        SimplePetItem fox = PetStarUpWindow.Instance.petItemTable.transform.Find("3001").GetComponent<SimplePetItem>();
+        Assert.Equal("Fox", fox.petNameLabel.text);
+        Assert.Equal("Lv .1", fox.petLevel.text);
+        Assert.Equal("Exp", fox.lblName.text);
+        Assert.True(fox.petStarArray[0].activeSelf);
+        Assert.False(fox.petStarArray[1].activeSelf);
+    }
 }
