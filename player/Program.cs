@@ -64,10 +64,26 @@ public class Player
 
     public GameObject Find(string path)
     {
-        Transform windows = GameMain.Instance.GameStageUIObj.transform;
-        Transform found = windows.Find(path);
+        Transform found = FindShown(GameMain.Instance.GameStageUIObj.transform, path);
         if (found != null) return found.gameObject;
         return GameObject.Find(path);
+    }
+
+    /// <summary>The object at a path below t; where children share a name, the one that is shown.</summary>
+    static Transform FindShown(Transform t, string path)
+    {
+        foreach (string part in path.Split('/'))
+        {
+            if (part.Length == 0) continue;
+            Transform found = null;
+            foreach (Transform child in t)
+            {
+                if (child.name == part && (found == null || (!found.gameObject.activeSelf && child.gameObject.activeSelf))) found = child;
+            }
+            if (found == null) return null;
+            t = found;
+        }
+        return t;
     }
 
     public string Do(string line)

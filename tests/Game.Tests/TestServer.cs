@@ -12,6 +12,7 @@ using System.Net.Sockets;
 public class TestServer : IDisposable
 {
     TcpListener m_Listener;
+    int m_Port;
     TcpClient m_Client;
     NetworkStream m_Stream;
     byte m_RecvKey = 201, m_SendKey = 102;
@@ -21,9 +22,9 @@ public class TestServer : IDisposable
     {
         m_Listener = new TcpListener(IPAddress.Loopback, 0);
         m_Listener.Start();
-        int port = ((IPEndPoint)m_Listener.LocalEndpoint).Port;
-        string list = Path.Combine(Path.GetTempPath(), "servers-" + port + ".txt");
-        File.WriteAllText(list, "servers\nName\tIp\tState\tVersion\tPort\tUiLock\nTest\t127.0.0.1\t0\t0\t" + port + "\t3\n");
+        m_Port = ((IPEndPoint)m_Listener.LocalEndpoint).Port;
+        string list = Path.Combine(Path.GetTempPath(), "servers-" + m_Port + ".txt");
+        File.WriteAllText(list, "servers\nName\tIp\tState\tVersion\tPort\tUiLock\nTest\t127.0.0.1\t0\t0\t" + m_Port + "\t3\n");
         GameGlobal.ServerIP = "file://" + list;
     }
 
@@ -34,6 +35,13 @@ public class TestServer : IDisposable
         Single<CUIManager>.Instance.DesortyPopupUI(eUIState.eUI_Login, true);
         Single<CUIManager>.Instance.UIState = eUIState.eUI_Login;
         player.Wait(0.2f);
+    }
+
+    /// <summary>Connects the game to this server as a login does, for tests that start past the login.</summary>
+    public void Connect()
+    {
+        Single<CNetwork>.Instance.Connect("127.0.0.1", m_Port);
+        GameMain.Instance.IsConnected = true;
     }
 
     // The stream both ways is XOR-coded with a running key (the protocol's encoding): the client
