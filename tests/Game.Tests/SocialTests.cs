@@ -1,0 +1,67 @@
+using UnityEngine;
+using Xunit;
+
+[Collection("scene")]
+public class SocialTests
+{
+    GameScene m_Scene;
+
+    public SocialTests(GameScene scene)
+    {
+        m_Scene = scene;
+    }
+
+    /// <summary>Whether the message window holds the popup text, shown or queued behind others.</summary>
+    static bool Popped(string text)
+    {
+        foreach (UILabel label in MessageWindow.Instance.tsParent.GetComponentsInChildren<UILabel>(true))
+        {
+            if (label.text == text) return true;
+        }
+        return false;
+    }
+
+    // Chat opens on the world channel; an empty message is refused; a message goes out with its
+    // shielded words masked, and the channel's countdown (ChatChannelCountDown.txt) holds the next
+    // one back; the server's broadcast comes back as a row with the sender's name and text.
+    [Fact]
+    public void ChatSendsOnTheWorldChannelAndShowsTheBroadcast()
+    {
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            Single<CUIManager>.Instance.UIState = eUIState.eUI_Chat;
+            ChatWindow.Instance.OnChangeTabEvent();
+            m_Scene.m_Player.Wait(0.1f);
+            string input = "UI_ChatWindow/m_objChatWindow/InputItem(Clone)/";
+            m_Scene.m_Player.Do("click " + input + "btn_Send");
+            Assert.True(Popped(Language.Get("1140")));
+
+            m_Scene.m_Player.Do("type " + input + "UIInput hi admin");
+            m_Scene.m_Player.Do("click " + input + "btn_Send");
+            CMsg request = server.Read(m_Scene.m_Player);
+            Assert.Equal((ushort)eServerPrivate.MSG_C2SV_CHAT, request.GetMsgType());
+            Assert.Equal((byte)eChatFrom.eCF_World, request.GetMsgExtra());
+            request.PopU32();
+            request.PopUtf8String();
+            Assert.DoesNotContain("admin", request.PopUtf8String());
+
+            m_Scene.m_Player.Do("type " + input + "UIInput again");
+            m_Scene.m_Player.Do("click " + input + "btn_Send");
+            CMsgPacket reply = new CMsgPacket(eServerPrivate.MSG_SV2C_CHAT);
+            reply.SetMsgExtra((byte)eChatFrom.eCF_World);
+            reply.PushU32(10002);
+            reply.PushUtf8String("Bran");
+            reply.PushUtf8String("hello");
+            reply.PushU32(2002);
+            reply.PushU16(100);
+            reply.PushU8(0);
+            server.Send(reply, m_Scene.m_Player);
+            Assert.Equal("again", m_Scene.m_Player.Find(input + "UIInput").GetComponent<UIInput>().value);
+            string screen = m_Scene.m_Player.Screen();
+            Assert.Contains("MessageItemList0/nameLabel: \"[ffffff]Bran\"", screen);
+            Assert.Contains("MessageItemList0/iconSprite/messageLabel: \"hello\"", screen);
+        }
+        m_Scene.m_Player.Do("click UI_ChatWindow/chatButton");
+    }
+}
