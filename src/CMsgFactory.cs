@@ -162,10 +162,38 @@ public partial class CMsgFactory
 			// ---- 活动, 任务与邮件 ----
 
 			// ---- 社交: 聊天, 好友, 公会 ----
+			case eServerPrivate.MSG_MBC_ACK_FRIENDLIST: OnFriendList(Msg); break;
+			case eServerPrivate.MSG_MB_ACK_DELETE_FRIEND: if (Msg.GetMsgExtra() == 0 && FriendWindow.Instance != null) FriendWindow.Instance.RemoveCharacter(); break;
+
+			// ---- 公会 ----
 
 			// ---- SDK 回调 ----
 			case eServerPrivate.MSG_CBMH_IOS_CHECK_PAY: if (IOSIAPCallback.Instance != null) IOSIAPCallback.Instance.RemoveOrder(); break;
 			}
+		}
+	}
+
+	/// <summary>
+	/// 好友列表: 个数, 然后每个好友的关系 (SMsgFriendInfo) 和简要信息 (SMsgS2CRobbedInfo); 打开的好友界面随之刷新.
+	/// </summary>
+	public void OnFriendList(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		account.FriendList.Clear();
+		account.FriendTipList.Clear();
+		ushort usCount = Msg.PopU16();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			SMsgS2CFriendTip tip = new SMsgS2CFriendTip();
+			tip.Info = new SMsgFriendInfo(Msg).FriendInfo;
+			tip.Tip = new SMsgS2CRobbedInfo(Msg);
+			account.FriendList[tip.Info.uiCharID] = tip.Info;
+			account.FriendTipList[tip.Info.uiCharID] = tip;
+		}
+		if (FriendWindow.Instance != null)
+		{
+			FriendWindow.Instance.updateFriend(FriendWindow.FriendState.eFriend);
+			FriendWindow.Instance.SetFriendLabel();
 		}
 	}
 }
