@@ -163,7 +163,7 @@ public partial class CMsgFactory
 
 			// ---- 社交: 聊天, 好友, 公会 ----
 			case eServerPrivate.MSG_MBC_ACK_FRIENDLIST: OnFriendList(Msg); break;
-			case eServerPrivate.MSG_MB_ACK_DELETE_FRIEND: if (Msg.GetMsgExtra() == 0 && FriendWindow.Instance != null) FriendWindow.Instance.RemoveCharacter(); break;
+			case eServerPrivate.MSG_MB_ACK_DELETE_FRIEND: OnDeleteFriend(Msg); break;
 
 			// ---- 公会 ----
 
@@ -195,5 +195,19 @@ public partial class CMsgFactory
 			FriendWindow.Instance.updateFriend(FriendWindow.FriendState.eFriend);
 			FriendWindow.Instance.SetFriendLabel();
 		}
+	}
+
+	/// <summary>
+	/// 删除好友的结果: extra 为 0 时删除成功, 从界面和好友列表里去掉所选好友, 刷新好友个数.
+	/// </summary>
+	public void OnDeleteFriend(CMsg Msg)
+	{
+		if (Msg.GetMsgExtra() != 0 || FriendWindow.Instance == null)
+		{
+			return;
+		}
+		Single<CAccountData>.Instance.FriendTipList.Remove(FriendWindow.Instance.m_character.Info.uiCharID);
+		FriendWindow.Instance.RemoveCharacter();
+		FriendWindow.Instance.SetFriendLabel();
 	}
 }
