@@ -64,4 +64,33 @@ public class SocialTests
         }
         m_Scene.m_Player.Do("click UI_ChatWindow/chatButton");
     }
+
+    // Friends: the home's friend button opens the list from the server's friend-list reply (names,
+    // levels, online state, the count); a heart to a friend already given one today is refused;
+    // deleting the chosen friend takes the row and the count down.
+    [Fact]
+    public void FriendListFromReplyRefusesASecondHeartAndDeletes()
+    {
+        m_Scene.Home();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_haoyou");
+        m_Scene.m_Player.Wait(0.5f);
+        string screen = m_Scene.m_Player.Screen();
+        Assert.Contains("friendCountLabel: \"2/30\"", screen);
+        Assert.Contains("FriendWindowItem(Clone)/playerName: \"Cora\"", screen);
+        Assert.Contains("FriendWindowItem(Clone)/playerState: \"" + Language.Get("20258") + "\"", screen);
+
+        string row = "UI_FriendWindow/FriendPanel/scrollView/gridFriend/FriendWindowItem(Clone)";
+        m_Scene.m_Player.Do("click " + row);
+        m_Scene.m_Player.Do("click UI_FriendWindow/functionRoot/btnHeard");
+        Assert.True(Popped(Single<CUIManager>.Instance.localText(1281)));
+
+        m_Scene.m_Player.Do("click " + row);
+        m_Scene.m_Player.Do("click UI_FriendWindow/functionRoot/btnDelete");
+        m_Scene.m_Player.Wait(0.5f);
+        screen = m_Scene.m_Player.Screen();
+        Assert.Contains("friendCountLabel: \"1/30\"", screen);
+        Assert.DoesNotContain("\"Cora\"", screen);
+        Assert.False(Single<CAccountData>.Instance.FriendList.ContainsKey(2003));
+        m_Scene.m_Player.Do("click UI_FriendWindow/CloseButton");
+    }
 }
