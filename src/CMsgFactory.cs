@@ -176,6 +176,8 @@ public partial class CMsgFactory
 			// ---- 社交: 聊天, 好友, 公会 ----
 			case eServerPrivate.MSG_MBC_ACK_FRIENDLIST: OnFriendList(Msg); break;
 			case eServerPrivate.MSG_MB_ACK_DELETE_FRIEND: OnDeleteFriend(Msg); break;
+			case eServerPrivate.MSG_DM_ACK_SEND_HEART: OnFriendHeart(Msg, true); break;
+			case eServerPrivate.MSG_MB_ACK_ACCEPT_HEART: OnFriendHeart(Msg, false); break;
 
 			// ---- 公会 ----
 
@@ -221,5 +223,55 @@ public partial class CMsgFactory
 		Single<CAccountData>.Instance.FriendTipList.Remove(FriendWindow.Instance.m_character.Info.uiCharID);
 		FriendWindow.Instance.RemoveCharacter();
 		FriendWindow.Instance.SetFriendLabel();
+	}
+
+	/// <summary>
+	/// 送心 (bSend) 或领心的结果: extra 为 0 时成功, 然后是今天已送 (已领) 的心数, 体力, 个数和各好友的角色ID;
+	/// 这些好友的送心 (收心) 状态随之改变, 打开的好友界面和主界面刷新.
+	/// </summary>
+	public void OnFriendHeart(CMsg Msg, bool bSend)
+	{
+		if (Msg.GetMsgExtra() != 0)
+		{
+			return;
+		}
+		CAccountData account = Single<CAccountData>.Instance;
+		if (bSend)
+		{
+			account.m_ucSendFriendshipPoints = Msg.PopU8();
+		}
+		else
+		{
+			account.m_ucRecvFriendshipPoints = Msg.PopU8();
+		}
+		account.m_usActivityValue = Msg.PopU16();
+		ushort usCount = Msg.PopU16();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			uint uiCharID = Msg.PopU32();
+			SMsgS2CFriendTip tip;
+			if (!account.FriendTipList.TryGetValue(uiCharID, out tip))
+			{
+				continue;
+			}
+			if (bSend)
+			{
+				tip.Info.ucSendState = (byte)FriendSys.eHeartState_Recieve;
+			}
+			else
+			{
+				tip.Info.ucHeartState = (byte)FriendSys.eHeartState_Accept;
+			}
+			account.FriendList[uiCharID] = tip.Info;
+		}
+		if (FriendWindow.Instance != null)
+		{
+			FriendWindow.Instance.updateFriend(FriendWindow.FriendState.eFriend);
+			FriendWindow.Instance.SetFriendLabel();
+		}
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.RefreshPlayerInfo();
+		}
 	}
 }

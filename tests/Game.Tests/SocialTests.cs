@@ -66,10 +66,11 @@ public class SocialTests
     }
 
     // Friends: the home's friend button opens the list from the server's friend-list reply (names,
-    // levels, online state, the count); a heart to a friend already given one today is refused;
-    // deleting the chosen friend takes the row and the count down.
+    // levels, online state, the count); deleting the chosen friend takes the row and the count
+    // down; a heart sent and a heart taken change the day's counts, the friend's heart state and
+    // the stamina; hearts to all when every friend has had one are refused.
     [Fact]
-    public void FriendListFromReplyRefusesASecondHeartAndDeletes()
+    public void FriendListFromReplyDeletesTradesHeartsAndRefusesHeartsToAll()
     {
         m_Scene.Home();
         m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_haoyou");
@@ -81,16 +82,25 @@ public class SocialTests
 
         string row = "UI_FriendWindow/FriendPanel/scrollView/gridFriend/FriendWindowItem(Clone)";
         m_Scene.m_Player.Do("click " + row);
-        m_Scene.m_Player.Do("click UI_FriendWindow/functionRoot/btnHeard");
-        Assert.True(Popped(Single<CUIManager>.Instance.localText(1281)));
-
-        m_Scene.m_Player.Do("click " + row);
         m_Scene.m_Player.Do("click UI_FriendWindow/functionRoot/btnDelete");
         m_Scene.m_Player.Wait(0.5f);
         screen = m_Scene.m_Player.Screen();
         Assert.Contains("friendCountLabel: \"1/30\"", screen);
         Assert.DoesNotContain("\"Cora\"", screen);
         Assert.False(Single<CAccountData>.Instance.FriendList.ContainsKey(2003));
+
+        m_Scene.m_Player.Do("click " + row);
+        m_Scene.m_Player.Do("click UI_FriendWindow/functionRoot/btnHeard");
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.m_Player.Do("click UI_FriendWindow/btn_allHeart");
+        Assert.True(Popped(Language.Get("20189")));
+        m_Scene.m_Player.Do("click " + row + "/btn_Heart");
+        m_Scene.m_Player.Wait(0.5f);
+        screen = m_Scene.m_Player.Screen();
+        Assert.Contains("lbl_SendCount: \"9\"", screen);
+        Assert.Contains("lbl_RectCount: \"9\"", screen);
+        Assert.Equal((byte)FriendSys.eHeartState_Accept, Single<CAccountData>.Instance.FriendList[2002].ucHeartState);
+        Assert.Equal(61, Single<CAccountData>.Instance.m_usActivityValue);
         m_Scene.m_Player.Do("click UI_FriendWindow/CloseButton");
     }
 }
