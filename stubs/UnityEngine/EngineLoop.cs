@@ -5,7 +5,7 @@
 //       Time.timeScale for Time.deltaTime/Time.time; Time.realtimeSinceStartup advances unscaled):
 //       1. Time advances, Time.frameCount + 1
 //       2. Start for each enabled behaviour of an active object that has not started
-//       3. FixedUpdate, 4. Update, 5. due Invoke calls,
+//       3. FixedUpdate, 4. Update, then the NavMeshAgents move, 5. due Invoke calls,
 //       6. coroutines whose wait is over (null, WaitForSeconds, WWW, AsyncOperation, a Coroutine),
 //       7. LateUpdate, 8. coroutines waiting for WaitForEndOfFrame,
 //       9. Destroy(obj[, t]) whose time has come, then a requested scene load
@@ -54,6 +54,7 @@ namespace UnityEngine
             }
             RunMessage("FixedUpdate");
             RunMessage("Update");
+            NavMeshAgent.StepAll(Time.deltaTime);
             RunInvokes();
             RunCoroutines(false);
             RunMessage("LateUpdate");
