@@ -463,11 +463,16 @@ public partial class CSceneManager : CTimerCallManager
         AsynLoader.StartAll();
     }
     /// <summary>
-    /// Queues the scene's background music, which LoadAll takes from AsynAudio.
+    /// Queues the scene's background music, which LoadAll takes from AsynAudio, and loads the stage's
+    /// player and monsters (LoadSceneDone, then LoadResource once the life bar is in) that LoadAll
+    /// starts the fight with.
     /// </summary>
     private void StartLoad()
     {
         new CSoundModel(ushort.Parse(m_SceneData.soundName.Replace("BGM_Scene_", string.Empty)));
+        usResourceTotal = 1;
+        usCurrentResource = 0;
+        LoadSceneDone(null);
     }
 
     private void LoadAll()

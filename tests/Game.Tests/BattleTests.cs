@@ -1,3 +1,6 @@
+using System;
+using System.Diagnostics;
+using System.IO;
 using Xunit;
 
 public class BattleTests
@@ -48,5 +51,77 @@ public class BattleTests
         Assert.Equal(90, hurt);
         Assert.Equal(60, enemy.HP.Modify(-hurt));
         Assert.Equal(0, enemy.HP.Modify(-hurt));
+    }
+}
+
+[Collection("scene")]
+public class CampaignTests
+{
+    GameScene m_Scene;
+
+    public CampaignTests(GameScene scene)
+    {
+        m_Scene = scene;
+    }
+
+    // player/battle.txt in-process against the servers' stand-in: from the splash (the language,
+    // version and table loads) through login and the new role to home; the battle button walks the
+    // hero and opens the chapter map, whose points and stars come from MapInfo.xml and the role's
+    // chapter stars; the elite stages refuse; a point shows its scene's values; its start sends
+    // GT2M_REQ_MAIN_TASK, whose reply loads the stage into the battle HUD.
+    [Fact]
+    public void BattleButtonOpensChapterMapAndStartLoadsTheStage()
+    {
+        string root = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(root, "Game.slnx"))) root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
+        string build = Path.GetRelativePath(Path.Combine(root, "tests", "Game.Tests"), AppContext.BaseDirectory);
+        string dll = Path.Combine(root, "stubs", "GameServer", build, "GameServer.dll");
+        ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + dll + "\" 8180 8181");
+        info.RedirectStandardOutput = true;
+        info.WorkingDirectory = Path.GetDirectoryName(dll);
+        Process server = Process.Start(info);
+        try
+        {
+            Assert.StartsWith("http on", server.StandardOutput.ReadLine());
+            GameGlobal.WeblocationUrl = "http://127.0.0.1:8180";
+            // The windows that earlier tests left open go, as at a new start.
+            foreach (eUIState state in new eUIState[] { eUIState.eUI_VersionCheck, eUIState.eUI_Languag, eUIState.eUI_Login, eUIState.eUI_CreateRole })
+            {
+                Single<CUIManager>.Instance.DesortyPopupUI(state, true);
+            }
+            Single<CUIManager>.Instance.UIState = eUIState.eUI_Languag;
+            string[] lines = File.ReadAllLines(Path.Combine(root, "player", "battle.txt"));
+            string screen = string.Empty;
+            foreach (string line in lines)
+            {
+                if (line.StartsWith("quit")) break;
+                // A slow machine: a click or a typing waits (up to 20 s) for its object, as a user does.
+                string[] words = line.Split(' ');
+                for (int i = 0; i < 600 && words.Length > 1 && (words[0] == "click" || words[0] == "type")
+                    && (m_Scene.m_Player.Find(words[1]) == null || !m_Scene.m_Player.Find(words[1]).activeInHierarchy); i++)
+                {
+                    m_Scene.m_Player.Wait(Player.FrameTime);
+                }
+                screen += m_Scene.m_Player.Do(line) + "\n";
+            }
+
+            string map = screen.Substring(screen.IndexOf("== UI_MapWindow"));
+            Assert.Contains("ChapterName: \"Plains\"", map);
+            Assert.Contains("_chapterObjList0/levelInfo/MapPointICon2/mapNameLabel: \"Dark Wood\"", map);
+            Assert.Contains("_chapterObjList0/levelInfo/MapPointICon0/MapStarLevelArray0: [star1]", map);
+            Assert.Contains("Earn every star of chapter 1 to open the elite stages.", screen);
+            Assert.Contains("MapInfoGameObject/SceneCombatValLabel: \"300\"", screen);
+            Assert.Contains("MapInfoGameObject/MapInfoStarIconSpriteArray1/DifficultyValLabel: \"Win within 3 minutes\"", screen);
+            string battle = screen.Substring(screen.LastIndexOf("== UI_GameWindow"));
+            Assert.Contains("playerHpLabel: \"1000/1000\"", battle);
+            Assert.Contains("GameTimeLabel: \"02:5", battle);
+            Assert.NotNull(Single<CFighterManager>.Instance.Player);
+            Assert.Equal(1000, Single<CFighterManager>.Instance.Player.HP.Value);
+            Assert.Equal(10001, Single<CSceneManager>.Instance.m_SceneData.usID);
+        }
+        finally
+        {
+            server.Kill();
+        }
     }
 }
