@@ -68,9 +68,9 @@ public class CampaignTests
     // version and table loads) through login and the new role to home; the battle button walks the
     // hero and opens the chapter map, whose points and stars come from MapInfo.xml and the role's
     // chapter stars; the elite stages refuse; a point shows its scene's values; its start sends
-    // GT2M_REQ_MAIN_TASK, whose reply loads the stage into the battle HUD.
+    // GT2M_REQ_MAIN_TASK, whose reply loads the stage into the battle HUD; the fight is lost.
     [Fact]
-    public void BattleButtonOpensChapterMapAndStartLoadsTheStage()
+    public void BattleButtonOpensChapterMapAndStageIsFoughtAndLost()
     {
         string root = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(root, "Game.slnx"))) root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
@@ -112,16 +112,19 @@ public class CampaignTests
             Assert.Contains("Earn every star of chapter 1 to open the elite stages.", screen);
             Assert.Contains("MapInfoGameObject/SceneCombatValLabel: \"300\"", screen);
             Assert.Contains("MapInfoGameObject/MapInfoStarIconSpriteArray1/DifficultyValLabel: \"Win within 3 minutes\"", screen);
-            string battle = screen.Substring(screen.LastIndexOf("== UI_GameWindow"));
-            Assert.Contains("playerHpLabel: \"1000/1000\"", battle);
+            // The wolf walks to the hero and bites (AI.xml, Skill.xml, DmgSttleFml.txt): the HUD counts the damage and
+            // the HP falls until the stage is lost; OK goes back home.
+            string battle = screen.Substring(screen.IndexOf("== UI_GameWindow"));
+            Assert.Contains("enimyHUDManager/HUDText: \"-184\"", battle);
             Assert.Contains("GameTimeLabel: \"02:5", battle);
-            Assert.NotNull(Single<CFighterManager>.Instance.Player);
-            Assert.Equal(1000, Single<CFighterManager>.Instance.Player.HP.Value);
-            Assert.Equal(10001, Single<CSceneManager>.Instance.m_SceneData.usID);
+            Assert.Contains("== UI_LoseWindow", battle);
+            Assert.Contains("== UI_Home", screen.Substring(screen.LastIndexOf("clicked UI_LoseWindow/ButtonOk")));
+            Assert.Null(Single<CFighterManager>.Instance.Player);
         }
         finally
         {
             server.Kill();
         }
+        Assert.Contains("tcp request MSG_GT2M_REQ_MAIN_TASK extra 0 body 6 bytes", server.StandardOutput.ReadToEnd());
     }
 }
