@@ -68,7 +68,8 @@ public class CampaignTests
     // version and table loads) through login and the new role to home; the battle button walks the
     // hero and opens the chapter map, whose points and stars come from MapInfo.xml and the role's
     // chapter stars; the elite stages refuse; a point shows its scene's values; its start sends
-    // GT2M_REQ_MAIN_TASK, whose reply loads the stage into the battle HUD; the fight is lost.
+    // GT2M_REQ_MAIN_TASK, whose reply loads the stage into the battle HUD; the hero is revived once, then
+    // the fight is lost.
     [Fact]
     public void BattleButtonOpensChapterMapAndStageIsFoughtAndLost()
     {
@@ -117,6 +118,14 @@ public class CampaignTests
             string battle = screen.Substring(screen.IndexOf("== UI_GameWindow"));
             Assert.Contains("enimyHUDManager/HUDText: \"-184\"", battle);
             Assert.Contains("GameTimeLabel: \"02:5", battle);
+            // At 0 HP the die window offers a revive for the gems of Resurrected.xml; it is asked for
+            // (CBM_REQ_RESURRECTION), the hero stands up with full HP and the reply takes the gems.
+            string die = battle.Substring(battle.IndexOf("Root_Die/UIStretchX/lb_Des"));
+            Assert.Contains("Root_Die/UIStretchX/lb_MaterialNum: \"20\"", die);
+            Assert.Contains("LabelMessage: \"Revive for 20 gems?\"", die);
+            string revived = battle.Substring(battle.IndexOf("clicked UI_MessageWindow/OkButton"));
+            Assert.DoesNotContain("playerHpLabel: \"0/1000\"", revived.Substring(0, revived.IndexOf("GameTimeLabel")));
+            Assert.Equal(980u, Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
             Assert.Contains("== UI_LoseWindow", battle);
             Assert.Contains("== UI_Home", screen.Substring(screen.LastIndexOf("clicked UI_LoseWindow/ButtonOk")));
             Assert.Null(Single<CFighterManager>.Instance.Player);
@@ -125,6 +134,8 @@ public class CampaignTests
         {
             server.Kill();
         }
-        Assert.Contains("tcp request MSG_GT2M_REQ_MAIN_TASK extra 0 body 6 bytes", server.StandardOutput.ReadToEnd());
+        string log = server.StandardOutput.ReadToEnd();
+        Assert.Contains("tcp request MSG_GT2M_REQ_MAIN_TASK extra 0 body 6 bytes", log);
+        Assert.Contains("tcp request MSG_CBM_REQ_RESURRECTION extra 1 body 3 bytes", log);
     }
 }
