@@ -48,7 +48,7 @@ public class GameScene : IDisposable
         m_Start = File.ReadAllLines(Path.Combine(root, "player", "start-to-home.txt"));
         foreach (string line in m_Start)
         {
-            if (line != "quit") m_Player.Do(line);
+            Do(line);
         }
         m_strServerIP = GameGlobal.ServerIP;
         Assert.NotNull(HomeWindow.Instance);
@@ -71,9 +71,25 @@ public class GameScene : IDisposable
         LoginWindow.Instance.bSendLogin = false;
         foreach (string line in m_Start[Array.FindIndex(m_Start, l => l.StartsWith("type UI_Login"))..])
         {
-            if (line != "quit") m_Player.Do(line);
+            Do(line);
         }
         Assert.NotNull(HomeWindow.Instance);
+    }
+
+    /// <summary>
+    /// A line of a command file, as a user does it on a slow machine: a click or typing waits (up
+    /// to 20 s) for its object to show.
+    /// </summary>
+    public string Do(string line)
+    {
+        if (line == "quit") return string.Empty;
+        string[] words = line.Split(' ');
+        for (int i = 0; i < 600 && words.Length > 1 && (words[0] == "click" || words[0] == "type")
+            && (m_Player.Find(words[1]) == null || !m_Player.Find(words[1]).activeInHierarchy); i++)
+        {
+            m_Player.Wait(Player.FrameTime);
+        }
+        return m_Player.Do(line);
     }
 
     public void Dispose()
