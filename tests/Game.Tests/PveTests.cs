@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A game server for one test: the client connects to it, it reads the client's requests off the
+/// wire and writes the replies that the test builds (the stream's XOR both ways, as the client codes it).
+/// </summary>
+sealed class ModeServer : IDisposable
+{
+    TcpListener m_Listener = new TcpListener(IPAddress.Loopback, 0);
+    TcpClient m_Client;
+    NetworkStream m_Stream;
+    byte m_ucRecvKey = 201, m_ucSendKey = 102;
+    List<byte> m_Plain = new List<byte>();
+    Player m_Player;
+
+    public ModeServer(Player player)
+    {
+        m_Player = player;
+        m_Listener.Start();
+        Assert.True(Single<CNetwork>.Instance.Connect("127.0.0.1", ((IPEndPoint)m_Listener.LocalEndpoint).Port));
+        m_Client = m_Listener.AcceptTcpClient();
+        m_Stream = m_Client.GetStream();
+    }
+
+    /// <summary>The next request that the client sends, its body at the read position.</summary>
+    public CMsg Next()
+    {
+        byte[] chunk = new byte[1024];
+        for (int frame = 0; frame < 100 && (m_Plain.Count < 12 || m_Plain.Count < BitConverter.ToUInt32(m_Plain.ToArray(), 0)); frame++)
+        {
+            m_Player.Wait(Player.FrameTime);
+            while (m_Stream.DataAvailable)
+            {
+                int n = m_Stream.Read(chunk, 0, chunk.Length);
+                for (int i = 0; i < n; i++)
+                {
+                    m_Plain.Add((byte)(chunk[i] ^ m_ucRecvKey));
+                    m_ucRecvKey ^= chunk[i];
+                }
+            }
+        }
+        Assert.True(m_Plain.Count >= 12, "no request came");
+        int length = (int)BitConverter.ToUInt32(m_Plain.ToArray(), 0);
+        CMsg msg = new CMsg(m_Plain.GetRange(0, length).ToArray());
+        m_Plain.RemoveRange(0, length);
+        msg.SetOffset(12);
+        return msg;
+    }
+
+    public void Reply(CMsgPacket reply)
+    {
+        byte[] wire = new byte[reply.GetLength()];
+        for (int i = 0; i < wire.Length; i++)
+        {
+            wire[i] = (byte)(reply.m_Buffer[i] ^ m_ucSendKey);
+            m_ucSendKey ^= wire[i];
+        }
+        m_Stream.Write(wire);
+        m_Player.Wait(0.2f);
+    }
+
+    public void Dispose()
+    {
+        MGUtility.CloseConnected();
+        m_Client.Close();
+        m_Listener.Stop();
+    }
+}
+
+[Collection("scene")]
+public class PveTests : IDisposable
+{
+    GameScene m_Scene;
+    GameObject m_IConManager;
+
+    // The windows take their icons from the IConManager that the version update loads from its bundle;
+    // the test scene downloads nothing, so the test brings one and takes it away again.
+    public PveTests(GameScene scene)
+    {
+        m_Scene = scene;
+        if (IConManager.Instance == null)
+        {
+            m_IConManager = new GameObject("IConManager");
+            m_IConManager.AddComponent<IConManager>();
+        }
+    }
+
+    public void Dispose()
+    {
+        if (m_IConManager != null)
+        {
+            UnityEngine.Object.DestroyImmediate(m_IConManager);
+        }
+    }
+
+    /// <summary>A table of data/Android as the version update hands it to its loader.</summary>
+    static string Table(string name)
+    {
+        string dir = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(dir, "Game.slnx"))) dir = Path.GetDirectoryName(dir.TrimEnd('/', '\\'));
+        return File.ReadAllText(Path.Combine(dir, "data", "Android", name));
+    }
+
+    /// <summary>A GameConfig loader (some are internal) given its table, as VersionManager.LoadConfigData calls it.</summary>
+    static void Load(string loader, string name)
+    {
+        typeof(GameConfig).GetMethod(loader, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Invoke(GameConfig.Instance, new object[] { Table(name) });
+    }
+
+    static void Tables(ushort usSceneID)
+    {
+        if (GameConfig.Instance.GetItemInfo(1) == null) GameConfig.Instance.LoadItemInfo(Table("Item.txt"));
+        if (GameConfig.Instance.GetSceneInfo(usSceneID) == null) GameConfig.Instance.LoadSceneDataInfo(Table("SceneCfg.xml"));
+    }
+
+    UILabel Label(string path)
+    {
+        return m_Scene.m_Player.Find(path).GetComponent<UILabel>();
+    }
+
+    // The gold stage shows its plays, force and rewards from GoldInfo.xml; with no plays left the start
+    // is refused; else it sends the stage's campaign type and scene, and the enter reply's case prepares
+    // that scene.
+    [Fact]
+    public void GoldStageShowsPlaysStartsAndRefusesWithNoPlaysLeft()
+    {
+        Tables(11600);
+        Load("LoadGoldInfoConfig", "GoldInfo.xml");
+        CAccountData.Instance.m_EctypeCountMap[11600] = 3;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Gold;
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal("0/3", Label("UI_GoldWindow/_timesLabel").text);
+        m_Scene.m_Player.Do("click UI_GoldWindow/_startBtn");
+        Assert.Contains("没有挑战次数了！", m_Scene.m_Player.Screen());
+        m_Scene.m_Player.Do("click UI_GoldWindow/_closeBtn");
+
+        CAccountData.Instance.m_EctypeCountMap[11600] = 1;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Gold;
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal("2/3", Label("UI_GoldWindow/_timesLabel").text);
+        Assert.Equal("800", Label("UI_GoldWindow/_comatLabel").text);
+        Assert.Equal(2, GoldWindow.Instance._awardRoot.GetComponentsInChildren<CapacityAwardIcon>().Length);
+
+        using (ModeServer server = new ModeServer(m_Scene.m_Player))
+        {
+            m_Scene.m_Player.Do("click UI_GoldWindow/_startBtn");
+            CMsg start = server.Next();
+            Assert.Equal((ushort)eServerPrivate.MSG_C2SV_REQ_START_CAMPAIGN, start.GetMsgType());
+            Assert.Equal((byte)eCampaignType.eCT_GOLDENLAND, start.GetMsgExtra());
+            Assert.Equal(11600, start.PopU16());
+            CMsgPacket enter = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_ENTER_GOLDENLAND);
+            enter.SetMsgExtra((byte)eCampaignType.eCT_GOLDENLAND);
+            enter.PushU16(11600);
+            enter.PushU32(180);
+            server.Reply(enter);
+        }
+        Assert.Equal(11600, Single<CSceneManager>.Instance.m_SceneData.usID);
+        Assert.Equal(180u, Single<CSceneManager>.Instance.m_SceneData.uiFightTime);
+    }
+}
