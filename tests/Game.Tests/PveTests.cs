@@ -120,6 +120,33 @@ public class PveTests : IDisposable
         if (GameConfig.Instance.GetSceneInfo(usSceneID) == null) GameConfig.Instance.LoadSceneDataInfo(Table("SceneCfg.xml"));
     }
 
+    /// <summary>The start request that the window sends, answered with the mode's enter reply.</summary>
+    void Start(string button, eCampaignType type, ushort usSceneID, eServerPrivate enterReply)
+    {
+        using (ModeServer server = new ModeServer(m_Scene.m_Player))
+        {
+            m_Scene.m_Player.Do("click " + button);
+            CMsg start = server.Next();
+            Assert.Equal((ushort)eServerPrivate.MSG_C2SV_REQ_START_CAMPAIGN, start.GetMsgType());
+            Assert.Equal((byte)type, start.GetMsgExtra());
+            Assert.Equal(usSceneID, start.PopU16());
+            CMsgPacket enter = new CMsgPacket(enterReply);
+            enter.SetMsgExtra((byte)type);
+            enter.PushU16(usSceneID);
+            enter.PushU32(180);
+            server.Reply(enter);
+        }
+        Assert.Equal(usSceneID, Single<CSceneManager>.Instance.m_SceneData.usID);
+        Assert.Equal((byte)type, Single<CSceneManager>.Instance.m_SceneData.type);
+        Assert.Equal(180u, Single<CSceneManager>.Instance.m_SceneData.uiFightTime);
+    }
+
+    /// <summary>The popup messages, the ones still queued behind the one on show too.</summary>
+    static List<string> Popups()
+    {
+        return new List<UILabel>(MessageWindow.Instance.tsParent.GetComponentsInChildren<UILabel>(true)).ConvertAll(l => l.text);
+    }
+
     UILabel Label(string path)
     {
         return m_Scene.m_Player.Find(path).GetComponent<UILabel>();
@@ -138,7 +165,7 @@ public class PveTests : IDisposable
         m_Scene.m_Player.Wait(0.1f);
         Assert.Equal("0/3", Label("UI_GoldWindow/_timesLabel").text);
         m_Scene.m_Player.Do("click UI_GoldWindow/_startBtn");
-        Assert.Contains("没有挑战次数了！", m_Scene.m_Player.Screen());
+        Assert.Contains("没有挑战次数了！", Popups());
         m_Scene.m_Player.Do("click UI_GoldWindow/_closeBtn");
 
         CAccountData.Instance.m_EctypeCountMap[11600] = 1;
@@ -148,20 +175,30 @@ public class PveTests : IDisposable
         Assert.Equal("800", Label("UI_GoldWindow/_comatLabel").text);
         Assert.Equal(2, GoldWindow.Instance._awardRoot.GetComponentsInChildren<CapacityAwardIcon>().Length);
 
-        using (ModeServer server = new ModeServer(m_Scene.m_Player))
-        {
-            m_Scene.m_Player.Do("click UI_GoldWindow/_startBtn");
-            CMsg start = server.Next();
-            Assert.Equal((ushort)eServerPrivate.MSG_C2SV_REQ_START_CAMPAIGN, start.GetMsgType());
-            Assert.Equal((byte)eCampaignType.eCT_GOLDENLAND, start.GetMsgExtra());
-            Assert.Equal(11600, start.PopU16());
-            CMsgPacket enter = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_ENTER_GOLDENLAND);
-            enter.SetMsgExtra((byte)eCampaignType.eCT_GOLDENLAND);
-            enter.PushU16(11600);
-            enter.PushU32(180);
-            server.Reply(enter);
-        }
-        Assert.Equal(11600, Single<CSceneManager>.Instance.m_SceneData.usID);
-        Assert.Equal(180u, Single<CSceneManager>.Instance.m_SceneData.uiFightTime);
+        Start("UI_GoldWindow/_startBtn", eCampaignType.eCT_GOLDENLAND, 11600, eServerPrivate.MSG_MBC_ACK_ENTER_GOLDENLAND);
+        m_Scene.m_Player.Do("click UI_GoldWindow/_closeBtn");
+    }
+
+    // The life well lists its difficulties from LifeWellsInfor.xml with the first one chosen; on a day
+    // it is closed the start is refused; on an open day it sends the chosen scene, and the enter
+    // reply's case prepares it.
+    [Fact]
+    public void LifeWellRefusesOnClosedDayAndStartsOnOpenDay()
+    {
+        Tables(15101);
+        Load("LoadCapacityInfoConfig", "LifeWellsInfor.xml");
+        CAccountData.Instance.m_EctypeCountMap[15100] = 0;
+        CAccountData.Instance.LoginDateTime = new DateTime(2026, 1, 1);
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Capacity;
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal("3/3", Label("UI_CapacityWindow/_timesLabel").text);
+        Assert.Equal("600", Label("UI_CapacityWindow/_comatLabel").text);
+        Assert.Equal(2, CapacityWindow.Instance._grid.GetComponentsInChildren<DifficultyItem>().Length);
+        m_Scene.m_Player.Do("click UI_CapacityWindow/_startBtn");
+        Assert.Contains(Language.Get(20071), Popups());
+
+        CAccountData.Instance.LoginDateTime = new DateTime(2026, 1, 3);
+        Start("UI_CapacityWindow/_startBtn", eCampaignType.eCT_LIFEWELL, 15101, eServerPrivate.MSG_MBC_ACK_ENTER_LIFEWELL);
+        m_Scene.m_Player.Do("click UI_CapacityWindow/_closeBtn");
     }
 }
