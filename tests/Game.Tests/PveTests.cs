@@ -201,4 +201,37 @@ public class PveTests : IDisposable
         Start("UI_CapacityWindow/_startBtn", eCampaignType.eCT_LIFEWELL, 15101, eServerPrivate.MSG_MBC_ACK_ENTER_LIFEWELL);
         m_Scene.m_Player.Do("click UI_CapacityWindow/_closeBtn");
     }
+
+    // The trial dungeons show their difficulties from PitfallInfo.xml and MagicEctypeInfo.xml; a
+    // difficulty above the hero's level is refused; the easy one starts with the dungeon's campaign
+    // type, and the enter reply's case prepares its scene.
+    [Fact]
+    public void TrialDungeonRefusesLevelTooLowAndStartsEasyDifficulty()
+    {
+        Tables(15201);
+        Load("LoadPitfallInfoConfig", "PitfallInfo.xml");
+        Load("LoadMagicEctypeConfig", "MagicEctypeInfo.xml");
+        CAccountData.Instance.m_ucLevel = 1;
+        CAccountData.Instance.m_usActivityValue = 60;
+        CAccountData.Instance.m_EctypeCountMap[15200] = 0;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_MagicEctype;
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal("Storm Eye", Label("UI_MagicEctypeWindow/DifficultEctypeInfo(Clone)/UIStretchX/TopTitleBar/TopTitle/MapNameLabel").text);
+        m_Scene.m_Player.Do("click UI_MagicEctypeWindow/btn_Close");
+
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Pitfall;
+        m_Scene.m_Player.Wait(0.1f);
+        string info = "UI_PitfallWindow/DifficultEctypeInfo(Clone)/";
+        Assert.Equal("700", Label(info + "UIStretchX/MapInfo/lb_Force").text);
+        Assert.Equal("[9DFF00]2[9DFF00]/2", Label(info + "UIStretchX/MapInfo/lb_Count").text);
+        Transform grid = m_Scene.m_Player.Find(info + "ScrollView/UIStretchX/Grid").transform;
+        UICamera.Click(grid.GetChild(1).gameObject);
+        Assert.Equal("3500", Label(info + "UIStretchX/MapInfo/lb_Force").text);
+        m_Scene.m_Player.Do("click " + info + "UIStretchX/btn_Start");
+        Assert.Contains(Single<CUIManager>.Instance.localText(1423, "30"), Popups());
+
+        UICamera.Click(grid.GetChild(0).gameObject);
+        Start(info + "UIStretchX/btn_Start", eCampaignType.eCT_TRAP, 15201, eServerPrivate.MSG_MBC_ACK_ENTER_TRAP);
+        m_Scene.m_Player.Do("click UI_PitfallWindow/btn_Close");
+    }
 }
