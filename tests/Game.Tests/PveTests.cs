@@ -234,4 +234,30 @@ public class PveTests : IDisposable
         Start(info + "UIStretchX/btn_Start", eCampaignType.eCT_TRAP, 15201, eServerPrivate.MSG_MBC_ACK_ENTER_TRAP);
         m_Scene.m_Player.Do("click UI_PitfallWindow/btn_Close");
     }
+
+    // The sky city lists its stages from SkyCityInfo.txt; a chosen stage shows its force, plays and
+    // rewards; with no plays left its start is refused; else it starts as eCT_SKYCITY, the window
+    // closes, and the enter reply's case prepares the stage's scene.
+    [Fact]
+    public void SkyCityShowsStageRefusesWithNoPlaysAndStarts()
+    {
+        Tables(15801);
+        if (GameConfig.Instance.m_SkyCityDic.Count == 0) Load("LoadSkyCityConfig", "SkyCityInfo.txt");
+        CAccountData.Instance.m_usActivityValue = 60;
+        CAccountData.Instance.m_EctypeCountMap[15801] = 2;
+        // The sky city window opens over the home screen (its OnEnable sets the home's mask).
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
+        m_Scene.m_Player.Wait(0.1f);
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_SkyCity;
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal("0/2", Label("UI_SkyCityWindow/UIStretchX/Grid/EctypeItem(Clone)/m_lbCount").text);
+        m_Scene.m_Player.Do("click UI_SkyCityWindow/UIStretchX/Grid/EctypeItem(Clone)");
+        Assert.Equal("1000", Label("UI_SkyCityWindow/CommonEctypeInfo/UIStretchX/MapInfo/lb_Force").text);
+        m_Scene.m_Player.Do("click UI_SkyCityWindow/CommonEctypeInfo/UIStretchX/btn_Start");
+        Assert.Contains(Language.Get("1660"), Popups());
+
+        CAccountData.Instance.m_EctypeCountMap[15801] = 0;
+        Start("UI_SkyCityWindow/CommonEctypeInfo/UIStretchX/btn_Start", eCampaignType.eCT_SKYCITY, 15801, eServerPrivate.MSG_MBC_ACK_ENTER_STORMEYE);
+        Assert.False(SkyCityWindow.Instance.gameObject.activeSelf);
+    }
 }
