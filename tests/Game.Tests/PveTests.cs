@@ -260,4 +260,26 @@ public class PveTests : IDisposable
         Start("UI_SkyCityWindow/CommonEctypeInfo/UIStretchX/btn_Start", eCampaignType.eCT_SKYCITY, 15801, eServerPrivate.MSG_MBC_ACK_ENTER_STORMEYE);
         Assert.False(SkyCityWindow.Instance.gameObject.activeSelf);
     }
+
+    // The fallen nest shows its difficulties, plays and rewards from FallenNestInfo.xml; a difficulty
+    // above the hero's level cannot be chosen; the start sends the easy scene as eCT_FALLENNEST and
+    // closes the window, and the enter reply's case prepares the scene.
+    [Fact]
+    public void FallenNestKeepsLockedDifficultyAndStarts()
+    {
+        Tables(11501);
+        if (GameConfig.Instance.m_FallenNestInfo.btSceneType == 0) Load("LoadFallenNestInfoConfig", "FallenNestInfo.xml");
+        CAccountData.Instance.m_ucLevel = 1;
+        CAccountData.Instance.m_usActivityValue = 60;
+        CAccountData.Instance.m_EctypeCountMap[11500] = 1;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_FallenNestInfo;
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal("[9DFF00]2[9DFF00]/3", Label("UI_FallenNestInfoWindow/ScenePayerCountLabel").text);
+        Assert.Equal("Money1", FallenNestInfoWindow.Instance.AwardIconPrefabArray[1].AwardIconSprite.spriteName);
+        m_Scene.m_Player.Do("click UI_FallenNestInfoWindow/ViewPanel/gird/1");
+        Assert.Equal("800", Label("UI_FallenNestInfoWindow/SceneCombatValLabel").text);
+
+        Start("UI_FallenNestInfoWindow/StartGameButton", eCampaignType.eCT_FALLENNEST, 11501, eServerPrivate.MSG_MBC_ACK_ENTER_FALLENNEST);
+        Assert.False(FallenNestInfoWindow.Instance.gameObject.activeSelf);
+    }
 }
