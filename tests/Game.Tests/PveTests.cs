@@ -282,4 +282,44 @@ public class PveTests : IDisposable
         Start("UI_FallenNestInfoWindow/StartGameButton", eCampaignType.eCT_FALLENNEST, 11501, eServerPrivate.MSG_MBC_ACK_ENTER_FALLENNEST);
         Assert.False(FallenNestInfoWindow.Instance.gameObject.activeSelf);
     }
+
+    // The gold nation shows its difficulties, plays and rewards from GuardInfo.xml; with no plays left
+    // the start is refused; else it prepares the scene itself and sends it as a main task, whose enter
+    // reply (CMsgFactory.OnEnterEctype) sets the fight.
+    [Fact]
+    public void GoldNationRefusesWithNoPlaysAndStartsAsMainTask()
+    {
+        Tables(12701);
+        if (GameConfig.Instance.m_GoldNationInfo.btSceneType == 0) Load("LoadGoldNationConfig", "GuardInfo.xml");
+        CAccountData.Instance.m_ucLevel = 1;
+        CAccountData.Instance.m_usActivityValue = 60;
+        CAccountData.Instance.m_EctypeCountMap[12701] = 2;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_GoldLand;
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal("0/2", Label("UI_GoldNationWindow/ScenePayerCountLabel").text);
+        Assert.Equal("900", Label("UI_GoldNationWindow/SceneCombatValLabel").text);
+        m_Scene.m_Player.Do("click UI_GoldNationWindow/StartGameButton");
+        Assert.Contains(Single<CUIManager>.Instance.localText((ushort)1420), Popups());
+        m_Scene.m_Player.Do("click UI_GoldNationWindow/CloseButton");
+
+        CAccountData.Instance.m_EctypeCountMap[12701] = 0;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_GoldLand;
+        m_Scene.m_Player.Wait(0.1f);
+        using (ModeServer server = new ModeServer(m_Scene.m_Player))
+        {
+            m_Scene.m_Player.Do("click UI_GoldNationWindow/StartGameButton");
+            CMsg start = server.Next();
+            Assert.Equal((ushort)eServerPrivate.MSG_GT2M_REQ_MAIN_TASK, start.GetMsgType());
+            start.PopU8();
+            start.PopU8();
+            Assert.Equal(12701, start.PopU16());
+            CMsgPacket enter = new CMsgPacket(eServerPrivate.MSG_SV2C_ENTER_ECTYPE);
+            enter.SetMsgExtra((byte)eCampaignType.eCT_FRESHENEMY);
+            enter.PushU32(180);
+            server.Reply(enter);
+        }
+        Assert.Equal(12701, Single<CSceneManager>.Instance.m_SceneData.usID);
+        Assert.Equal(180u, Single<CSceneManager>.Instance.m_SceneData.uiFightTime);
+        m_Scene.m_Player.Do("click UI_GoldNationWindow/CloseButton");
+    }
 }
