@@ -150,6 +150,24 @@ public partial class CMsgFactory
 			// ---- 关卡与战斗 ----
 
 			// ---- 其他副本 ----
+			case eServerPrivate.MSG_MBC_ACK_BOSSTOWER_LEVEL_BONUS:
+			{
+				// 领取了 Boss 塔层宝箱: 该层最后一关的场景 ID; 该层记为已领取, 刷新层列表
+				CBossTowerInfo towerInfo = Single<GameConfig>.Instance.GetBossTowerInfo(Msg.PopU16());
+				if (towerInfo != null) Single<CAccountData>.Instance.m_BossLayerReward[towerInfo.btLayerID] = 1;
+				if (BossTowerWindow.Instance != null)
+				{
+					BossTowerWindow.Instance.gotoRoot.SetActive(false);
+					BossTowerWindow.Instance.showBossTowerInfo();
+				}
+				break;
+			}
+			case eServerPrivate.MSG_MBC_ACK_GOTO_NEXT_TOWERLEVEL:
+				// 进入 Boss 塔下一层: 层, 层内关卡位置
+				Single<CAccountData>.Instance.m_ucTowerLevel = Msg.PopU8();
+				Single<CAccountData>.Instance.m_ucTowerIndexInLevel = Msg.PopU8();
+				if (BossTowerWindow.Instance != null) BossTowerWindow.Instance.showBossTowerInfo();
+				break;
 
 			// ---- 竞技与排行 ----
 

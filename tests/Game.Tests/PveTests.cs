@@ -118,6 +118,9 @@ public class PveTests : IDisposable
     {
         if (GameConfig.Instance.GetItemInfo(1) == null) GameConfig.Instance.LoadItemInfo(Table("Item.txt"));
         if (GameConfig.Instance.GetSceneInfo(usSceneID) == null) GameConfig.Instance.LoadSceneDataInfo(Table("SceneCfg.xml"));
+        // The role of the role data reply (its hero in Hero.txt): the home screen under the windows shows it.
+        if (!GameConfig.Instance.m_HeroInfoDic.ContainsKey(200)) Load("LoadHeroInfo", "Hero.txt");
+        CAccountData.Instance.m_usRoleID = 200;
     }
 
     /// <summary>The start request that the window sends, answered with the mode's enter reply.</summary>
@@ -321,5 +324,69 @@ public class PveTests : IDisposable
         Assert.Equal(12701, Single<CSceneManager>.Instance.m_SceneData.usID);
         Assert.Equal(180u, Single<CSceneManager>.Instance.m_SceneData.uiFightTime);
         m_Scene.m_Player.Do("click UI_GoldNationWindow/CloseButton");
+    }
+
+    // The boss tower shows the account's floor from BossTowerInfo.txt: the current stage's text,
+    // plays, force and rewards; with no plays left the fight is refused; else it starts the stage as
+    // eCT_BOSSTOWER and the enter reply's case prepares it. A cleared floor's chest shows the box's
+    // items and asks for the floor bonus.
+    [Fact]
+    public void BossTowerShowsStageRefusesWithNoPlaysStartsAndAsksFloorChest()
+    {
+        Tables(13101);
+        if (GameConfig.Instance.m_BossTowerDic.Count == 0) GameConfig.Instance.LoadBossTowerInfo(Table("BossTowerInfo.txt"));
+        CAccountData.Instance.m_ucLevel = 1;
+        CAccountData.Instance.m_ucTowerLevel = 1;
+        CAccountData.Instance.m_ucTowerIndexInLevel = 1;
+        CAccountData.Instance.m_EctypeCountMap[13102] = 3;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_BossTower;
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal("The ghoul captain.", Label("UI_BossTowerWindow/lbl_desc").text);
+        Assert.Equal("[AEFF00]0/3", Label("UI_BossTowerWindow/lbl_surplusCount").text);
+        Assert.Equal("[FFC411]1200", Label("UI_BossTowerWindow/lblBattleValue").text);
+        Assert.Equal("Money1", BossTowerWindow.Instance.AwardIconArray[1].AwardIconSprite.spriteName);
+        m_Scene.m_Player.Do("click UI_BossTowerWindow/BattleButton");
+        Assert.Contains(Single<CUIManager>.Instance.localText((ushort)1660), Popups());
+        m_Scene.m_Player.Do("click UI_BossTowerWindow/CloseButton");
+
+        CAccountData.Instance.m_EctypeCountMap[13102] = 0;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_BossTower;
+        m_Scene.m_Player.Wait(0.1f);
+        Start("UI_BossTowerWindow/BattleButton", eCampaignType.eCT_BOSSTOWER, 13102, eServerPrivate.MSG_SV2C_ACK_ENTER_BOSSTOWER);
+        Assert.False(BossTowerWindow.Instance.gameObject.activeSelf);
+
+        // Floor 1 cleared up to its boss: opening the tower asks for the next floor, whose reply moves the
+        // account and the window to floor 2.
+        CAccountData.Instance.m_ucTowerIndexInLevel = 3;
+        CAccountData.Instance.m_BossLayerReward.Remove(1);
+        using (ModeServer server = new ModeServer(m_Scene.m_Player))
+        {
+            Single<CUIManager>.Instance.UIState = eUIState.eUI_BossTower;
+            CMsg next = server.Next();
+            Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_GOTO_NEXT_TOWERLEVEL, next.GetMsgType());
+            Assert.Equal(13103, next.PopU16());
+            CMsgPacket floor = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_GOTO_NEXT_TOWERLEVEL);
+            floor.PushU8(2);
+            floor.PushU8(0);
+            server.Reply(floor);
+        }
+        Assert.Equal(2, CAccountData.Instance.m_ucTowerLevel);
+        Assert.Equal("The second floor wakes.", Label("UI_BossTowerWindow/lbl_desc").text);
+        UICamera.Click(BossTowerWindow.Instance.grid.transform.GetChild(0).gameObject);
+        Assert.Equal("Money0", BossTowerWindow.Instance.TaskAwardItemArray[0].AwardIconSprite.spriteName);
+        Assert.Equal("10", BossTowerWindow.Instance.TaskAwardItemArray[1].AwardItemCount.text);
+        using (ModeServer server = new ModeServer(m_Scene.m_Player))
+        {
+            m_Scene.m_Player.Do("click UI_BossTowerWindow/layerGet");
+            CMsg bonus = server.Next();
+            Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_BOSSTOWER_LEVEL_BONUS, bonus.GetMsgType());
+            Assert.Equal(13103, bonus.PopU16());
+            CMsgPacket taken = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_BOSSTOWER_LEVEL_BONUS);
+            taken.PushU16(13103);
+            server.Reply(taken);
+        }
+        Assert.Equal(1, CAccountData.Instance.m_BossLayerReward[1]);
+        Assert.False(BossTowerWindow.Instance.gotoRoot.activeSelf);
+        m_Scene.m_Player.Do("click UI_BossTowerWindow/CloseButton");
     }
 }
