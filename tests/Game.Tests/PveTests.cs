@@ -389,4 +389,30 @@ public class PveTests : IDisposable
         Assert.False(BossTowerWindow.Instance.gotoRoot.activeSelf);
         m_Scene.m_Player.Do("click UI_BossTowerWindow/CloseButton");
     }
+
+    // The spirit world puts its stages from SpiritWorldInfo.txt on the map; a stage above the hero's
+    // level cannot be chosen; the chosen stage shows its plays, force and rewards and starts as
+    // eCT_SPIRITWORLD, and the enter reply's case prepares its scene.
+    [Fact]
+    public void SpiritWorldLocksHighStageAndStartsChosenStage()
+    {
+        Tables(11101);
+        if (GameConfig.Instance.m_SPetMapDic.Count == 0) Load("LoadSpiritWorldInfo", "SpiritWorldInfo.txt");
+        CAccountData.Instance.m_ucLevel = 1;
+        CAccountData.Instance.m_usActivityValue = 60;
+        CAccountData.Instance.m_EctypeCountMap[SceneTypeDef.PetMap] = 1;
+        // The map opens over the home screen (it refreshes the home's player info).
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
+        m_Scene.m_Player.Wait(0.1f);
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_PetMap;
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.False(petMapWindow.Instance.petMapDic[2].GetComponent<BoxCollider>().enabled);
+        m_Scene.m_Player.Do("click UI_PetMapWindow/mapRoot/PetMapItem(Clone)");
+        Assert.Equal("[9DFF00]2[9DFF00]/3", Label("UI_PetMapWindow/petMapInfoRoot/lblPlayCount").text);
+        Assert.Equal("600", Label("UI_PetMapWindow/petMapInfoRoot/lblBattle").text);
+        Assert.Equal("300", Label("UI_PetMapWindow/petMapInfoRoot/awardArray0/AwardItemCount").text);
+
+        Start("UI_PetMapWindow/petMapInfoRoot/btnStart", eCampaignType.eCT_SPIRITWORLD, 11101, eServerPrivate.MSG_SV2C_ACK_ENTER_SPIRITWORLD);
+        m_Scene.m_Player.Do("click UI_PetMapWindow/CloseButton");
+    }
 }
