@@ -415,4 +415,34 @@ public class PveTests : IDisposable
         Start("UI_PetMapWindow/petMapInfoRoot/btnStart", eCampaignType.eCT_SPIRITWORLD, 11101, eServerPrivate.MSG_SV2C_ACK_ENTER_SPIRITWORLD);
         m_Scene.m_Player.Do("click UI_PetMapWindow/CloseButton");
     }
+
+    // The dark portals show their names from DarkDoorInfo.xml; a portal open today lists its
+    // difficulties, force and rewards; with no plays left the start is refused; else it starts the
+    // portal's campaign type, the window closes, and the enter reply's case prepares the scene.
+    [Fact]
+    public void DarkPortalRefusesWithNoPlaysAndStartsOpenPortal()
+    {
+        Tables(11201);
+        if (GameConfig.Instance.m_DarkPortalList.Count == 0) Load("LoadDarkPortalInfo", "DarkDoorInfo.xml");
+        CAccountData.Instance.m_ucLevel = 1;
+        CAccountData.Instance.m_usActivityValue = 60;
+        CAccountData.Instance.LoginDateTime = new DateTime(2026, 1, 1);
+        CAccountData.Instance.m_EctypeCountMap[11200] = 2;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_DarkPortal;
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal("Zombie Portal", Label("UI_DarkPortalWindow/DarkPortalTitleLabel1").text);
+        m_Scene.m_Player.Do("click UI_DarkPortalWindow/DarkPortalArray/0");
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.Equal("700", Label("UI_DarkPortalWindow/PortalInfoGameObject/SceneCombatValLabel").text);
+        Assert.Equal("[ef0000]0[9DFF00]/2", Label("UI_DarkPortalWindow/PortalInfoGameObject/ScenePayerCountLabel").text);
+        m_Scene.m_Player.Do("click UI_DarkPortalWindow/PortalInfoGameObject/StartGameButton");
+        Assert.Contains(Single<CUIManager>.Instance.localText((ushort)1660), Popups());
+
+        CAccountData.Instance.m_EctypeCountMap[11200] = 0;
+        m_Scene.m_Player.Do("click UI_DarkPortalWindow/PortalInfoGameObject/SceneViewCloseButton");
+        m_Scene.m_Player.Do("click UI_DarkPortalWindow/DarkPortalArray/0");
+        m_Scene.m_Player.Wait(0.5f);
+        Start("UI_DarkPortalWindow/PortalInfoGameObject/StartGameButton", eCampaignType.eCT_DEVIL, 11201, eServerPrivate.MSG_SV2C_ACK_ENTER_DARKDOOR);
+        Assert.False(DarkPortalWindow.Instance.gameObject.activeSelf);
+    }
 }
