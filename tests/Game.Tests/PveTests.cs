@@ -445,4 +445,34 @@ public class PveTests : IDisposable
         Start("UI_DarkPortalWindow/PortalInfoGameObject/StartGameButton", eCampaignType.eCT_DEVIL, 11201, eServerPrivate.MSG_SV2C_ACK_ENTER_DARKDOOR);
         Assert.False(DarkPortalWindow.Instance.gameObject.activeSelf);
     }
+
+    // Pet mining lays out its sites from FamInfo.txt and asks the server for the account's mines on
+    // open; the reply's case (CMsgFactory.OnEnterFam) sets each site free, or closed below its level.
+    [Fact]
+    public void PetMiningAsksMinesOnOpenAndShowsFreeAndClosedSites()
+    {
+        Tables(11600);
+        if (GameConfig.Instance.m_famList.Count == 0) Load("LoadFamInfo", "FamInfo.txt");
+        CAccountData.Instance.m_ucLevel = 1;
+        CAccountData.Instance.m_MinesMap.Clear();
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
+        m_Scene.m_Player.Wait(0.1f);
+        using (ModeServer server = new ModeServer(m_Scene.m_Player))
+        {
+            Single<CUIManager>.Instance.UIState = eUIState.eUI_Mining;
+            CMsg enter = server.Next();
+            Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_ENTER_FAM, enter.GetMsgType());
+            MiningItemInfo[] sites = MiningWindow.Instance.grid.GetComponentsInChildren<MiningItemInfo>();
+            Assert.Equal(2, sites.Length);
+            Assert.Equal(string.Empty, sites[1].lblState.text ?? string.Empty);
+            CMsgPacket mines = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_ENTER_FAM);
+            mines.PushU16(0);
+            mines.PushU32(1767225600);
+            server.Reply(mines);
+            Assert.Equal(Single<CUIManager>.Instance.localText((ushort)1460), sites[0].lblState.text);
+            Assert.Equal(Single<CUIManager>.Instance.localText((ushort)1461, "30"), sites[1].lblState.text);
+            Assert.False(sites[1].GetComponent<BoxCollider>().enabled);
+        }
+        m_Scene.m_Player.Do("click UI_MiningWindow/btnClose");
+    }
 }
