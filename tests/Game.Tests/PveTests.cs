@@ -1,0 +1,478 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A game server for one test: the client connects to it, it reads the client's requests off the
+/// wire and writes the replies that the test builds (the stream's XOR both ways, as the client codes it).
+/// </summary>
+sealed class ModeServer : IDisposable
+{
+    TcpListener m_Listener = new TcpListener(IPAddress.Loopback, 0);
+    TcpClient m_Client;
+    NetworkStream m_Stream;
+    byte m_ucRecvKey = 201, m_ucSendKey = 102;
+    List<byte> m_Plain = new List<byte>();
+    Player m_Player;
+
+    public ModeServer(Player player)
+    {
+        m_Player = player;
+        m_Listener.Start();
+        Assert.True(Single<CNetwork>.Instance.Connect("127.0.0.1", ((IPEndPoint)m_Listener.LocalEndpoint).Port));
+        m_Client = m_Listener.AcceptTcpClient();
+        m_Stream = m_Client.GetStream();
+    }
+
+    /// <summary>The next request that the client sends, its body at the read position.</summary>
+    public CMsg Next()
+    {
+        byte[] chunk = new byte[1024];
+        for (int frame = 0; frame < 100 && (m_Plain.Count < 12 || m_Plain.Count < BitConverter.ToUInt32(m_Plain.ToArray(), 0)); frame++)
+        {
+            m_Player.Wait(Player.FrameTime);
+            while (m_Stream.DataAvailable)
+            {
+                int n = m_Stream.Read(chunk, 0, chunk.Length);
+                for (int i = 0; i < n; i++)
+                {
+                    m_Plain.Add((byte)(chunk[i] ^ m_ucRecvKey));
+                    m_ucRecvKey ^= chunk[i];
+                }
+            }
+        }
+        Assert.True(m_Plain.Count >= 12, "no request came");
+        int length = (int)BitConverter.ToUInt32(m_Plain.ToArray(), 0);
+        CMsg msg = new CMsg(m_Plain.GetRange(0, length).ToArray());
+        m_Plain.RemoveRange(0, length);
+        msg.SetOffset(12);
+        return msg;
+    }
+
+    public void Reply(CMsgPacket reply)
+    {
+        byte[] wire = new byte[reply.GetLength()];
+        for (int i = 0; i < wire.Length; i++)
+        {
+            wire[i] = (byte)(reply.m_Buffer[i] ^ m_ucSendKey);
+            m_ucSendKey ^= wire[i];
+        }
+        m_Stream.Write(wire);
+        m_Player.Wait(0.2f);
+    }
+
+    public void Dispose()
+    {
+        MGUtility.CloseConnected();
+        m_Client.Close();
+        m_Listener.Stop();
+    }
+}
+
+[Collection("scene")]
+public class PveTests : IDisposable
+{
+    GameScene m_Scene;
+    GameObject m_IConManager;
+
+    // The windows take their icons from the IConManager that the version update loads from its bundle;
+    // the test scene downloads nothing, so the test brings one and takes it away again.
+    public PveTests(GameScene scene)
+    {
+        m_Scene = scene;
+        if (IConManager.Instance == null)
+        {
+            m_IConManager = new GameObject("IConManager");
+            m_IConManager.AddComponent<IConManager>();
+        }
+    }
+
+    public void Dispose()
+    {
+        if (m_IConManager != null)
+        {
+            UnityEngine.Object.DestroyImmediate(m_IConManager);
+        }
+    }
+
+    /// <summary>A table of data/Android as the version update hands it to its loader.</summary>
+    static string Table(string name)
+    {
+        string dir = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(dir, "Game.slnx"))) dir = Path.GetDirectoryName(dir.TrimEnd('/', '\\'));
+        return File.ReadAllText(Path.Combine(dir, "data", "Android", name));
+    }
+
+    /// <summary>A GameConfig loader (some are internal) given its table, as VersionManager.LoadConfigData calls it.</summary>
+    static void Load(string loader, string name)
+    {
+        typeof(GameConfig).GetMethod(loader, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Invoke(GameConfig.Instance, new object[] { Table(name) });
+    }
+
+    static void Tables(ushort usSceneID)
+    {
+        if (GameConfig.Instance.GetItemInfo(1) == null) GameConfig.Instance.LoadItemInfo(Table("Item.txt"));
+        if (GameConfig.Instance.GetSceneInfo(usSceneID) == null) GameConfig.Instance.LoadSceneDataInfo(Table("SceneCfg.xml"));
+        // The role of the role data reply (its hero in Hero.txt): the home screen under the windows shows it.
+        if (!GameConfig.Instance.m_HeroInfoDic.ContainsKey(200)) Load("LoadHeroInfo", "Hero.txt");
+        CAccountData.Instance.m_usRoleID = 200;
+    }
+
+    /// <summary>The start request that the window sends, answered with the mode's enter reply.</summary>
+    void Start(string button, eCampaignType type, ushort usSceneID, eServerPrivate enterReply)
+    {
+        using (ModeServer server = new ModeServer(m_Scene.m_Player))
+        {
+            m_Scene.m_Player.Do("click " + button);
+            CMsg start = server.Next();
+            Assert.Equal((ushort)eServerPrivate.MSG_C2SV_REQ_START_CAMPAIGN, start.GetMsgType());
+            Assert.Equal((byte)type, start.GetMsgExtra());
+            Assert.Equal(usSceneID, start.PopU16());
+            CMsgPacket enter = new CMsgPacket(enterReply);
+            enter.SetMsgExtra((byte)type);
+            enter.PushU16(usSceneID);
+            enter.PushU32(180);
+            server.Reply(enter);
+        }
+        Assert.Equal(usSceneID, Single<CSceneManager>.Instance.m_SceneData.usID);
+        Assert.Equal((byte)type, Single<CSceneManager>.Instance.m_SceneData.type);
+        Assert.Equal(180u, Single<CSceneManager>.Instance.m_SceneData.uiFightTime);
+    }
+
+    /// <summary>The popup messages, the ones still queued behind the one on show too.</summary>
+    static List<string> Popups()
+    {
+        return new List<UILabel>(MessageWindow.Instance.tsParent.GetComponentsInChildren<UILabel>(true)).ConvertAll(l => l.text);
+    }
+
+    UILabel Label(string path)
+    {
+        return m_Scene.m_Player.Find(path).GetComponent<UILabel>();
+    }
+
+    // The gold stage shows its plays, force and rewards from GoldInfo.xml; with no plays left the start
+    // is refused; else it sends the stage's campaign type and scene, and the enter reply's case prepares
+    // that scene.
+    [Fact]
+    public void GoldStageShowsPlaysStartsAndRefusesWithNoPlaysLeft()
+    {
+        Tables(11600);
+        Load("LoadGoldInfoConfig", "GoldInfo.xml");
+        CAccountData.Instance.m_EctypeCountMap[11600] = 3;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Gold;
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal("0/3", Label("UI_GoldWindow/_timesLabel").text);
+        m_Scene.m_Player.Do("click UI_GoldWindow/_startBtn");
+        Assert.Contains("没有挑战次数了！", Popups());
+        m_Scene.m_Player.Do("click UI_GoldWindow/_closeBtn");
+
+        CAccountData.Instance.m_EctypeCountMap[11600] = 1;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Gold;
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal("2/3", Label("UI_GoldWindow/_timesLabel").text);
+        Assert.Equal("800", Label("UI_GoldWindow/_comatLabel").text);
+        Assert.Equal(2, GoldWindow.Instance._awardRoot.GetComponentsInChildren<CapacityAwardIcon>().Length);
+
+        Start("UI_GoldWindow/_startBtn", eCampaignType.eCT_GOLDENLAND, 11600, eServerPrivate.MSG_MBC_ACK_ENTER_GOLDENLAND);
+        m_Scene.m_Player.Do("click UI_GoldWindow/_closeBtn");
+    }
+
+    // The life well lists its difficulties from LifeWellsInfor.xml with the first one chosen; on a day
+    // it is closed the start is refused; on an open day it sends the chosen scene, and the enter
+    // reply's case prepares it.
+    [Fact]
+    public void LifeWellRefusesOnClosedDayAndStartsOnOpenDay()
+    {
+        Tables(15101);
+        Load("LoadCapacityInfoConfig", "LifeWellsInfor.xml");
+        CAccountData.Instance.m_EctypeCountMap[15100] = 0;
+        CAccountData.Instance.LoginDateTime = new DateTime(2026, 1, 1);
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Capacity;
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal("3/3", Label("UI_CapacityWindow/_timesLabel").text);
+        Assert.Equal("600", Label("UI_CapacityWindow/_comatLabel").text);
+        Assert.Equal(2, CapacityWindow.Instance._grid.GetComponentsInChildren<DifficultyItem>().Length);
+        m_Scene.m_Player.Do("click UI_CapacityWindow/_startBtn");
+        Assert.Contains(Language.Get(20071), Popups());
+
+        CAccountData.Instance.LoginDateTime = new DateTime(2026, 1, 3);
+        Start("UI_CapacityWindow/_startBtn", eCampaignType.eCT_LIFEWELL, 15101, eServerPrivate.MSG_MBC_ACK_ENTER_LIFEWELL);
+        m_Scene.m_Player.Do("click UI_CapacityWindow/_closeBtn");
+    }
+
+    // The trial dungeons show their difficulties from PitfallInfo.xml and MagicEctypeInfo.xml; a
+    // difficulty above the hero's level is refused; the easy one starts with the dungeon's campaign
+    // type, and the enter reply's case prepares its scene.
+    [Fact]
+    public void TrialDungeonRefusesLevelTooLowAndStartsEasyDifficulty()
+    {
+        Tables(15201);
+        Load("LoadPitfallInfoConfig", "PitfallInfo.xml");
+        Load("LoadMagicEctypeConfig", "MagicEctypeInfo.xml");
+        CAccountData.Instance.m_ucLevel = 1;
+        CAccountData.Instance.m_usActivityValue = 60;
+        CAccountData.Instance.m_EctypeCountMap[15200] = 0;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_MagicEctype;
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal("Storm Eye", Label("UI_MagicEctypeWindow/DifficultEctypeInfo(Clone)/UIStretchX/TopTitleBar/TopTitle/MapNameLabel").text);
+        m_Scene.m_Player.Do("click UI_MagicEctypeWindow/btn_Close");
+
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Pitfall;
+        m_Scene.m_Player.Wait(0.1f);
+        string info = "UI_PitfallWindow/DifficultEctypeInfo(Clone)/";
+        Assert.Equal("700", Label(info + "UIStretchX/MapInfo/lb_Force").text);
+        Assert.Equal("[9DFF00]2[9DFF00]/2", Label(info + "UIStretchX/MapInfo/lb_Count").text);
+        Transform grid = m_Scene.m_Player.Find(info + "ScrollView/UIStretchX/Grid").transform;
+        UICamera.Click(grid.GetChild(1).gameObject);
+        Assert.Equal("3500", Label(info + "UIStretchX/MapInfo/lb_Force").text);
+        m_Scene.m_Player.Do("click " + info + "UIStretchX/btn_Start");
+        Assert.Contains(Single<CUIManager>.Instance.localText(1423, "30"), Popups());
+
+        UICamera.Click(grid.GetChild(0).gameObject);
+        Start(info + "UIStretchX/btn_Start", eCampaignType.eCT_TRAP, 15201, eServerPrivate.MSG_MBC_ACK_ENTER_TRAP);
+        m_Scene.m_Player.Do("click UI_PitfallWindow/btn_Close");
+    }
+
+    // The sky city lists its stages from SkyCityInfo.txt; a chosen stage shows its force, plays and
+    // rewards; with no plays left its start is refused; else it starts as eCT_SKYCITY, the window
+    // closes, and the enter reply's case prepares the stage's scene.
+    [Fact]
+    public void SkyCityShowsStageRefusesWithNoPlaysAndStarts()
+    {
+        Tables(15801);
+        if (GameConfig.Instance.m_SkyCityDic.Count == 0) Load("LoadSkyCityConfig", "SkyCityInfo.txt");
+        CAccountData.Instance.m_usActivityValue = 60;
+        CAccountData.Instance.m_EctypeCountMap[15801] = 2;
+        // The sky city window opens over the home screen (its OnEnable sets the home's mask).
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
+        m_Scene.m_Player.Wait(0.1f);
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_SkyCity;
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal("0/2", Label("UI_SkyCityWindow/UIStretchX/Grid/EctypeItem(Clone)/m_lbCount").text);
+        m_Scene.m_Player.Do("click UI_SkyCityWindow/UIStretchX/Grid/EctypeItem(Clone)");
+        Assert.Equal("1000", Label("UI_SkyCityWindow/CommonEctypeInfo/UIStretchX/MapInfo/lb_Force").text);
+        m_Scene.m_Player.Do("click UI_SkyCityWindow/CommonEctypeInfo/UIStretchX/btn_Start");
+        Assert.Contains(Language.Get("1660"), Popups());
+
+        CAccountData.Instance.m_EctypeCountMap[15801] = 0;
+        Start("UI_SkyCityWindow/CommonEctypeInfo/UIStretchX/btn_Start", eCampaignType.eCT_SKYCITY, 15801, eServerPrivate.MSG_MBC_ACK_ENTER_STORMEYE);
+        Assert.False(SkyCityWindow.Instance.gameObject.activeSelf);
+    }
+
+    // The fallen nest shows its difficulties, plays and rewards from FallenNestInfo.xml; a difficulty
+    // above the hero's level cannot be chosen; the start sends the easy scene as eCT_FALLENNEST and
+    // closes the window, and the enter reply's case prepares the scene.
+    [Fact]
+    public void FallenNestKeepsLockedDifficultyAndStarts()
+    {
+        Tables(11501);
+        if (GameConfig.Instance.m_FallenNestInfo.btSceneType == 0) Load("LoadFallenNestInfoConfig", "FallenNestInfo.xml");
+        CAccountData.Instance.m_ucLevel = 1;
+        CAccountData.Instance.m_usActivityValue = 60;
+        CAccountData.Instance.m_EctypeCountMap[11500] = 1;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_FallenNestInfo;
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal("[9DFF00]2[9DFF00]/3", Label("UI_FallenNestInfoWindow/ScenePayerCountLabel").text);
+        Assert.Equal("Money1", FallenNestInfoWindow.Instance.AwardIconPrefabArray[1].AwardIconSprite.spriteName);
+        m_Scene.m_Player.Do("click UI_FallenNestInfoWindow/ViewPanel/gird/1");
+        Assert.Equal("800", Label("UI_FallenNestInfoWindow/SceneCombatValLabel").text);
+
+        Start("UI_FallenNestInfoWindow/StartGameButton", eCampaignType.eCT_FALLENNEST, 11501, eServerPrivate.MSG_MBC_ACK_ENTER_FALLENNEST);
+        Assert.False(FallenNestInfoWindow.Instance.gameObject.activeSelf);
+    }
+
+    // The gold nation shows its difficulties, plays and rewards from GuardInfo.xml; with no plays left
+    // the start is refused; else it prepares the scene itself and sends it as a main task, whose enter
+    // reply (CMsgFactory.OnEnterEctype) sets the fight.
+    [Fact]
+    public void GoldNationRefusesWithNoPlaysAndStartsAsMainTask()
+    {
+        Tables(12701);
+        if (GameConfig.Instance.m_GoldNationInfo.btSceneType == 0) Load("LoadGoldNationConfig", "GuardInfo.xml");
+        CAccountData.Instance.m_ucLevel = 1;
+        CAccountData.Instance.m_usActivityValue = 60;
+        CAccountData.Instance.m_EctypeCountMap[12701] = 2;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_GoldLand;
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal("0/2", Label("UI_GoldNationWindow/ScenePayerCountLabel").text);
+        Assert.Equal("900", Label("UI_GoldNationWindow/SceneCombatValLabel").text);
+        m_Scene.m_Player.Do("click UI_GoldNationWindow/StartGameButton");
+        Assert.Contains(Single<CUIManager>.Instance.localText((ushort)1420), Popups());
+        m_Scene.m_Player.Do("click UI_GoldNationWindow/CloseButton");
+
+        CAccountData.Instance.m_EctypeCountMap[12701] = 0;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_GoldLand;
+        m_Scene.m_Player.Wait(0.1f);
+        using (ModeServer server = new ModeServer(m_Scene.m_Player))
+        {
+            m_Scene.m_Player.Do("click UI_GoldNationWindow/StartGameButton");
+            CMsg start = server.Next();
+            Assert.Equal((ushort)eServerPrivate.MSG_GT2M_REQ_MAIN_TASK, start.GetMsgType());
+            start.PopU8();
+            start.PopU8();
+            Assert.Equal(12701, start.PopU16());
+            CMsgPacket enter = new CMsgPacket(eServerPrivate.MSG_SV2C_ENTER_ECTYPE);
+            enter.SetMsgExtra((byte)eCampaignType.eCT_FRESHENEMY);
+            enter.PushU32(180);
+            server.Reply(enter);
+        }
+        Assert.Equal(12701, Single<CSceneManager>.Instance.m_SceneData.usID);
+        Assert.Equal(180u, Single<CSceneManager>.Instance.m_SceneData.uiFightTime);
+        m_Scene.m_Player.Do("click UI_GoldNationWindow/CloseButton");
+    }
+
+    // The boss tower shows the account's floor from BossTowerInfo.txt: the current stage's text,
+    // plays, force and rewards; with no plays left the fight is refused; else it starts the stage as
+    // eCT_BOSSTOWER and the enter reply's case prepares it. A cleared floor's chest shows the box's
+    // items and asks for the floor bonus.
+    [Fact]
+    public void BossTowerShowsStageRefusesWithNoPlaysStartsAndAsksFloorChest()
+    {
+        Tables(13101);
+        if (GameConfig.Instance.m_BossTowerDic.Count == 0) GameConfig.Instance.LoadBossTowerInfo(Table("BossTowerInfo.txt"));
+        CAccountData.Instance.m_ucLevel = 1;
+        CAccountData.Instance.m_ucTowerLevel = 1;
+        CAccountData.Instance.m_ucTowerIndexInLevel = 1;
+        CAccountData.Instance.m_EctypeCountMap[13102] = 3;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_BossTower;
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal("The ghoul captain.", Label("UI_BossTowerWindow/lbl_desc").text);
+        Assert.Equal("[AEFF00]0/3", Label("UI_BossTowerWindow/lbl_surplusCount").text);
+        Assert.Equal("[FFC411]1200", Label("UI_BossTowerWindow/lblBattleValue").text);
+        Assert.Equal("Money1", BossTowerWindow.Instance.AwardIconArray[1].AwardIconSprite.spriteName);
+        m_Scene.m_Player.Do("click UI_BossTowerWindow/BattleButton");
+        Assert.Contains(Single<CUIManager>.Instance.localText((ushort)1660), Popups());
+        m_Scene.m_Player.Do("click UI_BossTowerWindow/CloseButton");
+
+        CAccountData.Instance.m_EctypeCountMap[13102] = 0;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_BossTower;
+        m_Scene.m_Player.Wait(0.1f);
+        Start("UI_BossTowerWindow/BattleButton", eCampaignType.eCT_BOSSTOWER, 13102, eServerPrivate.MSG_SV2C_ACK_ENTER_BOSSTOWER);
+        Assert.False(BossTowerWindow.Instance.gameObject.activeSelf);
+
+        // Floor 1 cleared up to its boss: opening the tower asks for the next floor, whose reply moves the
+        // account and the window to floor 2.
+        CAccountData.Instance.m_ucTowerIndexInLevel = 3;
+        CAccountData.Instance.m_BossLayerReward.Remove(1);
+        using (ModeServer server = new ModeServer(m_Scene.m_Player))
+        {
+            Single<CUIManager>.Instance.UIState = eUIState.eUI_BossTower;
+            CMsg next = server.Next();
+            Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_GOTO_NEXT_TOWERLEVEL, next.GetMsgType());
+            Assert.Equal(13103, next.PopU16());
+            CMsgPacket floor = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_GOTO_NEXT_TOWERLEVEL);
+            floor.PushU8(2);
+            floor.PushU8(0);
+            server.Reply(floor);
+        }
+        Assert.Equal(2, CAccountData.Instance.m_ucTowerLevel);
+        Assert.Equal("The second floor wakes.", Label("UI_BossTowerWindow/lbl_desc").text);
+        UICamera.Click(BossTowerWindow.Instance.grid.transform.GetChild(0).gameObject);
+        Assert.Equal("Money0", BossTowerWindow.Instance.TaskAwardItemArray[0].AwardIconSprite.spriteName);
+        Assert.Equal("10", BossTowerWindow.Instance.TaskAwardItemArray[1].AwardItemCount.text);
+        using (ModeServer server = new ModeServer(m_Scene.m_Player))
+        {
+            m_Scene.m_Player.Do("click UI_BossTowerWindow/layerGet");
+            CMsg bonus = server.Next();
+            Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_BOSSTOWER_LEVEL_BONUS, bonus.GetMsgType());
+            Assert.Equal(13103, bonus.PopU16());
+            CMsgPacket taken = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_BOSSTOWER_LEVEL_BONUS);
+            taken.PushU16(13103);
+            server.Reply(taken);
+        }
+        Assert.Equal(1, CAccountData.Instance.m_BossLayerReward[1]);
+        Assert.False(BossTowerWindow.Instance.gotoRoot.activeSelf);
+        m_Scene.m_Player.Do("click UI_BossTowerWindow/CloseButton");
+    }
+
+    // The spirit world puts its stages from SpiritWorldInfo.txt on the map; a stage above the hero's
+    // level cannot be chosen; the chosen stage shows its plays, force and rewards and starts as
+    // eCT_SPIRITWORLD, and the enter reply's case prepares its scene.
+    [Fact]
+    public void SpiritWorldLocksHighStageAndStartsChosenStage()
+    {
+        Tables(11101);
+        if (GameConfig.Instance.m_SPetMapDic.Count == 0) Load("LoadSpiritWorldInfo", "SpiritWorldInfo.txt");
+        CAccountData.Instance.m_ucLevel = 1;
+        CAccountData.Instance.m_usActivityValue = 60;
+        CAccountData.Instance.m_EctypeCountMap[SceneTypeDef.PetMap] = 1;
+        // The map opens over the home screen (it refreshes the home's player info).
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
+        m_Scene.m_Player.Wait(0.1f);
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_PetMap;
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.False(petMapWindow.Instance.petMapDic[2].GetComponent<BoxCollider>().enabled);
+        m_Scene.m_Player.Do("click UI_PetMapWindow/mapRoot/PetMapItem(Clone)");
+        Assert.Equal("[9DFF00]2[9DFF00]/3", Label("UI_PetMapWindow/petMapInfoRoot/lblPlayCount").text);
+        Assert.Equal("600", Label("UI_PetMapWindow/petMapInfoRoot/lblBattle").text);
+        Assert.Equal("300", Label("UI_PetMapWindow/petMapInfoRoot/awardArray0/AwardItemCount").text);
+
+        Start("UI_PetMapWindow/petMapInfoRoot/btnStart", eCampaignType.eCT_SPIRITWORLD, 11101, eServerPrivate.MSG_SV2C_ACK_ENTER_SPIRITWORLD);
+        m_Scene.m_Player.Do("click UI_PetMapWindow/CloseButton");
+    }
+
+    // The dark portals show their names from DarkDoorInfo.xml; a portal open today lists its
+    // difficulties, force and rewards; with no plays left the start is refused; else it starts the
+    // portal's campaign type, the window closes, and the enter reply's case prepares the scene.
+    [Fact]
+    public void DarkPortalRefusesWithNoPlaysAndStartsOpenPortal()
+    {
+        Tables(11201);
+        if (GameConfig.Instance.m_DarkPortalList.Count == 0) Load("LoadDarkPortalInfo", "DarkDoorInfo.xml");
+        CAccountData.Instance.m_ucLevel = 1;
+        CAccountData.Instance.m_usActivityValue = 60;
+        CAccountData.Instance.LoginDateTime = new DateTime(2026, 1, 1);
+        CAccountData.Instance.m_EctypeCountMap[11200] = 2;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_DarkPortal;
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal("Zombie Portal", Label("UI_DarkPortalWindow/DarkPortalTitleLabel1").text);
+        m_Scene.m_Player.Do("click UI_DarkPortalWindow/DarkPortalArray/0");
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.Equal("700", Label("UI_DarkPortalWindow/PortalInfoGameObject/SceneCombatValLabel").text);
+        Assert.Equal("[ef0000]0[9DFF00]/2", Label("UI_DarkPortalWindow/PortalInfoGameObject/ScenePayerCountLabel").text);
+        m_Scene.m_Player.Do("click UI_DarkPortalWindow/PortalInfoGameObject/StartGameButton");
+        Assert.Contains(Single<CUIManager>.Instance.localText((ushort)1660), Popups());
+
+        CAccountData.Instance.m_EctypeCountMap[11200] = 0;
+        m_Scene.m_Player.Do("click UI_DarkPortalWindow/PortalInfoGameObject/SceneViewCloseButton");
+        m_Scene.m_Player.Do("click UI_DarkPortalWindow/DarkPortalArray/0");
+        m_Scene.m_Player.Wait(0.5f);
+        Start("UI_DarkPortalWindow/PortalInfoGameObject/StartGameButton", eCampaignType.eCT_DEVIL, 11201, eServerPrivate.MSG_SV2C_ACK_ENTER_DARKDOOR);
+        Assert.False(DarkPortalWindow.Instance.gameObject.activeSelf);
+    }
+
+    // Pet mining lays out its sites from FamInfo.txt and asks the server for the account's mines on
+    // open; the reply's case (CMsgFactory.OnEnterFam) sets each site free, or closed below its level.
+    [Fact]
+    public void PetMiningAsksMinesOnOpenAndShowsFreeAndClosedSites()
+    {
+        Tables(11600);
+        if (GameConfig.Instance.m_famList.Count == 0) Load("LoadFamInfo", "FamInfo.txt");
+        CAccountData.Instance.m_ucLevel = 1;
+        CAccountData.Instance.m_MinesMap.Clear();
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
+        m_Scene.m_Player.Wait(0.1f);
+        using (ModeServer server = new ModeServer(m_Scene.m_Player))
+        {
+            Single<CUIManager>.Instance.UIState = eUIState.eUI_Mining;
+            CMsg enter = server.Next();
+            Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_ENTER_FAM, enter.GetMsgType());
+            MiningItemInfo[] sites = MiningWindow.Instance.grid.GetComponentsInChildren<MiningItemInfo>();
+            Assert.Equal(2, sites.Length);
+            Assert.Equal(string.Empty, sites[1].lblState.text ?? string.Empty);
+            CMsgPacket mines = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_ENTER_FAM);
+            mines.PushU16(0);
+            mines.PushU32(1767225600);
+            server.Reply(mines);
+            Assert.Equal(Single<CUIManager>.Instance.localText((ushort)1460), sites[0].lblState.text);
+            Assert.Equal(Single<CUIManager>.Instance.localText((ushort)1461, "30"), sites[1].lblState.text);
+            Assert.False(sites[1].GetComponent<BoxCollider>().enabled);
+        }
+        m_Scene.m_Player.Do("click UI_MiningWindow/btnClose");
+    }
+}
