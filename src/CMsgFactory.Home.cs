@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public partial class CMsgFactory
+{
+	/// <summary>
+	/// 出售物品的回复 (SelectEquipWindow, AutoSellWindow): 金币的新总数, 再是卖掉的物品 (ID, 数量).
+	/// 物品从背包减去, 背包的格子随之刷新, 金币弹出增加的数目, 主界面刷新.
+	/// </summary>
+	public void OnSellItem(CMsg Msg)
+	{
+		uint uiGold = Msg.PopU32();
+		Dictionary<ushort, ushort> sellItems = Msg.PopDic<ushort, ushort>();
+		foreach (KeyValuePair<ushort, ushort> kvp in sellItems)
+		{
+			Single<CAccountData>.Instance.SubItem(kvp.Key, kvp.Value);
+		}
+		Single<CAccountData>.Instance.AddCoin(CAccountData.eCoinType.eCT_Gold, (int)uiGold, true);
+		Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] = uiGold;
+		if (PackageWindow.Instance != null && PackageWindow.Instance.m_rootSelectEquip != null)
+		{
+			PackageWindow.Instance.m_rootSelectEquip.Hide();
+		}
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.RefreshPlayerInfo();
+		}
+	}
+
+	/// <summary>
+	/// 分解物品与打开礼包碎片的回复 (SelectEquipWindow): 用掉的物品 ID 与数量, 再是得到的物品 (ID, 数量).
+	/// </summary>
+	public void OnBreakChips(CMsg Msg)
+	{
+		ushort usItemID = Msg.PopU16();
+		ushort usNum = Msg.PopU16();
+		Dictionary<ushort, ushort> getItems = Msg.PopDic<ushort, ushort>();
+		Single<CAccountData>.Instance.SubItem(usItemID, usNum);
+		foreach (KeyValuePair<ushort, ushort> kvp in getItems)
+		{
+			Single<CAccountData>.Instance.AddItem(kvp.Key, kvp.Value, true, true);
+		}
+		Single<CAccountData>.Instance.PopUpAddItemMsg();
+		if (PackageWindow.Instance != null && PackageWindow.Instance.m_rootSelectEquip != null)
+		{
+			PackageWindow.Instance.m_rootSelectEquip.Hide();
+		}
+	}
+}

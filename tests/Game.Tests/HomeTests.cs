@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+[Collection("scene")]
+public class HomeTests
+{
+    GameScene m_Scene;
+
+    public HomeTests(GameScene scene)
+    {
+        m_Scene = scene;
+    }
+
+    static string Data(string file)
+    {
+        string root = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(root, "Game.slnx"))) root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
+        return Path.Combine(root, "data", "Android", file);
+    }
+
+    static string Table(string file)
+    {
+        return File.ReadAllText(Data(file));
+    }
+
+    // The replies that stubs/GameServer/replies.txt writes for a request, built as the server stand-in builds them
+    // and handed to the client's receive queue, where CMsgFactory.ServerMsgUpdate reads them.
+    void Reply(string request)
+    {
+        string file = Path.Combine(Path.GetDirectoryName(Data("x")), "..", "..", "stubs", "GameServer", "replies.txt");
+        List<string> entries = new List<string>();
+        foreach (string raw in File.ReadAllLines(file))
+        {
+            string line = Regex.Replace(raw, "#.*", string.Empty);
+            if (line.Trim().Length == 0) continue;
+            if (char.IsWhiteSpace(line[0])) entries[entries.Count - 1] += " " + line.Trim();
+            else entries.Add(line.Trim());
+        }
+        foreach (string entry in entries.Where(e => e.StartsWith(request + " ")))
+        {
+            MatchCollection tokens = Regex.Matches(entry, "str:\"[^\"]*\"|\\S+");
+            CMsgPacket msg = new CMsgPacket((eServerPrivate)Enum.Parse(typeof(eServerPrivate), tokens[2].Value));
+            for (int i = 3; i < tokens.Count; i++)
+            {
+                string[] t = tokens[i].Value.Split(':', 2);
+                if (t.Length == 1) msg.SetMsgExtra(byte.Parse(t[0]));
+                else if (t[0] == "id") msg.SetID(uint.Parse(t[1]));
+                else if (t[0] == "u8") msg.PushU8(byte.Parse(t[1]));
+                else if (t[0] == "u16") msg.PushU16(ushort.Parse(t[1]));
+                else if (t[0] == "u32") msg.PushU32(uint.Parse(t[1]));
+                else if (t[0] == "u64") msg.PushU64(ulong.Parse(t[1]));
+                else if (t[0] == "f32") msg.PushFloat(float.Parse(t[1], CultureInfo.InvariantCulture));
+                else if (t[0] == "str") msg.PushUtf8String(t[1].Trim('"'));
+                else throw new FormatException(tokens[i].Value);
+            }
+            Single<CNetwork>.Instance.DebugLocalMessage(new CMsg(msg.m_Buffer, (int)msg.GetLength(), 0));
+            m_Scene.m_Player.Wait(0.1f);
+        }
+        m_Scene.m_Player.Wait(0.2f);
+    }
+
+    // The tables the home screen reads: every table of data/Android, through VersionManager.LoadConfigData as the
+    // version download hands them on (data seed 0); then the role data and the enter-city replies of the run, which
+    // bring the home screen.
+    void EnterHome()
+    {
+        if (Single<GameConfig>.Instance.m_HeroInfoDic.Count == 0)
+        {
+            GameObject go = new GameObject("tables");
+            go.SetActive(false);
+            VersionManager version = go.AddComponent<VersionManager>();
+            BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            typeof(VersionManager).GetField("m_ResouceInfo", flags).SetValue(version, RuntimeHelpers.GetUninitializedObject(typeof(CResouceInfo)));
+            MethodInfo load = typeof(VersionManager).GetMethod("LoadConfigData", flags);
+            foreach (string file in Directory.GetFiles(Path.GetDirectoryName(Data("x"))))
+            {
+                if (file.EndsWith(".txt") || file.EndsWith(".xml")) load.Invoke(version, new object[] { Path.GetFileName(file), File.ReadAllBytes(file) });
+            }
+        }
+        if (Language.Get("1002") == "1002") Language.DoSwitch(LanguageCode.EN, Table("HintEN.txt"));
+        // The bundles as the version download leaves them in the persistent folder (the city scene, the hero).
+        foreach (string file in Directory.GetFiles(Path.GetDirectoryName(Data("x")), "*.unity3d"))
+        {
+            string copy = Path.Combine(Application.persistentDataPath, Path.GetFileName(file));
+            if (!File.Exists(copy)) File.Copy(file, copy);
+            if (GameGlobal.AllUpdateResourceList == null) GameGlobal.AllUpdateResourceList = new HashSet<string>();
+            GameGlobal.AllUpdateResourceList.Add(Path.GetFileName(file));
+        }
+        if (IConManager.Instance == null)
+        {
+            WWW www = new WWW("file://" + Data("IConManagerEN.unity3d"));
+            while (!www.isDone) m_Scene.m_Player.Wait(Player.FrameTime);
+            GameGlobal.InstanceGameObject(www.assetBundle.mainAsset);
+        }
+        Reply("MSG_CBMD_REQ_SELECTROLE");
+        m_Scene.m_Player.Wait(1f);
+        Reply("MSG_GT2M_ENTER_CITY");
+    }
+
+    // The bag button opens the bag over the character hub with the role's items; selling the chosen stack sends
+    // its id and count, and the reply takes the stack out of the bag and sets the gold that home shows.
+    [Fact]
+    public void BagSellsAStackAndTheReplyUpdatesBagAndGold()
+    {
+        EnterHome();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_beibao");
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.NotNull(RoleWindow.Instance);
+        Assert.Equal("Broken Sword", PackageWindow.Instance.m_rootSelectEquip.SelectEquipItemLabel.text);
+        m_Scene.m_Player.Do("click UI_PackageWindow/UI_SelectEquipWindow/SellButton");
+        Assert.Equal("150", PackageWindow.Instance.m_rootSelectEquip.sellLabel.text);
+
+        CMsgPacket reply = new CMsgPacket(eServerPrivate.MSG_SV2C_ACK_SELL_ITEM);
+        reply.PushU32(50150);
+        reply.PushDic(new Dictionary<ushort, ushort> { { 101, 3 } });
+        Single<CNetwork>.Instance.DebugLocalMessage(new CMsg(reply.m_Buffer, (int)reply.GetLength(), 0));
+        m_Scene.m_Player.Wait(0.2f);
+
+        Assert.False(CAccountData.Instance.m_ItemMap.ContainsKey(101));
+        Assert.Equal("50150", HomeWindow.Instance.goldLabel.text);
+        Assert.Equal("Fire Bead", PackageWindow.Instance.m_rootSelectEquip.SelectEquipItemLabel.text);
+    }
+}
