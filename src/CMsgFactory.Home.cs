@@ -46,4 +46,51 @@ public partial class CMsgFactory
 			PackageWindow.Instance.m_rootSelectEquip.Hide();
 		}
 	}
+
+	/// <summary>
+	/// 使用物品的回复 (EnergyItem, SelectEquipWindow): 用掉的物品 ID 与数量. 体力药水加上它的体力值, 背包与体力界面随之刷新.
+	/// </summary>
+	public void OnUseItem(CMsg Msg)
+	{
+		ushort usItemID = Msg.PopU16();
+		ushort usNum = Msg.PopU16();
+		CItem item = Single<GameConfig>.Instance.GetItemInfo(usItemID);
+		Single<CAccountData>.Instance.SubItem(usItemID, usNum);
+		if (item != null && item.btType == (byte)eEquip.eEquip_StaminaPotion)
+		{
+			Single<CAccountData>.Instance.AddActivityValue((ushort)(item.usGetActivityValue * usNum));
+		}
+		if (MapEnergy.Instance != null && MapEnergy.Instance.gameObject.activeSelf)
+		{
+			MapEnergy.Instance.SetUI();
+		}
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.RefreshPlayerInfo();
+		}
+	}
+
+	/// <summary>
+	/// 购买次数的回复 (TopupWindow, EnergyItem): extra 为购买类型 (eBuyCountType); 今天已买的次数, 再是钻石, 金币与体力的新数目.
+	/// 打开的窗口刷新次数与价格 (CUIManager.RefreshCount), 金币弹出增加的数目.
+	/// </summary>
+	public void OnBuyCounts(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		account.m_BuyCountMap[Msg.GetMsgExtra()] = Msg.PopU8();
+		account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = Msg.PopU32();
+		uint uiGold = Msg.PopU32();
+		account.AddCoin(CAccountData.eCoinType.eCT_Gold, (int)uiGold, true);
+		account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] = uiGold;
+		account.m_usActivityValue = Msg.PopU16();
+		Single<CUIManager>.Instance.RefreshCount();
+		if (MapEnergy.Instance != null && MapEnergy.Instance.gameObject.activeSelf)
+		{
+			MapEnergy.Instance.SetUI();
+		}
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.RefreshPlayerInfo();
+		}
+	}
 }

@@ -148,6 +148,8 @@ public partial class CMsgFactory
 			// ---- 主界面与通用界面: 背包, 体力, 购买次数, 玩家信息 ----
 			case eServerPrivate.MSG_SV2C_ACK_SELL_ITEM: OnSellItem(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_BREAK_CHIPS: OnBreakChips(Msg); break;
+			case eServerPrivate.MSG_SV2C_ACK_USE_ITEM: OnUseItem(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_BUYCOUNTS: OnBuyCounts(Msg); break;
 
 			// ---- 关卡与战斗 ----
 

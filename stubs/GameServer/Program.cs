@@ -307,7 +307,9 @@ public class Session
         ushort type = BitConverter.ToUInt16(msg, 6);
         string name = Enum.IsDefined(typeof(eServerPrivate), (int)type) ? ((eServerPrivate)type).ToString() : type.ToString();
         Console.WriteLine("tcp request " + name + " extra " + msg[5] + " body " + (msg.Length - 12) + " bytes");
-        foreach (Reply reply in m_Replies.For(name))
+        // A request whose extra byte is its kind (buy type, campaign type) may have replies of its own, written NAME/extra.
+        List<Reply> replies = m_Replies.For(name + "/" + msg[5]);
+        foreach (Reply reply in replies.Count > 0 ? replies : m_Replies.For(name))
         {
             byte[] plain = reply.ToBytes();
             byte[] coded = new byte[plain.Length];

@@ -112,7 +112,7 @@ public class HomeTests
     {
         EnterHome();
         m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_beibao");
-        m_Scene.m_Player.Wait(0.2f);
+        m_Scene.m_Player.Do("click UI_RoleWindow/Btns1");
         Assert.NotNull(RoleWindow.Instance);
         Assert.Equal("Broken Sword", PackageWindow.Instance.m_rootSelectEquip.SelectEquipItemLabel.text);
         m_Scene.m_Player.Do("click UI_PackageWindow/UI_SelectEquipWindow/SellButton");
@@ -127,5 +127,49 @@ public class HomeTests
         Assert.False(CAccountData.Instance.m_ItemMap.ContainsKey(101));
         Assert.Equal("50150", HomeWindow.Instance.goldLabel.text);
         Assert.Equal("Fire Bead", PackageWindow.Instance.m_rootSelectEquip.SelectEquipItemLabel.text);
+        m_Scene.m_Player.Do("click UI_RoleWindow/close");
+    }
+
+    // The gold button's buy-count prompt shows the first price; buying sends the buy type and the reply's counts, gems
+    // and gold reach home and the prompt's next price, which the gems left cannot pay: the code refuses with its hint.
+    [Fact]
+    public void TopupBuysGoldThenRefusesWhenGemsAreShort()
+    {
+        EnterHome();
+        m_Scene.m_Player.Do("click UI_Home/AddgoldButton");
+        Assert.Equal("Spend 10 gems for 2000 gold?", TopupWindow.Instance.lblValue.text);
+        m_Scene.m_Player.Do("click UI_TopupWindow/root/btnOk");
+        Reply("MSG_CBM_REQ_BUYCOUNTS/1");
+        Assert.Equal("52150", HomeWindow.Instance.goldLabel.text);
+        Assert.Equal("990", HomeWindow.Instance.gemLabel.text);
+        Assert.Equal("Left today: 1/2", TopupWindow.Instance.lblCount.text);
+
+        m_Scene.m_Player.Do("click UI_TopupWindow/root/btnOk");
+        Assert.True(TopupWindow.Instance.childRoot.activeSelf);
+        Assert.Equal("Not enough gems.", TopupWindow.Instance.lblHint.text);
+        m_Scene.m_Player.Do("click UI_TopupWindow/childRoot/btnChildCancel");
+    }
+
+    // The stamina window lists the buy row and the potions 121-123 with the counts owned; using a potion and buying
+    // stamina send their requests, and the replies change the stamina that home shows and the rows' counts.
+    [Fact]
+    public void StaminaUsesAPotionAndBuysStamina()
+    {
+        EnterHome();
+        m_Scene.m_Player.Do("click UI_Home/AddstrengthButton");
+        string row = "UI_Energy/MapViewRoot/UIStretch/Grid/Item";
+        Func<string, string> text = path => m_Scene.m_Player.Find(path).GetComponent<UILabel>().text;
+        Assert.Equal("2", text(row + "1/lb_RemainNum"));
+        Assert.Equal("0", text(row + "2/lb_RemainNum"));
+        m_Scene.m_Player.Do("click " + row + "1/btn");
+        Reply("MSG_C2SV_REQ_USE_ITEM");
+        Assert.Equal("1", text(row + "1/lb_RemainNum"));
+        Assert.Equal("80/100", HomeWindow.Instance.strengthLabel.text);
+
+        m_Scene.m_Player.Do("click " + row + "0/btn");
+        Reply("MSG_CBM_REQ_BUYCOUNTS/2");
+        Assert.Equal("200/100", HomeWindow.Instance.strengthLabel.text);
+        Assert.Equal("1/2", text(row + "0/lb_RemainNum"));
+        m_Scene.m_Player.Do("click UI_Energy/MapViewRoot/UIStretch/btn_Close");
     }
 }
