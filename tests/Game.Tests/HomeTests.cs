@@ -172,4 +172,19 @@ public class HomeTests
         Assert.Equal("1/2", text(row + "0/lb_RemainNum"));
         m_Scene.m_Player.Do("click UI_Energy/MapViewRoot/UIStretch/btn_Close");
     }
+
+    // A lost connection (a socket error calls CNetwork's disconnect callback) shows the code's dialog; its OK closes
+    // the connection and goes back to the login window.
+    [Fact]
+    public void DisconnectDialogGoesBackToLogin()
+    {
+        EnterHome();
+        Single<CNetwork>.Instance.m_DisCallBack();
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal("The connection to the server was lost. Reconnect?", MessageWindow.Instance.LabelMessage.text);
+        m_Scene.m_Player.Do("click UI_MessageWindow/OkButton");
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.Null(HomeWindow.Instance);
+        Assert.True(LoginWindow.Instance.gameObject.activeInHierarchy);
+    }
 }
