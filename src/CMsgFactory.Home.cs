@@ -93,4 +93,21 @@ public partial class CMsgFactory
 			HomeWindow.Instance.RefreshPlayerInfo();
 		}
 	}
+
+	/// <summary>
+	/// 更换称号的回复 (NickNameWindow): 现在戴着的称号 ID (0 为卸下). 称号界面的按钮与列表, 主界面的称号随之刷新.
+	/// </summary>
+	public void OnChangeTitle(CMsg Msg)
+	{
+		Single<CAccountData>.Instance.m_usCurTitleID = Msg.PopU8();
+		if (NickNameWindow.Instance != null && NickNameWindow.Instance.gameObject.activeSelf)
+		{
+			NickNameWindow.Instance.RefreshState();
+			NickNameWindow.Instance.RefreshTitle();
+		}
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.SetTitleName();
+		}
+	}
 }

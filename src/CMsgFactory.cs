@@ -150,6 +150,7 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_BREAK_CHIPS: OnBreakChips(Msg); break;
 			case eServerPrivate.MSG_SV2C_ACK_USE_ITEM: OnUseItem(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_BUYCOUNTS: OnBuyCounts(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_CHANGE_TITLE: OnChangeTitle(Msg); break;
 
 			// ---- 关卡与战斗 ----
 

@@ -187,4 +187,23 @@ public class HomeTests
         Assert.Null(HomeWindow.Instance);
         Assert.True(LoginWindow.Instance.gameObject.activeInHierarchy);
     }
+
+    // The home avatar opens the role's details from the role data; its title button opens the titles with the owned
+    // title first; wearing it sends the title and the reply makes it the worn title, the button now taking it off.
+    [Fact]
+    public void PlayerInfoShowsTheRoleAndTitlesWearTheOwnedTitle()
+    {
+        EnterHome();
+        m_Scene.m_Player.Do("click UI_Home/playerInfoButton");
+        Assert.Equal("Ariel", PlayerInfoWindow.Instance.lbl_name.text);
+        Assert.Equal("250/1000", PlayerInfoWindow.Instance.lbl_exp.text);
+        m_Scene.m_Player.Do("click UI_PlayerInfo/m_rootPlayerInfo/btn_nickButton");
+        Assert.Equal("Arena Fighter", NickNameWindow.Instance.lb_titleName.text);
+        m_Scene.m_Player.Do("click UI_NickNameWindow/useButton");
+        Reply("MSG_CBM_REQ_CHANGE_TITLE");
+        Assert.Equal(1, CAccountData.Instance.m_usCurTitleID);
+        Assert.Equal("Take off", NickNameWindow.Instance.useButton.GetComponentInChildren<UILabel>().text);
+        m_Scene.m_Player.Do("click UI_NickNameWindow/ReturnButton");
+        m_Scene.m_Player.Do("click UI_PlayerInfo/m_rootPlayerInfo/btn_close");
+    }
 }
