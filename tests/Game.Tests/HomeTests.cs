@@ -206,4 +206,22 @@ public class HomeTests
         m_Scene.m_Player.Do("click UI_NickNameWindow/ReturnButton");
         m_Scene.m_Player.Do("click UI_PlayerInfo/m_rootPlayerInfo/btn_close");
     }
+
+    // Home makes the buttons of LevelLock.xml up to the role's level (level 1: the bag, not the level 5 pets); the bag
+    // and the character hub open, whose equipment tab is refused below its LevelLock level with the code's message.
+    [Fact]
+    public void HomeButtonsFollowLevelLockAndHubTabsAreGatedByLevel()
+    {
+        EnterHome();
+        Assert.NotNull(m_Scene.m_Player.Find("UI_Home/ButtonRoot/icon_zhanyi"));
+        Assert.Null(m_Scene.m_Player.Find("UI_Home/ButtonRoot/icon_chongwu"));
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_beibao");
+        // The bag brings the hub only while no hub exists; later the hub's own buttons (forge, wings) open it.
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Role;
+        m_Scene.m_Player.Do("click UI_RoleWindow/Btns0");
+        Assert.Contains("Opens at level 10.", m_Scene.m_Player.Screen());
+        Assert.Equal("jszh_anniu1", RoleWindow.Instance.Btns[0].spriteName);
+        m_Scene.m_Player.Do("click UI_RoleWindow/Btns1");
+        m_Scene.m_Player.Do("click UI_RoleWindow/close");
+    }
 }
