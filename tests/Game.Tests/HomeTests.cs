@@ -224,4 +224,23 @@ public class HomeTests
         m_Scene.m_Player.Do("click UI_RoleWindow/Btns1");
         m_Scene.m_Player.Do("click UI_RoleWindow/close");
     }
+
+    // The login's server list window lists every area of ServerList.txt with its state icon (new, full, maintenance);
+    // picking one makes it the area that the login connects to.
+    [Fact]
+    public void AreaListShowsTheAreasAndPickingOneSelectsIt()
+    {
+        GameGlobal.ServerIP = "file://" + Path.Combine(Path.GetDirectoryName(Data("x")), "..", "ServerList.txt");
+        Single<CUIManager>.Instance.DesortyPopupUI(eUIState.eUI_Login, true);
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Login;
+        m_Scene.m_Player.Wait(0.2f);
+        m_Scene.m_Player.Do("click UI_Login/btn_selectArea");
+        m_Scene.m_Player.Wait(0.1f);
+        AreaItem[] items = AreaWindow.Instance.rightGrid.GetComponentsInChildren<AreaItem>();
+        Assert.Equal(new[] { "Local", "North", "Crowded", "Repair" }, items.Select(i => i.lbl_areaName.text));
+        Assert.Equal("xuanqu_wh", items[3]._areaStateIcon.spriteName);
+        m_Scene.m_Player.Do("click UI_Login/AreaRoot/rightGrid/AreaItem(Clone)");
+        Assert.Equal("Local", LoginWindow.Instance.m_selectArea.name);
+        Assert.Equal("Local", LoginWindow.Instance.lbl_areaName.text);
+    }
 }
