@@ -110,4 +110,27 @@ public partial class CMsgFactory
 			HomeWindow.Instance.SetTitleName();
 		}
 	}
+
+	/// <summary>
+	/// VIP 礼包信息的回复 (HomeWindow, RewardActivity_VIP): 档数, 再是各档 (CVIPBonus). 主界面 VIP 按钮的红点与 VIP 活动页随之刷新.
+	/// </summary>
+	public void OnVipLevelEvent(CMsg Msg)
+	{
+		Dictionary<byte, CVIPBonus> vipBonusDic = Single<RewardActivityAll>.Instance.vipBonusDic;
+		vipBonusDic.Clear();
+		ushort usCount = Msg.PopU16();
+		for (int i = 0; i < usCount; i++)
+		{
+			CVIPBonus bonus = new CVIPBonus(Msg);
+			vipBonusDic[bonus.ucIndex] = bonus;
+		}
+		if (RewardActivity_VIP.Instance != null && RewardActivity_VIP.Instance.gameObject.activeInHierarchy)
+		{
+			RewardActivity_VIP.Instance.InitRewardActivityVIP(vipBonusDic);
+		}
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.JudgeHaveVipGift();
+		}
+	}
 }

@@ -151,6 +151,7 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_SV2C_ACK_USE_ITEM: OnUseItem(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_BUYCOUNTS: OnBuyCounts(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_CHANGE_TITLE: OnChangeTitle(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_VIPLEVEL_EVENT: OnVipLevelEvent(Msg); break;
 
 			// ---- 关卡与战斗 ----
 

@@ -243,4 +243,16 @@ public class HomeTests
         Assert.Equal("Local", LoginWindow.Instance.m_selectArea.name);
         Assert.Equal("Local", LoginWindow.Instance.lbl_areaName.text);
     }
+
+    // Home asks for the VIP gifts; the reply fills the gift list and lights the VIP button's red dot while a gift the
+    // role's VIP level reaches is not taken.
+    [Fact]
+    public void VipGiftReplyLightsTheVipButtonsRedDot()
+    {
+        EnterHome();
+        Reply("MSG_CBM_REQ_VIPLEVEL_EVENT");
+        Assert.Equal(1, Single<RewardActivityAll>.Instance.vipBonusDic[1].ucNeedLevel);
+        Assert.Equal(1000u, Single<RewardActivityAll>.Instance.vipBonusDic[0].uiGold);
+        Assert.True(m_Scene.m_Player.Find("UI_Home/playerVipButton/RedPoint(Clone)").activeSelf);
+    }
 }
