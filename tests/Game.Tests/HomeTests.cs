@@ -207,7 +207,8 @@ public class HomeTests
         m_Scene.m_Player.Do("click UI_PlayerInfo/m_rootPlayerInfo/btn_close");
     }
 
-    // Home makes the buttons of LevelLock.xml up to the role's level (level 1: the bag, not the level 5 pets); the bag
+    // Home makes the buttons of LevelLock.xml up to the role's level (level 1: the bag, not the level 5 pets) and
+    // announces the next one of ForeNotice.txt; the bag
     // and the character hub open, whose equipment tab is refused below its LevelLock level with the code's message.
     [Fact]
     public void HomeButtonsFollowLevelLockAndHubTabsAreGatedByLevel()
@@ -215,6 +216,8 @@ public class HomeTests
         EnterHome();
         Assert.NotNull(m_Scene.m_Player.Find("UI_Home/ButtonRoot/icon_zhanyi"));
         Assert.Null(m_Scene.m_Player.Find("UI_Home/ButtonRoot/icon_chongwu"));
+        Assert.Equal("Shop", Home_ForeNotice.Instance.m_lbName.text);
+        Assert.Equal("Opens at level 3", Home_ForeNotice.Instance.m_lbLevel.text);
         m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_beibao");
         // The bag brings the hub only while no hub exists; later the hub's own buttons (forge, wings) open it.
         Single<CUIManager>.Instance.UIState = eUIState.eUI_Role;
