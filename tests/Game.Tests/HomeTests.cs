@@ -258,4 +258,19 @@ public class HomeTests
         Assert.Equal(1000u, Single<RewardActivityAll>.Instance.vipBonusDic[0].uiGold);
         Assert.True(m_Scene.m_Player.Find("UI_Home/playerVipButton/RedPoint(Clone)").activeSelf);
     }
+
+    // The trials button walks the hero to its point of MainFuncConfig.txt (no mesh: the agent walks straight), and the
+    // arrival opens the trials menu on home.
+    [Fact]
+    public void TrialsButtonWalksTheHeroThenOpensTheTrialsMenu()
+    {
+        EnterHome();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_shilian");
+        Assert.True(HomeWindow.Instance.WayFinding.gameObject.activeSelf);
+        Assert.False(HomeWindow.Instance.ActionLockRoot.gameObject.activeSelf);
+        m_Scene.m_Player.Wait(4f);
+        Assert.True(HomeWindow.Instance.ActionLockRoot.gameObject.activeSelf);
+        Assert.True(Vector3.Distance(Single<CCityManager>.Instance.MainRole.gameObject.transform.position, new Vector3(0, 0, 6)) < 1f);
+        m_Scene.m_Player.Do("click UI_Home/BtnActionLockExit");
+    }
 }
