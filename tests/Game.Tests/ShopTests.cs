@@ -12,7 +12,7 @@ public class ShopTests
     {
         m_Scene = scene;
         GameConfig config = Single<GameConfig>.Instance;
-        if (config.GetItemInfo(101) == null) config.LoadItemInfo(Table("Item.txt"));
+        if (config.GetItemInfo(141) == null) config.LoadItemInfo(Table("Item.txt"));
         if (config.m_ShopItemInfoDic.Count == 0) config.LoadShopItemInfo(Table("ShopItem.xml"));
         if (config.m_VipShopItemDic.Count == 0) config.LoadVipShopInfo(Table("VIPShopItem.txt"));
     }
@@ -41,21 +41,21 @@ public class ShopTests
         CAccountData account = Single<CAccountData>.Instance;
         account.m_ShopInfoArray[(int)eShopType.eST_GoldShop] = new CShopInfo();
         account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] = 50000;
-        ushort before = account.GetItemCount(101);
+        ushort before = account.GetItemCount(141);
 
         CMsgPacket menu = new CMsgPacket(eServerPrivate.MSG_SV2C_ACK_OPEN_SHOPMENU);
         menu.PushU16(8); menu.PushU16(1); menu.PushU32(0);
         menu.PushU16(1); menu.PushU8(6);
-        menu.PushU16(1); menu.PushU16(101); menu.PushU16(0);
+        menu.PushU16(1); menu.PushU16(141); menu.PushU16(0);
         Reply(menu);
         Assert.Equal(1, account.m_ShopInfoArray[(int)eShopType.eST_GoldShop].usCurPackageID);
         Assert.Equal(0u, account.m_ShopBuyStateDic[8]);
 
         CMsgPacket buy = new CMsgPacket(eServerPrivate.MSG_SV2C_ACK_BUY_ITEM);
-        buy.PushU16(8); buy.PushU32(1); buy.PushU8(0); buy.PushU32(2000); buy.PushU16(101); buy.PushU16(5);
+        buy.PushU16(8); buy.PushU32(1); buy.PushU8(0); buy.PushU32(2000); buy.PushU16(141); buy.PushU16(5);
         Reply(buy);
         Assert.Equal(48000u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
-        Assert.Equal(before + 5, account.GetItemCount(101));
+        Assert.Equal(before + 5, account.GetItemCount(141));
         Assert.Equal(1u, account.m_ShopBuyStateDic[8]);
     }
 

@@ -1,0 +1,136 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public partial class CMsgFactory
+{
+	/// <summary>
+	/// 出售物品的回复 (SelectEquipWindow, AutoSellWindow): 金币的新总数, 再是卖掉的物品 (ID, 数量).
+	/// 物品从背包减去, 背包的格子随之刷新, 金币弹出增加的数目, 主界面刷新.
+	/// </summary>
+	public void OnSellItem(CMsg Msg)
+	{
+		uint uiGold = Msg.PopU32();
+		Dictionary<ushort, ushort> sellItems = Msg.PopDic<ushort, ushort>();
+		foreach (KeyValuePair<ushort, ushort> kvp in sellItems)
+		{
+			Single<CAccountData>.Instance.SubItem(kvp.Key, kvp.Value);
+		}
+		Single<CAccountData>.Instance.AddCoin(CAccountData.eCoinType.eCT_Gold, (int)uiGold, true);
+		Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] = uiGold;
+		if (PackageWindow.Instance != null && PackageWindow.Instance.m_rootSelectEquip != null)
+		{
+			PackageWindow.Instance.m_rootSelectEquip.Hide();
+		}
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.RefreshPlayerInfo();
+		}
+	}
+
+	/// <summary>
+	/// 分解物品与打开礼包碎片的回复 (SelectEquipWindow): 用掉的物品 ID 与数量, 再是得到的物品 (ID, 数量).
+	/// </summary>
+	public void OnBreakChips(CMsg Msg)
+	{
+		ushort usItemID = Msg.PopU16();
+		ushort usNum = Msg.PopU16();
+		Dictionary<ushort, ushort> getItems = Msg.PopDic<ushort, ushort>();
+		Single<CAccountData>.Instance.SubItem(usItemID, usNum);
+		foreach (KeyValuePair<ushort, ushort> kvp in getItems)
+		{
+			Single<CAccountData>.Instance.AddItem(kvp.Key, kvp.Value, true, true);
+		}
+		Single<CAccountData>.Instance.PopUpAddItemMsg();
+		if (PackageWindow.Instance != null && PackageWindow.Instance.m_rootSelectEquip != null)
+		{
+			PackageWindow.Instance.m_rootSelectEquip.Hide();
+		}
+	}
+
+	/// <summary>
+	/// 使用物品的回复 (EnergyItem, SelectEquipWindow): 用掉的物品 ID 与数量. 体力药水加上它的体力值, 背包与体力界面随之刷新.
+	/// </summary>
+	public void OnUseItem(CMsg Msg)
+	{
+		ushort usItemID = Msg.PopU16();
+		ushort usNum = Msg.PopU16();
+		CItem item = Single<GameConfig>.Instance.GetItemInfo(usItemID);
+		Single<CAccountData>.Instance.SubItem(usItemID, usNum);
+		if (item != null && item.btType == (byte)eEquip.eEquip_StaminaPotion)
+		{
+			Single<CAccountData>.Instance.AddActivityValue((ushort)(item.usGetActivityValue * usNum));
+		}
+		if (MapEnergy.Instance != null && MapEnergy.Instance.gameObject.activeSelf)
+		{
+			MapEnergy.Instance.SetUI();
+		}
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.RefreshPlayerInfo();
+		}
+	}
+
+	/// <summary>
+	/// 购买次数的回复 (TopupWindow, EnergyItem): extra 为购买类型 (eBuyCountType); 今天已买的次数, 再是钻石, 金币与体力的新数目.
+	/// 打开的窗口刷新次数与价格 (CUIManager.RefreshCount), 金币弹出增加的数目.
+	/// </summary>
+	public void OnBuyCounts(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		account.m_BuyCountMap[Msg.GetMsgExtra()] = Msg.PopU8();
+		account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = Msg.PopU32();
+		uint uiGold = Msg.PopU32();
+		account.AddCoin(CAccountData.eCoinType.eCT_Gold, (int)uiGold, true);
+		account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] = uiGold;
+		account.m_usActivityValue = Msg.PopU16();
+		Single<CUIManager>.Instance.RefreshCount();
+		if (MapEnergy.Instance != null && MapEnergy.Instance.gameObject.activeSelf)
+		{
+			MapEnergy.Instance.SetUI();
+		}
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.RefreshPlayerInfo();
+		}
+	}
+
+	/// <summary>
+	/// 更换称号的回复 (NickNameWindow): 现在戴着的称号 ID (0 为卸下). 称号界面的按钮与列表, 主界面的称号随之刷新.
+	/// </summary>
+	public void OnChangeTitle(CMsg Msg)
+	{
+		Single<CAccountData>.Instance.m_usCurTitleID = Msg.PopU8();
+		if (NickNameWindow.Instance != null && NickNameWindow.Instance.gameObject.activeSelf)
+		{
+			NickNameWindow.Instance.RefreshState();
+			NickNameWindow.Instance.RefreshTitle();
+		}
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.SetTitleName();
+		}
+	}
+
+	/// <summary>
+	/// VIP 礼包信息的回复 (HomeWindow, RewardActivity_VIP): 档数, 再是各档 (CVIPBonus). 主界面 VIP 按钮的红点与 VIP 活动页随之刷新.
+	/// </summary>
+	public void OnVipLevelEvent(CMsg Msg)
+	{
+		Dictionary<byte, CVIPBonus> vipBonusDic = Single<RewardActivityAll>.Instance.vipBonusDic;
+		vipBonusDic.Clear();
+		ushort usCount = Msg.PopU16();
+		for (int i = 0; i < usCount; i++)
+		{
+			CVIPBonus bonus = new CVIPBonus(Msg);
+			vipBonusDic[bonus.ucIndex] = bonus;
+		}
+		if (RewardActivity_VIP.Instance != null && RewardActivity_VIP.Instance.gameObject.activeInHierarchy)
+		{
+			RewardActivity_VIP.Instance.InitRewardActivityVIP(vipBonusDic);
+		}
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.JudgeHaveVipGift();
+		}
+	}
+}

@@ -1,0 +1,276 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+[Collection("scene")]
+public class HomeTests
+{
+    GameScene m_Scene;
+
+    public HomeTests(GameScene scene)
+    {
+        m_Scene = scene;
+    }
+
+    static string Data(string file)
+    {
+        string root = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(root, "Game.slnx"))) root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
+        return Path.Combine(root, "data", "Android", file);
+    }
+
+    static string Table(string file)
+    {
+        return File.ReadAllText(Data(file));
+    }
+
+    // The replies that stubs/GameServer/replies.txt writes for a request, built as the server stand-in builds them
+    // and handed to the client's receive queue, where CMsgFactory.ServerMsgUpdate reads them.
+    void Reply(string request)
+    {
+        string file = Path.Combine(Path.GetDirectoryName(Data("x")), "..", "..", "stubs", "GameServer", "replies.txt");
+        List<string> entries = new List<string>();
+        foreach (string raw in File.ReadAllLines(file))
+        {
+            string line = Regex.Replace(raw, "#.*", string.Empty);
+            if (line.Trim().Length == 0) continue;
+            if (char.IsWhiteSpace(line[0])) entries[entries.Count - 1] += " " + line.Trim();
+            else entries.Add(line.Trim());
+        }
+        foreach (string entry in entries.Where(e => e.StartsWith(request + " ")))
+        {
+            MatchCollection tokens = Regex.Matches(entry, "str:\"[^\"]*\"|\\S+");
+            CMsgPacket msg = new CMsgPacket((eServerPrivate)Enum.Parse(typeof(eServerPrivate), tokens[2].Value));
+            for (int i = 3; i < tokens.Count; i++)
+            {
+                string[] t = tokens[i].Value.Split(':', 2);
+                if (t.Length == 1) msg.SetMsgExtra(byte.Parse(t[0]));
+                else if (t[0] == "id") msg.SetID(uint.Parse(t[1]));
+                else if (t[0] == "u8") msg.PushU8(byte.Parse(t[1]));
+                else if (t[0] == "u16") msg.PushU16(ushort.Parse(t[1]));
+                else if (t[0] == "u32") msg.PushU32(uint.Parse(t[1]));
+                else if (t[0] == "u64") msg.PushU64(ulong.Parse(t[1]));
+                else if (t[0] == "f32") msg.PushFloat(float.Parse(t[1], CultureInfo.InvariantCulture));
+                else if (t[0] == "str") msg.PushUtf8String(t[1].Trim('"'));
+                else throw new FormatException(tokens[i].Value);
+            }
+            Single<CNetwork>.Instance.DebugLocalMessage(new CMsg(msg.m_Buffer, (int)msg.GetLength(), 0));
+            m_Scene.m_Player.Wait(0.1f);
+        }
+        m_Scene.m_Player.Wait(0.2f);
+    }
+
+    // The tables the home screen reads: every table of data/Android, through VersionManager.LoadConfigData as the
+    // version download hands them on (data seed 0); then the role data and the enter-city replies of the run, which
+    // bring the home screen.
+    void EnterHome()
+    {
+        if (Single<GameConfig>.Instance.m_HeroInfoDic.Count == 0)
+        {
+            GameObject go = new GameObject("tables");
+            go.SetActive(false);
+            VersionManager version = go.AddComponent<VersionManager>();
+            BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            typeof(VersionManager).GetField("m_ResouceInfo", flags).SetValue(version, RuntimeHelpers.GetUninitializedObject(typeof(CResouceInfo)));
+            MethodInfo load = typeof(VersionManager).GetMethod("LoadConfigData", flags);
+            foreach (string file in Directory.GetFiles(Path.GetDirectoryName(Data("x"))))
+            {
+                if (file.EndsWith(".txt") || file.EndsWith(".xml")) load.Invoke(version, new object[] { Path.GetFileName(file), File.ReadAllBytes(file) });
+            }
+        }
+        if (Language.Get("1002") == "1002") Language.DoSwitch(LanguageCode.EN, Table("HintEN.txt"));
+        // The bundles as the version download leaves them in the persistent folder (the city scene, the hero).
+        foreach (string file in Directory.GetFiles(Path.GetDirectoryName(Data("x")), "*.unity3d"))
+        {
+            string copy = Path.Combine(Application.persistentDataPath, Path.GetFileName(file));
+            if (!File.Exists(copy)) File.Copy(file, copy);
+            if (GameGlobal.AllUpdateResourceList == null) GameGlobal.AllUpdateResourceList = new HashSet<string>();
+            GameGlobal.AllUpdateResourceList.Add(Path.GetFileName(file));
+        }
+        if (IConManager.Instance == null)
+        {
+            WWW www = new WWW("file://" + Data("IConManagerEN.unity3d"));
+            while (!www.isDone) m_Scene.m_Player.Wait(Player.FrameTime);
+            GameGlobal.InstanceGameObject(www.assetBundle.mainAsset);
+        }
+        Reply("MSG_CBMD_REQ_SELECTROLE");
+        m_Scene.m_Player.Wait(1f);
+        Reply("MSG_GT2M_ENTER_CITY");
+    }
+
+    // The bag button opens the bag over the character hub with the role's items; selling the chosen stack sends
+    // its id and count, and the reply takes the stack out of the bag and sets the gold that home shows.
+    [Fact]
+    public void BagSellsAStackAndTheReplyUpdatesBagAndGold()
+    {
+        EnterHome();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_beibao");
+        m_Scene.m_Player.Do("click UI_RoleWindow/Btns1");
+        Assert.NotNull(RoleWindow.Instance);
+        Assert.Equal("Broken Sword", PackageWindow.Instance.m_rootSelectEquip.SelectEquipItemLabel.text);
+        m_Scene.m_Player.Do("click UI_PackageWindow/UI_SelectEquipWindow/SellButton");
+        Assert.Equal("150", PackageWindow.Instance.m_rootSelectEquip.sellLabel.text);
+
+        CMsgPacket reply = new CMsgPacket(eServerPrivate.MSG_SV2C_ACK_SELL_ITEM);
+        reply.PushU32(50150);
+        reply.PushDic(new Dictionary<ushort, ushort> { { 101, 3 } });
+        Single<CNetwork>.Instance.DebugLocalMessage(new CMsg(reply.m_Buffer, (int)reply.GetLength(), 0));
+        m_Scene.m_Player.Wait(0.2f);
+
+        Assert.False(CAccountData.Instance.m_ItemMap.ContainsKey(101));
+        Assert.Equal("50150", HomeWindow.Instance.goldLabel.text);
+        Assert.Equal("Fire Bead", PackageWindow.Instance.m_rootSelectEquip.SelectEquipItemLabel.text);
+        m_Scene.m_Player.Do("click UI_RoleWindow/close");
+    }
+
+    // The gold button's buy-count prompt shows the first price; buying sends the buy type and the reply's counts, gems
+    // and gold reach home and the prompt's next price, which the gems left cannot pay: the code refuses with its hint.
+    [Fact]
+    public void TopupBuysGoldThenRefusesWhenGemsAreShort()
+    {
+        EnterHome();
+        m_Scene.m_Player.Do("click UI_Home/AddgoldButton");
+        Assert.Equal("Spend 10 gems for 2000 gold?", TopupWindow.Instance.lblValue.text);
+        m_Scene.m_Player.Do("click UI_TopupWindow/root/btnOk");
+        Reply("MSG_CBM_REQ_BUYCOUNTS/1");
+        Assert.Equal("52150", HomeWindow.Instance.goldLabel.text);
+        Assert.Equal("990", HomeWindow.Instance.gemLabel.text);
+        Assert.Equal("Left today: 1/2", TopupWindow.Instance.lblCount.text);
+
+        m_Scene.m_Player.Do("click UI_TopupWindow/root/btnOk");
+        Assert.True(TopupWindow.Instance.childRoot.activeSelf);
+        Assert.Equal("Not enough gems.", TopupWindow.Instance.lblHint.text);
+        m_Scene.m_Player.Do("click UI_TopupWindow/childRoot/btnChildCancel");
+    }
+
+    // The stamina window lists the buy row and the potions 121-123 with the counts owned; using a potion and buying
+    // stamina send their requests, and the replies change the stamina that home shows and the rows' counts.
+    [Fact]
+    public void StaminaUsesAPotionAndBuysStamina()
+    {
+        EnterHome();
+        m_Scene.m_Player.Do("click UI_Home/AddstrengthButton");
+        string row = "UI_Energy/MapViewRoot/UIStretch/Grid/Item";
+        Func<string, string> text = path => m_Scene.m_Player.Find(path).GetComponent<UILabel>().text;
+        Assert.Equal("2", text(row + "1/lb_RemainNum"));
+        Assert.Equal("0", text(row + "2/lb_RemainNum"));
+        m_Scene.m_Player.Do("click " + row + "1/btn");
+        Reply("MSG_C2SV_REQ_USE_ITEM");
+        Assert.Equal("1", text(row + "1/lb_RemainNum"));
+        Assert.Equal("80/100", HomeWindow.Instance.strengthLabel.text);
+
+        m_Scene.m_Player.Do("click " + row + "0/btn");
+        Reply("MSG_CBM_REQ_BUYCOUNTS/2");
+        Assert.Equal("200/100", HomeWindow.Instance.strengthLabel.text);
+        Assert.Equal("1/2", text(row + "0/lb_RemainNum"));
+        m_Scene.m_Player.Do("click UI_Energy/MapViewRoot/UIStretch/btn_Close");
+    }
+
+    // A lost connection (a socket error calls CNetwork's disconnect callback) shows the code's dialog; its OK closes
+    // the connection and goes back to the login window.
+    [Fact]
+    public void DisconnectDialogGoesBackToLogin()
+    {
+        EnterHome();
+        Single<CNetwork>.Instance.m_DisCallBack();
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal("The connection to the server was lost. Reconnect?", MessageWindow.Instance.LabelMessage.text);
+        m_Scene.m_Player.Do("click UI_MessageWindow/OkButton");
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.Null(HomeWindow.Instance);
+        Assert.True(LoginWindow.Instance.gameObject.activeInHierarchy);
+    }
+
+    // The home avatar opens the role's details from the role data; its title button opens the titles with the owned
+    // title first; wearing it sends the title and the reply makes it the worn title, the button now taking it off.
+    [Fact]
+    public void PlayerInfoShowsTheRoleAndTitlesWearTheOwnedTitle()
+    {
+        EnterHome();
+        m_Scene.m_Player.Do("click UI_Home/playerInfoButton");
+        Assert.Equal("Ariel", PlayerInfoWindow.Instance.lbl_name.text);
+        Assert.Equal("250/1000", PlayerInfoWindow.Instance.lbl_exp.text);
+        m_Scene.m_Player.Do("click UI_PlayerInfo/m_rootPlayerInfo/btn_nickButton");
+        Assert.Equal("Arena Fighter", NickNameWindow.Instance.lb_titleName.text);
+        m_Scene.m_Player.Do("click UI_NickNameWindow/useButton");
+        Reply("MSG_CBM_REQ_CHANGE_TITLE");
+        Assert.Equal(1, CAccountData.Instance.m_usCurTitleID);
+        Assert.Equal("Take off", NickNameWindow.Instance.useButton.GetComponentInChildren<UILabel>().text);
+        m_Scene.m_Player.Do("click UI_NickNameWindow/ReturnButton");
+        m_Scene.m_Player.Do("click UI_PlayerInfo/m_rootPlayerInfo/btn_close");
+    }
+
+    // Home makes the buttons of LevelLock.xml up to the role's level (level 1: the bag, not the level 5 pets) and
+    // announces the next one of ForeNotice.txt; the bag
+    // and the character hub open, whose equipment tab is refused below its LevelLock level with the code's message.
+    [Fact]
+    public void HomeButtonsFollowLevelLockAndHubTabsAreGatedByLevel()
+    {
+        EnterHome();
+        Assert.NotNull(m_Scene.m_Player.Find("UI_Home/ButtonRoot/icon_zhanyi"));
+        Assert.Null(m_Scene.m_Player.Find("UI_Home/ButtonRoot/icon_chongwu"));
+        Assert.Equal("Shop", Home_ForeNotice.Instance.m_lbName.text);
+        Assert.Equal("Opens at level 3", Home_ForeNotice.Instance.m_lbLevel.text);
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_beibao");
+        // The bag brings the hub only while no hub exists; later the hub's own buttons (forge, wings) open it.
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Role;
+        m_Scene.m_Player.Do("click UI_RoleWindow/Btns0");
+        Assert.Contains("Opens at level 10.", m_Scene.m_Player.Screen());
+        Assert.Equal("jszh_anniu1", RoleWindow.Instance.Btns[0].spriteName);
+        m_Scene.m_Player.Do("click UI_RoleWindow/Btns1");
+        m_Scene.m_Player.Do("click UI_RoleWindow/close");
+    }
+
+    // The login's server list window lists every area of ServerList.txt with its state icon (new, full, maintenance);
+    // picking one makes it the area that the login connects to.
+    [Fact]
+    public void AreaListShowsTheAreasAndPickingOneSelectsIt()
+    {
+        GameGlobal.ServerIP = "file://" + Path.Combine(Path.GetDirectoryName(Data("x")), "..", "ServerList.txt");
+        Single<CUIManager>.Instance.DesortyPopupUI(eUIState.eUI_Login, true);
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Login;
+        m_Scene.m_Player.Wait(0.2f);
+        m_Scene.m_Player.Do("click UI_Login/btn_selectArea");
+        m_Scene.m_Player.Wait(0.1f);
+        AreaItem[] items = AreaWindow.Instance.rightGrid.GetComponentsInChildren<AreaItem>();
+        Assert.Equal(new[] { "Local", "North", "Crowded", "Repair" }, items.Select(i => i.lbl_areaName.text));
+        Assert.Equal("xuanqu_wh", items[3]._areaStateIcon.spriteName);
+        m_Scene.m_Player.Do("click UI_Login/AreaRoot/rightGrid/AreaItem(Clone)");
+        Assert.Equal("Local", LoginWindow.Instance.m_selectArea.name);
+        Assert.Equal("Local", LoginWindow.Instance.lbl_areaName.text);
+    }
+
+    // Home asks for the VIP gifts; the reply fills the gift list and lights the VIP button's red dot while a gift the
+    // role's VIP level reaches is not taken.
+    [Fact]
+    public void VipGiftReplyLightsTheVipButtonsRedDot()
+    {
+        EnterHome();
+        Reply("MSG_CBM_REQ_VIPLEVEL_EVENT");
+        Assert.Equal(1, Single<RewardActivityAll>.Instance.vipBonusDic[1].ucNeedLevel);
+        Assert.Equal(1000u, Single<RewardActivityAll>.Instance.vipBonusDic[0].uiGold);
+        Assert.True(m_Scene.m_Player.Find("UI_Home/playerVipButton/RedPoint(Clone)").activeSelf);
+    }
+
+    // The trials button walks the hero to its point of MainFuncConfig.txt (no mesh: the agent walks straight), and the
+    // arrival opens the trials menu on home.
+    [Fact]
+    public void TrialsButtonWalksTheHeroThenOpensTheTrialsMenu()
+    {
+        EnterHome();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_shilian");
+        Assert.True(HomeWindow.Instance.WayFinding.gameObject.activeSelf);
+        Assert.False(HomeWindow.Instance.ActionLockRoot.gameObject.activeSelf);
+        m_Scene.m_Player.Wait(4f);
+        Assert.True(HomeWindow.Instance.ActionLockRoot.gameObject.activeSelf);
+        Assert.True(Vector3.Distance(Single<CCityManager>.Instance.MainRole.gameObject.transform.position, new Vector3(0, 0, 6)) < 1f);
+        m_Scene.m_Player.Do("click UI_Home/BtnActionLockExit");
+    }
+}
