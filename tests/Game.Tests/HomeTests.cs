@@ -67,39 +67,11 @@ public class HomeTests
         m_Scene.m_Player.Wait(0.2f);
     }
 
-    // The tables the home screen reads: every table of data/Android, through VersionManager.LoadConfigData as the
-    // version download hands them on (data seed 0); then the role data and the enter-city replies of the run, which
-    // bring the home screen.
+    // The home screen of the scene (every table loaded as the run loads them), then the role data and the
+    // enter-city replies of the run again, which set the role's values afresh.
     void EnterHome()
     {
-        if (Single<GameConfig>.Instance.m_HeroInfoDic.Count == 0)
-        {
-            GameObject go = new GameObject("tables");
-            go.SetActive(false);
-            VersionManager version = go.AddComponent<VersionManager>();
-            BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
-            typeof(VersionManager).GetField("m_ResouceInfo", flags).SetValue(version, RuntimeHelpers.GetUninitializedObject(typeof(CResouceInfo)));
-            MethodInfo load = typeof(VersionManager).GetMethod("LoadConfigData", flags);
-            foreach (string file in Directory.GetFiles(Path.GetDirectoryName(Data("x"))))
-            {
-                if (file.EndsWith(".txt") || file.EndsWith(".xml")) load.Invoke(version, new object[] { Path.GetFileName(file), File.ReadAllBytes(file) });
-            }
-        }
-        if (Language.Get("1002") == "1002") Language.DoSwitch(LanguageCode.EN, Table("HintEN.txt"));
-        // The bundles as the version download leaves them in the persistent folder (the city scene, the hero).
-        foreach (string file in Directory.GetFiles(Path.GetDirectoryName(Data("x")), "*.unity3d"))
-        {
-            string copy = Path.Combine(Application.persistentDataPath, Path.GetFileName(file));
-            if (!File.Exists(copy)) File.Copy(file, copy);
-            if (GameGlobal.AllUpdateResourceList == null) GameGlobal.AllUpdateResourceList = new HashSet<string>();
-            GameGlobal.AllUpdateResourceList.Add(Path.GetFileName(file));
-        }
-        if (IConManager.Instance == null)
-        {
-            WWW www = new WWW("file://" + Data("IConManagerEN.unity3d"));
-            while (!www.isDone) m_Scene.m_Player.Wait(Player.FrameTime);
-            GameGlobal.InstanceGameObject(www.assetBundle.mainAsset);
-        }
+        m_Scene.Home();
         Reply("MSG_CBMD_REQ_SELECTROLE");
         m_Scene.m_Player.Wait(1f);
         Reply("MSG_GT2M_ENTER_CITY");
@@ -207,7 +179,7 @@ public class HomeTests
         m_Scene.m_Player.Do("click UI_PlayerInfo/m_rootPlayerInfo/btn_close");
     }
 
-    // Home makes the buttons of LevelLock.xml up to the role's level (level 1: the bag, not the level 5 pets) and
+    // Home makes the buttons of LevelLock.xml up to the role's level (level 1: the bag, not the level 10 forge) and
     // announces the next one of ForeNotice.txt; the bag
     // and the character hub open, whose equipment tab is refused below its LevelLock level with the code's message.
     [Fact]
@@ -215,9 +187,9 @@ public class HomeTests
     {
         EnterHome();
         Assert.NotNull(m_Scene.m_Player.Find("UI_Home/ButtonRoot/icon_zhanyi"));
-        Assert.Null(m_Scene.m_Player.Find("UI_Home/ButtonRoot/icon_chongwu"));
-        Assert.Equal("Shop", Home_ForeNotice.Instance.m_lbName.text);
-        Assert.Equal("Opens at level 3", Home_ForeNotice.Instance.m_lbLevel.text);
+        Assert.Null(m_Scene.m_Player.Find("UI_Home/ButtonRoot/icon_duanzao"));
+        Assert.Equal("Forge", Home_ForeNotice.Instance.m_lbName.text);
+        Assert.Equal("Opens at level 10", Home_ForeNotice.Instance.m_lbLevel.text);
         m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_beibao");
         // The bag brings the hub only while no hub exists; later the hub's own buttons (forge, wings) open it.
         Single<CUIManager>.Instance.UIState = eUIState.eUI_Role;
