@@ -152,6 +152,9 @@ public partial class CMsgFactory
 			// ---- 其他副本 ----
 
 			// ---- 竞技与排行 ----
+			case eServerPrivate.MSG_SV2C_ACK_ENTER_ARENA: OnEnterArena(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ARENA_CLEARCD: OnArenaClearCD(Msg); break;
+			case eServerPrivate.MSG_SV2C_ACK_START_BATTLE: OnStartArenaBattle(Msg); break;
 
 			// ---- 角色养成 ----
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: ParticleSystem, NavMeshAgent and GUILayout, state only (nothing is
+// Stand-in for the Unity engine: ParticleSystem, NavMeshAgent and GUILayout (nothing is
 // shown, there is no navigation mesh and no immediate-mode GUI).
 namespace UnityEngine
 {
@@ -18,15 +18,34 @@ namespace UnityEngine
         public float height { get; set; } = 2f;
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;
-        public NavMeshPathStatus pathStatus { get { return NavMeshPathStatus.PathInvalid; } }
+        Vector3 m_destination;
+        bool m_hasPath;
+        float m_time;
 
-        /// <summary>There is no navigation mesh: no path, so nothing remains to walk.</summary>
-        public float remainingDistance { get { return 0f; } }
+        /// <summary>No mesh: the path to a destination is the straight line, complete once set.</summary>
+        public NavMeshPathStatus pathStatus { get { Walk(); return m_hasPath ? NavMeshPathStatus.PathComplete : NavMeshPathStatus.PathInvalid; } }
 
-        /// <summary>There is no navigation mesh: no path to the destination is found.</summary>
+        /// <summary>What is left of the straight line to the destination (0 with no path).</summary>
+        public float remainingDistance { get { Walk(); return m_hasPath ? Vector3.Distance(transform.position, m_destination) : 0f; } }
+
+        /// <summary>There is no navigation mesh: the object walks straight toward the target at its speed.</summary>
         public bool SetDestination(Vector3 target)
         {
-            return false;
+            m_destination = target;
+            m_hasPath = true;
+            m_time = Time.time;
+            return true;
+        }
+
+        /// <summary>Moves the object along the line by the game time passed since the last look, at speed.</summary>
+        void Walk()
+        {
+            if (!m_hasPath) return;
+            float step = speed * (Time.time - m_time);
+            m_time = Time.time;
+            if (!enabled || !updatePosition) return;
+            Vector3 d = m_destination - transform.position;
+            transform.position = d.magnitude <= step ? m_destination : transform.position + d.normalized * step;
         }
 
         /// <summary>Moves the object by the offset (no mesh to keep it on).</summary>
@@ -34,7 +53,7 @@ namespace UnityEngine
         public void Stop() { }
         public void Stop(bool stopUpdates) { }
         public void Resume() { }
-        public void ResetPath() { }
+        public void ResetPath() { m_hasPath = false; }
     }
 
     public enum ObstacleAvoidanceType

@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public partial class CMsgFactory
+{
+	/// <summary>
+	/// 进入竞技场: 自己的名次, 挑战冷却的剩余秒数, 剩余挑战次数, 对手数, 然后每个对手的名次、角色ID和成员信息.
+	/// </summary>
+	public void OnEnterArena(CMsg Msg)
+	{
+		uint uiRank = Msg.PopU32();
+		uint uiCDTime = Msg.PopU32();
+		Single<CAccountData>.Instance.m_btArenaPlayCount = Msg.PopU8();
+		GameMain.Instance.SetAthleticsTime(Time.realtimeSinceStartup + uiCDTime);
+		byte ucCount = Msg.PopU8();
+		if (AthleticsWindow.Instance == null)
+		{
+			return;
+		}
+		AthleticsWindow.Instance.ShowDareCount();
+		AthleticsWindow.Instance.InitPlayer(uiRank);
+		for (byte i = 0; i < ucCount; i++)
+		{
+			uint uiIndex = Msg.PopU32();
+			uint uiPlayerID = Msg.PopU32();
+			SMsgArenaMemberInfo sMsgArenaMemberInfo = new SMsgArenaMemberInfo(Msg);
+			sMsgArenaMemberInfo.ArenaMember.index = uiIndex;
+			sMsgArenaMemberInfo.ArenaMember.uiPlayerID = uiPlayerID;
+			AthleticsWindow.Instance.SetAthleticsData(sMsgArenaMemberInfo.ArenaMember);
+		}
+		AthleticsWindow.Instance.InitData();
+	}
+
+	/// <summary>
+	/// 清除竞技场冷却: 付款后的货币; 冷却结束.
+	/// </summary>
+	public void OnArenaClearCD(CMsg Msg)
+	{
+		new SMsgGetCoin(Msg);
+		GameMain.Instance.SetAthleticsTime(0f);
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.RefreshPlayerInfo();
+		}
+	}
+
+	/// <summary>
+	/// 开始竞技场战斗: 场景ID, 战斗时间, 自己的成员信息, 对手数, 然后每个对手的角色ID和成员信息.
+	/// </summary>
+	public void OnStartArenaBattle(CMsg Msg)
+	{
+		ushort usSceneID = Msg.PopU16();
+		uint uiFightTime = Msg.PopU32();
+		SMsgArenaMemberInfo sMsgPlayer = new SMsgArenaMemberInfo(Msg);
+		Dictionary<uint, CArenaMember> dicOpponent = new Dictionary<uint, CArenaMember>();
+		ushort usCount = Msg.PopU16();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			uint uiPlayerID = Msg.PopU32();
+			SMsgArenaMemberInfo sMsgArenaMemberInfo = new SMsgArenaMemberInfo(Msg);
+			sMsgArenaMemberInfo.ArenaMember.uiPlayerID = uiPlayerID;
+			dicOpponent.Add(uiPlayerID, sMsgArenaMemberInfo.ArenaMember);
+		}
+		CSceneData sceneInfo = Single<GameConfig>.Instance.GetSceneInfo(usSceneID);
+		if (sceneInfo == null)
+		{
+			Debug.LogError("场景不存在,ID:" + usSceneID);
+			return;
+		}
+		sceneInfo.uiFightTime = uiFightTime;
+		Single<CSceneManager>.Instance.SetArenaPlayerInfo(sMsgPlayer.ArenaMember);
+		Single<CSceneManager>.Instance.SetArenaOpponentInfo(dicOpponent);
+		LoadingArena(sceneInfo, eCampaignType.eCT_ARENA);
+	}
+}

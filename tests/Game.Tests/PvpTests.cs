@@ -1,0 +1,148 @@
+using UnityEngine;
+using Xunit;
+
+[Collection("scene")]
+public class PvpTests
+{
+    GameScene m_Scene;
+
+    public PvpTests(GameScene scene)
+    {
+        m_Scene = scene;
+    }
+
+    // The icon bundle's manager, which the windows use for their return buttons; the test that
+    // made it takes it away at its end, so the scene is left as it was.
+    static GameObject IconManager()
+    {
+        if (IConManager.Instance != null)
+        {
+            return null;
+        }
+        GameObject go = new GameObject("IConManager");
+        go.AddComponent<IConManager>();
+        return go;
+    }
+
+    // A reply as the server sends it: it goes into the receive queue that ServerMsgUpdate reads.
+    static void Reply(CMsgPacket msg)
+    {
+        Single<CNetwork>.Instance.DebugLocalMessage(new CMsg(msg.m_Buffer, (int)msg.GetLength(), 0));
+    }
+
+    // An arena member (SMsgArenaMemberInfo) with no skills and 8 empty equipment slots.
+    static void PushMember(CMsgPacket msg, ushort usHeroID, byte ucLevel, string name, uint uiCombat)
+    {
+        msg.PushU16(usHeroID); msg.PushU8(ucLevel); msg.PushUtf8String(name); msg.PushU32(uiCombat);
+        msg.PushU16(1001); msg.PushU16(2001); msg.PushU16(0); msg.PushU16(0); msg.PushU16(0); msg.PushU8(0);
+        msg.PushU16(0);
+        for (int i = 0; i < 8; i++)
+        {
+            msg.PushU16(0); msg.PushU8(0); msg.PushU8(0); msg.PushU8(0); msg.PushU8(0); msg.PushU32(0);
+            msg.PushU16(0); msg.PushU16(0); msg.PushU16(0); msg.PushU16(0); msg.PushU16(0);
+        }
+    }
+
+    // The ranking window asks for the level board when it opens; the rows of the reply fill its
+    // level grid in order, the first three places with their medal.
+    [Fact]
+    public void RankingWindowFillsLevelBoardFromReply()
+    {
+        GameObject icons = IconManager();
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Ranking;
+        m_Scene.m_Player.Wait(0.1f);
+        CMsgPacket msg = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_RANKLIST);
+        msg.SetMsgExtra(3);
+        msg.PushU32(4); msg.PushU32(0); msg.PushU16(4);
+        string[] names = { "Brutus", "Selene", "Orrin", "Maeve" };
+        for (int i = 0; i < names.Length; i++)
+        {
+            msg.PushU32((uint)(2001 + i)); msg.PushU16(100); msg.PushU8((byte)(45 - i)); msg.PushUtf8String(names[i]); msg.PushU32(9000);
+        }
+        Reply(msg);
+        m_Scene.m_Player.Wait(1f);
+
+        RankingWindow window = RankingWindow.Instance;
+        Assert.Equal(4, window.levelItemList.Count);
+        RankingItem first = window.levelItemList[0].GetComponent<RankingItem>();
+        Assert.Equal("Brutus", first.playerNameLable.text);
+        Assert.Equal("paihang_1", first.rankingIconSprite.spriteName);
+        RankingItem fourth = window.levelItemList[3].GetComponent<RankingItem>();
+        Assert.Equal("42", fourth.tmpLabel.text);
+        Assert.Equal("4", fourth.rankLable.text);
+        Assert.Equal(2004u, fourth.uiCharID);
+        window.gameObject.SetActive(false);
+        if (icons != null) Object.DestroyImmediate(icons);
+    }
+
+    // The arena hub refuses the abattoir below its level; the arena's enter reply fills the own
+    // rank, the tries and the opponent cards; a challenge is refused while the cooldown runs, and
+    // once the clear-cooldown reply has paid it, the challenge closes the panel to start the fight.
+    [Fact]
+    public void ArenaEnterListsOpponentsAndChallengeWaitsForCooldown()
+    {
+        GameObject icons = IconManager();
+        Single<GameConfig>.Instance.ArenaRewardDic[999] = new SArenaReward { usLimitStart = 101, usLimitEnd = 999, usArenaPoints = 50, usGem = 5 };
+        Single<GameConfig>.Instance.m_CAbattoirInfoData.LevelLock = 30;
+        Single<CAccountData>.Instance.m_ucLevel = 1;
+        if (Single<CCityManager>.Instance.MainRole == null)
+        {
+            // The main role as entering the city makes it (the arena stops its walk).
+            CCityCharacter role = new CCityCharacter();
+            role.gameObject = new GameObject("MainRole");
+            role.gameObject.AddComponent<Animation>();
+            role.NavMeshAgentController = role.gameObject.AddComponent<NavMeshAgent>();
+            Single<CCityManager>.Instance.MainRole = role;
+        }
+        if (GameMain.Instance.AthleticsTime == null)
+        {
+            // The home screen starts the timers.
+            GameMain.Instance.StoreHouseInit();
+        }
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Athletics;
+        m_Scene.m_Player.Wait(0.1f);
+        AthWindow hub = AthWindow.Instance;
+        hub.gameObject.SetActive(true);
+        hub.SetBtnType(true);
+        hub._pvpObj.gameObject.SetActive(false);
+        m_Scene.m_Player.Do("click UI_AthleticsWindow/_pvpBtn");
+        Assert.False(hub._pvpObj.gameObject.activeSelf);
+
+        m_Scene.m_Player.Do("click UI_AthleticsWindow/_athBtn");
+        CMsgPacket enter = new CMsgPacket(eServerPrivate.MSG_SV2C_ACK_ENTER_ARENA);
+        enter.PushU32(120); enter.PushU32(300); enter.PushU8(5); enter.PushU8(1);
+        enter.PushU32(118); enter.PushU32(2101);
+        PushMember(enter, 100, 12, "Orrin", 2600);
+        Reply(enter);
+        m_Scene.m_Player.Wait(0.2f);
+        AthleticsWindow arena = AthleticsWindow.Instance;
+        Assert.Equal("120", arena.plyaeRankLabel.text);
+        Assert.Equal("5/10", arena.challengeLabel.text);
+        Assert.Equal("[ffffff]Orrin", arena.AthleticsItemArray[0].playName.text);
+        Assert.Equal("118", arena.AthleticsItemArray[0].rankingLabel.text);
+
+        m_Scene.m_Player.Do("click UI_AthleticsWindow/_athObj/AthleticsItemArray0/combatButton");
+        Assert.True(arena.gameObject.activeSelf);
+
+        CMsgPacket clear = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_ARENA_CLEARCD);
+        clear.PushU16(1); clear.PushU8(1); clear.PushU32(990);
+        Reply(clear);
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Equal(990u, Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        m_Scene.m_Player.Do("click UI_AthleticsWindow/_athObj/AthleticsItemArray0/combatButton");
+        Assert.False(arena.gameObject.activeSelf);
+        Assert.Equal(118u, arena.rankIndex);
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+
+        // The start reply ends the wait (a scene missing from the table loads nothing).
+        CMsgPacket start = new CMsgPacket(eServerPrivate.MSG_SV2C_ACK_START_BATTLE);
+        start.PushU16(0); start.PushU32(180);
+        PushMember(start, 200, 1, "Ariel", 1200);
+        start.PushU16(0);
+        Reply(start);
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.False(GameMain.Instance.loadData.activeSelf);
+        hub.gameObject.SetActive(false);
+        if (icons != null) Object.DestroyImmediate(icons);
+    }
+}
