@@ -72,4 +72,50 @@ public partial class CMsgFactory
 		Single<CSceneManager>.Instance.SetArenaOpponentInfo(dicOpponent);
 		LoadingArena(sceneInfo, eCampaignType.eCT_ARENA);
 	}
+
+	/// <summary>
+	/// 角斗场排行: 自己的名次(从 0 起, -1 为未上榜), 自己的积分, 第一行的名次, 行数, 然后各行的玩家信息和积分.
+	/// </summary>
+	public void OnPvpRankList(CMsg Msg)
+	{
+		int iSelfRank = Msg.PopI32();
+		Single<CAccountData>.Instance.m_uiPvpScroce = Msg.PopU32();
+		uint uiStart = Msg.PopU32();
+		ushort usCount = Msg.PopU16();
+		List<AbattoirDataInfo> rankData = Single<GameConfig>.Instance.adbttoirRankData;
+		rankData.Clear();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			SMsgS2CRobbedInfo info = new SMsgS2CRobbedInfo(Msg);
+			rankData.Add(AbattoirDataInfo.abattoirData(info, Msg.PopU32()));
+		}
+		if (AthWindow.Instance != null)
+		{
+			AthWindow.Instance._pvpRank = iSelfRank;
+		}
+		EventManage.Instance.NotfyUI("UpdateAbattoirRank", uiStart, uiStart + usCount - 1);
+	}
+
+	/// <summary>
+	/// 角斗场战报: 条数, 每条: 胜负, 对手信息, 自己的积分, 对手的积分.
+	/// </summary>
+	public void OnPvpReports(CMsg Msg)
+	{
+		ushort usCount = Msg.PopU16();
+		Single<GameConfig>.Instance.m_PvpReports.Clear();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			SMsgS2CPVPReports report = new SMsgS2CPVPReports();
+			report.ucResult = Msg.PopU8();
+			report.RoleTip = new SMsgS2CRobbedInfo(Msg);
+			report.uiScene = Msg.PopU32();
+			report.uiGetGem = Msg.PopU32();
+			Single<GameConfig>.Instance.m_PvpReports.Add(report);
+		}
+		if (AbattoirWindow.Instance != null)
+		{
+			AbattoirWindow.Instance._FightInfoObj.SetActive(true);
+			AbattoirWindow.Instance._FightInfoObj.GetComponent<FightInfo>().RefreshRankList();
+		}
+	}
 }

@@ -155,6 +155,8 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_SV2C_ACK_ENTER_ARENA: OnEnterArena(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_ARENA_CLEARCD: OnArenaClearCD(Msg); break;
 			case eServerPrivate.MSG_SV2C_ACK_START_BATTLE: OnStartArenaBattle(Msg); break;
+			case eServerPrivate.MSG_RMBC_ACK_PVP_RANKLIST: OnPvpRankList(Msg); break;
+			case eServerPrivate.MSG_RMBC_ACK_PVPREPORT: OnPvpReports(Msg); break;
 
 			// ---- 角色养成 ----
 

@@ -143,6 +143,54 @@ public class PvpTests
         m_Scene.m_Player.Wait(0.1f);
         Assert.False(GameMain.Instance.loadData.activeSelf);
         hub.gameObject.SetActive(false);
+        Single<GameConfig>.Instance.m_CAbattoirInfoData.LevelLock = 1;
+        if (icons != null) Object.DestroyImmediate(icons);
+    }
+
+    // The abattoir asks for its rank list when it opens; the reply's rows fill the list and its
+    // own place and score; a match outside the opening hours is refused.
+    [Fact]
+    public void AbattoirRankListFromReplyAndMatchRefusedWhenClosed()
+    {
+        GameObject icons = IconManager();
+        CAbattoirInfoData info = Single<GameConfig>.Instance.m_CAbattoirInfoData;
+        info.LevelLock = 1;
+        info.StartTime = 0;
+        info.EndTime = 0;
+        Single<CAccountData>.Instance.m_ucLevel = 1;
+        foreach (ushort usHeroID in new ushort[] { 100, 200 })
+        {
+            // The rows' pictures come from the hero table (Hero.txt).
+            Single<GameConfig>.Instance.m_HeroInfoDic.TryAdd(usHeroID, new CHeroInfo { usHeroID = usHeroID, PictureName = "head_100" });
+        }
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Athletics;
+        m_Scene.m_Player.Wait(0.1f);
+        AthWindow hub = AthWindow.Instance;
+        hub.gameObject.SetActive(true);
+        hub.SetBtnType(true);
+        hub._athObj.gameObject.SetActive(false);
+        hub._pvpObj.gameObject.SetActive(false);
+        m_Scene.m_Player.Do("click UI_AthleticsWindow/_pvpBtn");
+        CMsgPacket msg = new CMsgPacket(eServerPrivate.MSG_RMBC_ACK_PVP_RANKLIST);
+        msg.SetMsgExtra(9);
+        msg.PushI32(1); msg.PushU32(250); msg.PushU32(1); msg.PushU16(2);
+        msg.PushU32(2001); msg.PushU16(100); msg.PushU8(45); msg.PushUtf8String("Brutus"); msg.PushU32(98000); msg.PushU32(320);
+        msg.PushU32(2002); msg.PushU16(200); msg.PushU8(38); msg.PushUtf8String("Selene"); msg.PushU32(76000); msg.PushU32(250);
+        Reply(msg);
+        m_Scene.m_Player.Wait(0.2f);
+
+        AbattoirWindow window = AbattoirWindow.Instance;
+        AbattoirItem[] rows = window._grid.GetComponentsInChildren<AbattoirItem>(true);
+        Assert.Equal(2, rows.Length);
+        Assert.Equal("Selene", rows[1]._name.text);
+        Assert.Equal("2", rows[1]._rank.text);
+        Assert.Equal("2", window._myRankLabel.text);
+        Assert.Equal("250", window._myScore.text);
+
+        m_Scene.m_Player.Do("click UI_AthleticsWindow/_pvpObj/_statrFightBtn");
+        Assert.False(window._findPlayer.activeSelf);
+        window.gameObject.SetActive(false);
+        hub.gameObject.SetActive(false);
         if (icons != null) Object.DestroyImmediate(icons);
     }
 }
