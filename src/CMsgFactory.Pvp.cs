@@ -118,4 +118,34 @@ public partial class CMsgFactory
 			AbattoirWindow.Instance._FightInfoObj.GetComponent<FightInfo>().RefreshRankList();
 		}
 	}
+
+	/// <summary>
+	/// 限时抽奖信息: 活动设置, 排名奖励数和各档奖励, 积分宝箱数和各宝箱, 自己的积分, 展示物品数和物品ID.
+	/// </summary>
+	public void OnTimedLotteryInfo(CMsg Msg)
+	{
+		Single<CAccountData>.Instance.m_LimitLotteryInfo = new CLimitLottery(Msg);
+		GameConfig config = Single<GameConfig>.Instance;
+		config.m_limitLotteryDic.Clear();
+		byte ucCount = Msg.PopU8();
+		for (byte i = 0; i < ucCount; i++)
+		{
+			CLimitLotteryAwardInfo award = new CLimitLotteryAwardInfo(Msg);
+			config.m_limitLotteryDic[award.btIndex] = award;
+		}
+		config.m_limitLotteryGiftInfoDic.Clear();
+		ucCount = Msg.PopU8();
+		for (byte i = 0; i < ucCount; i++)
+		{
+			CLimitLotteryGiftInfo gift = new CLimitLotteryGiftInfo(Msg);
+			config.m_limitLotteryGiftInfoDic[gift.btIndex] = gift;
+		}
+		Msg.Deserialize(ref Single<CAccountData>.Instance.m_uiLotteryPoint);
+		config.m_LimitLotteryShowItemList.Clear();
+		Msg.Deserialize(ref config.m_LimitLotteryShowItemList);
+		if (LimitLotteryWindow.Instance != null)
+		{
+			LimitLotteryWindow.Instance.SetUI();
+		}
+	}
 }

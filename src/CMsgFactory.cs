@@ -157,6 +157,7 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_SV2C_ACK_START_BATTLE: OnStartArenaBattle(Msg); break;
 			case eServerPrivate.MSG_RMBC_ACK_PVP_RANKLIST: OnPvpRankList(Msg); break;
 			case eServerPrivate.MSG_RMBC_ACK_PVPREPORT: OnPvpReports(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_TIMED_LOTTERY_INFO: OnTimedLotteryInfo(Msg); break;
 
 			// ---- 角色养成 ----
 

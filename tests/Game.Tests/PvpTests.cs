@@ -193,4 +193,53 @@ public class PvpTests
         hub.gameObject.SetActive(false);
         if (icons != null) Object.DestroyImmediate(icons);
     }
+
+    // The limited lottery fills its score ranking (ranking extra 4) and its rank rewards and point
+    // chests from the settings reply; a chest with more points than the player has is refused.
+    [Fact]
+    public void LimitLotteryShowsRankingAndChestsAndRefusesChestWithoutPoints()
+    {
+        GameObject icons = IconManager();
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_LimitLottery;
+        m_Scene.m_Player.Wait(0.1f);
+        CMsgPacket rank = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_RANKLIST);
+        rank.SetMsgExtra(4);
+        rank.PushU32(3); rank.PushU32(1); rank.PushU16(1);
+        rank.PushU32(1); rank.PushU32(2001); rank.PushUtf8String("Brutus");
+        for (int i = 0; i < 5; i++) rank.PushU16(0);
+        for (int i = 0; i < 8; i++)
+        {
+            rank.PushU16(0); rank.PushU8(0); rank.PushU8(0); rank.PushU8(0); rank.PushU8(0); rank.PushU32(0);
+            rank.PushU16(0); rank.PushU16(0); rank.PushU16(0); rank.PushU16(0); rank.PushU16(0);
+        }
+        rank.PushU32(880);
+        Reply(rank);
+        CMsgPacket info = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_TIMED_LOTTERY_INFO);
+        info.PushU16(1); info.PushU32(1767225600); info.PushU8(7); info.PushU16(0); info.PushU32(100); info.PushU32(900);
+        info.PushU8(1); info.PushU8(2); info.PushFloat(1f); info.PushU16(0);
+        info.PushU8(1);
+        info.PushU8(1); info.PushU16(1); info.PushU16(3); info.PushU32(50000); info.PushU32(500); info.PushU16(0);
+        info.PushU8(2);
+        info.PushU8(1); info.PushU32(50); info.PushU32(5000); info.PushU32(10); info.PushU16(0);
+        info.PushU8(2); info.PushU32(150); info.PushU32(10000); info.PushU32(30); info.PushU16(0);
+        info.PushU32(20);
+        info.PushU16(0);
+        Reply(info);
+        m_Scene.m_Player.Wait(0.2f);
+
+        LimitLotteryWindow window = LimitLotteryWindow.Instance;
+        Assert.Equal(20u, Single<CAccountData>.Instance.m_uiLotteryPoint);
+        Assert.Equal(100u, Single<CAccountData>.Instance.m_LimitLotteryInfo.uiOnePrice);
+        Assert.Equal("Brutus", window.m_RankList[0].transform.Find("lb_Name").GetComponent<UILabel>().text);
+        Assert.Equal("1-3", window.m_RankReward[0].GetComponent<LimitLotteryAwardItem>().m_lbRank.text);
+        Assert.Equal(2, window.m_BoxList.Count);
+        Assert.Equal("50", window.m_BoxList[0].transform.Find("lb_Score").GetComponent<UILabel>().text);
+
+        UICamera.Click(window.m_BoxList[0]);
+        m_Scene.m_Player.Wait(0.1f);
+        UILabel[] shown = MessageWindow.Instance.GetComponentsInChildren<UILabel>();
+        Assert.Contains(shown, label => label.text == Language.Get("20139"));
+        m_Scene.m_Player.Do("click UI_LimitLotteryWindow/btn_Cloth");
+        if (icons != null) Object.DestroyImmediate(icons);
+    }
 }
