@@ -148,4 +148,60 @@ public partial class CMsgFactory
 			LimitLotteryWindow.Instance.SetUI();
 		}
 	}
+	/// <summary>
+	/// 神树收获并重新种植: 神树等级, 神树经验, 下次收获时间, 奖励物品数, 然后各物品的ID和数量.
+	/// </summary>
+	public void OnHarvestAndPlantTree(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		account.m_ucTreeLevel = Msg.PopU8();
+		account.m_uiTreeExp = Msg.PopU32();
+		account.SetTotalCountMap(eActionCountType.eACT_TreePlantTime, Msg.PopU32());
+		GodTreeDataManage.Instance.UpdateExp(account.m_ucTreeLevel, (ushort)account.m_uiTreeExp);
+		Single<GameConfig>.Instance.m_GodTreeData = Single<GameConfig>.Instance.GetGodTreeData(account.m_ucTreeLevel);
+		GodTreeDataManage.Instance._awardItemDic.Clear();
+		byte ucCount = Msg.PopU8();
+		for (byte i = 0; i < ucCount; i++)
+		{
+			ushort usItemID = Msg.PopU16();
+			GodTreeDataManage.Instance.AddAwardItem(usItemID, Msg.PopU16());
+		}
+		EventManage.Instance.NotfyUI("Exp", account.m_ucTreeLevel);
+		if (TacticWindow.Instance != null && ucCount > 0)
+		{
+			TacticWindow.Instance._awardForRobBox.gameObject.SetActive(true);
+		}
+	}
+
+	/// <summary>
+	/// 神树免费浇水: 新的收获时间, 已用免费次数, 免费冷却的开始时间.
+	/// </summary>
+	public void OnReduceHarvestTimeFree(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		account.SetTotalCountMap(eActionCountType.eACT_TreePlantTime, Msg.PopU32());
+		account.SetTotalCountMap(eActionCountType.eACT_TreeFreeTimes, Msg.PopU32());
+		account.SetTotalCountMap(eActionCountType.eACT_FreeCDTime, Msg.PopU32());
+		EventManage.Instance.NotfyUI("Time", account.m_ucTreeLevel);
+		if (TacticWindow.Instance != null)
+		{
+			TacticWindow.Instance._godTree.RefurbishRestTime();
+		}
+	}
+
+	/// <summary>
+	/// 神树钻石浇水: 付款后的货币, 新的收获时间, 已用钻石次数.
+	/// </summary>
+	public void OnReduceHarvestTimeFee(CMsg Msg)
+	{
+		new SMsgGetCoin(Msg);
+		CAccountData account = Single<CAccountData>.Instance;
+		account.SetTotalCountMap(eActionCountType.eACT_TreePlantTime, Msg.PopU32());
+		account.SetTotalCountMap(eActionCountType.eACT_TreeFeeTimes, Msg.PopU32());
+		EventManage.Instance.NotfyUI("Time", account.m_ucTreeLevel);
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.RefreshPlayerInfo();
+		}
+	}
 }

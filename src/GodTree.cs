@@ -460,6 +460,8 @@ public class GodTree : MonoBehaviour
             // index.
             string text2 = string.Format( Language.Get("20343"), data.DiamondConsumptionDic[timeindex] );
             MessageWindow.Instance.Show(Language.Get("20011"), text2, eMessageButtonType.eOKCancelButton);
+            MessageWindow.Instance.OnOkEvent = new MessageWindow.OnOkButton(RefreshOKBtn);
+            MessageWindow.Instance.OnCancelEvent = new MessageWindow.OnCancelButton(RefreshCancel);
         }
     }
 

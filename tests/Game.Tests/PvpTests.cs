@@ -85,7 +85,7 @@ public class PvpTests
         Single<GameConfig>.Instance.ArenaRewardDic[999] = new SArenaReward { usLimitStart = 101, usLimitEnd = 999, usArenaPoints = 50, usGem = 5 };
         Single<GameConfig>.Instance.m_CAbattoirInfoData.LevelLock = 30;
         Single<CAccountData>.Instance.m_ucLevel = 1;
-        if (Single<CCityManager>.Instance.MainRole == null)
+        if (Single<CCityManager>.Instance.MainRole == null || Single<CCityManager>.Instance.MainRole.gameObject == null)
         {
             // The main role as entering the city makes it (the arena stops its walk).
             CCityCharacter role = new CCityCharacter();
@@ -240,6 +240,74 @@ public class PvpTests
         UILabel[] shown = MessageWindow.Instance.GetComponentsInChildren<UILabel>();
         Assert.Contains(shown, label => label.text == Language.Get("20139"));
         m_Scene.m_Player.Do("click UI_LimitLotteryWindow/btn_Cloth");
+        if (icons != null) Object.DestroyImmediate(icons);
+    }
+    // The god tree of a new role (level 0, ready) is harvested and planted: level, exp and the
+    // award popup follow the reply (as the stand-in's replies.txt writes it); the free watering uses
+    // one of the free tries; the paid watering asks first and pays, and the next price (2000) is
+    // refused with the role's 990 gems.
+    [Fact]
+    public void GodTreeHarvestsWatersAndRefusesPaidWateringWithoutGems()
+    {
+        GameObject icons = IconManager();
+        CAccountData account = Single<CAccountData>.Instance;
+        account.m_ucTreeLevel = 0;
+        account.m_uiTreeExp = 0;
+        foreach (eActionCountType type in new eActionCountType[] { eActionCountType.eACT_TreePlantTime, eActionCountType.eACT_TreeFreeTimes, eActionCountType.eACT_TreeFeeTimes })
+        {
+            account.SetTotalCountMap(type, 0);
+        }
+        account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = 1000;
+        if (HomeWindow.Instance == null)
+        {
+            // The locality opens from the home screen, whose buttons it refreshes.
+            Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
+            m_Scene.m_Player.Wait(0.2f);
+        }
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_dbqb");
+        m_Scene.m_Player.Wait(0.1f);
+        m_Scene.m_Player.Do("click UI_GodLocality/_leftBtn");
+        m_Scene.m_Player.Wait(0.2f);
+        GodTree tree = TacticWindow.Instance._godTree;
+        Assert.Equal(Language.Get("20338") + "0", tree._treeLevel.text);
+
+        m_Scene.m_Player.Do("click UI_GodLocality/_godTree/_treeBtn");
+        CMsgPacket harvest = new CMsgPacket(eServerPrivate.MSG_RMBC_ACK_HARVEST_AND_PLANT_TREE);
+        harvest.PushU8(1); harvest.PushU32(50); harvest.PushU32(1767229200);
+        harvest.PushU8(1); harvest.PushU16(5101); harvest.PushU16(2);
+        Reply(harvest);
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Equal(1, account.m_ucTreeLevel);
+        Assert.Equal("50/150", tree._barLabel.text);
+        Assert.True(TacticWindow.Instance._awardForRobBox.gameObject.activeSelf);
+        Assert.Equal(2, GodTreeDataManage.Instance._awardItemDic[5101]);
+        m_Scene.m_Player.Do("click UI_GodLocality/_awardForRobBox/_closeBtn");
+
+        m_Scene.m_Player.Do("click UI_GodLocality/_godTree/_growBtn");
+        CMsgPacket free = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_REDUCE_HARVEST_TIME_FREE);
+        free.PushU32(1767227400); free.PushU32(1); free.PushU32(1767225600);
+        Reply(free);
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Equal(1u, account.GetTotalCountMap(eActionCountType.eACT_TreeFreeTimes));
+        Assert.Equal(Language.Get("20337") + "1/2", tree._restTimeLabel.text);
+
+        m_Scene.m_Player.Do("click UI_GodLocality/_godTree/_diamGrowBtn");
+        m_Scene.m_Player.Do("click UI_MessageWindow/OkButton");
+        CMsgPacket fee = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_REDUCE_HARVEST_TIME_FEE);
+        fee.PushU16(1); fee.PushU8(1); fee.PushU32(990);
+        fee.PushU32(1767226500); fee.PushU32(1);
+        Reply(fee);
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Equal(990u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        Assert.Equal(Language.Get("20340") + "2000", tree._priceLabel.text);
+
+        m_Scene.m_Player.Do("click UI_GodLocality/_godTree/_diamGrowBtn");
+        m_Scene.m_Player.Wait(0.1f);
+        UILabel[] shown = MessageWindow.Instance.GetComponentsInChildren<UILabel>();
+        Assert.Contains(shown, label => label.text == Language.Get("20342"));
+        Assert.Equal(1u, account.GetTotalCountMap(eActionCountType.eACT_TreeFeeTimes));
+        m_Scene.m_Player.Do("click UI_GodLocality/_godTree/_closeBtn");
+        m_Scene.m_Player.Do("click UI_GodLocality/_closeBtn");
         if (icons != null) Object.DestroyImmediate(icons);
     }
 }
