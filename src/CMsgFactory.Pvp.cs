@@ -204,4 +204,26 @@ public partial class CMsgFactory
 			HomeWindow.Instance.RefreshPlayerInfo();
 		}
 	}
+	/// <summary>
+	/// 限时抽奖积分宝箱: 已开宝箱的标记, 领取后的货币, 物品数, 然后各物品的ID和数量.
+	/// </summary>
+	public void OnTimedLotteryPointChest(CMsg Msg)
+	{
+		Single<CAccountData>.Instance.SetTotalCountMap(eActionCountType.eACT_TimedLotteryChest, Msg.PopU32());
+		new SMsgGetCoin(Msg);
+		byte ucCount = Msg.PopU8();
+		for (byte i = 0; i < ucCount; i++)
+		{
+			ushort usItemID = Msg.PopU16();
+			Single<CAccountData>.Instance.AddItem(usItemID, Msg.PopU16(), true, false);
+		}
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.RefreshPlayerInfo();
+		}
+		if (LimitLotteryWindow.Instance != null)
+		{
+			LimitLotteryWindow.Instance.UpdateFlag();
+		}
+	}
 }

@@ -158,6 +158,7 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_RMBC_ACK_PVP_RANKLIST: OnPvpRankList(Msg); break;
 			case eServerPrivate.MSG_RMBC_ACK_PVPREPORT: OnPvpReports(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_TIMED_LOTTERY_INFO: OnTimedLotteryInfo(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_TIMED_LOTTERY_POINTCHEST: OnTimedLotteryPointChest(Msg); break;
 			case eServerPrivate.MSG_RMBC_ACK_HARVEST_AND_PLANT_TREE: OnHarvestAndPlantTree(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_REDUCE_HARVEST_TIME_FREE: OnReduceHarvestTimeFree(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_REDUCE_HARVEST_TIME_FEE: OnReduceHarvestTimeFee(Msg); break;

@@ -310,4 +310,59 @@ public class PvpTests
         m_Scene.m_Player.Do("click UI_GodLocality/_closeBtn");
         if (icons != null) Object.DestroyImmediate(icons);
     }
+    // A draw pays its gems, gives its item and points and shows them in the award panel; the
+    // point chest those points reach opens its award window, whose claim marks the chest opened,
+    // and a second click is refused.
+    [Fact]
+    public void LimitLotteryDrawGivesPointsAndTheirChestIsClaimedOnce()
+    {
+        GameObject icons = IconManager();
+        CAccountData account = Single<CAccountData>.Instance;
+        account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = 1000;
+        account.SetTotalCountMap(eActionCountType.eACT_TimedLotteryChest, 0);
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_LimitLottery;
+        m_Scene.m_Player.Wait(0.1f);
+        CMsgPacket info = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_TIMED_LOTTERY_INFO);
+        info.PushU16(1); info.PushU32(1767225600); info.PushU8(7); info.PushU16(0); info.PushU32(100); info.PushU32(900);
+        info.PushU8(1); info.PushU8(2); info.PushFloat(1f); info.PushU16(0);
+        info.PushU8(0);
+        info.PushU8(1);
+        info.PushU8(1); info.PushU32(50); info.PushU32(0); info.PushU32(0); info.PushU16(1); info.PushU16(5201); info.PushU16(3);
+        info.PushU32(20);
+        info.PushU16(0);
+        Reply(info);
+        m_Scene.m_Player.Wait(0.2f);
+
+        m_Scene.m_Player.Do("click UI_LimitLotteryWindow/UIStretchX/Middle/btn_One");
+        CMsgPacket draw = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_TIMED_LOTTERY_BOX);
+        draw.PushU8(1); draw.PushU16(5201); draw.PushU16(1);
+        draw.PushU32(1767312000); draw.PushU32(900); draw.PushU32(60); draw.PushU8(0);
+        Reply(draw);
+        m_Scene.m_Player.Wait(1.5f);
+        LimitLotteryWindow window = LimitLotteryWindow.Instance;
+        Assert.Equal(900u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        Assert.Equal(60u, account.m_uiLotteryPoint);
+        Assert.Equal("Egg Shard", window.m_panelAward.GetComponentInChildren<LimitLotteryGetAwardItem>().m_Icon.AwardIconNameLabel.text);
+
+        m_Scene.m_Player.Do("click UI_LimitLotteryWindow/Panel_Award/Stretch/Btn/btn_Close");
+        UICamera.Click(window.m_BoxList[0]);
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal("Egg Shard", TaskAwardWindow.Instance.TaskAwardItemArray[0].AwardIconNameLabel.text);
+        m_Scene.m_Player.Do("click UI_TaskAwardWindow/BottomCloseButton");
+        CMsgPacket chest = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_TIMED_LOTTERY_POINTCHEST);
+        chest.PushU32(1); chest.PushU16(0);
+        chest.PushU8(1); chest.PushU16(5201); chest.PushU16(3);
+        Reply(chest);
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Equal(1u, account.GetTotalCountMap(eActionCountType.eACT_TimedLotteryChest));
+        Assert.False(TaskAwardWindow.Instance.gameObject.activeSelf);
+
+        UICamera.Click(window.m_BoxList[0]);
+        m_Scene.m_Player.Wait(0.1f);
+        // The message waits behind the draw's points message.
+        UILabel[] shown = MessageWindow.Instance.GetComponentsInChildren<UILabel>(true);
+        Assert.Contains(shown, label => label.text == Language.Get("20138"));
+        m_Scene.m_Player.Do("click UI_LimitLotteryWindow/btn_Cloth");
+        if (icons != null) Object.DestroyImmediate(icons);
+    }
 }
