@@ -166,6 +166,7 @@ public partial class CMsgFactory
 			ushort usItemID = Msg.PopU16();
 			GodTreeDataManage.Instance.AddAwardItem(usItemID, Msg.PopU16());
 		}
+		GameMain.Instance.SetGodTreeTime();
 		EventManage.Instance.NotfyUI("Exp", account.m_ucTreeLevel);
 		if (TacticWindow.Instance != null && ucCount > 0)
 		{
@@ -182,6 +183,7 @@ public partial class CMsgFactory
 		account.SetTotalCountMap(eActionCountType.eACT_TreePlantTime, Msg.PopU32());
 		account.SetTotalCountMap(eActionCountType.eACT_TreeFreeTimes, Msg.PopU32());
 		account.SetTotalCountMap(eActionCountType.eACT_FreeCDTime, Msg.PopU32());
+		GameMain.Instance.SetGodTreeTime();
 		EventManage.Instance.NotfyUI("Time", account.m_ucTreeLevel);
 		if (TacticWindow.Instance != null)
 		{
@@ -198,6 +200,7 @@ public partial class CMsgFactory
 		CAccountData account = Single<CAccountData>.Instance;
 		account.SetTotalCountMap(eActionCountType.eACT_TreePlantTime, Msg.PopU32());
 		account.SetTotalCountMap(eActionCountType.eACT_TreeFeeTimes, Msg.PopU32());
+		GameMain.Instance.SetGodTreeTime();
 		EventManage.Instance.NotfyUI("Time", account.m_ucTreeLevel);
 		if (HomeWindow.Instance != null)
 		{

@@ -282,6 +282,7 @@ public class GameMain : MonoBehaviour
         Single<ActivityUtility>.Instance.Update();
         gameBroadcast.Update();
         UpdateTimedLotteryCD();
+        UpdateGodTreeTime();
         UpdateTomorrowGiftCD();
         StoreHouseTimeUpdate();
         Single<CTimeDelayerManager>.Instance.Update();

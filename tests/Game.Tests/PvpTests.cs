@@ -242,10 +242,11 @@ public class PvpTests
         m_Scene.m_Player.Do("click UI_LimitLotteryWindow/btn_Cloth");
         if (icons != null) Object.DestroyImmediate(icons);
     }
-    // The god tree of a new role (level 0, ready) is harvested and planted: level, exp and the
-    // award popup follow the reply (as the stand-in's replies.txt writes it); the free watering uses
-    // one of the free tries; the paid watering asks first and pays, and the next price (2000) is
-    // refused with the role's 990 gems.
+
+    // The god tree of a new role (level 0, ready) is harvested and planted: level, exp, the award
+    // popup and the home button's red point follow the reply (as the stand-in's replies.txt
+    // writes it); the free watering uses one of the free tries; the paid watering asks first and
+    // pays, and the next price (2000) is refused with the role's 990 gems.
     [Fact]
     public void GodTreeHarvestsWatersAndRefusesPaidWateringWithoutGems()
     {
@@ -270,14 +271,18 @@ public class PvpTests
         m_Scene.m_Player.Wait(0.2f);
         GodTree tree = TacticWindow.Instance._godTree;
         Assert.Equal(Language.Get("20338") + "0", tree._treeLevel.text);
+        GameObject redPoint = HomeWindow.Instance.GodLocalityButton.transform.Find("RedPoint(Clone)").gameObject;
+        Assert.True(redPoint.activeSelf);
 
         m_Scene.m_Player.Do("click UI_GodLocality/_godTree/_treeBtn");
         CMsgPacket harvest = new CMsgPacket(eServerPrivate.MSG_RMBC_ACK_HARVEST_AND_PLANT_TREE);
         harvest.PushU8(1); harvest.PushU32(50); harvest.PushU32(1767229200);
         harvest.PushU8(1); harvest.PushU16(5101); harvest.PushU16(2);
         Reply(harvest);
-        m_Scene.m_Player.Wait(0.2f);
+        m_Scene.m_Player.Wait(1.2f);
         Assert.Equal(1, account.m_ucTreeLevel);
+        // The home's god tree timer runs again until the next harvest.
+        Assert.False(redPoint.activeSelf);
         Assert.Equal("50/150", tree._barLabel.text);
         Assert.True(TacticWindow.Instance._awardForRobBox.gameObject.activeSelf);
         Assert.Equal(2, GodTreeDataManage.Instance._awardItemDic[5101]);
@@ -310,6 +315,7 @@ public class PvpTests
         m_Scene.m_Player.Do("click UI_GodLocality/_closeBtn");
         if (icons != null) Object.DestroyImmediate(icons);
     }
+
     // A draw pays its gems, gives its item and points and shows them in the award panel; the
     // point chest those points reach opens its award window, whose claim marks the chest opened,
     // and a second click is refused.
