@@ -176,6 +176,16 @@ public partial class CMsgFactory
 				break;
 
 			// ---- 竞技与排行 ----
+			case eServerPrivate.MSG_SV2C_ACK_ENTER_ARENA: OnEnterArena(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ARENA_CLEARCD: OnArenaClearCD(Msg); break;
+			case eServerPrivate.MSG_SV2C_ACK_START_BATTLE: OnStartArenaBattle(Msg); break;
+			case eServerPrivate.MSG_RMBC_ACK_PVP_RANKLIST: OnPvpRankList(Msg); break;
+			case eServerPrivate.MSG_RMBC_ACK_PVPREPORT: OnPvpReports(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_TIMED_LOTTERY_INFO: OnTimedLotteryInfo(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_TIMED_LOTTERY_POINTCHEST: OnTimedLotteryPointChest(Msg); break;
+			case eServerPrivate.MSG_RMBC_ACK_HARVEST_AND_PLANT_TREE: OnHarvestAndPlantTree(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_REDUCE_HARVEST_TIME_FREE: OnReduceHarvestTimeFree(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_REDUCE_HARVEST_TIME_FEE: OnReduceHarvestTimeFee(Msg); break;
 
 			// ---- 角色养成 ----
 

@@ -1,0 +1,374 @@
+using UnityEngine;
+using Xunit;
+
+[Collection("scene")]
+public class PvpTests
+{
+    GameScene m_Scene;
+
+    public PvpTests(GameScene scene)
+    {
+        m_Scene = scene;
+    }
+
+    // The icon bundle's manager, which the windows use for their return buttons; the test that
+    // made it takes it away at its end, so the scene is left as it was.
+    static GameObject IconManager()
+    {
+        if (IConManager.Instance != null)
+        {
+            return null;
+        }
+        GameObject go = new GameObject("IConManager");
+        go.AddComponent<IConManager>();
+        return go;
+    }
+
+    // A reply as the server sends it: it goes into the receive queue that ServerMsgUpdate reads.
+    static void Reply(CMsgPacket msg)
+    {
+        Single<CNetwork>.Instance.DebugLocalMessage(new CMsg(msg.m_Buffer, (int)msg.GetLength(), 0));
+    }
+
+    // An arena member (SMsgArenaMemberInfo) with no skills and 8 empty equipment slots.
+    static void PushMember(CMsgPacket msg, ushort usHeroID, byte ucLevel, string name, uint uiCombat)
+    {
+        msg.PushU16(usHeroID); msg.PushU8(ucLevel); msg.PushUtf8String(name); msg.PushU32(uiCombat);
+        msg.PushU16(1001); msg.PushU16(2001); msg.PushU16(0); msg.PushU16(0); msg.PushU16(0); msg.PushU8(0);
+        msg.PushU16(0);
+        for (int i = 0; i < 8; i++)
+        {
+            msg.PushU16(0); msg.PushU8(0); msg.PushU8(0); msg.PushU8(0); msg.PushU8(0); msg.PushU32(0);
+            msg.PushU16(0); msg.PushU16(0); msg.PushU16(0); msg.PushU16(0); msg.PushU16(0);
+        }
+    }
+
+    // The ranking window asks for the level board when it opens; the rows of the reply fill its
+    // level grid in order, the first three places with their medal.
+    [Fact]
+    public void RankingWindowFillsLevelBoardFromReply()
+    {
+        GameObject icons = IconManager();
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Ranking;
+        m_Scene.m_Player.Wait(0.1f);
+        CMsgPacket msg = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_RANKLIST);
+        msg.SetMsgExtra(3);
+        msg.PushU32(4); msg.PushU32(0); msg.PushU16(4);
+        string[] names = { "Brutus", "Selene", "Orrin", "Maeve" };
+        for (int i = 0; i < names.Length; i++)
+        {
+            msg.PushU32((uint)(2001 + i)); msg.PushU16(100); msg.PushU8((byte)(45 - i)); msg.PushUtf8String(names[i]); msg.PushU32(9000);
+        }
+        Reply(msg);
+        m_Scene.m_Player.Wait(1f);
+
+        RankingWindow window = RankingWindow.Instance;
+        Assert.Equal(4, window.levelItemList.Count);
+        RankingItem first = window.levelItemList[0].GetComponent<RankingItem>();
+        Assert.Equal("Brutus", first.playerNameLable.text);
+        Assert.Equal("paihang_1", first.rankingIconSprite.spriteName);
+        RankingItem fourth = window.levelItemList[3].GetComponent<RankingItem>();
+        Assert.Equal("42", fourth.tmpLabel.text);
+        Assert.Equal("4", fourth.rankLable.text);
+        Assert.Equal(2004u, fourth.uiCharID);
+        window.gameObject.SetActive(false);
+        if (icons != null) Object.DestroyImmediate(icons);
+    }
+
+    // The arena hub refuses the abattoir below its level; the arena's enter reply fills the own
+    // rank, the tries and the opponent cards; a challenge is refused while the cooldown runs, and
+    // once the clear-cooldown reply has paid it, the challenge closes the panel to start the fight.
+    [Fact]
+    public void ArenaEnterListsOpponentsAndChallengeWaitsForCooldown()
+    {
+        GameObject icons = IconManager();
+        Single<GameConfig>.Instance.ArenaRewardDic[999] = new SArenaReward { usLimitStart = 101, usLimitEnd = 999, usArenaPoints = 50, usGem = 5 };
+        Single<GameConfig>.Instance.m_CAbattoirInfoData.LevelLock = 30;
+        Single<CAccountData>.Instance.m_ucLevel = 1;
+        if (Single<CCityManager>.Instance.MainRole == null || Single<CCityManager>.Instance.MainRole.gameObject == null)
+        {
+            // The main role as entering the city makes it (the arena stops its walk).
+            CCityCharacter role = new CCityCharacter();
+            role.gameObject = new GameObject("MainRole");
+            role.gameObject.AddComponent<Animation>();
+            role.NavMeshAgentController = role.gameObject.AddComponent<NavMeshAgent>();
+            Single<CCityManager>.Instance.MainRole = role;
+        }
+        if (GameMain.Instance.AthleticsTime == null)
+        {
+            // The home screen starts the timers.
+            GameMain.Instance.StoreHouseInit();
+        }
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Athletics;
+        m_Scene.m_Player.Wait(0.1f);
+        AthWindow hub = AthWindow.Instance;
+        hub.gameObject.SetActive(true);
+        hub.SetBtnType(true);
+        hub._pvpObj.gameObject.SetActive(false);
+        m_Scene.m_Player.Do("click UI_AthleticsWindow/_pvpBtn");
+        Assert.False(hub._pvpObj.gameObject.activeSelf);
+
+        m_Scene.m_Player.Do("click UI_AthleticsWindow/_athBtn");
+        CMsgPacket enter = new CMsgPacket(eServerPrivate.MSG_SV2C_ACK_ENTER_ARENA);
+        enter.PushU32(120); enter.PushU32(300); enter.PushU8(5); enter.PushU8(1);
+        enter.PushU32(118); enter.PushU32(2101);
+        PushMember(enter, 100, 12, "Orrin", 2600);
+        Reply(enter);
+        m_Scene.m_Player.Wait(0.2f);
+        AthleticsWindow arena = AthleticsWindow.Instance;
+        Assert.Equal("120", arena.plyaeRankLabel.text);
+        Assert.Equal("5/10", arena.challengeLabel.text);
+        Assert.Equal("[ffffff]Orrin", arena.AthleticsItemArray[0].playName.text);
+        Assert.Equal("118", arena.AthleticsItemArray[0].rankingLabel.text);
+
+        m_Scene.m_Player.Do("click UI_AthleticsWindow/_athObj/AthleticsItemArray0/combatButton");
+        Assert.True(arena.gameObject.activeSelf);
+
+        CMsgPacket clear = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_ARENA_CLEARCD);
+        clear.PushU16(1); clear.PushU8(1); clear.PushU32(990);
+        Reply(clear);
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Equal(990u, Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        m_Scene.m_Player.Do("click UI_AthleticsWindow/_athObj/AthleticsItemArray0/combatButton");
+        Assert.False(arena.gameObject.activeSelf);
+        Assert.Equal(118u, arena.rankIndex);
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+
+        // The start reply ends the wait (a scene missing from the table loads nothing).
+        CMsgPacket start = new CMsgPacket(eServerPrivate.MSG_SV2C_ACK_START_BATTLE);
+        start.PushU16(0); start.PushU32(180);
+        PushMember(start, 200, 1, "Ariel", 1200);
+        start.PushU16(0);
+        Reply(start);
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.False(GameMain.Instance.loadData.activeSelf);
+        hub.gameObject.SetActive(false);
+        Single<GameConfig>.Instance.m_CAbattoirInfoData.LevelLock = 1;
+        if (icons != null) Object.DestroyImmediate(icons);
+    }
+
+    // The abattoir asks for its rank list when it opens; the reply's rows fill the list and its
+    // own place and score; a match outside the opening hours is refused.
+    [Fact]
+    public void AbattoirRankListFromReplyAndMatchRefusedWhenClosed()
+    {
+        GameObject icons = IconManager();
+        CAbattoirInfoData info = Single<GameConfig>.Instance.m_CAbattoirInfoData;
+        info.LevelLock = 1;
+        info.StartTime = 0;
+        info.EndTime = 0;
+        Single<CAccountData>.Instance.m_ucLevel = 1;
+        foreach (ushort usHeroID in new ushort[] { 100, 200 })
+        {
+            // The rows' pictures come from the hero table (Hero.txt).
+            Single<GameConfig>.Instance.m_HeroInfoDic.TryAdd(usHeroID, new CHeroInfo { usHeroID = usHeroID, PictureName = "head_100" });
+        }
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Athletics;
+        m_Scene.m_Player.Wait(0.1f);
+        AthWindow hub = AthWindow.Instance;
+        hub.gameObject.SetActive(true);
+        hub.SetBtnType(true);
+        hub._athObj.gameObject.SetActive(false);
+        hub._pvpObj.gameObject.SetActive(false);
+        m_Scene.m_Player.Do("click UI_AthleticsWindow/_pvpBtn");
+        CMsgPacket msg = new CMsgPacket(eServerPrivate.MSG_RMBC_ACK_PVP_RANKLIST);
+        msg.SetMsgExtra(9);
+        msg.PushI32(1); msg.PushU32(250); msg.PushU32(1); msg.PushU16(2);
+        msg.PushU32(2001); msg.PushU16(100); msg.PushU8(45); msg.PushUtf8String("Brutus"); msg.PushU32(98000); msg.PushU32(320);
+        msg.PushU32(2002); msg.PushU16(200); msg.PushU8(38); msg.PushUtf8String("Selene"); msg.PushU32(76000); msg.PushU32(250);
+        Reply(msg);
+        m_Scene.m_Player.Wait(0.2f);
+
+        AbattoirWindow window = AbattoirWindow.Instance;
+        AbattoirItem[] rows = window._grid.GetComponentsInChildren<AbattoirItem>(true);
+        Assert.Equal(2, rows.Length);
+        Assert.Equal("Selene", rows[1]._name.text);
+        Assert.Equal("2", rows[1]._rank.text);
+        Assert.Equal("2", window._myRankLabel.text);
+        Assert.Equal("250", window._myScore.text);
+
+        m_Scene.m_Player.Do("click UI_AthleticsWindow/_pvpObj/_statrFightBtn");
+        Assert.False(window._findPlayer.activeSelf);
+        window.gameObject.SetActive(false);
+        hub.gameObject.SetActive(false);
+        if (icons != null) Object.DestroyImmediate(icons);
+    }
+
+    // The limited lottery fills its score ranking (ranking extra 4) and its rank rewards and point
+    // chests from the settings reply; a chest with more points than the player has is refused.
+    [Fact]
+    public void LimitLotteryShowsRankingAndChestsAndRefusesChestWithoutPoints()
+    {
+        GameObject icons = IconManager();
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_LimitLottery;
+        m_Scene.m_Player.Wait(0.1f);
+        CMsgPacket rank = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_RANKLIST);
+        rank.SetMsgExtra(4);
+        rank.PushU32(3); rank.PushU32(1); rank.PushU16(1);
+        rank.PushU32(1); rank.PushU32(2001); rank.PushUtf8String("Brutus");
+        for (int i = 0; i < 5; i++) rank.PushU16(0);
+        for (int i = 0; i < 8; i++)
+        {
+            rank.PushU16(0); rank.PushU8(0); rank.PushU8(0); rank.PushU8(0); rank.PushU8(0); rank.PushU32(0);
+            rank.PushU16(0); rank.PushU16(0); rank.PushU16(0); rank.PushU16(0); rank.PushU16(0);
+        }
+        rank.PushU32(880);
+        Reply(rank);
+        CMsgPacket info = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_TIMED_LOTTERY_INFO);
+        info.PushU16(1); info.PushU32(1767225600); info.PushU8(7); info.PushU16(0); info.PushU32(100); info.PushU32(900);
+        info.PushU8(1); info.PushU8(2); info.PushFloat(1f); info.PushU16(0);
+        info.PushU8(1);
+        info.PushU8(1); info.PushU16(1); info.PushU16(3); info.PushU32(50000); info.PushU32(500); info.PushU16(0);
+        info.PushU8(2);
+        info.PushU8(1); info.PushU32(50); info.PushU32(5000); info.PushU32(10); info.PushU16(0);
+        info.PushU8(2); info.PushU32(150); info.PushU32(10000); info.PushU32(30); info.PushU16(0);
+        info.PushU32(20);
+        info.PushU16(0);
+        Reply(info);
+        m_Scene.m_Player.Wait(0.2f);
+
+        LimitLotteryWindow window = LimitLotteryWindow.Instance;
+        Assert.Equal(20u, Single<CAccountData>.Instance.m_uiLotteryPoint);
+        Assert.Equal(100u, Single<CAccountData>.Instance.m_LimitLotteryInfo.uiOnePrice);
+        Assert.Equal("Brutus", window.m_RankList[0].transform.Find("lb_Name").GetComponent<UILabel>().text);
+        Assert.Equal("1-3", window.m_RankReward[0].GetComponent<LimitLotteryAwardItem>().m_lbRank.text);
+        Assert.Equal(2, window.m_BoxList.Count);
+        Assert.Equal("50", window.m_BoxList[0].transform.Find("lb_Score").GetComponent<UILabel>().text);
+
+        UICamera.Click(window.m_BoxList[0]);
+        m_Scene.m_Player.Wait(0.1f);
+        UILabel[] shown = MessageWindow.Instance.GetComponentsInChildren<UILabel>();
+        Assert.Contains(shown, label => label.text == Language.Get("20139"));
+        m_Scene.m_Player.Do("click UI_LimitLotteryWindow/btn_Cloth");
+        if (icons != null) Object.DestroyImmediate(icons);
+    }
+
+    // The god tree of a new role (level 0, ready) is harvested and planted: level, exp, the award
+    // popup and the home button's red point follow the reply (as the stand-in's replies.txt
+    // writes it); the free watering uses one of the free tries; the paid watering asks first and
+    // pays, and the next price (2000) is refused with the role's 990 gems.
+    [Fact]
+    public void GodTreeHarvestsWatersAndRefusesPaidWateringWithoutGems()
+    {
+        GameObject icons = IconManager();
+        CAccountData account = Single<CAccountData>.Instance;
+        account.m_ucTreeLevel = 0;
+        account.m_uiTreeExp = 0;
+        foreach (eActionCountType type in new eActionCountType[] { eActionCountType.eACT_TreePlantTime, eActionCountType.eACT_TreeFreeTimes, eActionCountType.eACT_TreeFeeTimes })
+        {
+            account.SetTotalCountMap(type, 0);
+        }
+        account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = 1000;
+        if (HomeWindow.Instance == null)
+        {
+            // The locality opens from the home screen, whose buttons it refreshes.
+            Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
+            m_Scene.m_Player.Wait(0.2f);
+        }
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_dbqb");
+        m_Scene.m_Player.Wait(0.1f);
+        m_Scene.m_Player.Do("click UI_GodLocality/_leftBtn");
+        m_Scene.m_Player.Wait(0.2f);
+        GodTree tree = TacticWindow.Instance._godTree;
+        Assert.Equal(Language.Get("20338") + "0", tree._treeLevel.text);
+        GameObject redPoint = HomeWindow.Instance.GodLocalityButton.transform.Find("RedPoint(Clone)").gameObject;
+        Assert.True(redPoint.activeSelf);
+
+        m_Scene.m_Player.Do("click UI_GodLocality/_godTree/_treeBtn");
+        CMsgPacket harvest = new CMsgPacket(eServerPrivate.MSG_RMBC_ACK_HARVEST_AND_PLANT_TREE);
+        harvest.PushU8(1); harvest.PushU32(50); harvest.PushU32(1767229200);
+        harvest.PushU8(1); harvest.PushU16(5101); harvest.PushU16(2);
+        Reply(harvest);
+        m_Scene.m_Player.Wait(1.2f);
+        Assert.Equal(1, account.m_ucTreeLevel);
+        // The home's god tree timer runs again until the next harvest.
+        Assert.False(redPoint.activeSelf);
+        Assert.Equal("50/150", tree._barLabel.text);
+        Assert.True(TacticWindow.Instance._awardForRobBox.gameObject.activeSelf);
+        Assert.Equal(2, GodTreeDataManage.Instance._awardItemDic[5101]);
+        m_Scene.m_Player.Do("click UI_GodLocality/_awardForRobBox/_closeBtn");
+
+        m_Scene.m_Player.Do("click UI_GodLocality/_godTree/_growBtn");
+        CMsgPacket free = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_REDUCE_HARVEST_TIME_FREE);
+        free.PushU32(1767227400); free.PushU32(1); free.PushU32(1767225600);
+        Reply(free);
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Equal(1u, account.GetTotalCountMap(eActionCountType.eACT_TreeFreeTimes));
+        Assert.Equal(Language.Get("20337") + "1/2", tree._restTimeLabel.text);
+
+        m_Scene.m_Player.Do("click UI_GodLocality/_godTree/_diamGrowBtn");
+        m_Scene.m_Player.Do("click UI_MessageWindow/OkButton");
+        CMsgPacket fee = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_REDUCE_HARVEST_TIME_FEE);
+        fee.PushU16(1); fee.PushU8(1); fee.PushU32(990);
+        fee.PushU32(1767226500); fee.PushU32(1);
+        Reply(fee);
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Equal(990u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        Assert.Equal(Language.Get("20340") + "2000", tree._priceLabel.text);
+
+        m_Scene.m_Player.Do("click UI_GodLocality/_godTree/_diamGrowBtn");
+        m_Scene.m_Player.Wait(0.1f);
+        UILabel[] shown = MessageWindow.Instance.GetComponentsInChildren<UILabel>();
+        Assert.Contains(shown, label => label.text == Language.Get("20342"));
+        Assert.Equal(1u, account.GetTotalCountMap(eActionCountType.eACT_TreeFeeTimes));
+        m_Scene.m_Player.Do("click UI_GodLocality/_godTree/_closeBtn");
+        m_Scene.m_Player.Do("click UI_GodLocality/_closeBtn");
+        if (icons != null) Object.DestroyImmediate(icons);
+    }
+
+    // A draw pays its gems, gives its item and points and shows them in the award panel; the
+    // point chest those points reach opens its award window, whose claim marks the chest opened,
+    // and a second click is refused.
+    [Fact]
+    public void LimitLotteryDrawGivesPointsAndTheirChestIsClaimedOnce()
+    {
+        GameObject icons = IconManager();
+        CAccountData account = Single<CAccountData>.Instance;
+        account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = 1000;
+        account.SetTotalCountMap(eActionCountType.eACT_TimedLotteryChest, 0);
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_LimitLottery;
+        m_Scene.m_Player.Wait(0.1f);
+        CMsgPacket info = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_TIMED_LOTTERY_INFO);
+        info.PushU16(1); info.PushU32(1767225600); info.PushU8(7); info.PushU16(0); info.PushU32(100); info.PushU32(900);
+        info.PushU8(1); info.PushU8(2); info.PushFloat(1f); info.PushU16(0);
+        info.PushU8(0);
+        info.PushU8(1);
+        info.PushU8(1); info.PushU32(50); info.PushU32(0); info.PushU32(0); info.PushU16(1); info.PushU16(5201); info.PushU16(3);
+        info.PushU32(20);
+        info.PushU16(0);
+        Reply(info);
+        m_Scene.m_Player.Wait(0.2f);
+
+        m_Scene.m_Player.Do("click UI_LimitLotteryWindow/UIStretchX/Middle/btn_One");
+        CMsgPacket draw = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_TIMED_LOTTERY_BOX);
+        draw.PushU8(1); draw.PushU16(5201); draw.PushU16(1);
+        draw.PushU32(1767312000); draw.PushU32(900); draw.PushU32(60); draw.PushU8(0);
+        Reply(draw);
+        m_Scene.m_Player.Wait(1.5f);
+        LimitLotteryWindow window = LimitLotteryWindow.Instance;
+        Assert.Equal(900u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        Assert.Equal(60u, account.m_uiLotteryPoint);
+        Assert.Equal("Egg Shard", window.m_panelAward.GetComponentInChildren<LimitLotteryGetAwardItem>().m_Icon.AwardIconNameLabel.text);
+
+        m_Scene.m_Player.Do("click UI_LimitLotteryWindow/Panel_Award/Stretch/Btn/btn_Close");
+        UICamera.Click(window.m_BoxList[0]);
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal("Egg Shard", TaskAwardWindow.Instance.TaskAwardItemArray[0].AwardIconNameLabel.text);
+        m_Scene.m_Player.Do("click UI_TaskAwardWindow/BottomCloseButton");
+        CMsgPacket chest = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_TIMED_LOTTERY_POINTCHEST);
+        chest.PushU32(1); chest.PushU16(0);
+        chest.PushU8(1); chest.PushU16(5201); chest.PushU16(3);
+        Reply(chest);
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Equal(1u, account.GetTotalCountMap(eActionCountType.eACT_TimedLotteryChest));
+        Assert.False(TaskAwardWindow.Instance.gameObject.activeSelf);
+
+        UICamera.Click(window.m_BoxList[0]);
+        m_Scene.m_Player.Wait(0.1f);
+        // The message waits behind the draw's points message.
+        UILabel[] shown = MessageWindow.Instance.GetComponentsInChildren<UILabel>(true);
+        Assert.Contains(shown, label => label.text == Language.Get("20138"));
+        m_Scene.m_Player.Do("click UI_LimitLotteryWindow/btn_Cloth");
+        if (icons != null) Object.DestroyImmediate(icons);
+    }
+}
