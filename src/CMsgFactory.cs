@@ -160,6 +160,8 @@ public partial class CMsgFactory
 			// ---- 商店, 宝箱, 充值与 VIP ----
 
 			// ---- 活动, 任务与邮件 ----
+			case eServerPrivate.MSG_DMBC_ACK_EMAIL: OnEmail(Msg); break;
+			case eServerPrivate.MSG_DMBC_ACK_EMAIL_ITEM: OnEmailItem(Msg); break;
 
 			// ---- 社交: 聊天, 好友, 公会 ----
 

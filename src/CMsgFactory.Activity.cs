@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+
+public partial class CMsgFactory
+{
+	/// <summary>
+	/// 邮件列表: 数量, 再每封 ID, 发送时间, 标题, 内容 (Mail.txt 模板 ID 加参数, 以 \t 分开), 货币表 (u8 类型, u32 数量),
+	/// 物品表 (u16 物品ID, u16 数量). 整个列表替换 mailData, 再刷新邮件窗口和主界面的邮件提示.
+	/// </summary>
+	public void OnEmail(CMsg Msg)
+	{
+		List<SMsgEmail> mailData = Single<CUIManager>.Instance.mailData;
+		mailData.Clear();
+		ushort usCount = Msg.PopU16();
+		for (int i = 0; i < usCount; i++)
+		{
+			SMsgEmail data = new SMsgEmail();
+			Msg.Deserialize(ref data.uiEmailID).Deserialize(ref data.uiSendTime).Deserialize(ref data.strTitle).Deserialize(ref data.strContent)
+				.Deserialize(ref data.CoinDic);
+			data.strTitle = StringX.GetStringFormEmail(data.strTitle);
+			data.strContent = StringX.GetStringFormEmail(data.strContent);
+			ushort usItemCount = Msg.PopU16();
+			for (int j = 0; j < usItemCount; j++)
+			{
+				SItemCountInfo item = new SItemCountInfo();
+				item.usItemId = Msg.PopU16();
+				item.usCount = Msg.PopU16();
+				data.ItemVec.Add(item);
+			}
+			mailData.Add(data);
+		}
+		if (MailWindow.Instance != null && MailWindow.Instance.gameObject.activeSelf)
+		{
+			MailWindow.Instance.InitData();
+		}
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.OnRefreshMailState();
+		}
+	}
+
+	/// <summary>
+	/// 领取邮件附件: 邮件 ID, 再是加到账号上的奖励 (CBonus). 邮件从列表和窗口中移除.
+	/// </summary>
+	public void OnEmailItem(CMsg Msg)
+	{
+		uint uiEmailID = Msg.PopU32();
+		new CBonus(Msg, true);
+		Single<CUIManager>.Instance.RemoveEmail(uiEmailID);
+		if (MailWindow.Instance != null)
+		{
+			MailWindow.Instance.SubMailItem(uiEmailID);
+		}
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.OnRefreshMailState();
+		}
+	}
+}
