@@ -76,11 +76,13 @@ public class Player
         {
             case "click":
                 {
-                    GameObject go = words.Length > 1 ? Find(words[1]) : null;
-                    if (go == null) return "no object " + (words.Length > 1 ? words[1] : "");
+                    // The path is the rest of the line: names may hold spaces ("Scroll View").
+                    string path = line.Trim().Substring(words[0].Length).Trim();
+                    GameObject go = path.Length > 0 ? Find(path) : null;
+                    if (go == null) return "no object " + path;
                     bool done = UICamera.Click(go);
                     Wait(FrameTime);
-                    return done ? "clicked " + words[1] : words[1] + " is not active";
+                    return done ? "clicked " + path : path + " is not active";
                 }
             case "type":
                 {

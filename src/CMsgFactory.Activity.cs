@@ -55,4 +55,18 @@ public partial class CMsgFactory
 			HomeWindow.Instance.OnRefreshMailState();
 		}
 	}
+
+	/// <summary>
+	/// 所有奖励活动的状态: 活动类型到领取状态的表 (uint.MaxValue 为活动关闭), 写进 m_BonusDic, 再刷新活动按钮的红点.
+	/// </summary>
+	public void OnAllBonusEvent(CMsg Msg)
+	{
+		Dictionary<uint, uint> bonusDic = new Dictionary<uint, uint>();
+		Msg.Deserialize(ref bonusDic);
+		foreach (KeyValuePair<uint, uint> item in bonusDic)
+		{
+			Single<CAccountData>.Instance.m_BonusDic[item.Key] = item.Value;
+		}
+		Single<ActivityUtility>.Instance.ShowRed();
+	}
 }

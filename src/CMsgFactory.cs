@@ -162,6 +162,7 @@ public partial class CMsgFactory
 			// ---- 活动, 任务与邮件 ----
 			case eServerPrivate.MSG_DMBC_ACK_EMAIL: OnEmail(Msg); break;
 			case eServerPrivate.MSG_DMBC_ACK_EMAIL_ITEM: OnEmailItem(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ALL_BONUSEVENT_INFO: OnAllBonusEvent(Msg); break;
 
 			// ---- 社交: 聊天, 好友, 公会 ----
 

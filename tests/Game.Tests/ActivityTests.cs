@@ -28,6 +28,7 @@ public class ActivityTests
         GameConfig config = Single<GameConfig>.Instance;
         if (config.m_HeroInfoDic.Count == 0) config.LoadHeroInfo(Table("Hero.txt"));
         if (config.m_IconInfoDic.Count == 0) config.LoadLevelLock(Table("LevelLock.xml"));
+        if (config.m_CItemDic.Count == 0) config.LoadItemInfo(Table("Item.txt"));
         if (Language.Get("1401") == "1401") Language.DoSwitch(LanguageCode.EN, Table("HintEN.txt"));
         // The icon manager that the version load brings from its asset bundle (blank atlases here).
         if (IConManager.Instance == null) new UnityEngine.GameObject("IConManager").AddComponent<IConManager>();
@@ -86,5 +87,64 @@ public class ActivityTests
         Assert.Empty(Single<CUIManager>.Instance.mailData);
         Assert.Null(MailWindow.Instance.itemTable.transform.Find("501"));
         Assert.True(MailWindow.Instance.noDataObj.activeSelf);
+    }
+
+    // The states of all bonus events as the enter-city reply brings them: the given ones open, the others closed.
+    void OpenEvents(params eRewardActivityType[] open)
+    {
+        Dictionary<uint, uint> states = new Dictionary<uint, uint>();
+        for (uint i = 0; i < (uint)eRewardActivityType.eRAT_Max; i++) states[i] = uint.MaxValue;
+        foreach (eRewardActivityType type in open) states[(uint)type] = 0;
+        CMsgPacket reply = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_ALL_BONUSEVENT_INFO);
+        reply.PushDic(states);
+        Reply(reply);
+    }
+
+    // The hub makes a tab for each open event and opens the first one's panel, which asks for its rows; the level
+    // event's rows show the goals against the role's level, and claiming a reached goal adds its reward and marks
+    // the row taken.
+    [Fact]
+    public void HubOpensLevelEventAndClaimMarksRowTaken()
+    {
+        EnterHome();
+        OpenEvents(eRewardActivityType.eBET_CRLevelGift);
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_kfhd");
+        Assert.Equal("Level Gift", RewardActivityWindow.Instance.lblTital.text);
+        Assert.Single(RewardActivityWindow.Instance.m_BtnDic);
+
+        CMsgPacket rows = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_7DAY_LEVEL_EVENT);
+        rows.PushU16(2);
+        foreach (uint level in new uint[] { 1, 5 })
+        {
+            rows.PushU16((ushort)level);
+            rows.PushU8(1);
+            rows.PushU16((ushort)eTaskCompleteType.eCT_LevelUP);
+            rows.PushU32(level);
+            rows.PushU32(0);
+            rows.PushU16((ushort)eUIState.eUI_Task);
+            rows.PushUtf8String("Reach level " + level);
+            rows.PushUtf8String("Level up");
+            rows.PushU32(0);
+            rows.PushU8(7);
+            rows.PushU32(500);
+            rows.PushU32(0);
+            rows.PushU16(0);
+        }
+        Reply(rows);
+        string grid = "UI_RewardActivity/Mainwidget/right/rightRoot/levelRoot(Clone)/Scroll View/UIStretch/Grid/";
+        Assert.Equal("Claim", m_Scene.m_Player.Find(grid + "1/Btn_GoTo/lb_State").GetComponent<UILabel>().text);
+        Assert.Equal("1/5", m_Scene.m_Player.Find(grid + "5/Btn_GoTo/lb_Process").GetComponent<UILabel>().text);
+
+        uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        m_Scene.m_Player.Do("click " + grid + "1/Btn_GoTo");
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_7DAY_LEVEL_BONUS);
+        claim.PushU16(1);
+        claim.PushU32(500);
+        claim.PushU32(0);
+        claim.PushU16(0);
+        claim.PushU32(2);
+        Reply(claim);
+        Assert.Equal(gold + 500, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.True(m_Scene.m_Player.Find(grid + "91/sp_AlreadyGet").activeSelf);
     }
 }
