@@ -69,4 +69,36 @@ public partial class CMsgFactory
 		}
 		Single<ActivityUtility>.Instance.ShowRed();
 	}
+
+	/// <summary>
+	/// 任务列表更新: 进行中, 可领奖, 已领奖的任务 (任务类型到任务ID表, 与角色数据中的顺序相同), 再刷新任务红点和任务窗口.
+	/// </summary>
+	public void OnTaskList(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		account.m_TaskInHand.Clear();
+		account.m_TaskComplete.Clear();
+		account.m_TaskFinished.Clear();
+		Msg.Deserialize(ref account.m_TaskInHand).Deserialize(ref account.m_TaskComplete).Deserialize(ref account.m_TaskFinished);
+		Single<TaskUtility>.Instance.ShowRed();
+		if (TaskWindow.Instance != null && TaskWindow.Instance.gameObject.activeInHierarchy)
+		{
+			TaskWindow.Instance.SetUI();
+		}
+	}
+
+	/// <summary>
+	/// 领取任务奖励: 任务ID, 加到账号上的奖励 (CBonus), 新的活跃度, 再是更新后的任务列表 (OnTaskList). 宝箱的奖励窗口随之关闭.
+	/// </summary>
+	public void OnApplyAward(CMsg Msg)
+	{
+		ushort usTaskID = Msg.PopU16();
+		new CBonus(Msg, true);
+		Single<CAccountData>.Instance.m_usLiveness = Msg.PopU16();
+		OnTaskList(Msg);
+		if (TaskAwardWindow.Instance != null && TaskAwardWindow.Instance.gameObject.activeInHierarchy)
+		{
+			TaskAwardWindow.Instance.Close();
+		}
+	}
 }

@@ -29,6 +29,8 @@ public class ActivityTests
         if (config.m_HeroInfoDic.Count == 0) config.LoadHeroInfo(Table("Hero.txt"));
         if (config.m_IconInfoDic.Count == 0) config.LoadLevelLock(Table("LevelLock.xml"));
         if (config.m_CItemDic.Count == 0) config.LoadItemInfo(Table("Item.txt"));
+        if (config.m_CTaskDic.Count == 0) config.LoadTaskInfo(Table("Task.txt"));
+        if (config.m_TaskConfigDic.Count == 0) config.LoadTaskConfigInfo(Table("TaskConfig.txt"));
         if (Language.Get("1401") == "1401") Language.DoSwitch(LanguageCode.EN, Table("HintEN.txt"));
         // The icon manager that the version load brings from its asset bundle (blank atlases here).
         if (IConManager.Instance == null) new UnityEngine.GameObject("IConManager").AddComponent<IConManager>();
@@ -146,5 +148,55 @@ public class ActivityTests
         Reply(claim);
         Assert.Equal(gold + 500, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
         Assert.True(m_Scene.m_Player.Find(grid + "91/sp_AlreadyGet").activeSelf);
+    }
+
+    // The quest lists as the server sends them: type, then the task ids; in hand, claimable, claimed.
+    static void PushTasks(CMsgPacket msg, params Dictionary<byte, List<ushort>>[] lists)
+    {
+        foreach (Dictionary<byte, List<ushort>> list in lists)
+        {
+            msg.PushU16((ushort)list.Count);
+            foreach (KeyValuePair<byte, List<ushort>> pair in list)
+            {
+                msg.PushU8(pair.Key);
+                msg.PushU16((ushort)pair.Value.Count);
+                foreach (ushort id in pair.Value) msg.PushU16(id);
+            }
+        }
+    }
+
+    // The quest button opens the daily quests from the task list reply; a guild quest's "go" is refused while the
+    // role has no guild, and claiming a done quest adds its reward and liveness and moves it to the claimed ones.
+    [Fact]
+    public void QuestsClaimDoneQuestAndRefuseGuildQuestWithoutGuild()
+    {
+        EnterHome();
+        CAccountData.Instance.m_uiGuildID = 0;
+        CMsgPacket list = new CMsgPacket(eServerPrivate.MSG_M2GT_ACK_TASKLIST_UPDATE);
+        PushTasks(list, new Dictionary<byte, List<ushort>> { { 2, new List<ushort> { 202 } } },
+            new Dictionary<byte, List<ushort>> { { 2, new List<ushort> { 201 } } }, new Dictionary<byte, List<ushort>>());
+        Reply(list);
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_task");
+        string grid = "UI_TaskWindow/Scroll View/UIStretchX/Grid/";
+        Assert.Equal("Claim", m_Scene.m_Player.Find(grid + "1/btn_Get/lb_State").GetComponent<UILabel>().text);
+        Assert.Equal("0/1", m_Scene.m_Player.Find(grid + "10002/sp_Process/lb_Process").GetComponent<UILabel>().text);
+
+        m_Scene.m_Player.Do("click " + grid + "10002/btn_Get");
+        Assert.Contains(MessageWindow.Instance.tsParent.GetComponentsInChildren<UILabel>(true), l => l.text == "You are not in a guild yet.");
+
+        uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        m_Scene.m_Player.Do("click " + grid + "1/btn_Get");
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_SV2C_ACK_APPLY_AWARD);
+        claim.PushU16(201);
+        claim.PushU32(200);
+        claim.PushU32(0);
+        claim.PushU16(0);
+        claim.PushU16(10);
+        PushTasks(claim, new Dictionary<byte, List<ushort>> { { 2, new List<ushort> { 202 } } }, new Dictionary<byte, List<ushort>>(),
+            new Dictionary<byte, List<ushort>> { { 2, new List<ushort> { 201 } } });
+        Reply(claim);
+        Assert.Equal(gold + 200, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.Equal(10, CAccountData.Instance.m_usLiveness);
+        Assert.True(m_Scene.m_Player.Find(grid + "20001/sp_AlreadyGet").activeSelf);
     }
 }
