@@ -101,4 +101,40 @@ public partial class CMsgFactory
 			TaskAwardWindow.Instance.Close();
 		}
 	}
+
+	/// <summary>
+	/// 进入签到: 月份 (Sign.xml 的 OpenMonth), 今天是几号, 本月签到的位标识, 本月的天数; 签到窗口按天显示奖励, 标出已签的天.
+	/// </summary>
+	public void OnEnterSign(CMsg Msg)
+	{
+		byte btMonth = Msg.PopU8();
+		byte btToday = Msg.PopU8();
+		Single<CAccountData>.Instance.uiSignInfo = Msg.PopU32();
+		byte btDays = Msg.PopU8();
+		if (SignInWindow.Instance != null)
+		{
+			SignInWindow.Instance.cacheDay = btToday;
+			for (byte i = 1; i <= btDays; i++)
+			{
+				SignInWindow.Instance.InitUI(btMonth, i);
+			}
+			SignInWindow.Instance.RefreshAwardState();
+		}
+		Single<ActivityUtility>.Instance.RefreshUI(eRewardActivityType.eBET_Sign);
+	}
+
+	/// <summary>
+	/// 签到: 新的签到位标识, 再是加到账号上的当天奖励 (CBonus).
+	/// </summary>
+	public void OnDailySign(CMsg Msg)
+	{
+		Single<CAccountData>.Instance.uiSignInfo = Msg.PopU32();
+		new CBonus(Msg, true);
+		if (SignInWindow.Instance != null)
+		{
+			SignInWindow.Instance.RefreshAwardState();
+			SignInWindow.Instance.RefreshPlayerInfo();
+		}
+		Single<ActivityUtility>.Instance.RefreshUI(eRewardActivityType.eBET_Sign);
+	}
 }

@@ -165,6 +165,8 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_ALL_BONUSEVENT_INFO: OnAllBonusEvent(Msg); break;
 			case eServerPrivate.MSG_M2GT_ACK_TASKLIST_UPDATE: OnTaskList(Msg); break;
 			case eServerPrivate.MSG_SV2C_ACK_APPLY_AWARD: OnApplyAward(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ENTER_SIGN: OnEnterSign(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_DAILY_SIGN: OnDailySign(Msg); break;
 
 			// ---- 社交: 聊天, 好友, 公会 ----
 

@@ -31,6 +31,7 @@ public class ActivityTests
         if (config.m_CItemDic.Count == 0) config.LoadItemInfo(Table("Item.txt"));
         if (config.m_CTaskDic.Count == 0) config.LoadTaskInfo(Table("Task.txt"));
         if (config.m_TaskConfigDic.Count == 0) config.LoadTaskConfigInfo(Table("TaskConfig.txt"));
+        if (config.m_ActivitySortDic.Count == 0) config.LoadActivitySortConfig(Table("ActivitiesOrder.txt"));
         if (Language.Get("1401") == "1401") Language.DoSwitch(LanguageCode.EN, Table("HintEN.txt"));
         // The icon manager that the version load brings from its asset bundle (blank atlases here).
         if (IConManager.Instance == null) new UnityEngine.GameObject("IConManager").AddComponent<IConManager>();
@@ -102,6 +103,13 @@ public class ActivityTests
         Reply(reply);
     }
 
+    // The hub as the user opens it from home, after its back button if it is still open.
+    void OpenHub()
+    {
+        if (RewardActivityWindow.Instance != null) m_Scene.m_Player.Do("click UI_RewardActivity/btnBack");
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_kfhd");
+    }
+
     // The hub makes a tab for each open event and opens the first one's panel, which asks for its rows; the level
     // event's rows show the goals against the role's level, and claiming a reached goal adds its reward and marks
     // the row taken.
@@ -109,10 +117,10 @@ public class ActivityTests
     public void HubOpensLevelEventAndClaimMarksRowTaken()
     {
         EnterHome();
-        OpenEvents(eRewardActivityType.eBET_CRLevelGift);
-        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_kfhd");
+        OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign);
+        OpenHub();
         Assert.Equal("Level Gift", RewardActivityWindow.Instance.lblTital.text);
-        Assert.Single(RewardActivityWindow.Instance.m_BtnDic);
+        Assert.Equal(2, RewardActivityWindow.Instance.m_BtnDic.Count);
 
         CMsgPacket rows = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_7DAY_LEVEL_EVENT);
         rows.PushU16(2);
@@ -198,5 +206,52 @@ public class ActivityTests
         Assert.Equal(gold + 200, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
         Assert.Equal(10, CAccountData.Instance.m_usLiveness);
         Assert.True(m_Scene.m_Player.Find(grid + "20001/sp_AlreadyGet").activeSelf);
+    }
+
+    // The sign-in tab shows the month's rewards of Sign.xml from the enter reply; tapping today's reward signs, the
+    // reply adds it and marks the day, and a second tap on a signed day sends nothing.
+    [Fact]
+    public void SignInShowsMonthAndSignsToday()
+    {
+        EnterHome();
+        // January of Sign.xml: 1000 gold on day 1, then a reward a day up to day 7.
+        SSiginData month = new SSiginData();
+        month.dataList = new List<SSiginData.SRewardData>();
+        for (byte day = 1; day <= 7; day++)
+        {
+            SSiginData.SRewardData reward = new SSiginData.SRewardData();
+            reward.btIndex = day;
+            reward.rewardItem = new SItemCountInfo { usItemId = GameGlobal.goldItemID, usCount = (ushort)(1000 * day) };
+            month.dataList.Add(reward);
+        }
+        Single<GameConfig>.Instance.m_siginDataMap[1] = month;
+        OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign);
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/2");
+        Assert.Equal("Sign-in", RewardActivityWindow.Instance.lblTital.text);
+        CMsgPacket enter = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_ENTER_SIGN);
+        enter.PushU8(1);
+        enter.PushU8(1);
+        enter.PushU32(0);
+        enter.PushU8(7);
+        Reply(enter);
+        SignIcon day1 = SignInWindow.Instance.AwardIconArray[0];
+        Assert.Equal("1000", day1.itemCountLabel.text);
+        Assert.True(SignInWindow.Instance.AwardIconArray[6].gameObject.activeSelf);
+        Assert.False(SignInWindow.Instance.AwardIconArray[7].gameObject.activeSelf);
+
+        uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        m_Scene.m_Player.Do("click UI_RewardActivity/Mainwidget/right/rightRoot/UI_SignInWindow(Clone)/m_grid/SignIcon(Clone)");
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        CMsgPacket sign = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_DAILY_SIGN);
+        sign.PushU32(2);
+        sign.PushU32(1000);
+        sign.PushU32(0);
+        sign.PushU16(0);
+        Reply(sign);
+        Assert.Equal(gold + 1000, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.True(day1.signFlagObj.activeSelf);
+        m_Scene.m_Player.Do("click UI_RewardActivity/Mainwidget/right/rightRoot/UI_SignInWindow(Clone)/m_grid/SignIcon(Clone)");
+        Assert.False(GameMain.Instance.loadData.activeSelf);
     }
 }
