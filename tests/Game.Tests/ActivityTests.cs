@@ -31,6 +31,7 @@ public class ActivityTests
         if (config.m_CItemDic.Count == 0) config.LoadItemInfo(Table("Item.txt"));
         if (config.m_CTaskDic.Count == 0) config.LoadTaskInfo(Table("Task.txt"));
         if (config.m_TaskConfigDic.Count == 0) config.LoadTaskConfigInfo(Table("TaskConfig.txt"));
+        if (config.m_TomorronGiftDic.Count == 0) config.LoadTomorrowGiftInfo(Table("LoginGift.txt"));
         if (config.m_ActivitySortDic.Count == 0) config.LoadActivitySortConfig(Table("ActivitiesOrder.txt"));
         if (Language.Get("1401") == "1401") Language.DoSwitch(LanguageCode.EN, Table("HintEN.txt"));
         // The icon manager that the version load brings from its asset bundle (blank atlases here).
@@ -92,11 +93,12 @@ public class ActivityTests
         Assert.True(MailWindow.Instance.noDataObj.activeSelf);
     }
 
-    // The states of all bonus events as the enter-city reply brings them: the given ones open, the others closed.
+    // The states of the bonus events as the enter-city reply brings them: the given ones open, the others closed; the
+    // tomorrow gift keeps its state of the role data.
     void OpenEvents(params eRewardActivityType[] open)
     {
         Dictionary<uint, uint> states = new Dictionary<uint, uint>();
-        for (uint i = 0; i < (uint)eRewardActivityType.eRAT_Max; i++) states[i] = uint.MaxValue;
+        for (uint i = 0; i < (uint)eRewardActivityType.eRAT_Max; i++) if (i != (uint)eRewardActivityType.eRAT_TomorrowGift) states[i] = uint.MaxValue;
         foreach (eRewardActivityType type in open) states[(uint)type] = 0;
         CMsgPacket reply = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_ALL_BONUSEVENT_INFO);
         reply.PushDic(states);
@@ -120,7 +122,7 @@ public class ActivityTests
         OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign);
         OpenHub();
         Assert.Equal("Level Gift", RewardActivityWindow.Instance.lblTital.text);
-        Assert.Equal(2, RewardActivityWindow.Instance.m_BtnDic.Count);
+        Assert.Equal(3, RewardActivityWindow.Instance.m_BtnDic.Count);
 
         CMsgPacket rows = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_7DAY_LEVEL_EVENT);
         rows.PushU16(2);
@@ -253,5 +255,32 @@ public class ActivityTests
         Assert.True(day1.signFlagObj.activeSelf);
         m_Scene.m_Player.Do("click UI_RewardActivity/Mainwidget/right/rightRoot/UI_SignInWindow(Clone)/m_grid/SignIcon(Clone)");
         Assert.False(GameMain.Instance.loadData.activeSelf);
+    }
+
+    // The tomorrow gift tab shows the first gift of LoginGift.txt; claiming it puts the items of the reply in the bag,
+    // and the tab goes on to the next gift with the time it still waits.
+    [Fact]
+    public void TomorrowGiftClaimShowsNextGiftWaiting()
+    {
+        EnterHome();
+        OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign);
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/3");
+        string panel = "UI_RewardActivity/Mainwidget/right/rightRoot/UI_TomorrowGiftWindow(Clone)/UIStretchX/";
+        Assert.Equal("A gift for your first day: claim it now.", m_Scene.m_Player.Find(panel + "lb_Des").GetComponent<UILabel>().text);
+
+        ushort potions = CAccountData.Instance.GetItemCount(121);
+        m_Scene.m_Player.Do("click " + panel + "btn_Get");
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_LOGIN_GIFT);
+        claim.PushDic(new Dictionary<ushort, ushort> { { 121, 2 } });
+        claim.PushU32(1);
+        claim.PushU32((uint)(GameGlobal.Now - new DateTime(1970, 1, 1)).TotalSeconds);
+        Reply(claim);
+        Assert.Equal(potions + 2, CAccountData.Instance.GetItemCount(121));
+        Assert.Equal("Come back tomorrow for 30 gems.", m_Scene.m_Player.Find(panel + "lb_Des").GetComponent<UILabel>().text);
+        Assert.True(m_Scene.m_Player.Find(panel + "lb_Time").activeSelf);
+        // The gift's model comes from an asset bundle that the test scene has not downloaded; its load would give the
+        // hub its clicks back.
+        RewardActivityWindow.Instance.m_bCanClick = true;
     }
 }
