@@ -137,4 +137,33 @@ public partial class CMsgFactory
 		}
 		Single<ActivityUtility>.Instance.RefreshUI(eRewardActivityType.eBET_Sign);
 	}
+
+	/// <summary>
+	/// 首充礼包的奖励 (CBonus, 只显示), 填进首充面板.
+	/// </summary>
+	public void OnFirstPay(CMsg Msg)
+	{
+		CBonus bonus = new CBonus(Msg, false);
+		if (RewardActivity_First.Instance != null)
+		{
+			RewardActivity_First.Instance.InitRewardActivityFirst(bonus);
+		}
+	}
+
+	/// <summary>
+	/// 领取首充礼包: 加到账号上的奖励 (CBonus), 礼包的新状态; 关闭首充窗口, 主界面的首充按钮随状态改变.
+	/// </summary>
+	public void OnFirstPayBonus(CMsg Msg)
+	{
+		new CBonus(Msg, true);
+		Single<CAccountData>.Instance.SetBonusState(eRewardActivityType.eRAT_First, Msg.PopU32());
+		if (FirstGiftWindow.Instance != null)
+		{
+			FirstGiftWindow.Instance.gameObject.SetActive(false);
+		}
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.ShowFirstGift();
+		}
+	}
 }

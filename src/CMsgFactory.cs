@@ -167,6 +167,8 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_SV2C_ACK_APPLY_AWARD: OnApplyAward(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_ENTER_SIGN: OnEnterSign(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_DAILY_SIGN: OnDailySign(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_FIRST_PAY: OnFirstPay(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_FIRST_PAY_BONUS: OnFirstPayBonus(Msg); break;
 
 			// ---- 社交: 聊天, 好友, 公会 ----
 

@@ -283,4 +283,44 @@ public class ActivityTests
         // hub its clicks back.
         RewardActivityWindow.Instance.m_bCanClick = true;
     }
+
+    // The first recharge gift shows its rewards from the reply and sends an unpaid role to the recharge; once the
+    // first recharge is made (set here by the test) its claim adds the rewards and closes the window.
+    [Fact]
+    public void FirstGiftShowsRewardsAndClaimsOnlyAfterRecharge()
+    {
+        EnterHome();
+        CAccountData account = CAccountData.Instance;
+        account.m_BonusDic[(uint)eRewardActivityType.eRAT_First] = 0;
+        account.m_ulVIPFlag = 0;
+        account.m_uiVIPPoints = 0;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_FirstGift;
+        m_Scene.m_Player.Wait(0.1f);
+        CMsgPacket gift = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_FIRST_PAY);
+        gift.PushU32(20000);
+        gift.PushU32(100);
+        gift.PushU16(0);
+        Reply(gift);
+        Assert.Equal("20000", RewardActivity_First.Instance.awardArray[0].AwardItemCount.text);
+        Assert.Equal("Recharge", RewardActivity_First.Instance.lblBtnText.text);
+
+        account.m_ulVIPFlag = 1;
+        account.m_uiVIPPoints = 60;
+        RewardActivity_First.Instance.gameObject.SetActive(false);
+        RewardActivity_First.Instance.gameObject.SetActive(true);
+        Assert.Equal("Claim", RewardActivity_First.Instance.lblBtnText.text);
+        uint gold = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        m_Scene.m_Player.Do("click UI_FirstGift/panel/btnGet");
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_FIRST_PAY_BONUS);
+        claim.PushU32(20000);
+        claim.PushU32(100);
+        claim.PushU16(0);
+        claim.PushU32(uint.MaxValue);
+        Reply(claim);
+        Assert.Equal(gold + 20000, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.Equal(uint.MaxValue, account.m_BonusDic[(uint)eRewardActivityType.eRAT_First]);
+        Assert.False(FirstGiftWindow.Instance.gameObject.activeSelf);
+        account.m_ulVIPFlag = 0;
+        account.m_uiVIPPoints = 0;
+    }
 }
