@@ -166,4 +166,24 @@ public partial class CMsgFactory
 			HomeWindow.Instance.ShowFirstGift();
 		}
 	}
+
+	/// <summary>
+	/// 在线礼包的各档: 数量, 再每档 COnlineGiftInfo (序号, 需要的在线秒数, 奖励); 再刷新主界面的在线礼包计时和活动红点.
+	/// </summary>
+	public void OnOnlineGiftInfo(CMsg Msg)
+	{
+		Dictionary<byte, COnlineGiftInfo> giftDic = Single<CAccountData>.Instance.m_onlineGiftInfoDic;
+		giftDic.Clear();
+		ushort usCount = Msg.PopU16();
+		for (int i = 0; i < usCount; i++)
+		{
+			COnlineGiftInfo info = new COnlineGiftInfo(Msg);
+			giftDic[info.btIndex] = info;
+		}
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.SetOnlineGiftTime();
+		}
+		Single<ActivityUtility>.Instance.ShowRed();
+	}
 }

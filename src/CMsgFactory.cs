@@ -169,6 +169,7 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_DAILY_SIGN: OnDailySign(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_FIRST_PAY: OnFirstPay(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_FIRST_PAY_BONUS: OnFirstPayBonus(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ONLINE_GIFT_INFO: OnOnlineGiftInfo(Msg); break;
 
 			// ---- 社交: 聊天, 好友, 公会 ----
 

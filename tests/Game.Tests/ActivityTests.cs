@@ -94,7 +94,7 @@ public class ActivityTests
     }
 
     // The states of the bonus events as the enter-city reply brings them: the given ones open, the others closed; the
-    // tomorrow gift keeps its state of the role data.
+    // tomorrow gift keeps its state of the role data. The online gift's tiers come with them, as the server sends them.
     void OpenEvents(params eRewardActivityType[] open)
     {
         Dictionary<uint, uint> states = new Dictionary<uint, uint>();
@@ -103,6 +103,18 @@ public class ActivityTests
         CMsgPacket reply = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_ALL_BONUSEVENT_INFO);
         reply.PushDic(states);
         Reply(reply);
+        // With them the online gift's tiers: 300 gold at once, and one after 100 hours online.
+        CMsgPacket tiers = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_ONLINE_GIFT_INFO);
+        tiers.PushU16(2);
+        foreach (uint seconds in new uint[] { 0, 360000 })
+        {
+            tiers.PushU8((byte)(seconds == 0 ? 0 : 1));
+            tiers.PushU32(seconds);
+            tiers.PushU32(300);
+            tiers.PushU32(0);
+            tiers.PushU16(0);
+        }
+        Reply(tiers);
     }
 
     // The hub as the user opens it from home, after its back button if it is still open.
@@ -119,10 +131,10 @@ public class ActivityTests
     public void HubOpensLevelEventAndClaimMarksRowTaken()
     {
         EnterHome();
-        OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign);
+        OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign, eRewardActivityType.eRAT_OnlineGift);
         OpenHub();
         Assert.Equal("Level Gift", RewardActivityWindow.Instance.lblTital.text);
-        Assert.Equal(3, RewardActivityWindow.Instance.m_BtnDic.Count);
+        Assert.Equal(4, RewardActivityWindow.Instance.m_BtnDic.Count);
 
         CMsgPacket rows = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_7DAY_LEVEL_EVENT);
         rows.PushU16(2);
@@ -227,7 +239,7 @@ public class ActivityTests
             month.dataList.Add(reward);
         }
         Single<GameConfig>.Instance.m_siginDataMap[1] = month;
-        OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign);
+        OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign, eRewardActivityType.eRAT_OnlineGift);
         OpenHub();
         m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/2");
         Assert.Equal("Sign-in", RewardActivityWindow.Instance.lblTital.text);
@@ -263,7 +275,7 @@ public class ActivityTests
     public void TomorrowGiftClaimShowsNextGiftWaiting()
     {
         EnterHome();
-        OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign);
+        OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign, eRewardActivityType.eRAT_OnlineGift);
         OpenHub();
         m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/3");
         string panel = "UI_RewardActivity/Mainwidget/right/rightRoot/UI_TomorrowGiftWindow(Clone)/UIStretchX/";
@@ -322,5 +334,33 @@ public class ActivityTests
         Assert.False(FirstGiftWindow.Instance.gameObject.activeSelf);
         account.m_ulVIPFlag = 0;
         account.m_uiVIPPoints = 0;
+    }
+
+    // The online gift tab shows the tiers of the gift info reply; a tier whose time online is reached is claimed, the
+    // reply adds its reward and marks it taken, and a tier not reached yet offers no claim.
+    [Fact]
+    public void OnlineGiftClaimsReachedTier()
+    {
+        EnterHome();
+        OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign, eRewardActivityType.eRAT_OnlineGift);
+        // A minute online since the role data came.
+        CAccountData.Instance.m_OnlineGiftStartTime = UnityEngine.Time.realtimeSinceStartup - 60;
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/4");
+        string grid = "UI_RewardActivity/Mainwidget/right/rightRoot/UI_OnlineGift(Clone)/ScrollView_Item/UIStretchX/Grid_Item/";
+        Assert.True(m_Scene.m_Player.Find(grid + "0/btn_Get").activeSelf);
+        Assert.False(m_Scene.m_Player.Find(grid + "1/btn_Get").activeSelf);
+        Assert.True(m_Scene.m_Player.Find(grid + "1/lb_NotOpen").activeSelf);
+
+        uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        m_Scene.m_Player.Do("click " + grid + "0/btn_Get");
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_ONLINE_GIFT_BONUS);
+        claim.PushU32(300);
+        claim.PushU32(0);
+        claim.PushU16(0);
+        claim.PushU32(1);
+        Reply(claim);
+        Assert.Equal(gold + 300, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.True(m_Scene.m_Player.Find(grid + "100/sp_AlreadyGet").activeSelf);
     }
 }
