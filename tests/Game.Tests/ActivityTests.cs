@@ -131,10 +131,10 @@ public class ActivityTests
     public void HubOpensLevelEventAndClaimMarksRowTaken()
     {
         EnterHome();
-        OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign, eRewardActivityType.eRAT_OnlineGift);
+        OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign, eRewardActivityType.eRAT_OnlineGift, eRewardActivityType.eRAT_EveryUse);
         OpenHub();
         Assert.Equal("Level Gift", RewardActivityWindow.Instance.lblTital.text);
-        Assert.Equal(4, RewardActivityWindow.Instance.m_BtnDic.Count);
+        Assert.Equal(5, RewardActivityWindow.Instance.m_BtnDic.Count);
 
         CMsgPacket rows = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_7DAY_LEVEL_EVENT);
         rows.PushU16(2);
@@ -239,7 +239,7 @@ public class ActivityTests
             month.dataList.Add(reward);
         }
         Single<GameConfig>.Instance.m_siginDataMap[1] = month;
-        OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign, eRewardActivityType.eRAT_OnlineGift);
+        OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign, eRewardActivityType.eRAT_OnlineGift, eRewardActivityType.eRAT_EveryUse);
         OpenHub();
         m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/2");
         Assert.Equal("Sign-in", RewardActivityWindow.Instance.lblTital.text);
@@ -275,7 +275,7 @@ public class ActivityTests
     public void TomorrowGiftClaimShowsNextGiftWaiting()
     {
         EnterHome();
-        OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign, eRewardActivityType.eRAT_OnlineGift);
+        OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign, eRewardActivityType.eRAT_OnlineGift, eRewardActivityType.eRAT_EveryUse);
         OpenHub();
         m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/3");
         string panel = "UI_RewardActivity/Mainwidget/right/rightRoot/UI_TomorrowGiftWindow(Clone)/UIStretchX/";
@@ -342,7 +342,7 @@ public class ActivityTests
     public void OnlineGiftClaimsReachedTier()
     {
         EnterHome();
-        OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign, eRewardActivityType.eRAT_OnlineGift);
+        OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign, eRewardActivityType.eRAT_OnlineGift, eRewardActivityType.eRAT_EveryUse);
         // A minute online since the role data came.
         CAccountData.Instance.m_OnlineGiftStartTime = UnityEngine.Time.realtimeSinceStartup - 60;
         OpenHub();
@@ -362,5 +362,45 @@ public class ActivityTests
         Reply(claim);
         Assert.Equal(gold + 300, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
         Assert.True(m_Scene.m_Player.Find(grid + "100/sp_AlreadyGet").activeSelf);
+    }
+
+    // The daily consume tab shows its tiers from the reply against the gems spent today (the role data's count): a
+    // reached tier is claimed, the reply adds its reward and marks it, a tier not reached shows its progress.
+    [Fact]
+    public void DailyConsumeClaimsReachedTier()
+    {
+        EnterHome();
+        CAccountData.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_DailyConsume] = 150;
+        OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign, eRewardActivityType.eRAT_OnlineGift, eRewardActivityType.eRAT_EveryUse);
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/5");
+        CMsgPacket tiers = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_DAILY_CONSUME);
+        tiers.PushU16(2);
+        foreach (uint gems in new uint[] { 100, 1000 })
+        {
+            tiers.PushU8((byte)(gems == 100 ? 1 : 2));
+            tiers.PushU32(gems);
+            tiers.PushU32(0);
+            tiers.PushU8(1);
+            tiers.PushU32(500);
+            tiers.PushU32(0);
+            tiers.PushU16(0);
+        }
+        Reply(tiers);
+        string grid = "UI_RewardActivity/Mainwidget/right/rightRoot/limitTopupRoot(Clone)/Scroll View/UIStretch/Grid/";
+        Assert.Equal("Claim", m_Scene.m_Player.Find(grid + "1/Btn_GoTo/lb_State").GetComponent<UILabel>().text);
+        Assert.Equal("150/1000", m_Scene.m_Player.Find(grid + "2/lb_Process").GetComponent<UILabel>().text);
+
+        uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        m_Scene.m_Player.Do("click " + grid + "1/Btn_GoTo");
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_DAILY_CONSUME_BONUS);
+        claim.PushU8(1);
+        claim.PushU32(500);
+        claim.PushU32(0);
+        claim.PushU16(0);
+        claim.PushU32(2);
+        Reply(claim);
+        Assert.Equal(gold + 500, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.True(m_Scene.m_Player.Find(grid + "91/sp_AlreadyGet").activeSelf);
     }
 }
