@@ -186,4 +186,21 @@ public partial class CMsgFactory
 		}
 		Single<ActivityUtility>.Instance.ShowRed();
 	}
+
+	/// <summary>
+	/// 领取周/月任务的总奖励: 任务类型, 加到账号上的奖励 (CBonus); 其完成计数记为已领 (uint.MaxValue, 与 TaskUtility.GetTotalTaskState
+	/// 读的计数相同), 再刷新任务红点和任务窗口.
+	/// </summary>
+	public void OnRandTaskBonus(CMsg Msg)
+	{
+		eTaskType type = (eTaskType)Msg.PopU8();
+		new CBonus(Msg, true);
+		eActionCountType countType = type != eTaskType.eTT_WeeklyTask ? eActionCountType.eACT_FinishDailyTask : eActionCountType.eACT_FinishWeeklyTask;
+		Single<CAccountData>.Instance.m_TotalCountMap[(ushort)countType] = uint.MaxValue;
+		Single<TaskUtility>.Instance.ShowRed();
+		if (TaskWindow.Instance != null && TaskWindow.Instance.gameObject.activeInHierarchy)
+		{
+			TaskWindow.Instance.SetUI();
+		}
+	}
 }

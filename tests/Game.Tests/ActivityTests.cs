@@ -198,6 +198,7 @@ public class ActivityTests
         PushTasks(list, new Dictionary<byte, List<ushort>> { { 2, new List<ushort> { 202 } } },
             new Dictionary<byte, List<ushort>> { { 2, new List<ushort> { 201 } } }, new Dictionary<byte, List<ushort>>());
         Reply(list);
+        if (TaskWindow.Instance != null) m_Scene.m_Player.Do("click UI_TaskWindow/btn_Close");
         m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_task");
         string grid = "UI_TaskWindow/Scroll View/UIStretchX/Grid/";
         Assert.Equal("Claim", m_Scene.m_Player.Find(grid + "1/btn_Get/lb_State").GetComponent<UILabel>().text);
@@ -402,5 +403,31 @@ public class ActivityTests
         Reply(claim);
         Assert.Equal(gold + 500, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
         Assert.True(m_Scene.m_Player.Find(grid + "91/sp_AlreadyGet").activeSelf);
+    }
+
+    // The weekly tab shows the count of weekly quests done against the total of TaskConfig.txt; with the count reached
+    // its total reward is claimed, and the reply adds it and marks it taken.
+    [Fact]
+    public void WeeklyTotalRewardClaimedWhenCountReached()
+    {
+        EnterHome();
+        CAccountData account = CAccountData.Instance;
+        account.m_TotalCountMap[(ushort)eActionCountType.eACT_FinishWeeklyTask] = 5;
+        if (TaskWindow.Instance != null) m_Scene.m_Player.Do("click UI_TaskWindow/btn_Close");
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_task");
+        m_Scene.m_Player.Do("click UI_TaskWindow/UIStretchX/grid_Tab/3");
+        Assert.Equal("5/5", m_Scene.m_Player.Find("UI_TaskWindow/UIStretchX/Root_Weekly/sp_Process/lb_Process").GetComponent<UILabel>().text);
+
+        uint gold = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        m_Scene.m_Player.Do("click UI_TaskWindow/UIStretchX/Root_Weekly/btn_Get");
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_RANDTASK_BONUS);
+        claim.PushU8((byte)eTaskType.eTT_WeeklyTask);
+        claim.PushU32(2000);
+        claim.PushU32(0);
+        claim.PushU16(0);
+        Reply(claim);
+        Assert.Equal(gold + 2000, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.True(m_Scene.m_Player.Find("UI_TaskWindow/UIStretchX/Root_Weekly/sp_AlreadyGet").activeSelf);
     }
 }
