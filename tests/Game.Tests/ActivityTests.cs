@@ -117,6 +117,10 @@ public class ActivityTests
         Reply(tiers);
     }
 
+    // The events the hub tests open, so that whichever test makes the hub first makes all their tabs.
+    static readonly eRewardActivityType[] Hub = { eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign,
+        eRewardActivityType.eRAT_OnlineGift, eRewardActivityType.eRAT_EveryUse, eRewardActivityType.eRAT_LimitPurchase };
+
     // The hub as the user opens it from home, after its back button if it is still open.
     void OpenHub()
     {
@@ -131,10 +135,10 @@ public class ActivityTests
     public void HubOpensLevelEventAndClaimMarksRowTaken()
     {
         EnterHome();
-        OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign, eRewardActivityType.eRAT_OnlineGift, eRewardActivityType.eRAT_EveryUse);
+        OpenEvents(Hub);
         OpenHub();
         Assert.Equal("Level Gift", RewardActivityWindow.Instance.lblTital.text);
-        Assert.Equal(5, RewardActivityWindow.Instance.m_BtnDic.Count);
+        Assert.Equal(6, RewardActivityWindow.Instance.m_BtnDic.Count);
 
         CMsgPacket rows = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_7DAY_LEVEL_EVENT);
         rows.PushU16(2);
@@ -240,7 +244,7 @@ public class ActivityTests
             month.dataList.Add(reward);
         }
         Single<GameConfig>.Instance.m_siginDataMap[1] = month;
-        OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign, eRewardActivityType.eRAT_OnlineGift, eRewardActivityType.eRAT_EveryUse);
+        OpenEvents(Hub);
         OpenHub();
         m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/2");
         Assert.Equal("Sign-in", RewardActivityWindow.Instance.lblTital.text);
@@ -276,7 +280,7 @@ public class ActivityTests
     public void TomorrowGiftClaimShowsNextGiftWaiting()
     {
         EnterHome();
-        OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign, eRewardActivityType.eRAT_OnlineGift, eRewardActivityType.eRAT_EveryUse);
+        OpenEvents(Hub);
         OpenHub();
         m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/3");
         string panel = "UI_RewardActivity/Mainwidget/right/rightRoot/UI_TomorrowGiftWindow(Clone)/UIStretchX/";
@@ -343,7 +347,7 @@ public class ActivityTests
     public void OnlineGiftClaimsReachedTier()
     {
         EnterHome();
-        OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign, eRewardActivityType.eRAT_OnlineGift, eRewardActivityType.eRAT_EveryUse);
+        OpenEvents(Hub);
         // A minute online since the role data came.
         CAccountData.Instance.m_OnlineGiftStartTime = UnityEngine.Time.realtimeSinceStartup - 60;
         OpenHub();
@@ -372,7 +376,7 @@ public class ActivityTests
     {
         EnterHome();
         CAccountData.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_DailyConsume] = 150;
-        OpenEvents(eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign, eRewardActivityType.eRAT_OnlineGift, eRewardActivityType.eRAT_EveryUse);
+        OpenEvents(Hub);
         OpenHub();
         m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/5");
         CMsgPacket tiers = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_DAILY_CONSUME);
@@ -429,5 +433,52 @@ public class ActivityTests
         Reply(claim);
         Assert.Equal(gold + 2000, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
         Assert.True(m_Scene.m_Player.Find("UI_TaskWindow/UIStretchX/Root_Weekly/sp_AlreadyGet").activeSelf);
+    }
+
+    // The limited purchase tab shows its offers from the reply; an offer dearer than the role's gems is refused with
+    // the code's message and sends nothing, a cheaper one is bought and the reply's counts show how many are left.
+    [Fact]
+    public void LimitedPurchaseRefusesShortGemsAndCountsPurchase()
+    {
+        EnterHome();
+        CAccountData account = CAccountData.Instance;
+        account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = 1000;
+        account.m_OperateEventDic.Remove((ushort)eRewardActivityType.eRAT_LimitPurchase);
+        OpenEvents(Hub);
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/6");
+        CMsgPacket offers = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_TIMED_SHOPINFO);
+        offers.PushU16(2);
+        foreach (uint price in new uint[] { 50, 1500 })
+        {
+            offers.PushU16((ushort)(price == 50 ? 1 : 2));
+            offers.PushU16(121);
+            offers.PushU16(5);
+            offers.PushU16(2000);
+            offers.PushU32(price);
+            offers.PushFloat(5);
+            offers.PushU16(5);
+            offers.PushU32(0);
+            offers.PushU8(3);
+        }
+        Reply(offers);
+        string grid = "UI_RewardActivity/Mainwidget/right/rightRoot/LimitPurchaseRoot(Clone)/Scroll View/UIStretchX/Grid/";
+        Assert.Equal("1500", m_Scene.m_Player.Find(grid + "2/lb_CurrentCost").GetComponent<UILabel>().text);
+
+        m_Scene.m_Player.Do("click " + grid + "2/btn_Buy");
+        Assert.False(GameMain.Instance.loadData.activeSelf);
+        Assert.Contains(MessageWindow.Instance.tsParent.GetComponentsInChildren<UILabel>(true), l => l.text == "Not enough gems.");
+
+        m_Scene.m_Player.Do("click " + grid + "1/btn_Buy");
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        CMsgPacket bought = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_TIMED_SHOP_BONUS);
+        bought.PushU16(1);
+        bought.PushU16(121);
+        bought.PushU16(5);
+        bought.PushFloat(5);
+        bought.PushDic(new Dictionary<ushort, uint> { { 1, 1 } });
+        bought.PushU32(0);
+        Reply(bought);
+        Assert.Equal("[9DFF00]4[9DFF00]/5", m_Scene.m_Player.Find(grid + "1/lb_LimitCount").GetComponent<UILabel>().text);
     }
 }
