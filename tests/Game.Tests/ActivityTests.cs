@@ -119,7 +119,8 @@ public class ActivityTests
 
     // The events the hub tests open, so that whichever test makes the hub first makes all their tabs.
     static readonly eRewardActivityType[] Hub = { eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign,
-        eRewardActivityType.eRAT_OnlineGift, eRewardActivityType.eRAT_EveryUse, eRewardActivityType.eRAT_LimitPurchase };
+        eRewardActivityType.eRAT_OnlineGift, eRewardActivityType.eRAT_EveryTopup, eRewardActivityType.eRAT_EveryUse,
+        eRewardActivityType.eRAT_LimitPurchase };
 
     // The hub as the user opens it from home, after its back button if it is still open.
     void OpenHub()
@@ -138,7 +139,7 @@ public class ActivityTests
         OpenEvents(Hub);
         OpenHub();
         Assert.Equal("Level Gift", RewardActivityWindow.Instance.lblTital.text);
-        Assert.Equal(6, RewardActivityWindow.Instance.m_BtnDic.Count);
+        Assert.Equal(7, RewardActivityWindow.Instance.m_BtnDic.Count);
 
         CMsgPacket rows = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_7DAY_LEVEL_EVENT);
         rows.PushU16(2);
