@@ -206,6 +206,17 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_BUY_EXPLORE_SHOP: OnBuyExploreShop(Msg); break;
 
 			// ---- 活动, 任务与邮件 ----
+			case eServerPrivate.MSG_DMBC_ACK_EMAIL: OnEmail(Msg); break;
+			case eServerPrivate.MSG_DMBC_ACK_EMAIL_ITEM: OnEmailItem(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ALL_BONUSEVENT_INFO: OnAllBonusEvent(Msg); break;
+			case eServerPrivate.MSG_M2GT_ACK_TASKLIST_UPDATE: OnTaskList(Msg); break;
+			case eServerPrivate.MSG_SV2C_ACK_APPLY_AWARD: OnApplyAward(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_RANDTASK_BONUS: OnRandTaskBonus(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ENTER_SIGN: OnEnterSign(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_DAILY_SIGN: OnDailySign(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_FIRST_PAY: OnFirstPay(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_FIRST_PAY_BONUS: OnFirstPayBonus(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ONLINE_GIFT_INFO: OnOnlineGiftInfo(Msg); break;
 
 			// ---- 社交: 聊天, 好友, 公会 ----
 			case eServerPrivate.MSG_MBC_ACK_FRIENDLIST: OnFriendList(Msg); break;

@@ -1,0 +1,485 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Xunit;
+
+[Collection("scene")]
+public class ActivityTests
+{
+    GameScene m_Scene;
+
+    public ActivityTests(GameScene scene)
+    {
+        m_Scene = scene;
+    }
+
+    static string Table(string file)
+    {
+        string root = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(root, "Game.slnx"))) root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
+        return File.ReadAllText(Path.Combine(root, "data", "Android", file));
+    }
+
+    // The tables the home screen reads, as the version download loads them, and a level 1 Mage whose bonus states
+    // hold the tomorrow gift, as CAccountData.Deserialize fills them; then the home screen as the enter-city reply
+    // opens it.
+    void EnterHome()
+    {
+        GameConfig config = Single<GameConfig>.Instance;
+        if (config.m_HeroInfoDic.Count == 0) config.LoadHeroInfo(Table("Hero.txt"));
+        if (config.m_IconInfoDic.Count == 0) config.LoadLevelLock(Table("LevelLock.xml"));
+        if (config.m_CItemDic.Count == 0) config.LoadItemInfo(Table("Item.txt"));
+        if (config.m_CTaskDic.Count == 0) config.LoadTaskInfo(Table("Task.txt"));
+        if (config.m_TaskConfigDic.Count == 0) config.LoadTaskConfigInfo(Table("TaskConfig.txt"));
+        if (config.m_TomorronGiftDic.Count == 0) config.LoadTomorrowGiftInfo(Table("LoginGift.txt"));
+        if (config.m_ActivitySortDic.Count == 0) config.LoadActivitySortConfig(Table("ActivitiesOrder.txt"));
+        if (Language.Get("1401") == "1401") Language.DoSwitch(LanguageCode.EN, Table("HintEN.txt"));
+        // The icon manager that the version load brings from its asset bundle (blank atlases here).
+        if (IConManager.Instance == null) new UnityEngine.GameObject("IConManager").AddComponent<IConManager>();
+        CAccountData account = Single<CAccountData>.Instance;
+        account.m_usRoleID = 200;
+        account.m_ucLevel = 1;
+        account.m_BonusDic[23] = 0;
+        for (int i = 0; i < account.m_EquipArray.Length; i++) account.m_EquipArray[i] = new CEquipData();
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
+        m_Scene.m_Player.Wait(0.2f);
+    }
+
+    // A reply as the network hands it on: the dispatcher reads it on the next frames.
+    void Reply(CMsgPacket reply)
+    {
+        Single<CNetwork>.Instance.DebugLocalMessage(new CMsg(reply.m_Buffer, (int)reply.GetLength(), 0));
+        m_Scene.m_Player.Wait(0.1f);
+    }
+
+    // The mail window asks for the list when it opens; the list reply fills it with the texts of
+    // Mail.txt and the attachments, and the claim reply adds them to the account and takes the mail
+    // out of the list and the window.
+    [Fact]
+    public void MailListShowsTemplatesAndClaimAddsAttachments()
+    {
+        Single<GameConfig>.Instance.m_MailData[1] = "Welcome, {0}!";
+        EnterHome();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_youjian");
+        Assert.True(MailWindow.Instance.gameObject.activeInHierarchy);
+
+        CMsgPacket list = new CMsgPacket(eServerPrivate.MSG_DMBC_ACK_EMAIL);
+        list.PushU16(1);
+        list.PushU32(501);
+        list.PushU32(1767229200);
+        list.PushUtf8String("1\tAriel");
+        list.PushUtf8String("2\t1000\t50");
+        list.PushU16(1);
+        list.PushU8((byte)CAccountData.eCoinType.eCT_Gold);
+        list.PushU32(1000);
+        list.PushU16(0);
+        Reply(list);
+        Assert.Equal("Welcome, Ariel!", MailWindow.Instance.mailTitleLabel.text);
+        Assert.Equal("Claim", MailWindow.Instance.getButtonLabel.text);
+        Assert.Equal("1000", MailWindow.Instance.AwardArray[0].AwardItemCount.text);
+        Assert.False(MailWindow.Instance.noDataObj.activeSelf);
+
+        uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        m_Scene.m_Player.Do("click UI_MailWindow/MailInfoBar/getButton");
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_DMBC_ACK_EMAIL_ITEM);
+        claim.PushU32(501);
+        claim.PushU32(1000);
+        claim.PushU32(0);
+        claim.PushU16(0);
+        Reply(claim);
+        Assert.Equal(gold + 1000, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.Empty(Single<CUIManager>.Instance.mailData);
+        Assert.Null(MailWindow.Instance.itemTable.transform.Find("501"));
+        Assert.True(MailWindow.Instance.noDataObj.activeSelf);
+    }
+
+    // The states of the bonus events as the enter-city reply brings them: the given ones open, the others closed; the
+    // tomorrow gift keeps its state of the role data. The online gift's tiers come with them, as the server sends them.
+    void OpenEvents(params eRewardActivityType[] open)
+    {
+        Dictionary<uint, uint> states = new Dictionary<uint, uint>();
+        for (uint i = 0; i < (uint)eRewardActivityType.eRAT_Max; i++) if (i != (uint)eRewardActivityType.eRAT_TomorrowGift) states[i] = uint.MaxValue;
+        foreach (eRewardActivityType type in open) states[(uint)type] = 0;
+        CMsgPacket reply = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_ALL_BONUSEVENT_INFO);
+        reply.PushDic(states);
+        Reply(reply);
+        // With them the online gift's tiers: 300 gold at once, and one after 100 hours online.
+        CMsgPacket tiers = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_ONLINE_GIFT_INFO);
+        tiers.PushU16(2);
+        foreach (uint seconds in new uint[] { 0, 360000 })
+        {
+            tiers.PushU8((byte)(seconds == 0 ? 0 : 1));
+            tiers.PushU32(seconds);
+            tiers.PushU32(300);
+            tiers.PushU32(0);
+            tiers.PushU16(0);
+        }
+        Reply(tiers);
+    }
+
+    // The events the hub tests open, so that whichever test makes the hub first makes all their tabs.
+    static readonly eRewardActivityType[] Hub = { eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign,
+        eRewardActivityType.eRAT_OnlineGift, eRewardActivityType.eRAT_EveryTopup, eRewardActivityType.eRAT_EveryUse,
+        eRewardActivityType.eRAT_LimitPurchase };
+
+    // The hub as the user opens it from home, after its back button if it is still open.
+    void OpenHub()
+    {
+        if (RewardActivityWindow.Instance != null) m_Scene.m_Player.Do("click UI_RewardActivity/btnBack");
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_kfhd");
+    }
+
+    // The hub makes a tab for each open event and opens the first one's panel, which asks for its rows; the level
+    // event's rows show the goals against the role's level, and claiming a reached goal adds its reward and marks
+    // the row taken.
+    [Fact]
+    public void HubOpensLevelEventAndClaimMarksRowTaken()
+    {
+        EnterHome();
+        OpenEvents(Hub);
+        OpenHub();
+        Assert.Equal("Level Gift", RewardActivityWindow.Instance.lblTital.text);
+        Assert.Equal(7, RewardActivityWindow.Instance.m_BtnDic.Count);
+
+        CMsgPacket rows = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_7DAY_LEVEL_EVENT);
+        rows.PushU16(2);
+        foreach (uint level in new uint[] { 1, 5 })
+        {
+            rows.PushU16((ushort)level);
+            rows.PushU8(1);
+            rows.PushU16((ushort)eTaskCompleteType.eCT_LevelUP);
+            rows.PushU32(level);
+            rows.PushU32(0);
+            rows.PushU16((ushort)eUIState.eUI_Task);
+            rows.PushUtf8String("Reach level " + level);
+            rows.PushUtf8String("Level up");
+            rows.PushU32(0);
+            rows.PushU8(7);
+            rows.PushU32(500);
+            rows.PushU32(0);
+            rows.PushU16(0);
+        }
+        Reply(rows);
+        string grid = "UI_RewardActivity/Mainwidget/right/rightRoot/levelRoot(Clone)/Scroll View/UIStretch/Grid/";
+        Assert.Equal("Claim", m_Scene.m_Player.Find(grid + "1/Btn_GoTo/lb_State").GetComponent<UILabel>().text);
+        Assert.Equal("1/5", m_Scene.m_Player.Find(grid + "5/Btn_GoTo/lb_Process").GetComponent<UILabel>().text);
+
+        uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        m_Scene.m_Player.Do("click " + grid + "1/Btn_GoTo");
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_7DAY_LEVEL_BONUS);
+        claim.PushU16(1);
+        claim.PushU32(500);
+        claim.PushU32(0);
+        claim.PushU16(0);
+        claim.PushU32(2);
+        Reply(claim);
+        Assert.Equal(gold + 500, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.True(m_Scene.m_Player.Find(grid + "91/sp_AlreadyGet").activeSelf);
+    }
+
+    // The quest lists as the server sends them: type, then the task ids; in hand, claimable, claimed.
+    static void PushTasks(CMsgPacket msg, params Dictionary<byte, List<ushort>>[] lists)
+    {
+        foreach (Dictionary<byte, List<ushort>> list in lists)
+        {
+            msg.PushU16((ushort)list.Count);
+            foreach (KeyValuePair<byte, List<ushort>> pair in list)
+            {
+                msg.PushU8(pair.Key);
+                msg.PushU16((ushort)pair.Value.Count);
+                foreach (ushort id in pair.Value) msg.PushU16(id);
+            }
+        }
+    }
+
+    // The quest button opens the daily quests from the task list reply; a guild quest's "go" is refused while the
+    // role has no guild, and claiming a done quest adds its reward and liveness and moves it to the claimed ones.
+    [Fact]
+    public void QuestsClaimDoneQuestAndRefuseGuildQuestWithoutGuild()
+    {
+        EnterHome();
+        CAccountData.Instance.m_uiGuildID = 0;
+        CMsgPacket list = new CMsgPacket(eServerPrivate.MSG_M2GT_ACK_TASKLIST_UPDATE);
+        PushTasks(list, new Dictionary<byte, List<ushort>> { { 2, new List<ushort> { 202 } } },
+            new Dictionary<byte, List<ushort>> { { 2, new List<ushort> { 201 } } }, new Dictionary<byte, List<ushort>>());
+        Reply(list);
+        if (TaskWindow.Instance != null) m_Scene.m_Player.Do("click UI_TaskWindow/btn_Close");
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_task");
+        string grid = "UI_TaskWindow/Scroll View/UIStretchX/Grid/";
+        Assert.Equal("Claim", m_Scene.m_Player.Find(grid + "1/btn_Get/lb_State").GetComponent<UILabel>().text);
+        Assert.Equal("0/1", m_Scene.m_Player.Find(grid + "10002/sp_Process/lb_Process").GetComponent<UILabel>().text);
+
+        m_Scene.m_Player.Do("click " + grid + "10002/btn_Get");
+        Assert.Contains(MessageWindow.Instance.tsParent.GetComponentsInChildren<UILabel>(true), l => l.text == "You are not in a guild yet.");
+
+        uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        m_Scene.m_Player.Do("click " + grid + "1/btn_Get");
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_SV2C_ACK_APPLY_AWARD);
+        claim.PushU16(201);
+        claim.PushU32(200);
+        claim.PushU32(0);
+        claim.PushU16(0);
+        claim.PushU16(10);
+        PushTasks(claim, new Dictionary<byte, List<ushort>> { { 2, new List<ushort> { 202 } } }, new Dictionary<byte, List<ushort>>(),
+            new Dictionary<byte, List<ushort>> { { 2, new List<ushort> { 201 } } });
+        Reply(claim);
+        Assert.Equal(gold + 200, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.Equal(10, CAccountData.Instance.m_usLiveness);
+        Assert.True(m_Scene.m_Player.Find(grid + "20001/sp_AlreadyGet").activeSelf);
+    }
+
+    // The sign-in tab shows the month's rewards of Sign.xml from the enter reply; tapping today's reward signs, the
+    // reply adds it and marks the day, and a second tap on a signed day sends nothing.
+    [Fact]
+    public void SignInShowsMonthAndSignsToday()
+    {
+        EnterHome();
+        // January of Sign.xml: 1000 gold on day 1, then a reward a day up to day 7.
+        SSiginData month = new SSiginData();
+        month.dataList = new List<SSiginData.SRewardData>();
+        for (byte day = 1; day <= 7; day++)
+        {
+            SSiginData.SRewardData reward = new SSiginData.SRewardData();
+            reward.btIndex = day;
+            reward.rewardItem = new SItemCountInfo { usItemId = GameGlobal.goldItemID, usCount = (ushort)(1000 * day) };
+            month.dataList.Add(reward);
+        }
+        Single<GameConfig>.Instance.m_siginDataMap[1] = month;
+        OpenEvents(Hub);
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/2");
+        Assert.Equal("Sign-in", RewardActivityWindow.Instance.lblTital.text);
+        CMsgPacket enter = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_ENTER_SIGN);
+        enter.PushU8(1);
+        enter.PushU8(1);
+        enter.PushU32(0);
+        enter.PushU8(7);
+        Reply(enter);
+        SignIcon day1 = SignInWindow.Instance.AwardIconArray[0];
+        Assert.Equal("1000", day1.itemCountLabel.text);
+        Assert.True(SignInWindow.Instance.AwardIconArray[6].gameObject.activeSelf);
+        Assert.False(SignInWindow.Instance.AwardIconArray[7].gameObject.activeSelf);
+
+        uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        m_Scene.m_Player.Do("click UI_RewardActivity/Mainwidget/right/rightRoot/UI_SignInWindow(Clone)/m_grid/SignIcon(Clone)");
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        CMsgPacket sign = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_DAILY_SIGN);
+        sign.PushU32(2);
+        sign.PushU32(1000);
+        sign.PushU32(0);
+        sign.PushU16(0);
+        Reply(sign);
+        Assert.Equal(gold + 1000, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.True(day1.signFlagObj.activeSelf);
+        m_Scene.m_Player.Do("click UI_RewardActivity/Mainwidget/right/rightRoot/UI_SignInWindow(Clone)/m_grid/SignIcon(Clone)");
+        Assert.False(GameMain.Instance.loadData.activeSelf);
+    }
+
+    // The tomorrow gift tab shows the first gift of LoginGift.txt; claiming it puts the items of the reply in the bag,
+    // and the tab goes on to the next gift with the time it still waits.
+    [Fact]
+    public void TomorrowGiftClaimShowsNextGiftWaiting()
+    {
+        EnterHome();
+        OpenEvents(Hub);
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/3");
+        string panel = "UI_RewardActivity/Mainwidget/right/rightRoot/UI_TomorrowGiftWindow(Clone)/UIStretchX/";
+        Assert.Equal("A gift for your first day: claim it now.", m_Scene.m_Player.Find(panel + "lb_Des").GetComponent<UILabel>().text);
+
+        ushort potions = CAccountData.Instance.GetItemCount(121);
+        m_Scene.m_Player.Do("click " + panel + "btn_Get");
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_LOGIN_GIFT);
+        claim.PushDic(new Dictionary<ushort, ushort> { { 121, 2 } });
+        claim.PushU32(1);
+        claim.PushU32((uint)(GameGlobal.Now - new DateTime(1970, 1, 1)).TotalSeconds);
+        Reply(claim);
+        Assert.Equal(potions + 2, CAccountData.Instance.GetItemCount(121));
+        Assert.Equal("Come back tomorrow for 30 gems.", m_Scene.m_Player.Find(panel + "lb_Des").GetComponent<UILabel>().text);
+        Assert.True(m_Scene.m_Player.Find(panel + "lb_Time").activeSelf);
+        // The gift's model comes from an asset bundle that the test scene has not downloaded; its load would give the
+        // hub its clicks back.
+        RewardActivityWindow.Instance.m_bCanClick = true;
+    }
+
+    // The first recharge gift shows its rewards from the reply and sends an unpaid role to the recharge; once the
+    // first recharge is made (set here by the test) its claim adds the rewards and closes the window.
+    [Fact]
+    public void FirstGiftShowsRewardsAndClaimsOnlyAfterRecharge()
+    {
+        EnterHome();
+        CAccountData account = CAccountData.Instance;
+        account.m_BonusDic[(uint)eRewardActivityType.eRAT_First] = 0;
+        account.m_ulVIPFlag = 0;
+        account.m_uiVIPPoints = 0;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_FirstGift;
+        m_Scene.m_Player.Wait(0.1f);
+        CMsgPacket gift = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_FIRST_PAY);
+        gift.PushU32(20000);
+        gift.PushU32(100);
+        gift.PushU16(0);
+        Reply(gift);
+        Assert.Equal("20000", RewardActivity_First.Instance.awardArray[0].AwardItemCount.text);
+        Assert.Equal("Recharge", RewardActivity_First.Instance.lblBtnText.text);
+
+        account.m_ulVIPFlag = 1;
+        account.m_uiVIPPoints = 60;
+        RewardActivity_First.Instance.gameObject.SetActive(false);
+        RewardActivity_First.Instance.gameObject.SetActive(true);
+        Assert.Equal("Claim", RewardActivity_First.Instance.lblBtnText.text);
+        uint gold = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        m_Scene.m_Player.Do("click UI_FirstGift/panel/btnGet");
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_FIRST_PAY_BONUS);
+        claim.PushU32(20000);
+        claim.PushU32(100);
+        claim.PushU16(0);
+        claim.PushU32(uint.MaxValue);
+        Reply(claim);
+        Assert.Equal(gold + 20000, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.Equal(uint.MaxValue, account.m_BonusDic[(uint)eRewardActivityType.eRAT_First]);
+        Assert.False(FirstGiftWindow.Instance.gameObject.activeSelf);
+        account.m_ulVIPFlag = 0;
+        account.m_uiVIPPoints = 0;
+    }
+
+    // The online gift tab shows the tiers of the gift info reply; a tier whose time online is reached is claimed, the
+    // reply adds its reward and marks it taken, and a tier not reached yet offers no claim.
+    [Fact]
+    public void OnlineGiftClaimsReachedTier()
+    {
+        EnterHome();
+        OpenEvents(Hub);
+        // A minute online since the role data came.
+        CAccountData.Instance.m_OnlineGiftStartTime = UnityEngine.Time.realtimeSinceStartup - 60;
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/4");
+        string grid = "UI_RewardActivity/Mainwidget/right/rightRoot/UI_OnlineGift(Clone)/ScrollView_Item/UIStretchX/Grid_Item/";
+        Assert.True(m_Scene.m_Player.Find(grid + "0/btn_Get").activeSelf);
+        Assert.False(m_Scene.m_Player.Find(grid + "1/btn_Get").activeSelf);
+        Assert.True(m_Scene.m_Player.Find(grid + "1/lb_NotOpen").activeSelf);
+
+        uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        m_Scene.m_Player.Do("click " + grid + "0/btn_Get");
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_ONLINE_GIFT_BONUS);
+        claim.PushU32(300);
+        claim.PushU32(0);
+        claim.PushU16(0);
+        claim.PushU32(1);
+        Reply(claim);
+        Assert.Equal(gold + 300, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.True(m_Scene.m_Player.Find(grid + "100/sp_AlreadyGet").activeSelf);
+    }
+
+    // The daily consume tab shows its tiers from the reply against the gems spent today (the role data's count): a
+    // reached tier is claimed, the reply adds its reward and marks it, a tier not reached shows its progress.
+    [Fact]
+    public void DailyConsumeClaimsReachedTier()
+    {
+        EnterHome();
+        CAccountData.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_DailyConsume] = 150;
+        OpenEvents(Hub);
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/5");
+        CMsgPacket tiers = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_DAILY_CONSUME);
+        tiers.PushU16(2);
+        foreach (uint gems in new uint[] { 100, 1000 })
+        {
+            tiers.PushU8((byte)(gems == 100 ? 1 : 2));
+            tiers.PushU32(gems);
+            tiers.PushU32(0);
+            tiers.PushU8(1);
+            tiers.PushU32(500);
+            tiers.PushU32(0);
+            tiers.PushU16(0);
+        }
+        Reply(tiers);
+        string grid = "UI_RewardActivity/Mainwidget/right/rightRoot/limitTopupRoot(Clone)/Scroll View/UIStretch/Grid/";
+        Assert.Equal("Claim", m_Scene.m_Player.Find(grid + "1/Btn_GoTo/lb_State").GetComponent<UILabel>().text);
+        Assert.Equal("150/1000", m_Scene.m_Player.Find(grid + "2/lb_Process").GetComponent<UILabel>().text);
+
+        uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        m_Scene.m_Player.Do("click " + grid + "1/Btn_GoTo");
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_DAILY_CONSUME_BONUS);
+        claim.PushU8(1);
+        claim.PushU32(500);
+        claim.PushU32(0);
+        claim.PushU16(0);
+        claim.PushU32(2);
+        Reply(claim);
+        Assert.Equal(gold + 500, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.True(m_Scene.m_Player.Find(grid + "91/sp_AlreadyGet").activeSelf);
+    }
+
+    // The weekly tab shows the count of weekly quests done against the total of TaskConfig.txt; with the count reached
+    // its total reward is claimed, and the reply adds it and marks it taken.
+    [Fact]
+    public void WeeklyTotalRewardClaimedWhenCountReached()
+    {
+        EnterHome();
+        CAccountData account = CAccountData.Instance;
+        account.m_TotalCountMap[(ushort)eActionCountType.eACT_FinishWeeklyTask] = 5;
+        if (TaskWindow.Instance != null) m_Scene.m_Player.Do("click UI_TaskWindow/btn_Close");
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_task");
+        m_Scene.m_Player.Do("click UI_TaskWindow/UIStretchX/grid_Tab/3");
+        Assert.Equal("5/5", m_Scene.m_Player.Find("UI_TaskWindow/UIStretchX/Root_Weekly/sp_Process/lb_Process").GetComponent<UILabel>().text);
+
+        uint gold = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        m_Scene.m_Player.Do("click UI_TaskWindow/UIStretchX/Root_Weekly/btn_Get");
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_RANDTASK_BONUS);
+        claim.PushU8((byte)eTaskType.eTT_WeeklyTask);
+        claim.PushU32(2000);
+        claim.PushU32(0);
+        claim.PushU16(0);
+        Reply(claim);
+        Assert.Equal(gold + 2000, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.True(m_Scene.m_Player.Find("UI_TaskWindow/UIStretchX/Root_Weekly/sp_AlreadyGet").activeSelf);
+    }
+
+    // The limited purchase tab shows its offers from the reply; an offer dearer than the role's gems is refused with
+    // the code's message and sends nothing, a cheaper one is bought and the reply's counts show how many are left.
+    [Fact]
+    public void LimitedPurchaseRefusesShortGemsAndCountsPurchase()
+    {
+        EnterHome();
+        CAccountData account = CAccountData.Instance;
+        account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = 1000;
+        account.m_OperateEventDic.Remove((ushort)eRewardActivityType.eRAT_LimitPurchase);
+        OpenEvents(Hub);
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/6");
+        CMsgPacket offers = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_TIMED_SHOPINFO);
+        offers.PushU16(2);
+        foreach (uint price in new uint[] { 50, 1500 })
+        {
+            offers.PushU16((ushort)(price == 50 ? 1 : 2));
+            offers.PushU16(121);
+            offers.PushU16(5);
+            offers.PushU16(2000);
+            offers.PushU32(price);
+            offers.PushFloat(5);
+            offers.PushU16(5);
+            offers.PushU32(0);
+            offers.PushU8(3);
+        }
+        Reply(offers);
+        string grid = "UI_RewardActivity/Mainwidget/right/rightRoot/LimitPurchaseRoot(Clone)/Scroll View/UIStretchX/Grid/";
+        Assert.Equal("1500", m_Scene.m_Player.Find(grid + "2/lb_CurrentCost").GetComponent<UILabel>().text);
+
+        m_Scene.m_Player.Do("click " + grid + "2/btn_Buy");
+        Assert.False(GameMain.Instance.loadData.activeSelf);
+        Assert.Contains(MessageWindow.Instance.tsParent.GetComponentsInChildren<UILabel>(true), l => l.text == "Not enough gems.");
+
+        m_Scene.m_Player.Do("click " + grid + "1/btn_Buy");
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        CMsgPacket bought = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_TIMED_SHOP_BONUS);
+        bought.PushU16(1);
+        bought.PushU16(121);
+        bought.PushU16(5);
+        bought.PushFloat(5);
+        bought.PushDic(new Dictionary<ushort, uint> { { 1, 1 } });
+        bought.PushU32(0);
+        Reply(bought);
+        Assert.Equal("[9DFF00]4[9DFF00]/5", m_Scene.m_Player.Find(grid + "1/lb_LimitCount").GetComponent<UILabel>().text);
+    }
+}
