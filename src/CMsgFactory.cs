@@ -166,6 +166,10 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MB_ACK_DELETE_FRIEND: if (Msg.GetMsgExtra() == 0 && FriendWindow.Instance != null) FriendWindow.Instance.RemoveCharacter(); break;
 
 			// ---- 公会 ----
+			case eServerPrivate.MSG_MBC_ACK_GUILDLIST: OnGuildList(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_GUILDINFO: OnGuildInfo(Msg); break;
+			case eServerPrivate.MSG_RMBC_ACK_VIEW_MEMBER: OnViewGuildMember(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_LEAVEGUILD: case eServerPrivate.MSG_MBC_ACK_DISSLOVED_GUILD: OnLeaveGuild(Msg); break;
 
 			// ---- SDK 回调 ----
 			case eServerPrivate.MSG_CBMH_IOS_CHECK_PAY: if (IOSIAPCallback.Instance != null) IOSIAPCallback.Instance.RemoveOrder(); break;

@@ -1,0 +1,99 @@
+using System.Collections.Generic;
+
+public partial class CMsgFactory
+{
+	/// <summary>
+	/// 公会信息: 公会ID, 名字, 图标, 等级, 经验, 公告, 加入等级, 自动加入, 管理人数, 宣战攻击/防守的公会,
+	/// 宣战时间, 今日宣战次数, 成员角色ID列表 (u16 个数).
+	/// </summary>
+	public static CGuildInfo ReadGuildInfo(CMsg Msg)
+	{
+		CGuildInfo info = new CGuildInfo();
+		Msg.Deserialize(ref info.uiGuildID).Deserialize(ref info.GuildName).Deserialize(ref info.ucIcon).Deserialize(ref info.ucGuildLevel);
+		Msg.Deserialize(ref info.uiGuildExp).Deserialize(ref info.Notice).Deserialize(ref info.ucJoinLevelMin).Deserialize(ref info.ucAotuJoin);
+		Msg.Deserialize(ref info.ucManageNum).Deserialize(ref info.uiGuildAtkID).Deserialize(ref info.uiGuildDefID);
+		Msg.Deserialize(ref info.uiWarTime).Deserialize(ref info.uiGuildCount);
+		ushort usCount = Msg.PopU16();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			info.MemberList.Add(Msg.PopU32());
+		}
+		return info;
+	}
+
+	/// <summary>
+	/// 公会列表的一页: 公会总数, 本页个数, 各公会的信息; 打开的公会界面随之刷新.
+	/// </summary>
+	public void OnGuildList(CMsg Msg)
+	{
+		SMsgS2CGuildList list = new SMsgS2CGuildList();
+		list.usTotal = Msg.PopU16();
+		ushort usCount = Msg.PopU16();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			list.GuildList.Add(ReadGuildInfo(Msg));
+		}
+		if (UI_GuildWindow.Instance != null)
+		{
+			UI_GuildWindow.Instance.SetGuildList(list);
+		}
+	}
+
+	/// <summary>
+	/// 自己公会的信息 (创建, 加入, 请求公会信息后): 刚有公会时公会界面换成我的公会, 否则刷新.
+	/// </summary>
+	public void OnGuildInfo(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		bool bJoined = account.m_uiGuildID == 0;
+		account.m_selfGuildInfo = ReadGuildInfo(Msg);
+		account.m_uiGuildID = account.m_selfGuildInfo.uiGuildID;
+		if (UI_GuildWindow.Instance != null && UI_GuildWindow.Instance.gameObject.activeSelf)
+		{
+			if (bJoined)
+				UI_GuildWindow.Instance.InitGuildState();
+			else
+				UI_GuildWindow.Instance.UpdateGuild();
+		}
+	}
+
+	/// <summary>
+	/// 公会成员: 职位, 账号ID, 角色ID, 公会ID, 贡献, 离线时间, 然后是玩家简要信息; 自己的成员信息刷新公会界面.
+	/// </summary>
+	public void OnViewGuildMember(CMsg Msg)
+	{
+		SMsgS2CGuildMemberData data = new SMsgS2CGuildMemberData();
+		Msg.Deserialize(ref data.info.btJobTitle).Deserialize(ref data.info.uiAccountID).Deserialize(ref data.info.uiCharID);
+		Msg.Deserialize(ref data.info.uiGuildID).Deserialize(ref data.info.Contribution).Deserialize(ref data.info.uiOfflineTime);
+		data.robbed = new SMsgS2CRobbedInfo(Msg);
+		CAccountData account = Single<CAccountData>.Instance;
+		if (data.info.uiCharID != account.m_uiCharID)
+		{
+			return;
+		}
+		account.m_selfMemberData = data;
+		if (UI_GuildWindow.Instance != null && UI_GuildWindow.Instance.gameObject.activeSelf)
+		{
+			UI_GuildWindow.Instance.UpdateGuild();
+		}
+	}
+
+	/// <summary>
+	/// 离开或解散公会 (extra 0 为成功): 清掉公会数据, 公会界面换回创建与加入.
+	/// </summary>
+	public void OnLeaveGuild(CMsg Msg)
+	{
+		if (Msg.GetMsgExtra() != 0)
+		{
+			return;
+		}
+		CAccountData account = Single<CAccountData>.Instance;
+		account.m_uiGuildID = 0;
+		account.m_selfGuildInfo = null;
+		account.m_selfMemberData = null;
+		if (UI_GuildWindow.Instance != null && UI_GuildWindow.Instance.gameObject.activeSelf)
+		{
+			UI_GuildWindow.Instance.InitGuildState();
+		}
+	}
+}

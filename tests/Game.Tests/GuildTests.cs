@@ -1,0 +1,213 @@
+using UnityEngine;
+using Xunit;
+
+[Collection("scene")]
+public class GuildTests
+{
+    const string MAIN = "UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Main(Clone)/Stretch/";
+
+    GameScene m_Scene;
+
+    public GuildTests(GameScene scene)
+    {
+        m_Scene = scene;
+    }
+
+    static bool Popped(string text)
+    {
+        foreach (UILabel label in MessageWindow.Instance.tsParent.GetComponentsInChildren<UILabel>(true))
+        {
+            if (label.text == text) return true;
+        }
+        return false;
+    }
+
+    /// <summary>A guild as CMsgFactory.ReadGuildInfo reads it: one member, no war.</summary>
+    static void PushGuild(CMsgPacket msg, uint guildID, string name, byte level, string notice)
+    {
+        msg.PushU32(guildID);
+        msg.PushUtf8String(name);
+        msg.PushU8(0);
+        msg.PushU8(level);
+        msg.PushU32(0);
+        msg.PushUtf8String(notice);
+        msg.PushU8(1);
+        msg.PushU8(1);
+        msg.PushU8(0);
+        msg.PushU32(0);
+        msg.PushU32(0);
+        msg.PushU32(0);
+        msg.PushU32(0);
+        msg.PushU16(1);
+        msg.PushU32(Single<CAccountData>.Instance.m_uiCharID);
+    }
+
+    /// <summary>The player in a guild as the guild info and member replies leave it.</summary>
+    static void SetGuild(byte jobTitle)
+    {
+        CAccountData account = Single<CAccountData>.Instance;
+        account.m_uiGuildID = 601;
+        account.m_selfGuildInfo = new CGuildInfo { uiGuildID = 601, GuildName = "Starfall", ucGuildLevel = 1, Notice = "" };
+        account.m_selfGuildInfo.MemberList.Add(account.m_uiCharID);
+        account.m_selfMemberData = new SMsgS2CGuildMemberData();
+        account.m_selfMemberData.info.btJobTitle = jobTitle;
+        account.m_selfMemberData.info.uiCharID = account.m_uiCharID;
+    }
+
+    /// <summary>A click or a typed text that must reach its object.</summary>
+    void Do(string line)
+    {
+        string result = m_Scene.m_Player.Do(line);
+        Assert.True(result.StartsWith("clicked") || result.StartsWith("typed"), result + "\n" + m_Scene.m_Player.Screen());
+    }
+
+    /// <summary>Back on the home screen, where the guild button is, whatever window an earlier test left open.</summary>
+    void Home()
+    {
+        if (HomeWindow.Instance == null || !HomeWindow.Instance.gameObject.activeInHierarchy)
+        {
+            Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
+            m_Scene.m_Player.Wait(0.2f);
+        }
+    }
+
+    /// <summary>The client's next request of this type; requests of other windows (a home screen built again) are passed over.</summary>
+    CMsg Next(TestServer server, eServerPrivate type)
+    {
+        for (CMsg msg = server.Read(m_Scene.m_Player); msg != null; msg = server.Read(m_Scene.m_Player))
+        {
+            if (msg.GetMsgType() == (ushort)type) return msg;
+        }
+        return null;
+    }
+
+    void Close()
+    {
+        m_Scene.m_Player.Do("click UI_GuildWindow/UIMenuStateBar/returnMenu");
+        CAccountData account = Single<CAccountData>.Instance;
+        account.m_uiGuildID = 0;
+        account.m_selfGuildInfo = null;
+        account.m_selfMemberData = null;
+    }
+
+    // The guild button opens the guild list from the server's page; founding is refused while the
+    // coins are short of Guild.xml Found; then the new guild's info turns the window into my guild,
+    // which asks for the player's own member record and shows the post.
+    [Fact]
+    public void GuildListAndCreateTurnToMyGuild()
+    {
+        CAccountData account = Single<CAccountData>.Instance;
+        Close();
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            Home();
+            Do("click UI_Home/ButtonRoot/icon_juntuan");
+            CMsg request = Next(server, eServerPrivate.MSG_CBM_REQ_GUILDLIST);
+            Assert.NotNull(request);
+            CMsgPacket list = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_GUILDLIST);
+            list.PushU16(1);
+            list.PushU16(1);
+            PushGuild(list, 501, "Iron Wolves", 2, "");
+            server.Send(list, m_Scene.m_Player);
+            Assert.Contains("m_lbName: \"Iron Wolves\"", m_Scene.m_Player.Screen());
+
+            string create = "UI_GuildWindow/CreateGuildWindow(Clone)/Create/Stretch/";
+            Do("click UI_GuildWindow/CreateGuildWindow(Clone)/CreateItem/Btn");
+            Do("type " + create + "InputGuildName Starfall");
+            account.m_CoinArray[0] = 100;
+            Do("click " + create + "BtnCreate");
+            Assert.True(Popped(Language.Get("2104")));
+
+            account.m_CoinArray[0] = 50000;
+            Do("click " + create + "BtnCreate");
+            request = Next(server, eServerPrivate.MSG_CBM_REQ_CREATEGUILD);
+            Assert.NotNull(request);
+            Assert.Equal("Starfall", request.PopUtf8String());
+            CMsgPacket info = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_GUILDINFO);
+            PushGuild(info, 601, "Starfall", 1, "");
+            server.Send(info, m_Scene.m_Player);
+            Assert.Equal(601u, account.m_uiGuildID);
+
+            request = Next(server, eServerPrivate.MSG_CBM_REQ_VIEW_MEMBER);
+            Assert.NotNull(request);
+            CMsgPacket member = new CMsgPacket(eServerPrivate.MSG_RMBC_ACK_VIEW_MEMBER);
+            member.PushU8((byte)CGuildInfo.eJobTitle.eJT_Founder);
+            member.PushU32(10001);
+            member.PushU32(account.m_uiCharID);
+            member.PushU32(601);
+            member.PushU32(0);
+            member.PushU32(0);
+            member.PushU32(account.m_uiCharID);
+            member.PushU16(200);
+            member.PushU8(1);
+            member.PushUtf8String("Ariel");
+            member.PushU32(1200);
+            server.Send(member, m_Scene.m_Player);
+            string screen = m_Scene.m_Player.Screen();
+            Assert.Contains("LabelPlayerName: \"Starfall\"", screen);
+            Assert.Contains("LabelJob: \"" + Language.Get("eJT_Founder") + "\"", screen);
+            Assert.Contains("LabelMembers: \"1/20\"", screen);
+        }
+        Close();
+    }
+
+    // A manager may not edit the notice; leaving (after the confirmation) clears the guild and the
+    // window goes back to the guild list.
+    [Fact]
+    public void MemberIsRefusedTheNoticeAndLeaves()
+    {
+        Close();
+        SetGuild((byte)CGuildInfo.eJobTitle.eJT_Manager);
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            Home();
+            Do("click UI_Home/ButtonRoot/icon_juntuan");
+            Do("click " + MAIN + "ChangeNotice");
+            Assert.True(Popped(Language.Get("10901")));
+
+            Do("click UI_GuildWindow/MyGuildWindow(Clone)/ScrollView/Stretch/Grid/Leave/Btn");
+            Do("click UI_MessageWindow/OkButton");
+            CMsg request = Next(server, eServerPrivate.MSG_CBM_REQ_LEAVEGUILD);
+            Assert.NotNull(request);
+            server.Send(new CMsgPacket(eServerPrivate.MSG_MBC_ACK_LEAVEGUILD), m_Scene.m_Player);
+            Assert.Equal(0u, Single<CAccountData>.Instance.m_uiGuildID);
+            Assert.Null(Single<CAccountData>.Instance.m_selfGuildInfo);
+
+            request = Next(server, eServerPrivate.MSG_CBM_REQ_GUILDLIST);
+            Assert.NotNull(request);
+            CMsgPacket list = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_GUILDLIST);
+            list.PushU16(0);
+            list.PushU16(0);
+            server.Send(list, m_Scene.m_Player);
+            Assert.Contains("CreateGuildWindow(Clone)/JoinItem", m_Scene.m_Player.Screen());
+        }
+        Close();
+    }
+
+    // The founder edits the notice: the text goes out and the guild's info that comes back shows it.
+    [Fact]
+    public void FounderEditsTheNotice()
+    {
+        Close();
+        SetGuild((byte)CGuildInfo.eJobTitle.eJT_Founder);
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            Home();
+            Do("click UI_Home/ButtonRoot/icon_juntuan");
+            Do("click " + MAIN + "ChangeNotice");
+            Do("type " + MAIN + "InputNotice Meet at nine");
+            Do("click " + MAIN + "ChangeNotice");
+            CMsg request = Next(server, eServerPrivate.MSG_CBM_REQ_EDIT_NOTICE);
+            Assert.NotNull(request);
+            Assert.Equal("Meet at nine", request.PopUtf8String());
+            CMsgPacket info = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_GUILDINFO);
+            PushGuild(info, 601, "Starfall", 1, "Meet at nine");
+            server.Send(info, m_Scene.m_Player);
+            Assert.Contains("LabelNotice: \"Meet at nine\"", m_Scene.m_Player.Screen());
+        }
+        Close();
+    }
+}
