@@ -58,14 +58,41 @@ public partial class CMsgFactory
 	}
 
 	/// <summary>
-	/// 公会成员: 职位, 账号ID, 角色ID, 公会ID, 贡献, 离线时间, 然后是玩家简要信息; 自己的成员信息刷新公会界面.
+	/// 公会成员: 职位, 账号ID, 角色ID, 公会ID, 贡献, 离线时间, 然后是玩家简要信息 (SMsgS2CRobbedInfo).
 	/// </summary>
-	public void OnViewGuildMember(CMsg Msg)
+	public static SMsgS2CGuildMemberData ReadGuildMember(CMsg Msg)
 	{
 		SMsgS2CGuildMemberData data = new SMsgS2CGuildMemberData();
 		Msg.Deserialize(ref data.info.btJobTitle).Deserialize(ref data.info.uiAccountID).Deserialize(ref data.info.uiCharID);
 		Msg.Deserialize(ref data.info.uiGuildID).Deserialize(ref data.info.Contribution).Deserialize(ref data.info.uiOfflineTime);
 		data.robbed = new SMsgS2CRobbedInfo(Msg);
+		return data;
+	}
+
+	/// <summary>
+	/// 一页公会成员: 个数, 各成员; 打开的成员页随之刷新.
+	/// </summary>
+	public void OnGuildMembers(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		account.m_GuildMemberTipsList = new List<SMsgS2CGuildMemberData>();
+		ushort usCount = Msg.PopU16();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			account.m_GuildMemberTipsList.Add(ReadGuildMember(Msg));
+		}
+		if (UI_GuildWindow.Instance != null && UI_GuildWindow.Instance.gameObject.activeSelf)
+		{
+			UI_GuildWindow.Instance.UpdateMyGuild();
+		}
+	}
+
+	/// <summary>
+	/// 自己的成员信息刷新公会界面.
+	/// </summary>
+	public void OnViewGuildMember(CMsg Msg)
+	{
+		SMsgS2CGuildMemberData data = ReadGuildMember(Msg);
 		CAccountData account = Single<CAccountData>.Instance;
 		if (data.info.uiCharID != account.m_uiCharID)
 		{

@@ -170,6 +170,8 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_GUILDINFO: OnGuildInfo(Msg); break;
 			case eServerPrivate.MSG_RMBC_ACK_VIEW_MEMBER: OnViewGuildMember(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_LEAVEGUILD: case eServerPrivate.MSG_MBC_ACK_DISSLOVED_GUILD: OnLeaveGuild(Msg); break;
+			case eServerPrivate.MSG_RMBC_ACK_GUILDMEMBERS: OnGuildMembers(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_EDIT_MEMBER: if (Msg.GetMsgExtra() == 0 && Operation.Instance != null) Operation.Instance.RefreshOperationSuccess(); break;
 
 			// ---- SDK 回调 ----
 			case eServerPrivate.MSG_CBMH_IOS_CHECK_PAY: if (IOSIAPCallback.Instance != null) IOSIAPCallback.Instance.RemoveOrder(); break;

@@ -42,6 +42,22 @@ public class GuildTests
         msg.PushU32(Single<CAccountData>.Instance.m_uiCharID);
     }
 
+    /// <summary>A member as CMsgFactory.ReadGuildMember reads it.</summary>
+    static void PushMember(CMsgPacket msg, CGuildInfo.eJobTitle jobTitle, uint charID, string name)
+    {
+        msg.PushU8((byte)jobTitle);
+        msg.PushU32(10001);
+        msg.PushU32(charID);
+        msg.PushU32(601);
+        msg.PushU32(0);
+        msg.PushU32(0);
+        msg.PushU32(charID);
+        msg.PushU16(200);
+        msg.PushU8(1);
+        msg.PushUtf8String(name);
+        msg.PushU32(1200);
+    }
+
     /// <summary>The player in a guild as the guild info and member replies leave it.</summary>
     static void SetGuild(byte jobTitle)
     {
@@ -132,17 +148,7 @@ public class GuildTests
             request = Next(server, eServerPrivate.MSG_CBM_REQ_VIEW_MEMBER);
             Assert.NotNull(request);
             CMsgPacket member = new CMsgPacket(eServerPrivate.MSG_RMBC_ACK_VIEW_MEMBER);
-            member.PushU8((byte)CGuildInfo.eJobTitle.eJT_Founder);
-            member.PushU32(10001);
-            member.PushU32(account.m_uiCharID);
-            member.PushU32(601);
-            member.PushU32(0);
-            member.PushU32(0);
-            member.PushU32(account.m_uiCharID);
-            member.PushU16(200);
-            member.PushU8(1);
-            member.PushUtf8String("Ariel");
-            member.PushU32(1200);
+            PushMember(member, CGuildInfo.eJobTitle.eJT_Founder, account.m_uiCharID, "Ariel");
             server.Send(member, m_Scene.m_Player);
             string screen = m_Scene.m_Player.Screen();
             Assert.Contains("LabelPlayerName: \"Starfall\"", screen);
@@ -207,6 +213,43 @@ public class GuildTests
             PushGuild(info, 601, "Starfall", 1, "Meet at nine");
             server.Send(info, m_Scene.m_Player);
             Assert.Contains("LabelNotice: \"Meet at nine\"", m_Scene.m_Player.Screen());
+        }
+        Close();
+    }
+
+    // The members tab shows the server's page; dismissing a plain member is refused; appointing
+    // him manager, once the server agrees, gives his row the new post and counts the manager.
+    [Fact]
+    public void FounderAppointsAMemberManager()
+    {
+        CAccountData account = Single<CAccountData>.Instance;
+        Close();
+        SetGuild((byte)CGuildInfo.eJobTitle.eJT_Founder);
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            Home();
+            Do("click UI_Home/ButtonRoot/icon_juntuan");
+            Do("click UI_GuildWindow/MyGuildWindow(Clone)/Stretch/Bar/BtnMembers");
+            Assert.NotNull(Next(server, eServerPrivate.MSG_CBMR_REQ_GUILDMEMBERS));
+            CMsgPacket members = new CMsgPacket(eServerPrivate.MSG_RMBC_ACK_GUILDMEMBERS);
+            members.PushU16(2);
+            PushMember(members, CGuildInfo.eJobTitle.eJT_Member, 2002, "Bran");
+            PushMember(members, CGuildInfo.eJobTitle.eJT_Founder, account.m_uiCharID, "Ariel");
+            server.Send(members, m_Scene.m_Player);
+            Assert.Contains("TemplateGuildMember(Clone)/Name: \"Bran\"", m_Scene.m_Player.Screen());
+
+            Do("click UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Members(Clone)/ScrollView/Stretch/Grid/TemplateGuildMember(Clone)/BtnSelect");
+            Do("click UI_GuildWindow/Operation(Clone)/Stretch/function/btn_remove");
+            Assert.True(Popped(Language.Get("2181")));
+            Do("click UI_GuildWindow/Operation(Clone)/Stretch/function/btn_allot");
+            CMsg request = Next(server, eServerPrivate.MSG_CBM_REQ_EDIT_MEMBER);
+            Assert.Equal((byte)OperationType.Allot, request.GetMsgExtra());
+            Assert.Equal(2002u, request.PopU32());
+            server.Send(new CMsgPacket(eServerPrivate.MSG_MBC_ACK_EDIT_MEMBER), m_Scene.m_Player);
+            Assert.Equal((byte)CGuildInfo.eJobTitle.eJT_Manager, account.m_GuildMemberTipsList[0].info.btJobTitle);
+            Assert.Equal(1, account.m_selfGuildInfo.ucManageNum);
+            Assert.Contains("TemplateGuildMember(Clone)/LabelJob: \"" + Language.Get("eJT_Manager") + "\"", m_Scene.m_Player.Screen());
         }
         Close();
     }
