@@ -123,4 +123,47 @@ public partial class CMsgFactory
 			UI_GuildWindow.Instance.InitGuildState();
 		}
 	}
+
+	/// <summary>
+	/// 公会的申请列表: 个数, 各申请人的简要信息 (SMsgS2CRobbedInfo); 打开的申请页随之刷新.
+	/// </summary>
+	public void OnGuildApplyList(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		account.m_listGuildApplyTip = new List<SMsgS2CRobbedInfo>();
+		ushort usCount = Msg.PopU16();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			account.m_listGuildApplyTip.Add(new SMsgS2CRobbedInfo(Msg));
+		}
+		if (UI_GuildWindow.Instance != null && UI_GuildWindow.Instance.gameObject.activeSelf)
+		{
+			UI_GuildWindow.Instance.UpdateMyGuild();
+		}
+	}
+
+	/// <summary>
+	/// 接受申请 (extra 0 为成功): 申请人的角色ID; 申请人从申请列表移入成员列表, 公会界面刷新人数.
+	/// </summary>
+	public void OnAcceptApply(CMsg Msg)
+	{
+		uint uiCharID = Msg.PopU32();
+		CAccountData account = Single<CAccountData>.Instance;
+		if (Msg.GetMsgExtra() != 0 || account.m_selfGuildInfo == null)
+		{
+			return;
+		}
+		if (account.m_listGuildApplyTip != null)
+		{
+			account.m_listGuildApplyTip.RemoveAll(tip => tip.uiCharID == uiCharID);
+		}
+		if (!account.m_selfGuildInfo.MemberList.Contains(uiCharID))
+		{
+			account.m_selfGuildInfo.MemberList.Add(uiCharID);
+		}
+		if (UI_GuildWindow.Instance != null && UI_GuildWindow.Instance.gameObject.activeSelf)
+		{
+			UI_GuildWindow.Instance.UpdateGuild();
+		}
+	}
 }

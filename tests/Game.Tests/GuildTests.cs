@@ -253,4 +253,42 @@ public class GuildTests
         }
         Close();
     }
+
+    // The apply tab lists the server's applicants; checking one accepts him, and the accept reply
+    // moves him from the apply list into the members, which the guild's member count shows.
+    [Fact]
+    public void FounderAcceptsAnApplicant()
+    {
+        CAccountData account = Single<CAccountData>.Instance;
+        Close();
+        SetGuild((byte)CGuildInfo.eJobTitle.eJT_Founder);
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            Home();
+            Do("click UI_Home/ButtonRoot/icon_juntuan");
+            Do("click UI_GuildWindow/MyGuildWindow(Clone)/Stretch/Bar/BtnApply");
+            Assert.NotNull(Next(server, eServerPrivate.MSG_CBMR_REQ_APPLYLIST));
+            CMsgPacket list = new CMsgPacket(eServerPrivate.MSG_RMBC_ACK_APPLYLIST);
+            list.PushU16(1);
+            list.PushU32(2003);
+            list.PushU16(100);
+            list.PushU8(8);
+            list.PushUtf8String("Cora");
+            list.PushU32(900);
+            server.Send(list, m_Scene.m_Player);
+            Assert.Contains("MainWidget/LabelName: \"Cora\"", m_Scene.m_Player.Screen());
+
+            Do("click UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Apply(Clone)/ScrollView/Stretch/Grid/TemplateApplyItem(Clone)/MainWidget/_Select");
+            CMsg request = Next(server, eServerPrivate.MSG_CBMR_REQ_ACCPET_APPLY);
+            Assert.Equal(2003u, request.PopU32());
+            CMsgPacket accept = new CMsgPacket(eServerPrivate.MSG_RMBC_ACK_ACCPET_APPLY);
+            accept.PushU32(2003);
+            server.Send(accept, m_Scene.m_Player);
+            Assert.Contains(2003u, account.m_selfGuildInfo.MemberList);
+            Assert.Empty(account.m_listGuildApplyTip);
+            Assert.Contains("LabelMembers: \"2/20\"", m_Scene.m_Player.Screen());
+        }
+        Close();
+    }
 }
