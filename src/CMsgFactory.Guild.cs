@@ -166,4 +166,23 @@ public partial class CMsgFactory
 			UI_GuildWindow.Instance.UpdateGuild();
 		}
 	}
+
+	/// <summary>
+	/// 公会技能升级: 换下的技能ID, 换上的技能ID (SMsgS2CGuildSkill); 角色的技能列表随之更换, 技能界面显示新等级.
+	/// </summary>
+	public void OnGuildSkill(CMsg Msg)
+	{
+		SMsgS2CGuildSkill skill = new SMsgS2CGuildSkill();
+		Msg.Deserialize(ref skill.usRemoveSkillID).Deserialize(ref skill.usAddSkillID);
+		List<ushort> skills = Single<CAccountData>.Instance.m_SkillArray;
+		skills.Remove(skill.usRemoveSkillID);
+		if (!skills.Contains(skill.usAddSkillID))
+		{
+			skills.Add(skill.usAddSkillID);
+		}
+		if (TemplateSkill.Instance != null)
+		{
+			TemplateSkill.Instance.Refresh(skill);
+		}
+	}
 }

@@ -174,6 +174,7 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_EDIT_MEMBER: if (Msg.GetMsgExtra() == 0 && Operation.Instance != null) Operation.Instance.RefreshOperationSuccess(); break;
 			case eServerPrivate.MSG_RMBC_ACK_APPLYLIST: OnGuildApplyList(Msg); break;
 			case eServerPrivate.MSG_RMBC_ACK_ACCPET_APPLY: OnAcceptApply(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_GUILD_SKILL: OnGuildSkill(Msg); break;
 
 			// ---- SDK 回调 ----
 			case eServerPrivate.MSG_CBMH_IOS_CHECK_PAY: if (IOSIAPCallback.Instance != null) IOSIAPCallback.Instance.RemoveOrder(); break;

@@ -104,6 +104,7 @@ public class GuildTests
         account.m_uiGuildID = 0;
         account.m_selfGuildInfo = null;
         account.m_selfMemberData = null;
+        account.m_SkillArray.RemoveAll(id => Single<GameConfig>.Instance.GetGuildSkillData(id) != null);
     }
 
     // The guild button opens the guild list from the server's page; founding is refused while the
@@ -288,6 +289,42 @@ public class GuildTests
             Assert.Contains(2003u, account.m_selfGuildInfo.MemberList);
             Assert.Empty(account.m_listGuildApplyTip);
             Assert.Contains("LabelMembers: \"2/20\"", m_Scene.m_Player.Screen());
+        }
+        Close();
+    }
+
+    // A guild skill levels up with the guild activity it costs (GuildSkill.txt): short of it, the
+    // code refuses; the server's answer swaps the skill in the role's skills and shows the level.
+    [Fact]
+    public void GuildSkillLevelsUp()
+    {
+        CAccountData account = Single<CAccountData>.Instance;
+        Close();
+        SetGuild((byte)CGuildInfo.eJobTitle.eJT_Member);
+        string skill = "UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Main(Clone)/TemplateChildUIBase(Clone)/m_rootChild/Skill/MainWidget/";
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            Home();
+            Do("click UI_Home/ButtonRoot/icon_juntuan");
+            m_Scene.m_Player.Wait(0.1f);
+            Do("click UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Main(Clone)/ScrollView/Stretch/Grid/Skill/Btn");
+            string screen = m_Scene.m_Player.Screen();
+            Assert.True(screen.Contains("Skill/MainWidget/lbLevel: \"" + string.Format(Language.Get("10861"), 0, 1) + "\""), screen);
+            account.m_CoinArray[3] = 100;
+            Do("click " + skill + "btnLevelUp");
+            Assert.True(Popped(Language.Get("2160")));
+
+            account.m_CoinArray[3] = 500;
+            Do("click " + skill + "btnLevelUp");
+            CMsg request = Next(server, eServerPrivate.MSG_CBM_REQ_GUILD_SKILL);
+            Assert.Equal((ushort)8100, request.PopU16());
+            CMsgPacket reply = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_GUILD_SKILL);
+            reply.PushU16(8100);
+            reply.PushU16(8101);
+            server.Send(reply, m_Scene.m_Player);
+            Assert.Contains((ushort)8101, account.m_SkillArray);
+            Assert.Contains("Skill/MainWidget/lbLevel: \"" + string.Format(Language.Get("10861"), 1, 1) + "\"", m_Scene.m_Player.Screen());
         }
         Close();
     }
