@@ -1,0 +1,188 @@
+using System.Collections.Generic;
+
+public partial class CMsgFactory
+{
+	/// <summary>
+	/// 公会信息: 公会ID, 名字, 图标, 等级, 经验, 公告, 加入等级, 自动加入, 管理人数, 宣战攻击/防守的公会,
+	/// 宣战时间, 今日宣战次数, 成员角色ID列表 (u16 个数).
+	/// </summary>
+	public static CGuildInfo ReadGuildInfo(CMsg Msg)
+	{
+		CGuildInfo info = new CGuildInfo();
+		Msg.Deserialize(ref info.uiGuildID).Deserialize(ref info.GuildName).Deserialize(ref info.ucIcon).Deserialize(ref info.ucGuildLevel);
+		Msg.Deserialize(ref info.uiGuildExp).Deserialize(ref info.Notice).Deserialize(ref info.ucJoinLevelMin).Deserialize(ref info.ucAotuJoin);
+		Msg.Deserialize(ref info.ucManageNum).Deserialize(ref info.uiGuildAtkID).Deserialize(ref info.uiGuildDefID);
+		Msg.Deserialize(ref info.uiWarTime).Deserialize(ref info.uiGuildCount);
+		ushort usCount = Msg.PopU16();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			info.MemberList.Add(Msg.PopU32());
+		}
+		return info;
+	}
+
+	/// <summary>
+	/// 公会列表的一页: 公会总数, 本页个数, 各公会的信息; 打开的公会界面随之刷新.
+	/// </summary>
+	public void OnGuildList(CMsg Msg)
+	{
+		SMsgS2CGuildList list = new SMsgS2CGuildList();
+		list.usTotal = Msg.PopU16();
+		ushort usCount = Msg.PopU16();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			list.GuildList.Add(ReadGuildInfo(Msg));
+		}
+		if (UI_GuildWindow.Instance != null)
+		{
+			UI_GuildWindow.Instance.SetGuildList(list);
+		}
+	}
+
+	/// <summary>
+	/// 自己公会的信息 (创建, 加入, 请求公会信息后): 刚有公会时公会界面换成我的公会, 否则刷新.
+	/// </summary>
+	public void OnGuildInfo(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		bool bJoined = account.m_uiGuildID == 0;
+		account.m_selfGuildInfo = ReadGuildInfo(Msg);
+		account.m_uiGuildID = account.m_selfGuildInfo.uiGuildID;
+		if (UI_GuildWindow.Instance != null && UI_GuildWindow.Instance.gameObject.activeSelf)
+		{
+			if (bJoined)
+				UI_GuildWindow.Instance.InitGuildState();
+			else
+				UI_GuildWindow.Instance.UpdateGuild();
+		}
+	}
+
+	/// <summary>
+	/// 公会成员: 职位, 账号ID, 角色ID, 公会ID, 贡献, 离线时间, 然后是玩家简要信息 (SMsgS2CRobbedInfo).
+	/// </summary>
+	public static SMsgS2CGuildMemberData ReadGuildMember(CMsg Msg)
+	{
+		SMsgS2CGuildMemberData data = new SMsgS2CGuildMemberData();
+		Msg.Deserialize(ref data.info.btJobTitle).Deserialize(ref data.info.uiAccountID).Deserialize(ref data.info.uiCharID);
+		Msg.Deserialize(ref data.info.uiGuildID).Deserialize(ref data.info.Contribution).Deserialize(ref data.info.uiOfflineTime);
+		data.robbed = new SMsgS2CRobbedInfo(Msg);
+		return data;
+	}
+
+	/// <summary>
+	/// 一页公会成员: 个数, 各成员; 打开的成员页随之刷新.
+	/// </summary>
+	public void OnGuildMembers(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		account.m_GuildMemberTipsList = new List<SMsgS2CGuildMemberData>();
+		ushort usCount = Msg.PopU16();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			account.m_GuildMemberTipsList.Add(ReadGuildMember(Msg));
+		}
+		if (UI_GuildWindow.Instance != null && UI_GuildWindow.Instance.gameObject.activeSelf)
+		{
+			UI_GuildWindow.Instance.UpdateMyGuild();
+		}
+	}
+
+	/// <summary>
+	/// 自己的成员信息刷新公会界面.
+	/// </summary>
+	public void OnViewGuildMember(CMsg Msg)
+	{
+		SMsgS2CGuildMemberData data = ReadGuildMember(Msg);
+		CAccountData account = Single<CAccountData>.Instance;
+		if (data.info.uiCharID != account.m_uiCharID)
+		{
+			return;
+		}
+		account.m_selfMemberData = data;
+		if (UI_GuildWindow.Instance != null && UI_GuildWindow.Instance.gameObject.activeSelf)
+		{
+			UI_GuildWindow.Instance.UpdateGuild();
+		}
+	}
+
+	/// <summary>
+	/// 离开或解散公会 (extra 0 为成功): 清掉公会数据, 公会界面换回创建与加入.
+	/// </summary>
+	public void OnLeaveGuild(CMsg Msg)
+	{
+		if (Msg.GetMsgExtra() != 0)
+		{
+			return;
+		}
+		CAccountData account = Single<CAccountData>.Instance;
+		account.m_uiGuildID = 0;
+		account.m_selfGuildInfo = null;
+		account.m_selfMemberData = null;
+		if (UI_GuildWindow.Instance != null && UI_GuildWindow.Instance.gameObject.activeSelf)
+		{
+			UI_GuildWindow.Instance.InitGuildState();
+		}
+	}
+
+	/// <summary>
+	/// 公会的申请列表: 个数, 各申请人的简要信息 (SMsgS2CRobbedInfo); 打开的申请页随之刷新.
+	/// </summary>
+	public void OnGuildApplyList(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		account.m_listGuildApplyTip = new List<SMsgS2CRobbedInfo>();
+		ushort usCount = Msg.PopU16();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			account.m_listGuildApplyTip.Add(new SMsgS2CRobbedInfo(Msg));
+		}
+		if (UI_GuildWindow.Instance != null && UI_GuildWindow.Instance.gameObject.activeSelf)
+		{
+			UI_GuildWindow.Instance.UpdateMyGuild();
+		}
+	}
+
+	/// <summary>
+	/// 接受申请 (extra 0 为成功): 申请人的角色ID; 申请人从申请列表移入成员列表, 公会界面刷新人数.
+	/// </summary>
+	public void OnAcceptApply(CMsg Msg)
+	{
+		uint uiCharID = Msg.PopU32();
+		CAccountData account = Single<CAccountData>.Instance;
+		if (Msg.GetMsgExtra() != 0 || account.m_selfGuildInfo == null)
+		{
+			return;
+		}
+		if (account.m_listGuildApplyTip != null)
+		{
+			account.m_listGuildApplyTip.RemoveAll(tip => tip.uiCharID == uiCharID);
+		}
+		if (!account.m_selfGuildInfo.MemberList.Contains(uiCharID))
+		{
+			account.m_selfGuildInfo.MemberList.Add(uiCharID);
+		}
+		if (UI_GuildWindow.Instance != null && UI_GuildWindow.Instance.gameObject.activeSelf)
+		{
+			UI_GuildWindow.Instance.UpdateGuild();
+		}
+	}
+
+	/// <summary>
+	/// 公会技能升级: 换下的技能ID, 换上的技能ID (SMsgS2CGuildSkill); 角色的技能列表随之更换, 技能界面显示新等级.
+	/// </summary>
+	public void OnGuildSkill(CMsg Msg)
+	{
+		SMsgS2CGuildSkill skill = new SMsgS2CGuildSkill();
+		Msg.Deserialize(ref skill.usRemoveSkillID).Deserialize(ref skill.usAddSkillID);
+		List<ushort> skills = Single<CAccountData>.Instance.m_SkillArray;
+		skills.Remove(skill.usRemoveSkillID);
+		if (!skills.Contains(skill.usAddSkillID))
+		{
+			skills.Add(skill.usAddSkillID);
+		}
+		if (TemplateSkill.Instance != null)
+		{
+			TemplateSkill.Instance.Refresh(skill);
+		}
+	}
+}

@@ -1,0 +1,331 @@
+using UnityEngine;
+using Xunit;
+
+[Collection("scene")]
+public class GuildTests
+{
+    const string MAIN = "UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Main(Clone)/Stretch/";
+
+    GameScene m_Scene;
+
+    public GuildTests(GameScene scene)
+    {
+        m_Scene = scene;
+    }
+
+    static bool Popped(string text)
+    {
+        foreach (UILabel label in MessageWindow.Instance.tsParent.GetComponentsInChildren<UILabel>(true))
+        {
+            if (label.text == text) return true;
+        }
+        return false;
+    }
+
+    /// <summary>A guild as CMsgFactory.ReadGuildInfo reads it: one member, no war.</summary>
+    static void PushGuild(CMsgPacket msg, uint guildID, string name, byte level, string notice)
+    {
+        msg.PushU32(guildID);
+        msg.PushUtf8String(name);
+        msg.PushU8(0);
+        msg.PushU8(level);
+        msg.PushU32(0);
+        msg.PushUtf8String(notice);
+        msg.PushU8(1);
+        msg.PushU8(1);
+        msg.PushU8(0);
+        msg.PushU32(0);
+        msg.PushU32(0);
+        msg.PushU32(0);
+        msg.PushU32(0);
+        msg.PushU16(1);
+        msg.PushU32(Single<CAccountData>.Instance.m_uiCharID);
+    }
+
+    /// <summary>A member as CMsgFactory.ReadGuildMember reads it.</summary>
+    static void PushMember(CMsgPacket msg, CGuildInfo.eJobTitle jobTitle, uint charID, string name)
+    {
+        msg.PushU8((byte)jobTitle);
+        msg.PushU32(10001);
+        msg.PushU32(charID);
+        msg.PushU32(601);
+        msg.PushU32(0);
+        msg.PushU32(0);
+        msg.PushU32(charID);
+        msg.PushU16(200);
+        msg.PushU8(1);
+        msg.PushUtf8String(name);
+        msg.PushU32(1200);
+    }
+
+    /// <summary>The player in a guild as the guild info and member replies leave it.</summary>
+    static void SetGuild(byte jobTitle)
+    {
+        CAccountData account = Single<CAccountData>.Instance;
+        account.m_uiGuildID = 601;
+        account.m_selfGuildInfo = new CGuildInfo { uiGuildID = 601, GuildName = "Starfall", ucGuildLevel = 1, Notice = "" };
+        account.m_selfGuildInfo.MemberList.Add(account.m_uiCharID);
+        account.m_selfMemberData = new SMsgS2CGuildMemberData();
+        account.m_selfMemberData.info.btJobTitle = jobTitle;
+        account.m_selfMemberData.info.uiCharID = account.m_uiCharID;
+    }
+
+    /// <summary>A click or a typed text that must reach its object.</summary>
+    void Do(string line)
+    {
+        string result = m_Scene.m_Player.Do(line);
+        Assert.True(result.StartsWith("clicked") || result.StartsWith("typed"), result + "\n" + m_Scene.m_Player.Screen());
+    }
+
+    /// <summary>Back on the home screen, where the guild button is, whatever window an earlier test left open.</summary>
+    void Home()
+    {
+        if (HomeWindow.Instance == null || !HomeWindow.Instance.gameObject.activeInHierarchy)
+        {
+            Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
+            m_Scene.m_Player.Wait(0.2f);
+        }
+    }
+
+    /// <summary>The client's next request of this type; requests of other windows (a home screen built again) are passed over.</summary>
+    CMsg Next(TestServer server, eServerPrivate type)
+    {
+        for (CMsg msg = server.Read(m_Scene.m_Player); msg != null; msg = server.Read(m_Scene.m_Player))
+        {
+            if (msg.GetMsgType() == (ushort)type) return msg;
+        }
+        return null;
+    }
+
+    void Close()
+    {
+        m_Scene.m_Player.Do("click UI_GuildWindow/UIMenuStateBar/returnMenu");
+        CAccountData account = Single<CAccountData>.Instance;
+        account.m_uiGuildID = 0;
+        account.m_selfGuildInfo = null;
+        account.m_selfMemberData = null;
+        account.m_SkillArray.RemoveAll(id => Single<GameConfig>.Instance.GetGuildSkillData(id) != null);
+    }
+
+    // The guild button opens the guild list from the server's page; founding is refused while the
+    // coins are short of Guild.xml Found; then the new guild's info turns the window into my guild,
+    // which asks for the player's own member record and shows the post.
+    [Fact]
+    public void GuildListAndCreateTurnToMyGuild()
+    {
+        CAccountData account = Single<CAccountData>.Instance;
+        Close();
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            Home();
+            Do("click UI_Home/ButtonRoot/icon_juntuan");
+            CMsg request = Next(server, eServerPrivate.MSG_CBM_REQ_GUILDLIST);
+            Assert.NotNull(request);
+            CMsgPacket list = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_GUILDLIST);
+            list.PushU16(1);
+            list.PushU16(1);
+            PushGuild(list, 501, "Iron Wolves", 2, "");
+            server.Send(list, m_Scene.m_Player);
+            Assert.Contains("m_lbName: \"Iron Wolves\"", m_Scene.m_Player.Screen());
+
+            string create = "UI_GuildWindow/CreateGuildWindow(Clone)/Create/Stretch/";
+            Do("click UI_GuildWindow/CreateGuildWindow(Clone)/CreateItem/Btn");
+            Do("type " + create + "InputGuildName Starfall");
+            account.m_CoinArray[0] = 100;
+            Do("click " + create + "BtnCreate");
+            Assert.True(Popped(Language.Get("2104")));
+
+            account.m_CoinArray[0] = 50000;
+            Do("click " + create + "BtnCreate");
+            request = Next(server, eServerPrivate.MSG_CBM_REQ_CREATEGUILD);
+            Assert.NotNull(request);
+            Assert.Equal("Starfall", request.PopUtf8String());
+            CMsgPacket info = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_GUILDINFO);
+            PushGuild(info, 601, "Starfall", 1, "");
+            server.Send(info, m_Scene.m_Player);
+            Assert.Equal(601u, account.m_uiGuildID);
+
+            request = Next(server, eServerPrivate.MSG_CBM_REQ_VIEW_MEMBER);
+            Assert.NotNull(request);
+            CMsgPacket member = new CMsgPacket(eServerPrivate.MSG_RMBC_ACK_VIEW_MEMBER);
+            PushMember(member, CGuildInfo.eJobTitle.eJT_Founder, account.m_uiCharID, "Ariel");
+            server.Send(member, m_Scene.m_Player);
+            string screen = m_Scene.m_Player.Screen();
+            Assert.Contains("LabelPlayerName: \"Starfall\"", screen);
+            Assert.Contains("LabelJob: \"" + Language.Get("eJT_Founder") + "\"", screen);
+            Assert.Contains("LabelMembers: \"1/20\"", screen);
+        }
+        Close();
+    }
+
+    // A manager may not edit the notice; leaving (after the confirmation) clears the guild and the
+    // window goes back to the guild list.
+    [Fact]
+    public void MemberIsRefusedTheNoticeAndLeaves()
+    {
+        Close();
+        SetGuild((byte)CGuildInfo.eJobTitle.eJT_Manager);
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            Home();
+            Do("click UI_Home/ButtonRoot/icon_juntuan");
+            Do("click " + MAIN + "ChangeNotice");
+            Assert.True(Popped(Language.Get("10901")));
+
+            Do("click UI_GuildWindow/MyGuildWindow(Clone)/ScrollView/Stretch/Grid/Leave/Btn");
+            Do("click UI_MessageWindow/OkButton");
+            CMsg request = Next(server, eServerPrivate.MSG_CBM_REQ_LEAVEGUILD);
+            Assert.NotNull(request);
+            server.Send(new CMsgPacket(eServerPrivate.MSG_MBC_ACK_LEAVEGUILD), m_Scene.m_Player);
+            Assert.Equal(0u, Single<CAccountData>.Instance.m_uiGuildID);
+            Assert.Null(Single<CAccountData>.Instance.m_selfGuildInfo);
+
+            request = Next(server, eServerPrivate.MSG_CBM_REQ_GUILDLIST);
+            Assert.NotNull(request);
+            CMsgPacket list = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_GUILDLIST);
+            list.PushU16(0);
+            list.PushU16(0);
+            server.Send(list, m_Scene.m_Player);
+            Assert.Contains("CreateGuildWindow(Clone)/JoinItem", m_Scene.m_Player.Screen());
+        }
+        Close();
+    }
+
+    // The founder edits the notice: the text goes out and the guild's info that comes back shows it.
+    [Fact]
+    public void FounderEditsTheNotice()
+    {
+        Close();
+        SetGuild((byte)CGuildInfo.eJobTitle.eJT_Founder);
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            Home();
+            Do("click UI_Home/ButtonRoot/icon_juntuan");
+            Do("click " + MAIN + "ChangeNotice");
+            Do("type " + MAIN + "InputNotice Meet at nine");
+            Do("click " + MAIN + "ChangeNotice");
+            CMsg request = Next(server, eServerPrivate.MSG_CBM_REQ_EDIT_NOTICE);
+            Assert.NotNull(request);
+            Assert.Equal("Meet at nine", request.PopUtf8String());
+            CMsgPacket info = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_GUILDINFO);
+            PushGuild(info, 601, "Starfall", 1, "Meet at nine");
+            server.Send(info, m_Scene.m_Player);
+            Assert.Contains("LabelNotice: \"Meet at nine\"", m_Scene.m_Player.Screen());
+        }
+        Close();
+    }
+
+    // The members tab shows the server's page; dismissing a plain member is refused; appointing
+    // him manager, once the server agrees, gives his row the new post and counts the manager.
+    [Fact]
+    public void FounderAppointsAMemberManager()
+    {
+        CAccountData account = Single<CAccountData>.Instance;
+        Close();
+        SetGuild((byte)CGuildInfo.eJobTitle.eJT_Founder);
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            Home();
+            Do("click UI_Home/ButtonRoot/icon_juntuan");
+            Do("click UI_GuildWindow/MyGuildWindow(Clone)/Stretch/Bar/BtnMembers");
+            Assert.NotNull(Next(server, eServerPrivate.MSG_CBMR_REQ_GUILDMEMBERS));
+            CMsgPacket members = new CMsgPacket(eServerPrivate.MSG_RMBC_ACK_GUILDMEMBERS);
+            members.PushU16(2);
+            PushMember(members, CGuildInfo.eJobTitle.eJT_Member, 2002, "Bran");
+            PushMember(members, CGuildInfo.eJobTitle.eJT_Founder, account.m_uiCharID, "Ariel");
+            server.Send(members, m_Scene.m_Player);
+            Assert.Contains("TemplateGuildMember(Clone)/Name: \"Bran\"", m_Scene.m_Player.Screen());
+
+            Do("click UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Members(Clone)/ScrollView/Stretch/Grid/TemplateGuildMember(Clone)/BtnSelect");
+            Do("click UI_GuildWindow/Operation(Clone)/Stretch/function/btn_remove");
+            Assert.True(Popped(Language.Get("2181")));
+            Do("click UI_GuildWindow/Operation(Clone)/Stretch/function/btn_allot");
+            CMsg request = Next(server, eServerPrivate.MSG_CBM_REQ_EDIT_MEMBER);
+            Assert.Equal((byte)OperationType.Allot, request.GetMsgExtra());
+            Assert.Equal(2002u, request.PopU32());
+            server.Send(new CMsgPacket(eServerPrivate.MSG_MBC_ACK_EDIT_MEMBER), m_Scene.m_Player);
+            Assert.Equal((byte)CGuildInfo.eJobTitle.eJT_Manager, account.m_GuildMemberTipsList[0].info.btJobTitle);
+            Assert.Equal(1, account.m_selfGuildInfo.ucManageNum);
+            Assert.Contains("TemplateGuildMember(Clone)/LabelJob: \"" + Language.Get("eJT_Manager") + "\"", m_Scene.m_Player.Screen());
+        }
+        Close();
+    }
+
+    // The apply tab lists the server's applicants; checking one accepts him, and the accept reply
+    // moves him from the apply list into the members, which the guild's member count shows.
+    [Fact]
+    public void FounderAcceptsAnApplicant()
+    {
+        CAccountData account = Single<CAccountData>.Instance;
+        Close();
+        SetGuild((byte)CGuildInfo.eJobTitle.eJT_Founder);
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            Home();
+            Do("click UI_Home/ButtonRoot/icon_juntuan");
+            Do("click UI_GuildWindow/MyGuildWindow(Clone)/Stretch/Bar/BtnApply");
+            Assert.NotNull(Next(server, eServerPrivate.MSG_CBMR_REQ_APPLYLIST));
+            CMsgPacket list = new CMsgPacket(eServerPrivate.MSG_RMBC_ACK_APPLYLIST);
+            list.PushU16(1);
+            list.PushU32(2003);
+            list.PushU16(100);
+            list.PushU8(8);
+            list.PushUtf8String("Cora");
+            list.PushU32(900);
+            server.Send(list, m_Scene.m_Player);
+            Assert.Contains("MainWidget/LabelName: \"Cora\"", m_Scene.m_Player.Screen());
+
+            Do("click UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Apply(Clone)/ScrollView/Stretch/Grid/TemplateApplyItem(Clone)/MainWidget/_Select");
+            CMsg request = Next(server, eServerPrivate.MSG_CBMR_REQ_ACCPET_APPLY);
+            Assert.Equal(2003u, request.PopU32());
+            CMsgPacket accept = new CMsgPacket(eServerPrivate.MSG_RMBC_ACK_ACCPET_APPLY);
+            accept.PushU32(2003);
+            server.Send(accept, m_Scene.m_Player);
+            Assert.Contains(2003u, account.m_selfGuildInfo.MemberList);
+            Assert.Empty(account.m_listGuildApplyTip);
+            Assert.Contains("LabelMembers: \"2/20\"", m_Scene.m_Player.Screen());
+        }
+        Close();
+    }
+
+    // A guild skill levels up with the guild activity it costs (GuildSkill.txt): short of it, the
+    // code refuses; the server's answer swaps the skill in the role's skills and shows the level.
+    [Fact]
+    public void GuildSkillLevelsUp()
+    {
+        CAccountData account = Single<CAccountData>.Instance;
+        Close();
+        SetGuild((byte)CGuildInfo.eJobTitle.eJT_Member);
+        string skill = "UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Main(Clone)/TemplateChildUIBase(Clone)/m_rootChild/Skill/MainWidget/";
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            Home();
+            Do("click UI_Home/ButtonRoot/icon_juntuan");
+            m_Scene.m_Player.Wait(0.1f);
+            Do("click UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Main(Clone)/ScrollView/Stretch/Grid/Skill/Btn");
+            string screen = m_Scene.m_Player.Screen();
+            Assert.True(screen.Contains("Skill/MainWidget/lbLevel: \"" + string.Format(Language.Get("10861"), 0, 1) + "\""), screen);
+            account.m_CoinArray[3] = 100;
+            Do("click " + skill + "btnLevelUp");
+            Assert.True(Popped(Language.Get("2160")));
+
+            account.m_CoinArray[3] = 500;
+            Do("click " + skill + "btnLevelUp");
+            CMsg request = Next(server, eServerPrivate.MSG_CBM_REQ_GUILD_SKILL);
+            Assert.Equal((ushort)8100, request.PopU16());
+            CMsgPacket reply = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_GUILD_SKILL);
+            reply.PushU16(8100);
+            reply.PushU16(8101);
+            server.Send(reply, m_Scene.m_Player);
+            Assert.Contains((ushort)8101, account.m_SkillArray);
+            Assert.Contains("Skill/MainWidget/lbLevel: \"" + string.Format(Language.Get("10861"), 1, 1) + "\"", m_Scene.m_Player.Screen());
+        }
+        Close();
+    }
+}
