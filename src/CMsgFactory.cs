@@ -154,6 +154,7 @@ public partial class CMsgFactory
 			// ---- 竞技与排行 ----
 
 			// ---- 角色养成 ----
+			case eServerPrivate.MSG_SV2C_ACK_SKILL_LEVELUP: case eServerPrivate.MSG_CBM_ACK_ONEKEY_SKILLUP: OnSkillLevelUp(Msg); break;
 
 			// ---- 宠物 ----
 

@@ -1,0 +1,122 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+[Collection("scene")]
+public class GrowthTests
+{
+    GameScene m_Scene;
+
+    public GrowthTests(GameScene scene)
+    {
+        m_Scene = scene;
+    }
+
+    static string Root()
+    {
+        string root = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(root, "Game.slnx"))) root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
+        return root;
+    }
+
+    // The reply that stubs/GameServer/replies.txt writes for a request, as the server stand-in sends it:
+    // type, extra byte, id, then the typed values in their order.
+    static CMsgPacket ReplyOf(string request)
+    {
+        string[] lines = File.ReadAllLines(Path.Combine(Root(), "stubs", "GameServer", "replies.txt"));
+        int i = Array.FindIndex(lines, l => l.StartsWith(request + " -> "));
+        string[] head = lines[i].Split('#')[0].Substring(request.Length + 4).Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        CMsgPacket reply = new CMsgPacket((eServerPrivate)Enum.Parse(typeof(eServerPrivate), head[0]));
+        foreach (string word in head)
+        {
+            if (word.StartsWith("id:")) reply.SetID(uint.Parse(word.Substring(3)));
+            else if (char.IsDigit(word[0])) reply.SetMsgExtra(byte.Parse(word));
+        }
+        for (i++; i < lines.Length && lines[i].Length > 0 && char.IsWhiteSpace(lines[i][0]); i++)
+        {
+            foreach (Match m in Regex.Matches(lines[i], "(\\w+):(\"[^\"]*\"|\\S+)|#.*"))
+            {
+                string type = m.Groups[1].Value, value = m.Groups[2].Value;
+                if (type == "u8") reply.PushU8(byte.Parse(value));
+                else if (type == "u16") reply.PushU16(ushort.Parse(value));
+                else if (type == "u32") reply.PushU32(uint.Parse(value));
+                else if (type == "i32") reply.PushI32(int.Parse(value));
+                else if (type == "u64") reply.PushU64(ulong.Parse(value));
+                else if (type == "f32") reply.PushFloat(float.Parse(value, System.Globalization.CultureInfo.InvariantCulture));
+                else if (type == "str") reply.PushUtf8String(value.Trim('"'));
+            }
+        }
+        return reply;
+    }
+
+    static string Data(string name)
+    {
+        return File.ReadAllText(Path.Combine(Root(), "data", "Android", name));
+    }
+
+    static bool s_bTablesLoaded;
+
+    // The role-data reply of replies.txt through the dispatcher (CAccountData.Deserialize), after the
+    // tables of data/Android that the boot loads; then the city's reply opens the home screen.
+    void OpenHome()
+    {
+        // no connection: the replies come in through the client's local-message hook
+        MGUtility.CloseConnected();
+        // the icon atlases come from a downloaded bundle at boot; here the manager is new and empty
+        if (IConManager.Instance == null) new UnityEngine.GameObject("IConManager").AddComponent<IConManager>();
+        if (!s_bTablesLoaded)
+        {
+            s_bTablesLoaded = true;
+            Language.DoSwitch(LanguageCode.EN, Data("HintEN.txt"));
+            GameConfig config = Single<GameConfig>.Instance;
+            config.LoadHeroInfo(Data("Hero.txt"));
+            config.LoadCharacterJobInfo(Data("CharacterJob.xml"));
+            config.LoadFashionInfo(Data("Fashion.txt"));
+            config.LoadLevelLock(Data("LevelLock.xml"));
+            Single<GuideManager>.Instance.LoadGuideInfo(Data("Guide.xml"));
+            Single<CSkillManager>.Instance.LoadConfig2(Data("Skill.xml"));
+        }
+        Reply(ReplyOf("MSG_CBMD_REQ_SELECTROLE"));
+        // the city is art that is not here: the home screen opens as the city's reply opens it
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
+        m_Scene.m_Player.Wait(0.2f);
+        // the home screen's requests wait for a reply; any reply ends the wait
+        Reply(ReplyOf("MSG_CBMD_REQ_EMAIL"));
+    }
+
+    // A reply as the server sends it, through the dispatcher.
+    void Reply(CMsgPacket reply)
+    {
+        Single<CNetwork>.Instance.DebugLocalMessage(new CMsg(reply.m_Buffer, (int)reply.GetLength(), 0));
+        m_Scene.m_Player.Wait(0.2f);
+    }
+
+    // The skill button opens the skills from Skill.xml; a level up waits for the server, whose reply
+    // puts the next level in the slot and in the role's skills and takes its gold; a locked skill
+    // below its level is refused with the code's message.
+    [Fact]
+    public void SkillLevelUpReplyRaisesTheSkillAndSpendsGold()
+    {
+        OpenHome();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_jineng");
+        Assert.Equal("Lv.1", SkillWindow.Instance.SkillIconArray[0].SkillLevelLabel.text);
+        Assert.Equal("500", SkillWindow.Instance.costGold.costValue.text);
+
+        // the request shows the wait at once (whatever the connection does in the next frame)
+        UICamera.Click(m_Scene.m_Player.Find("UI_SkillWindow/costGold"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_C2SV_REQ_SKILL_LEVELUP"));
+        Assert.False(GameMain.Instance.loadData.activeSelf);
+        Assert.Equal("Lv.2", SkillWindow.Instance.SkillIconArray[0].SkillLevelLabel.text);
+        Assert.Equal("800", SkillWindow.Instance.costGold.costValue.text);
+        Assert.Equal(49500u, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.Equal(20102, CAccountData.Instance.m_SkillArray[0]);
+        Assert.Equal("49500", HomeWindow.Instance.goldLabel.text);
+
+        m_Scene.m_Player.Do("click UI_SkillWindow/SkillIconArray2");
+        m_Scene.m_Player.Do("click UI_SkillWindow/costGold");
+        Assert.Contains("The skill is locked: your level is too low.", m_Scene.m_Player.Screen());
+        m_Scene.m_Player.Do("click UI_SkillWindow/CloseButton");
+    }
+}
