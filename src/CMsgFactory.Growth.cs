@@ -26,4 +26,54 @@ public partial class CMsgFactory
 			SkillWindow.Instance.Fresh(btIndex, usNewSkillID, uiGold, uiGem);
 		}
 	}
+
+	/// <summary>
+	/// 魔阵激活的回复: 魔阵阶级, 经验, 已有的魔纹(ID 和等级). 魔阵界面开着时换成激活后的页面.
+	/// </summary>
+	public void OnActiveMagic(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		account.m_MagicArrayLevel = Msg.PopU8();
+		account.m_MagicArrayExp = Msg.PopU32();
+		account.m_MagicArraySkillDic.Clear();
+		Msg.Deserialize(ref account.m_MagicArraySkillDic);
+		if (MagicArrayWindow.Instance != null && MagicArrayWindow.Instance.gameObject.activeSelf)
+		{
+			MagicArrayWindow.Instance.RefreshActivate();
+		}
+	}
+
+	/// <summary>
+	/// 魔阵强化的回复: 新的阶级和经验, 花掉的材料和数量. 阶级变了时界面播放升阶.
+	/// </summary>
+	public void OnMagicUpgrade(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		byte btLevel = Msg.PopU8();
+		bool bLevelUp = btLevel != account.m_MagicArrayLevel;
+		account.m_MagicArrayLevel = btLevel;
+		account.m_MagicArrayExp = Msg.PopU32();
+		ushort usItemID = Msg.PopU16();
+		account.SubItem(usItemID, Msg.PopU16());
+		if (MagicArrayWindow.Instance != null && MagicArrayWindow.Instance.gameObject.activeSelf)
+		{
+			MagicArrayWindow.Instance.RefreshArrayUI(bLevelUp);
+		}
+	}
+
+	/// <summary>
+	/// 魔纹升级的回复: 魔纹ID, 新等级, 花掉的材料和数量.
+	/// </summary>
+	public void OnMarkLevelUp(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		byte btID = Msg.PopU8();
+		account.m_MagicArraySkillDic[btID] = Msg.PopU8();
+		ushort usItemID = Msg.PopU16();
+		account.SubItem(usItemID, Msg.PopU16());
+		if (MagicArrayWindow.Instance != null && MagicArrayWindow.Instance.gameObject.activeSelf)
+		{
+			MagicArrayWindow.Instance.RefreshSkillUI();
+		}
+	}
 }

@@ -155,6 +155,9 @@ public partial class CMsgFactory
 
 			// ---- 角色养成 ----
 			case eServerPrivate.MSG_SV2C_ACK_SKILL_LEVELUP: case eServerPrivate.MSG_CBM_ACK_ONEKEY_SKILLUP: OnSkillLevelUp(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ACTIVE_MAGIC: OnActiveMagic(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_MAGIC_UPGRADE: OnMagicUpgrade(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_MARK_LEVELUP: OnMarkLevelUp(Msg); break;
 
 			// ---- 宠物 ----
 

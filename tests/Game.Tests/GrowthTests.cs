@@ -76,6 +76,9 @@ public class GrowthTests
             config.LoadLevelLock(Data("LevelLock.xml"));
             Single<GuideManager>.Instance.LoadGuideInfo(Data("Guide.xml"));
             Single<CSkillManager>.Instance.LoadConfig2(Data("Skill.xml"));
+            config.LoadItemInfo(Data("Item.txt"));
+            config.LoadMagicArrayInfo(Data("Magic.txt"));
+            config.LoadMagicArraySkillInfo(Data("MagicContainer.txt"));
         }
         Reply(ReplyOf("MSG_CBMD_REQ_SELECTROLE"));
         // the city is art that is not here: the home screen opens as the city's reply opens it
@@ -118,5 +121,46 @@ public class GrowthTests
         m_Scene.m_Player.Do("click UI_SkillWindow/costGold");
         Assert.Contains("The skill is locked: your level is too low.", m_Scene.m_Player.Screen());
         m_Scene.m_Player.Do("click UI_SkillWindow/CloseButton");
+    }
+
+    // The magic array button opens the unactivated tier from Magic.txt; activation, a mark level up and
+    // an upgrade each wait for the server, whose replies set the tier, the marks and the materials
+    // spent; with the pills spent the next upgrade is refused.
+    [Fact]
+    public void MagicArrayActivatesRaisesAMarkAndUpgradesUntilThePillsRunOut()
+    {
+        OpenHome();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_fz");
+        Assert.Contains("UIStretchX_Unactivate/TopTitleBar/Title/Label: \"Ember Circle\"", m_Scene.m_Player.Screen());
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_MagicArrayWindow/UIStretchX_Unactivate/btn_Activate"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_ACTIVE_MAGIC"));
+        Assert.Equal(1, CAccountData.Instance.m_MagicArrayLevel);
+        Assert.Contains("UIStretchX/lb_FightAbility: \"300\"", m_Scene.m_Player.Screen());
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_MagicArrayWindow/UIStretchX/sp_AdvanceProcess/btn_Advance"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_MARK_LEVELUP"));
+        Assert.Equal(2, CAccountData.Instance.GetMagicArraySkillLevel(1));
+        Assert.Equal(3, CAccountData.Instance.GetItemCount(3002));
+        // the mark's level-up effect holds the buttons for half a second
+        m_Scene.m_Player.Wait(0.6f);
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_MagicArrayWindow/UIStretchX/btn_AdvanceArray"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_MAGIC_UPGRADE"));
+        string screen = m_Scene.m_Player.Screen();
+        Assert.Contains("UIStretchX/TopTitleBar/Title/Label: \"Flame Circle\"", screen);
+        Assert.Contains("UIStretchX/sp_IntensifyProcess/lb_IntensifyProcess: \"200\"", screen);
+        Assert.Equal(0, CAccountData.Instance.GetItemCount(3001));
+
+        // the level-up effect holds the buttons for 2 seconds
+        m_Scene.m_Player.Wait(2.1f);
+        m_Scene.m_Player.Do("click UI_MagicArrayWindow/UIStretchX/btn_AdvanceArray");
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Contains("MessageItem(Clone): \"Not enough materials.\"", m_Scene.m_Player.Screen());
+        Assert.Equal(2, CAccountData.Instance.m_MagicArrayLevel);
+        m_Scene.m_Player.Do("click UI_MagicArrayWindow/btn_Close");
     }
 }
