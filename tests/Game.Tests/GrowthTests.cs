@@ -163,4 +163,23 @@ public class GrowthTests
         Assert.Equal(2, CAccountData.Instance.m_MagicArrayLevel);
         m_Scene.m_Player.Do("click UI_MagicArrayWindow/btn_Close");
     }
+
+    // The book button opens the shortcut rows with their texts from the language table; the skill
+    // shortcut opens the skill window over the book.
+    [Fact]
+    public void BookShortcutOpensTheSkillWindow()
+    {
+        OpenHome();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_mnbd");
+        string screen = m_Scene.m_Player.Screen();
+        Assert.Contains("strongView/strongBtn0/BtnListRoot/Btn1/Name: \"Skills\"", screen);
+        Assert.Contains("strongView/strongBtn2/BtnListRoot/Btn3/Name: \"Pet stars\"", screen);
+
+        m_Scene.m_Player.Do("click UI_BookWindow/strongView/strongBtn0/BtnListRoot/Btn1/Icon");
+        Assert.True(SkillWindow.Instance.gameObject.activeInHierarchy);
+        Assert.Equal("Fireball", SkillWindow.Instance.selectSkillNameLabel.text);
+        m_Scene.m_Player.Do("click UI_SkillWindow/CloseButton");
+        m_Scene.m_Player.Do("click UI_BookWindow/CloseButton");
+        Assert.False(BookWindow.Instance.gameObject.activeSelf);
+    }
 }
