@@ -76,4 +76,55 @@ public partial class CMsgFactory
 			MagicArrayWindow.Instance.RefreshSkillUI();
 		}
 	}
+
+	/// <summary>
+	/// 神器激活的回复: 神器ID, 神器数据, 带来的技能, 花掉的材料和数量. 神器界面开着时播放激活.
+	/// </summary>
+	public void OnActiveArtifact(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		ushort usID = Msg.PopU16();
+		CArtifactData data = new CArtifactData();
+		data.Deserialize(Msg);
+		account.UpdateArtifact(usID, data);
+		account.m_SkillArray.Add(Msg.PopU16());
+		ushort usItemID = Msg.PopU16();
+		account.SubItem(usItemID, Msg.PopU16());
+		if (ArtifactWindow.Instance != null && ArtifactWindow.Instance.gameObject.activeSelf)
+		{
+			ArtifactWindow.Instance.RefreshActivate();
+		}
+	}
+
+	/// <summary>
+	/// 神器使用(幻化)的回复: 使用中的神器ID; 神值计时按它重新开始.
+	/// </summary>
+	public void OnChangeArtifact(CMsg Msg)
+	{
+		Single<CAccountData>.Instance.m_ArtifactId = Msg.PopU16();
+		Single<ArtifactUtility>.Instance.SetCDTime();
+		if (ArtifactWindow.Instance != null && ArtifactWindow.Instance.gameObject.activeSelf)
+		{
+			ArtifactWindow.Instance.RefreshUseArtifact();
+		}
+	}
+
+	/// <summary>
+	/// 神器升级的回复: 神器ID, 新等级, 剩下的神值.
+	/// </summary>
+	public void OnUpgradeArtifact(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		CArtifactData data = account.GetArtifactData(Msg.PopU16());
+		byte ucLevel = Msg.PopU8();
+		if (data != null)
+		{
+			data.ucLevel = ucLevel;
+		}
+		account.SetArtifactEnergy(Msg.PopU32());
+		if (ArtifactWindow.Instance != null && ArtifactWindow.Instance.gameObject.activeSelf)
+		{
+			ArtifactWindow.Instance.RefreshArtifactLevel();
+		}
+	}
 }

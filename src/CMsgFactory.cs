@@ -158,6 +158,9 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_ACTIVE_MAGIC: OnActiveMagic(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_MAGIC_UPGRADE: OnMagicUpgrade(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_MARK_LEVELUP: OnMarkLevelUp(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ACTIVE_ARTIFACT: OnActiveArtifact(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_CHANGE_ARTIFACT: OnChangeArtifact(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_UPGRADE_ARTIFACT: OnUpgradeArtifact(Msg); break;
 
 			// ---- 宠物 ----
 

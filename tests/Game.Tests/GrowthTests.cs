@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -79,6 +80,12 @@ public class GrowthTests
             config.LoadItemInfo(Data("Item.txt"));
             config.LoadMagicArrayInfo(Data("Magic.txt"));
             config.LoadMagicArraySkillInfo(Data("MagicContainer.txt"));
+            // the artifact loaders are internal to the game assembly: called as VersionManager calls them
+            foreach (string[] load in new string[][] { new[] { "LoadArtifact", "Artifact.txt" },
+                new[] { "LoadArtifactEnergy", "ArtifactEnergy.txt" }, new[] { "LoadArtifactForge", "ArtifactForge.txt" } })
+            {
+                typeof(GameConfig).GetMethod(load[0], BindingFlags.Instance | BindingFlags.NonPublic).Invoke(config, new object[] { Data(load[1]) });
+            }
         }
         Reply(ReplyOf("MSG_CBMD_REQ_SELECTROLE"));
         // the city is art that is not here: the home screen opens as the city's reply opens it
@@ -181,5 +188,47 @@ public class GrowthTests
         m_Scene.m_Player.Do("click UI_SkillWindow/CloseButton");
         m_Scene.m_Player.Do("click UI_BookWindow/CloseButton");
         Assert.False(BookWindow.Instance.gameObject.activeSelf);
+    }
+
+    // The artifact button opens the Flame Blade of Artifact.txt, awakable with the role's shards; the
+    // awake, use and level-up replies give the role the artifact, put it in use and raise its level
+    // for energy; the next level needs a higher role level and is refused.
+    [Fact]
+    public void ArtifactAwakesIsUsedAndLevelsUpUntilTheRoleLevelIsShort()
+    {
+        OpenHome();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_sq");
+        string screen = m_Scene.m_Player.Screen();
+        Assert.Contains("UIStretchX/TopTitleBar/Title/Label: \"Flame Blade\"", screen);
+        Assert.Contains("UIStretchX/Root_UnActivate/AwardIcon/AwardItemCount: \"3/3\"", screen);
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_ArtifactWindow/UIStretchX/Root_UnActivate/btn_Awake"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_ACTIVE_ARTIFACT"));
+        // the awake effect plays for 1.5 seconds before the panels change
+        m_Scene.m_Player.Wait(1.6f);
+        Assert.Equal(1, CAccountData.Instance.GetArtifactLevel(4001));
+        Assert.Equal(0, CAccountData.Instance.GetItemCount(4002));
+        Assert.True(m_Scene.m_Player.Find("UI_ArtifactWindow/UIStretchX/Root_Activate").activeInHierarchy);
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_ArtifactWindow/UIStretchX/Root_Activate/btn_Use"));
+        Reply(ReplyOf("MSG_CBM_REQ_CHANGE_ARTIFACT"));
+        Assert.Equal(4001, CAccountData.Instance.m_ArtifactId);
+
+        m_Scene.m_Player.Do("click UI_ArtifactWindow/UIStretchX/Root_Activate/btn_Develop");
+        UICamera.Click(m_Scene.m_Player.Find("UI_ArtifactWindow/UIStretchX/Root_Develop/Root_Weapon/btn_LevelUp"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_UPGRADE_ARTIFACT"));
+        m_Scene.m_Player.Wait(1.1f);
+        screen = m_Scene.m_Player.Screen();
+        Assert.Contains("UIStretchX/MainLevelItem/lb_Level: \"Lv.2\"", screen);
+        Assert.Contains("UIStretchX/lb_TotalEnergyNum: \"90\"", screen);
+        Assert.Equal(90u, CAccountData.Instance.ArtifactEnergy);
+
+        m_Scene.m_Player.Do("click UI_ArtifactWindow/UIStretchX/Root_Develop/Root_Weapon/btn_LevelUp");
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Contains("MessageItem(Clone): \"Your level is too low.\"", m_Scene.m_Player.Screen());
+        Assert.Equal(2, CAccountData.Instance.GetArtifactLevel(4001));
+        m_Scene.m_Player.Do("click UI_ArtifactWindow/btn_Close");
     }
 }
