@@ -127,4 +127,24 @@ public partial class CMsgFactory
 			ArtifactWindow.Instance.RefreshArtifactLevel();
 		}
 	}
+
+	/// <summary>
+	/// 神器技能升级的回复: 旧技能ID, 新技能ID, 花掉的金币和神值.
+	/// </summary>
+	public void OnArtifactSkillUpgrade(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		int iPos = account.m_SkillArray.IndexOf(Msg.PopU16());
+		ushort usNewSkillID = Msg.PopU16();
+		if (iPos >= 0)
+		{
+			account.m_SkillArray[iPos] = usNewSkillID;
+		}
+		account.ChangeItem(CAccountData.eCoinType.eCT_Gold, -(int)Msg.PopU32());
+		account.SubArtifactEnergy(Msg.PopU32());
+		if (ArtifactWindow.Instance != null && ArtifactWindow.Instance.gameObject.activeSelf)
+		{
+			ArtifactWindow.Instance.RefreshSkillLevel();
+		}
+	}
 }

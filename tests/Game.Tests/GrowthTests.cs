@@ -192,7 +192,8 @@ public class GrowthTests
 
     // The artifact button opens the Flame Blade of Artifact.txt, awakable with the role's shards; the
     // awake, use and level-up replies give the role the artifact, put it in use and raise its level
-    // for energy; the next level needs a higher role level and is refused.
+    // for energy; the next level needs a higher role level and is refused; the skill level-up reply
+    // raises its skill for gold and energy.
     [Fact]
     public void ArtifactAwakesIsUsedAndLevelsUpUntilTheRoleLevelIsShort()
     {
@@ -229,6 +230,15 @@ public class GrowthTests
         m_Scene.m_Player.Wait(0.2f);
         Assert.Contains("MessageItem(Clone): \"Your level is too low.\"", m_Scene.m_Player.Screen());
         Assert.Equal(2, CAccountData.Instance.GetArtifactLevel(4001));
+
+        m_Scene.m_Player.Do("click UI_ArtifactWindow/UIStretchX/Root_Develop/btn_Skill");
+        UICamera.Click(m_Scene.m_Player.Find("UI_ArtifactWindow/UIStretchX/Root_Develop/Root_Skill/btn_LevelUp"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_ARTIFACT_SKILL_UPGRADE"));
+        m_Scene.m_Player.Wait(1.6f);
+        Assert.Contains((ushort)20502, CAccountData.Instance.m_SkillArray);
+        Assert.Equal(70u, CAccountData.Instance.ArtifactEnergy);
+        Assert.Contains("Root_Skill/lb_Level: \"2\"", m_Scene.m_Player.Screen());
         m_Scene.m_Player.Do("click UI_ArtifactWindow/btn_Close");
     }
 }
