@@ -147,4 +147,21 @@ public partial class CMsgFactory
 			ArtifactWindow.Instance.RefreshSkillLevel();
 		}
 	}
+
+	/// <summary>
+	/// 经脉激活的回复: 血脉类型, 当前点位, 点位等级, 花掉的材料和数量. 经脉界面开着时重画这条血脉.
+	/// </summary>
+	public void OnActiveBlood(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		CBloodData data = new CBloodData();
+		Msg.Deserialize(ref data.ucType).Deserialize(ref data.ucIndex).Deserialize(ref data.ucLevel);
+		account.m_BloodDic[data.ucType] = data;
+		ushort usItemID = Msg.PopU16();
+		account.SubItem(usItemID, Msg.PopU16());
+		if (UI_TendonAndVessel.Instance != null && UI_TendonAndVessel.Instance.gameObject.activeSelf)
+		{
+			UI_TendonAndVessel.Instance.Refresh();
+		}
+	}
 }

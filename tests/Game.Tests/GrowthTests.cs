@@ -80,6 +80,7 @@ public class GrowthTests
             config.LoadItemInfo(Data("Item.txt"));
             config.LoadMagicArrayInfo(Data("Magic.txt"));
             config.LoadMagicArraySkillInfo(Data("MagicContainer.txt"));
+            Single<CBloodConfig>.Instance.LoadCBloodConfig(Data("Blood.txt"));
             // the artifact loaders are internal to the game assembly: called as VersionManager calls them
             foreach (string[] load in new string[][] { new[] { "LoadArtifact", "Artifact.txt" },
                 new[] { "LoadArtifactEnergy", "ArtifactEnergy.txt" }, new[] { "LoadArtifactForge", "ArtifactForge.txt" } })
@@ -240,5 +241,33 @@ public class GrowthTests
         Assert.Equal(70u, CAccountData.Instance.ArtifactEnergy);
         Assert.Contains("Root_Skill/lb_Level: \"2\"", m_Scene.m_Player.Screen());
         m_Scene.m_Player.Do("click UI_ArtifactWindow/btn_Close");
+    }
+
+    // The meridian window (opened as the character hub's meridian tab opens it) shows the Titan path's
+    // first point from Blood.txt and its material; the light reply raises the point and spends the
+    // essence, and with none left the next light is refused.
+    [Fact]
+    public void MeridianLightRaisesThePointUntilTheEssenceRunsOut()
+    {
+        OpenHome();
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Blood;
+        m_Scene.m_Player.Wait(0.1f);
+        string screen = m_Scene.m_Player.Screen();
+        Assert.Contains("UIStretch/_Sprite/Label: \"1/1\"", screen);
+        Assert.Contains("lblLevel: \"0/3\"", screen);
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_TendonAndVessel/UIStretch/sptCombat"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_ACTIVE_BLOOD"));
+        Assert.Equal(1, CAccountData.Instance.m_BloodDic[1].ucLevel);
+        Assert.Equal(0, CAccountData.Instance.GetItemCount(5001));
+        screen = m_Scene.m_Player.Screen();
+        Assert.Contains("lblLevel: \"1/3\"", screen);
+        Assert.Contains("UIStretch/_lblAllBattleDesc/lblAllBattle", screen);
+
+        m_Scene.m_Player.Do("click UI_TendonAndVessel/UIStretch/sptCombat");
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Contains("MessageItem(Clone): \"Not enough materials.\"", m_Scene.m_Player.Screen());
+        UI_TendonAndVessel.Instance.gameObject.SetActive(false);
     }
 }
