@@ -164,4 +164,32 @@ public partial class CMsgFactory
 			UI_TendonAndVessel.Instance.Refresh();
 		}
 	}
+
+	/// <summary>
+	/// 羽翼兑换(激活)的回复: 羽翼模型, 羽翼ID, 花掉的材料和数量. 羽翼界面开着时播放获得.
+	/// </summary>
+	public void OnActiveWing(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		ushort usModelID = Msg.PopU16();
+		account.m_WingDic[usModelID] = Msg.PopU16();
+		ushort usItemID = Msg.PopU16();
+		account.SubItem(usItemID, Msg.PopU16());
+		if (WingWindow.Instance != null && WingWindow.Instance.gameObject.activeSelf)
+		{
+			WingWindow.Instance.RefreshActive();
+		}
+	}
+
+	/// <summary>
+	/// 羽翼穿戴的回复: 穿上的羽翼ID(0: 卸下).
+	/// </summary>
+	public void OnChangeWing(CMsg Msg)
+	{
+		Single<CAccountData>.Instance.m_usWingID = Msg.PopU16();
+		if (WingWindow.Instance != null && WingWindow.Instance.gameObject.activeSelf)
+		{
+			WingWindow.Instance.RefreshEquip();
+		}
+	}
 }

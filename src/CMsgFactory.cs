@@ -163,6 +163,8 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_UPGRADE_ARTIFACT: OnUpgradeArtifact(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_ARTIFACT_SKILL_UPGRADE: OnArtifactSkillUpgrade(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_ACTIVE_BLOOD: OnActiveBlood(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ACTIVE_WING: OnActiveWing(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_CHANGE_WING: OnChangeWing(Msg); break;
 
 			// ---- 宠物 ----
 

@@ -83,7 +83,8 @@ public class GrowthTests
             Single<CBloodConfig>.Instance.LoadCBloodConfig(Data("Blood.txt"));
             // the artifact loaders are internal to the game assembly: called as VersionManager calls them
             foreach (string[] load in new string[][] { new[] { "LoadArtifact", "Artifact.txt" },
-                new[] { "LoadArtifactEnergy", "ArtifactEnergy.txt" }, new[] { "LoadArtifactForge", "ArtifactForge.txt" } })
+                new[] { "LoadArtifactEnergy", "ArtifactEnergy.txt" }, new[] { "LoadArtifactForge", "ArtifactForge.txt" },
+                new[] { "LoadWingConfig", "Wing.txt" } })
             {
                 typeof(GameConfig).GetMethod(load[0], BindingFlags.Instance | BindingFlags.NonPublic).Invoke(config, new object[] { Data(load[1]) });
             }
@@ -269,5 +270,36 @@ public class GrowthTests
         m_Scene.m_Player.Wait(0.2f);
         Assert.Contains("MessageItem(Clone): \"Not enough materials.\"", m_Scene.m_Player.Screen());
         UI_TendonAndVessel.Instance.gameObject.SetActive(false);
+    }
+
+    // The wing window (opened as the character hub's wing tab opens it) lists the Ember Wings of
+    // Wing.txt, exchangeable for the role's feathers; the exchange and equip replies give and put on
+    // the wings, and refining them without the next wings' feathers is refused.
+    [Fact]
+    public void WingsAreExchangedAndWornAndRefiningWithoutFeathersIsRefused()
+    {
+        OpenHome();
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Wing;
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Contains("UIStretchX/root_No/m_lbMaterialCount: \"5/5\"", m_Scene.m_Player.Screen());
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_WingWindow/UIStretchX/root_No/m_btnExchange"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_ACTIVE_WING"));
+        m_Scene.m_Player.Wait(1.1f);
+        Assert.Equal(6001, CAccountData.Instance.m_WingDic[6001]);
+        Assert.Equal(0, CAccountData.Instance.GetItemCount(6101));
+        Assert.Contains("m_lbCount: \"1\"", m_Scene.m_Player.Screen());
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_WingWindow/UIStretchX/root_Have/btn_Equip"));
+        Reply(ReplyOf("MSG_CBM_REQ_CHANGE_WING"));
+        Assert.Equal(6001, CAccountData.Instance.m_usWingID);
+        Assert.Equal("Take off", m_Scene.m_Player.Find("UI_WingWindow/UIStretchX/root_Have/btn_Equip/lb_Equip").GetComponent<UILabel>().text);
+
+        m_Scene.m_Player.Do("click UI_WingWindow/UIStretchX/root_Have/btn_Refine");
+        m_Scene.m_Player.Do("click UI_WingWindow/UIStretchX/Panel_Refine/btn_Refine");
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Contains("MessageItem(Clone): \"Not enough materials.\"", m_Scene.m_Player.Screen());
+        WingWindow.Instance.gameObject.SetActive(false);
     }
 }
