@@ -192,4 +192,46 @@ public partial class CMsgFactory
 			WingWindow.Instance.RefreshEquip();
 		}
 	}
+
+	/// <summary>
+	/// 羽翼精炼的回复: 羽翼模型, 精炼后的羽翼ID, 精炼前的羽翼ID, 花掉的材料和数量.
+	/// </summary>
+	public void OnWingLevelUp(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		ushort usModelID = Msg.PopU16();
+		ushort usCurID = Msg.PopU16();
+		ushort usOriginalID = Msg.PopU16();
+		account.m_WingDic[usModelID] = usCurID;
+		if (account.m_usWingID == usOriginalID)
+		{
+			account.m_usWingID = usCurID;
+		}
+		ushort usItemID = Msg.PopU16();
+		account.SubItem(usItemID, Msg.PopU16());
+		if (WingWindow.Instance != null && WingWindow.Instance.gameObject.activeSelf)
+		{
+			WingWindow.Instance.RefreshRefine(usCurID, usOriginalID);
+		}
+	}
+
+	/// <summary>
+	/// 羽翼购买的回复: 羽翼模型, 羽翼ID, 货币类型, 花掉的数量.
+	/// </summary>
+	public void OnBuyWing(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		ushort usModelID = Msg.PopU16();
+		account.m_WingDic[usModelID] = Msg.PopU16();
+		CAccountData.eCoinType coinType = (CAccountData.eCoinType)Msg.PopU8();
+		account.ChangeItem(coinType, -(int)Msg.PopU32());
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.RefreshPlayerInfo();
+		}
+		if (WingWindow.Instance != null && WingWindow.Instance.gameObject.activeSelf)
+		{
+			WingWindow.Instance.RefreshActive();
+		}
+	}
 }

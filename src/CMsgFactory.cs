@@ -165,6 +165,8 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_ACTIVE_BLOOD: OnActiveBlood(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_ACTIVE_WING: OnActiveWing(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_CHANGE_WING: OnChangeWing(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_WING_LEVELUP: OnWingLevelUp(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_BUY_WING: OnBuyWing(Msg); break;
 
 			// ---- 宠物 ----
 

@@ -154,7 +154,7 @@ public class GrowthTests
         Assert.Equal(2, CAccountData.Instance.GetMagicArraySkillLevel(1));
         Assert.Equal(3, CAccountData.Instance.GetItemCount(3002));
         // the mark's level-up effect holds the buttons for half a second
-        m_Scene.m_Player.Wait(0.6f);
+        m_Scene.m_Player.Wait(1f);
 
         UICamera.Click(m_Scene.m_Player.Find("UI_MagicArrayWindow/UIStretchX/btn_AdvanceArray"));
         Assert.True(GameMain.Instance.loadData.activeSelf);
@@ -272,24 +272,23 @@ public class GrowthTests
         UI_TendonAndVessel.Instance.gameObject.SetActive(false);
     }
 
-    // The wing window (opened as the character hub's wing tab opens it) lists the Ember Wings of
-    // Wing.txt, exchangeable for the role's feathers; the exchange and equip replies give and put on
-    // the wings, and refining them without the next wings' feathers is refused.
+    // The wing window (opened as the character hub's wing tab opens it) lists the wings of Wing.txt;
+    // the exchange, equip, refine and buy replies give, put on, refine and sell the wings for their
+    // feathers and gold, and the refined wings at their top level refuse another refine.
     [Fact]
-    public void WingsAreExchangedAndWornAndRefiningWithoutFeathersIsRefused()
+    public void WingsAreExchangedWornRefinedAndBought()
     {
         OpenHome();
         Single<CUIManager>.Instance.UIState = eUIState.eUI_Wing;
         m_Scene.m_Player.Wait(0.1f);
-        Assert.Contains("UIStretchX/root_No/m_lbMaterialCount: \"5/5\"", m_Scene.m_Player.Screen());
+        Assert.Contains("UIStretchX/root_No/m_lbMaterialCount: \"13/5\"", m_Scene.m_Player.Screen());
 
         UICamera.Click(m_Scene.m_Player.Find("UI_WingWindow/UIStretchX/root_No/m_btnExchange"));
         Assert.True(GameMain.Instance.loadData.activeSelf);
         Reply(ReplyOf("MSG_CBM_REQ_ACTIVE_WING"));
         m_Scene.m_Player.Wait(1.1f);
         Assert.Equal(6001, CAccountData.Instance.m_WingDic[6001]);
-        Assert.Equal(0, CAccountData.Instance.GetItemCount(6101));
-        Assert.Contains("m_lbCount: \"1\"", m_Scene.m_Player.Screen());
+        Assert.Equal(8, CAccountData.Instance.GetItemCount(6101));
 
         UICamera.Click(m_Scene.m_Player.Find("UI_WingWindow/UIStretchX/root_Have/btn_Equip"));
         Reply(ReplyOf("MSG_CBM_REQ_CHANGE_WING"));
@@ -297,9 +296,27 @@ public class GrowthTests
         Assert.Equal("Take off", m_Scene.m_Player.Find("UI_WingWindow/UIStretchX/root_Have/btn_Equip/lb_Equip").GetComponent<UILabel>().text);
 
         m_Scene.m_Player.Do("click UI_WingWindow/UIStretchX/root_Have/btn_Refine");
-        m_Scene.m_Player.Do("click UI_WingWindow/UIStretchX/Panel_Refine/btn_Refine");
+        UICamera.Click(m_Scene.m_Player.Find("UI_WingWindow/UIStretchX/Panel_Refine/btn_Refine"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_WING_LEVELUP"));
+        m_Scene.m_Player.Wait(1.6f);
+        Assert.Equal(6002, CAccountData.Instance.m_WingDic[6001]);
+        Assert.Equal(6002, CAccountData.Instance.m_usWingID);
+        Assert.Contains("UIStretchX/WingRefineItem/lb_Name: \"Blaze Wings\"", m_Scene.m_Player.Screen());
+        m_Scene.m_Player.Do("click UI_WingWindow/UIStretchX/Panel_Refine/btn_Close");
+        m_Scene.m_Player.Do("click UI_WingWindow/UIStretchX/root_Have/btn_Refine");
         m_Scene.m_Player.Wait(0.2f);
-        Assert.Contains("MessageItem(Clone): \"Not enough materials.\"", m_Scene.m_Player.Screen());
+        Assert.Contains("MessageItem(Clone): \"Already at the top level.\"", m_Scene.m_Player.Screen());
+
+        m_Scene.m_Player.Do("click UI_WingWindow/ScrollView/StretchX/Grid/60030");
+        UICamera.Click(m_Scene.m_Player.Find("UI_WingWindow/UIStretchX/root_No/m_btnBuy"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_BUY_WING"));
+        Assert.Equal(6003, CAccountData.Instance.m_WingDic[6003]);
+        Assert.Equal(30000u, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        // the effect of the new wings plays for a second before the window shows them
+        m_Scene.m_Player.Wait(1.1f);
+        Assert.Contains("m_lbCount: \"2\"", m_Scene.m_Player.Screen());
         WingWindow.Instance.gameObject.SetActive(false);
     }
 }
