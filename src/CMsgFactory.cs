@@ -188,6 +188,19 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_REDUCE_HARVEST_TIME_FEE: OnReduceHarvestTimeFee(Msg); break;
 
 			// ---- 角色养成 ----
+			case eServerPrivate.MSG_SV2C_ACK_SKILL_LEVELUP: case eServerPrivate.MSG_CBM_ACK_ONEKEY_SKILLUP: OnSkillLevelUp(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ACTIVE_MAGIC: OnActiveMagic(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_MAGIC_UPGRADE: OnMagicUpgrade(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_MARK_LEVELUP: OnMarkLevelUp(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ACTIVE_ARTIFACT: OnActiveArtifact(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_CHANGE_ARTIFACT: OnChangeArtifact(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_UPGRADE_ARTIFACT: OnUpgradeArtifact(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ARTIFACT_SKILL_UPGRADE: OnArtifactSkillUpgrade(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ACTIVE_BLOOD: OnActiveBlood(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ACTIVE_WING: OnActiveWing(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_CHANGE_WING: OnChangeWing(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_WING_LEVELUP: OnWingLevelUp(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_BUY_WING: OnBuyWing(Msg); break;
 
 			// ---- 宠物 ----
 			case eServerPrivate.MSG_SV2C_ACK_ADD_PET: OnAddPet(Msg); break;

@@ -1,0 +1,237 @@
+using UnityEngine;
+
+public partial class CMsgFactory
+{
+	/// <summary>
+	/// 技能升级(单次与一键)的回复: 旧技能ID, 技能位, 新技能ID, 花掉的金币和钻石.
+	/// 角色的技能表里旧技能换成新技能, 扣掉花费, 技能界面开着时刷新那一格.
+	/// </summary>
+	public void OnSkillLevelUp(CMsg Msg)
+	{
+		ushort usOldSkillID = Msg.PopU16();
+		byte btIndex = Msg.PopU8();
+		ushort usNewSkillID = Msg.PopU16();
+		uint uiGold = Msg.PopU32();
+		uint uiGem = Msg.PopU32();
+		CAccountData account = Single<CAccountData>.Instance;
+		int iPos = account.m_SkillArray.IndexOf(usOldSkillID);
+		if (iPos >= 0)
+		{
+			account.m_SkillArray[iPos] = usNewSkillID;
+		}
+		account.ChangeItem(CAccountData.eCoinType.eCT_Gold, -(int)uiGold);
+		account.ChangeItem(CAccountData.eCoinType.eCT_Gem, -(int)uiGem);
+		if (SkillWindow.Instance != null && SkillWindow.Instance.gameObject.activeSelf)
+		{
+			SkillWindow.Instance.Fresh(btIndex, usNewSkillID, uiGold, uiGem);
+		}
+	}
+
+	/// <summary>
+	/// 魔阵激活的回复: 魔阵阶级, 经验, 已有的魔纹(ID 和等级). 魔阵界面开着时换成激活后的页面.
+	/// </summary>
+	public void OnActiveMagic(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		account.m_MagicArrayLevel = Msg.PopU8();
+		account.m_MagicArrayExp = Msg.PopU32();
+		account.m_MagicArraySkillDic.Clear();
+		Msg.Deserialize(ref account.m_MagicArraySkillDic);
+		if (MagicArrayWindow.Instance != null && MagicArrayWindow.Instance.gameObject.activeSelf)
+		{
+			MagicArrayWindow.Instance.RefreshActivate();
+		}
+	}
+
+	/// <summary>
+	/// 魔阵强化的回复: 新的阶级和经验, 花掉的材料和数量. 阶级变了时界面播放升阶.
+	/// </summary>
+	public void OnMagicUpgrade(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		byte btLevel = Msg.PopU8();
+		bool bLevelUp = btLevel != account.m_MagicArrayLevel;
+		account.m_MagicArrayLevel = btLevel;
+		account.m_MagicArrayExp = Msg.PopU32();
+		ushort usItemID = Msg.PopU16();
+		account.SubItem(usItemID, Msg.PopU16());
+		if (MagicArrayWindow.Instance != null && MagicArrayWindow.Instance.gameObject.activeSelf)
+		{
+			MagicArrayWindow.Instance.RefreshArrayUI(bLevelUp);
+		}
+	}
+
+	/// <summary>
+	/// 魔纹升级的回复: 魔纹ID, 新等级, 花掉的材料和数量.
+	/// </summary>
+	public void OnMarkLevelUp(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		byte btID = Msg.PopU8();
+		account.m_MagicArraySkillDic[btID] = Msg.PopU8();
+		ushort usItemID = Msg.PopU16();
+		account.SubItem(usItemID, Msg.PopU16());
+		if (MagicArrayWindow.Instance != null && MagicArrayWindow.Instance.gameObject.activeSelf)
+		{
+			MagicArrayWindow.Instance.RefreshSkillUI();
+		}
+	}
+
+	/// <summary>
+	/// 神器激活的回复: 神器ID, 神器数据, 带来的技能, 花掉的材料和数量. 神器界面开着时播放激活.
+	/// </summary>
+	public void OnActiveArtifact(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		ushort usID = Msg.PopU16();
+		CArtifactData data = new CArtifactData();
+		data.Deserialize(Msg);
+		account.UpdateArtifact(usID, data);
+		account.m_SkillArray.Add(Msg.PopU16());
+		ushort usItemID = Msg.PopU16();
+		account.SubItem(usItemID, Msg.PopU16());
+		if (ArtifactWindow.Instance != null && ArtifactWindow.Instance.gameObject.activeSelf)
+		{
+			ArtifactWindow.Instance.RefreshActivate();
+		}
+	}
+
+	/// <summary>
+	/// 神器使用(幻化)的回复: 使用中的神器ID; 神值计时按它重新开始.
+	/// </summary>
+	public void OnChangeArtifact(CMsg Msg)
+	{
+		Single<CAccountData>.Instance.m_ArtifactId = Msg.PopU16();
+		Single<ArtifactUtility>.Instance.SetCDTime();
+		if (ArtifactWindow.Instance != null && ArtifactWindow.Instance.gameObject.activeSelf)
+		{
+			ArtifactWindow.Instance.RefreshUseArtifact();
+		}
+	}
+
+	/// <summary>
+	/// 神器升级的回复: 神器ID, 新等级, 剩下的神值.
+	/// </summary>
+	public void OnUpgradeArtifact(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		CArtifactData data = account.GetArtifactData(Msg.PopU16());
+		byte ucLevel = Msg.PopU8();
+		if (data != null)
+		{
+			data.ucLevel = ucLevel;
+		}
+		account.SetArtifactEnergy(Msg.PopU32());
+		if (ArtifactWindow.Instance != null && ArtifactWindow.Instance.gameObject.activeSelf)
+		{
+			ArtifactWindow.Instance.RefreshArtifactLevel();
+		}
+	}
+
+	/// <summary>
+	/// 神器技能升级的回复: 旧技能ID, 新技能ID, 花掉的金币和神值.
+	/// </summary>
+	public void OnArtifactSkillUpgrade(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		int iPos = account.m_SkillArray.IndexOf(Msg.PopU16());
+		ushort usNewSkillID = Msg.PopU16();
+		if (iPos >= 0)
+		{
+			account.m_SkillArray[iPos] = usNewSkillID;
+		}
+		account.ChangeItem(CAccountData.eCoinType.eCT_Gold, -(int)Msg.PopU32());
+		account.SubArtifactEnergy(Msg.PopU32());
+		if (ArtifactWindow.Instance != null && ArtifactWindow.Instance.gameObject.activeSelf)
+		{
+			ArtifactWindow.Instance.RefreshSkillLevel();
+		}
+	}
+
+	/// <summary>
+	/// 经脉激活的回复: 血脉类型, 当前点位, 点位等级, 花掉的材料和数量. 经脉界面开着时重画这条血脉.
+	/// </summary>
+	public void OnActiveBlood(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		CBloodData data = new CBloodData();
+		Msg.Deserialize(ref data.ucType).Deserialize(ref data.ucIndex).Deserialize(ref data.ucLevel);
+		account.m_BloodDic[data.ucType] = data;
+		ushort usItemID = Msg.PopU16();
+		account.SubItem(usItemID, Msg.PopU16());
+		if (UI_TendonAndVessel.Instance != null && UI_TendonAndVessel.Instance.gameObject.activeSelf)
+		{
+			UI_TendonAndVessel.Instance.Refresh();
+		}
+	}
+
+	/// <summary>
+	/// 羽翼兑换(激活)的回复: 羽翼模型, 羽翼ID, 花掉的材料和数量. 羽翼界面开着时播放获得.
+	/// </summary>
+	public void OnActiveWing(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		ushort usModelID = Msg.PopU16();
+		account.m_WingDic[usModelID] = Msg.PopU16();
+		ushort usItemID = Msg.PopU16();
+		account.SubItem(usItemID, Msg.PopU16());
+		if (WingWindow.Instance != null && WingWindow.Instance.gameObject.activeSelf)
+		{
+			WingWindow.Instance.RefreshActive();
+		}
+	}
+
+	/// <summary>
+	/// 羽翼穿戴的回复: 穿上的羽翼ID(0: 卸下).
+	/// </summary>
+	public void OnChangeWing(CMsg Msg)
+	{
+		Single<CAccountData>.Instance.m_usWingID = Msg.PopU16();
+		if (WingWindow.Instance != null && WingWindow.Instance.gameObject.activeSelf)
+		{
+			WingWindow.Instance.RefreshEquip();
+		}
+	}
+
+	/// <summary>
+	/// 羽翼精炼的回复: 羽翼模型, 精炼后的羽翼ID, 精炼前的羽翼ID, 花掉的材料和数量.
+	/// </summary>
+	public void OnWingLevelUp(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		ushort usModelID = Msg.PopU16();
+		ushort usCurID = Msg.PopU16();
+		ushort usOriginalID = Msg.PopU16();
+		account.m_WingDic[usModelID] = usCurID;
+		if (account.m_usWingID == usOriginalID)
+		{
+			account.m_usWingID = usCurID;
+		}
+		ushort usItemID = Msg.PopU16();
+		account.SubItem(usItemID, Msg.PopU16());
+		if (WingWindow.Instance != null && WingWindow.Instance.gameObject.activeSelf)
+		{
+			WingWindow.Instance.RefreshRefine(usCurID, usOriginalID);
+		}
+	}
+
+	/// <summary>
+	/// 羽翼购买的回复: 羽翼模型, 羽翼ID, 货币类型, 花掉的数量.
+	/// </summary>
+	public void OnBuyWing(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		ushort usModelID = Msg.PopU16();
+		account.m_WingDic[usModelID] = Msg.PopU16();
+		CAccountData.eCoinType coinType = (CAccountData.eCoinType)Msg.PopU8();
+		account.ChangeItem(coinType, -(int)Msg.PopU32());
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.RefreshPlayerInfo();
+		}
+		if (WingWindow.Instance != null && WingWindow.Instance.gameObject.activeSelf)
+		{
+			WingWindow.Instance.RefreshActive();
+		}
+	}
+}

@@ -1,0 +1,322 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using Xunit;
+
+[Collection("scene")]
+public class GrowthTests
+{
+    GameScene m_Scene;
+
+    public GrowthTests(GameScene scene)
+    {
+        m_Scene = scene;
+    }
+
+    static string Root()
+    {
+        string root = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(root, "Game.slnx"))) root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
+        return root;
+    }
+
+    // The reply that stubs/GameServer/replies.txt writes for a request, as the server stand-in sends it:
+    // type, extra byte, id, then the typed values in their order.
+    static CMsgPacket ReplyOf(string request)
+    {
+        string[] lines = File.ReadAllLines(Path.Combine(Root(), "stubs", "GameServer", "replies.txt"));
+        int i = Array.FindIndex(lines, l => l.StartsWith(request + " -> "));
+        string[] head = lines[i].Split('#')[0].Substring(request.Length + 4).Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        CMsgPacket reply = new CMsgPacket((eServerPrivate)Enum.Parse(typeof(eServerPrivate), head[0]));
+        foreach (string word in head)
+        {
+            if (word.StartsWith("id:")) reply.SetID(uint.Parse(word.Substring(3)));
+            else if (char.IsDigit(word[0])) reply.SetMsgExtra(byte.Parse(word));
+        }
+        for (i++; i < lines.Length && lines[i].Length > 0 && char.IsWhiteSpace(lines[i][0]); i++)
+        {
+            foreach (Match m in Regex.Matches(lines[i], "(\\w+):(\"[^\"]*\"|\\S+)|#.*"))
+            {
+                string type = m.Groups[1].Value, value = m.Groups[2].Value;
+                if (type == "u8") reply.PushU8(byte.Parse(value));
+                else if (type == "u16") reply.PushU16(ushort.Parse(value));
+                else if (type == "u32") reply.PushU32(uint.Parse(value));
+                else if (type == "i32") reply.PushI32(int.Parse(value));
+                else if (type == "u64") reply.PushU64(ulong.Parse(value));
+                else if (type == "f32") reply.PushFloat(float.Parse(value, System.Globalization.CultureInfo.InvariantCulture));
+                else if (type == "str") reply.PushUtf8String(value.Trim('"'));
+            }
+        }
+        return reply;
+    }
+
+    static string Data(string name)
+    {
+        return File.ReadAllText(Path.Combine(Root(), "data", "Android", name));
+    }
+
+    static bool s_bTablesLoaded;
+
+    // The role-data reply of replies.txt through the dispatcher (CAccountData.Deserialize), after the
+    // tables of data/Android that the boot loads; then the city's reply opens the home screen.
+    void OpenHome()
+    {
+        // no connection: the replies come in through the client's local-message hook
+        MGUtility.CloseConnected();
+        // the icon atlases come from a downloaded bundle at boot; here the manager is new and empty
+        if (IConManager.Instance == null) new UnityEngine.GameObject("IConManager").AddComponent<IConManager>();
+        if (!s_bTablesLoaded)
+        {
+            s_bTablesLoaded = true;
+            Language.DoSwitch(LanguageCode.EN, Data("HintEN.txt"));
+            GameConfig config = Single<GameConfig>.Instance;
+            config.LoadHeroInfo(Data("Hero.txt"));
+            config.LoadCharacterJobInfo(Data("CharacterJob.xml"));
+            config.LoadFashionInfo(Data("Fashion.txt"));
+            config.LoadLevelLock(Data("LevelLock.xml"));
+            Single<GuideManager>.Instance.LoadGuideInfo(Data("Guide.xml"));
+            Single<CSkillManager>.Instance.LoadConfig2(Data("Skill.xml"));
+            config.LoadItemInfo(Data("Item.txt"));
+            config.LoadMagicArrayInfo(Data("Magic.txt"));
+            config.LoadMagicArraySkillInfo(Data("MagicContainer.txt"));
+            Single<CBloodConfig>.Instance.LoadCBloodConfig(Data("Blood.txt"));
+            // the artifact loaders are internal to the game assembly: called as VersionManager calls them
+            foreach (string[] load in new string[][] { new[] { "LoadArtifact", "Artifact.txt" },
+                new[] { "LoadArtifactEnergy", "ArtifactEnergy.txt" }, new[] { "LoadArtifactForge", "ArtifactForge.txt" },
+                new[] { "LoadWingConfig", "Wing.txt" } })
+            {
+                typeof(GameConfig).GetMethod(load[0], BindingFlags.Instance | BindingFlags.NonPublic).Invoke(config, new object[] { Data(load[1]) });
+            }
+        }
+        Reply(ReplyOf("MSG_CBMD_REQ_SELECTROLE"));
+        // the city is art that is not here: the home screen opens as the city's reply opens it
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
+        m_Scene.m_Player.Wait(0.2f);
+        // the home screen's requests wait for a reply; any reply ends the wait
+        Reply(ReplyOf("MSG_CBMD_REQ_EMAIL"));
+    }
+
+    // A reply as the server sends it, through the dispatcher.
+    void Reply(CMsgPacket reply)
+    {
+        Single<CNetwork>.Instance.DebugLocalMessage(new CMsg(reply.m_Buffer, (int)reply.GetLength(), 0));
+        m_Scene.m_Player.Wait(0.2f);
+    }
+
+    // The skill button opens the skills from Skill.xml; a level up waits for the server, whose reply
+    // puts the next level in the slot and in the role's skills and takes its gold; a locked skill
+    // below its level is refused with the code's message.
+    [Fact]
+    public void SkillLevelUpReplyRaisesTheSkillAndSpendsGold()
+    {
+        OpenHome();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_jineng");
+        Assert.Equal("Lv.1", SkillWindow.Instance.SkillIconArray[0].SkillLevelLabel.text);
+        Assert.Equal("500", SkillWindow.Instance.costGold.costValue.text);
+
+        // the request shows the wait at once (whatever the connection does in the next frame)
+        UICamera.Click(m_Scene.m_Player.Find("UI_SkillWindow/costGold"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_C2SV_REQ_SKILL_LEVELUP"));
+        Assert.False(GameMain.Instance.loadData.activeSelf);
+        Assert.Equal("Lv.2", SkillWindow.Instance.SkillIconArray[0].SkillLevelLabel.text);
+        Assert.Equal("800", SkillWindow.Instance.costGold.costValue.text);
+        Assert.Equal(49500u, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.Equal(20102, CAccountData.Instance.m_SkillArray[0]);
+        Assert.Equal("49500", HomeWindow.Instance.goldLabel.text);
+
+        m_Scene.m_Player.Do("click UI_SkillWindow/SkillIconArray2");
+        m_Scene.m_Player.Do("click UI_SkillWindow/costGold");
+        Assert.Contains("The skill is locked: your level is too low.", m_Scene.m_Player.Screen());
+        m_Scene.m_Player.Do("click UI_SkillWindow/CloseButton");
+    }
+
+    // The magic array button opens the unactivated tier from Magic.txt; activation, a mark level up and
+    // an upgrade each wait for the server, whose replies set the tier, the marks and the materials
+    // spent; with the pills spent the next upgrade is refused.
+    [Fact]
+    public void MagicArrayActivatesRaisesAMarkAndUpgradesUntilThePillsRunOut()
+    {
+        OpenHome();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_fz");
+        Assert.Contains("UIStretchX_Unactivate/TopTitleBar/Title/Label: \"Ember Circle\"", m_Scene.m_Player.Screen());
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_MagicArrayWindow/UIStretchX_Unactivate/btn_Activate"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_ACTIVE_MAGIC"));
+        Assert.Equal(1, CAccountData.Instance.m_MagicArrayLevel);
+        Assert.Contains("UIStretchX/lb_FightAbility: \"300\"", m_Scene.m_Player.Screen());
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_MagicArrayWindow/UIStretchX/sp_AdvanceProcess/btn_Advance"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_MARK_LEVELUP"));
+        Assert.Equal(2, CAccountData.Instance.GetMagicArraySkillLevel(1));
+        Assert.Equal(3, CAccountData.Instance.GetItemCount(4012));
+        // the mark's level-up effect holds the buttons for half a second
+        m_Scene.m_Player.Wait(1f);
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_MagicArrayWindow/UIStretchX/btn_AdvanceArray"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_MAGIC_UPGRADE"));
+        string screen = m_Scene.m_Player.Screen();
+        Assert.Contains("UIStretchX/TopTitleBar/Title/Label: \"Flame Circle\"", screen);
+        Assert.Contains("UIStretchX/sp_IntensifyProcess/lb_IntensifyProcess: \"200\"", screen);
+        Assert.Equal(0, CAccountData.Instance.GetItemCount(4011));
+
+        // the level-up effect holds the buttons for 2 seconds
+        m_Scene.m_Player.Wait(2.1f);
+        m_Scene.m_Player.Do("click UI_MagicArrayWindow/UIStretchX/btn_AdvanceArray");
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Contains("MessageItem(Clone): \"Not enough materials.\"", m_Scene.m_Player.Screen());
+        Assert.Equal(2, CAccountData.Instance.m_MagicArrayLevel);
+        m_Scene.m_Player.Do("click UI_MagicArrayWindow/btn_Close");
+    }
+
+    // The book button opens the shortcut rows with their texts from the language table; the skill
+    // shortcut opens the skill window over the book.
+    [Fact]
+    public void BookShortcutOpensTheSkillWindow()
+    {
+        OpenHome();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_mnbd");
+        string screen = m_Scene.m_Player.Screen();
+        Assert.Contains("strongView/strongBtn0/BtnListRoot/Btn1/Name: \"Skills\"", screen);
+        Assert.Contains("strongView/strongBtn2/BtnListRoot/Btn3/Name: \"Pet stars\"", screen);
+
+        m_Scene.m_Player.Do("click UI_BookWindow/strongView/strongBtn0/BtnListRoot/Btn1/Icon");
+        Assert.True(SkillWindow.Instance.gameObject.activeInHierarchy);
+        Assert.Equal("Fireball", SkillWindow.Instance.selectSkillNameLabel.text);
+        m_Scene.m_Player.Do("click UI_SkillWindow/CloseButton");
+        m_Scene.m_Player.Do("click UI_BookWindow/CloseButton");
+        Assert.False(BookWindow.Instance.gameObject.activeSelf);
+    }
+
+    // The artifact button opens the Flame Blade of Artifact.txt, awakable with the role's shards; the
+    // awake, use and level-up replies give the role the artifact, put it in use and raise its level
+    // for energy; the next level needs a higher role level and is refused; the skill level-up reply
+    // raises its skill for gold and energy.
+    [Fact]
+    public void ArtifactAwakesIsUsedAndLevelsUpUntilTheRoleLevelIsShort()
+    {
+        OpenHome();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_sq");
+        string screen = m_Scene.m_Player.Screen();
+        Assert.Contains("UIStretchX/TopTitleBar/Title/Label: \"Flame Blade\"", screen);
+        Assert.Contains("UIStretchX/Root_UnActivate/AwardIcon/AwardItemCount: \"3/3\"", screen);
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_ArtifactWindow/UIStretchX/Root_UnActivate/btn_Awake"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_ACTIVE_ARTIFACT"));
+        // the awake effect plays for 1.5 seconds before the panels change
+        m_Scene.m_Player.Wait(1.6f);
+        Assert.Equal(1, CAccountData.Instance.GetArtifactLevel(4001));
+        Assert.Equal(0, CAccountData.Instance.GetItemCount(4002));
+        Assert.True(m_Scene.m_Player.Find("UI_ArtifactWindow/UIStretchX/Root_Activate").activeInHierarchy);
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_ArtifactWindow/UIStretchX/Root_Activate/btn_Use"));
+        Reply(ReplyOf("MSG_CBM_REQ_CHANGE_ARTIFACT"));
+        Assert.Equal(4001, CAccountData.Instance.m_ArtifactId);
+
+        m_Scene.m_Player.Do("click UI_ArtifactWindow/UIStretchX/Root_Activate/btn_Develop");
+        UICamera.Click(m_Scene.m_Player.Find("UI_ArtifactWindow/UIStretchX/Root_Develop/Root_Weapon/btn_LevelUp"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_UPGRADE_ARTIFACT"));
+        m_Scene.m_Player.Wait(1.1f);
+        screen = m_Scene.m_Player.Screen();
+        Assert.Contains("UIStretchX/MainLevelItem/lb_Level: \"Lv.2\"", screen);
+        Assert.Contains("UIStretchX/lb_TotalEnergyNum: \"90\"", screen);
+        Assert.Equal(90u, CAccountData.Instance.ArtifactEnergy);
+
+        m_Scene.m_Player.Do("click UI_ArtifactWindow/UIStretchX/Root_Develop/Root_Weapon/btn_LevelUp");
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Contains("MessageItem(Clone): \"Your level is too low.\"", m_Scene.m_Player.Screen());
+        Assert.Equal(2, CAccountData.Instance.GetArtifactLevel(4001));
+
+        m_Scene.m_Player.Do("click UI_ArtifactWindow/UIStretchX/Root_Develop/btn_Skill");
+        UICamera.Click(m_Scene.m_Player.Find("UI_ArtifactWindow/UIStretchX/Root_Develop/Root_Skill/btn_LevelUp"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_ARTIFACT_SKILL_UPGRADE"));
+        m_Scene.m_Player.Wait(1.6f);
+        Assert.Contains((ushort)20502, CAccountData.Instance.m_SkillArray);
+        Assert.Equal(70u, CAccountData.Instance.ArtifactEnergy);
+        Assert.Contains("Root_Skill/lb_Level: \"2\"", m_Scene.m_Player.Screen());
+        m_Scene.m_Player.Do("click UI_ArtifactWindow/btn_Close");
+    }
+
+    // The meridian window (opened as the character hub's meridian tab opens it) shows the Titan path's
+    // first point from Blood.txt and its material; the light reply raises the point and spends the
+    // essence, and with none left the next light is refused.
+    [Fact]
+    public void MeridianLightRaisesThePointUntilTheEssenceRunsOut()
+    {
+        OpenHome();
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Blood;
+        m_Scene.m_Player.Wait(0.1f);
+        string screen = m_Scene.m_Player.Screen();
+        Assert.Contains("UIStretch/_Sprite/Label: \"1/1\"", screen);
+        Assert.Contains("lblLevel: \"0/3\"", screen);
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_TendonAndVessel/UIStretch/sptCombat"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_ACTIVE_BLOOD"));
+        Assert.Equal(1, CAccountData.Instance.m_BloodDic[1].ucLevel);
+        Assert.Equal(0, CAccountData.Instance.GetItemCount(5001));
+        screen = m_Scene.m_Player.Screen();
+        Assert.Contains("lblLevel: \"1/3\"", screen);
+        Assert.Contains("UIStretch/_lblAllBattleDesc/lblAllBattle", screen);
+
+        m_Scene.m_Player.Do("click UI_TendonAndVessel/UIStretch/sptCombat");
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Contains("MessageItem(Clone): \"Not enough materials.\"", m_Scene.m_Player.Screen());
+        UI_TendonAndVessel.Instance.gameObject.SetActive(false);
+    }
+
+    // The wing window (opened as the character hub's wing tab opens it) lists the wings of Wing.txt;
+    // the exchange, equip, refine and buy replies give, put on, refine and sell the wings for their
+    // feathers and gold, and the refined wings at their top level refuse another refine.
+    [Fact]
+    public void WingsAreExchangedWornRefinedAndBought()
+    {
+        OpenHome();
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Wing;
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Contains("UIStretchX/root_No/m_lbMaterialCount: \"13/5\"", m_Scene.m_Player.Screen());
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_WingWindow/UIStretchX/root_No/m_btnExchange"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_ACTIVE_WING"));
+        m_Scene.m_Player.Wait(1.1f);
+        Assert.Equal(6001, CAccountData.Instance.m_WingDic[6001]);
+        Assert.Equal(8, CAccountData.Instance.GetItemCount(6101));
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_WingWindow/UIStretchX/root_Have/btn_Equip"));
+        Reply(ReplyOf("MSG_CBM_REQ_CHANGE_WING"));
+        Assert.Equal(6001, CAccountData.Instance.m_usWingID);
+        Assert.Equal("Take off", m_Scene.m_Player.Find("UI_WingWindow/UIStretchX/root_Have/btn_Equip/lb_Equip").GetComponent<UILabel>().text);
+
+        m_Scene.m_Player.Do("click UI_WingWindow/UIStretchX/root_Have/btn_Refine");
+        UICamera.Click(m_Scene.m_Player.Find("UI_WingWindow/UIStretchX/Panel_Refine/btn_Refine"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_WING_LEVELUP"));
+        m_Scene.m_Player.Wait(1.6f);
+        Assert.Equal(6002, CAccountData.Instance.m_WingDic[6001]);
+        Assert.Equal(6002, CAccountData.Instance.m_usWingID);
+        Assert.Contains("UIStretchX/WingRefineItem/lb_Name: \"Blaze Wings\"", m_Scene.m_Player.Screen());
+        m_Scene.m_Player.Do("click UI_WingWindow/UIStretchX/Panel_Refine/btn_Close");
+        m_Scene.m_Player.Do("click UI_WingWindow/UIStretchX/root_Have/btn_Refine");
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Contains("MessageItem(Clone): \"Already at the top level.\"", m_Scene.m_Player.Screen());
+
+        m_Scene.m_Player.Do("click UI_WingWindow/ScrollView/StretchX/Grid/60030");
+        UICamera.Click(m_Scene.m_Player.Find("UI_WingWindow/UIStretchX/root_No/m_btnBuy"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_BUY_WING"));
+        Assert.Equal(6003, CAccountData.Instance.m_WingDic[6003]);
+        Assert.Equal(30000u, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        // the effect of the new wings plays for a second before the window shows them
+        m_Scene.m_Player.Wait(1.1f);
+        Assert.Contains("m_lbCount: \"2\"", m_Scene.m_Player.Screen());
+        WingWindow.Instance.gameObject.SetActive(false);
+    }
+}
