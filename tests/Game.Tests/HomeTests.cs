@@ -189,7 +189,7 @@ public class HomeTests
         Assert.NotNull(m_Scene.m_Player.Find("UI_Home/ButtonRoot/icon_zhanyi"));
         Assert.Null(m_Scene.m_Player.Find("UI_Home/ButtonRoot/icon_duanzao"));
         Assert.Equal("Forge", Home_ForeNotice.Instance.m_lbName.text);
-        Assert.Equal("Opens at level 10", Home_ForeNotice.Instance.m_lbLevel.text);
+        Assert.Equal("Lv.10", Home_ForeNotice.Instance.m_lbLevel.text);
         m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_beibao");
         // The bag brings the hub only while no hub exists; later the hub's own buttons (forge, wings) open it.
         Single<CUIManager>.Instance.UIState = eUIState.eUI_Role;
