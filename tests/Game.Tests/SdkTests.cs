@@ -197,4 +197,23 @@ public class SdkTests
             NoSdk();
         }
     }
+
+    // A phone call (TelephoneCallBack with "1": the call starts) pauses a fight; "0" (the call
+    // ends) leaves it running; the pause's continue goes on.
+    [Fact]
+    public void PhoneCallPausesAFight()
+    {
+        m_Scene.Home();
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_zhanyi");
+        m_Scene.Do("click UI_MapWindow/_chapterObjList0/levelInfo/MapPointICon0");
+        m_Scene.Do("click UI_MapWindow/MapInfoGameObject/StartGameButton");
+        for (int i = 0; i < 100 && (GameWindow.Instance == null || !GameWindow.Instance.gameObject.activeInHierarchy); i++) m_Scene.m_Player.Wait(0.1f);
+        m_Scene.m_Player.Do("send SDKMgr TelephoneCallBack 0");
+        Assert.Equal(1f, Time.timeScale);
+        m_Scene.m_Player.Do("send SDKMgr TelephoneCallBack 1");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(GameWindow.Instance.pauseRoot.activeSelf);
+        m_Scene.m_Player.Do("click UI_GameWindow/continueButton");
+        Assert.Equal(1f, Time.timeScale);
+    }
 }
