@@ -1,48 +1,46 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Xunit;
 
 [Collection("scene")]
-public class ActivityTests
+public class ActivityTests : IDisposable
 {
     GameScene m_Scene;
+
+    // The test's own game server: it takes the requests, so that the only replies are the ones the test hands on.
+    TestServer m_Server;
 
     public ActivityTests(GameScene scene)
     {
         m_Scene = scene;
     }
 
-    static string Table(string file)
+    public void Dispose()
     {
-        string root = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(root, "Game.slnx"))) root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
-        return File.ReadAllText(Path.Combine(root, "data", "Android", file));
+        if (m_Server != null) m_Server.Dispose();
     }
 
-    // The tables the home screen reads, as the version download loads them, and a level 1 Mage whose bonus states
-    // hold the tomorrow gift, as CAccountData.Deserialize fills them; then the home screen as the enter-city reply
-    // opens it.
+    // The scene's home screen (every table loaded as the run loads them) with the role of the role data, a level 1
+    // Mage whose bonus states hold the tomorrow gift, connected to the test's server.
     void EnterHome()
     {
-        GameConfig config = Single<GameConfig>.Instance;
-        if (config.m_HeroInfoDic.Count == 0) config.LoadHeroInfo(Table("Hero.txt"));
-        if (config.m_IconInfoDic.Count == 0) config.LoadLevelLock(Table("LevelLock.xml"));
-        if (config.m_CItemDic.Count == 0) config.LoadItemInfo(Table("Item.txt"));
-        if (config.m_CTaskDic.Count == 0) config.LoadTaskInfo(Table("Task.txt"));
-        if (config.m_TaskConfigDic.Count == 0) config.LoadTaskConfigInfo(Table("TaskConfig.txt"));
-        if (config.m_TomorronGiftDic.Count == 0) config.LoadTomorrowGiftInfo(Table("LoginGift.txt"));
-        if (config.m_ActivitySortDic.Count == 0) config.LoadActivitySortConfig(Table("ActivitiesOrder.txt"));
-        if (Language.Get("1401") == "1401") Language.DoSwitch(LanguageCode.EN, Table("HintEN.txt"));
-        // The icon manager that the version load brings from its asset bundle (blank atlases here).
-        if (IConManager.Instance == null) new UnityEngine.GameObject("IConManager").AddComponent<IConManager>();
+        if (HomeWindow.Instance == null) m_Scene.Home();
+        m_Server = new TestServer();
+        m_Server.Connect();
         CAccountData account = Single<CAccountData>.Instance;
         account.m_usRoleID = 200;
         account.m_ucLevel = 1;
         account.m_BonusDic[23] = 0;
-        for (int i = 0; i < account.m_EquipArray.Length; i++) account.m_EquipArray[i] = new CEquipData();
         Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
         m_Scene.m_Player.Wait(0.2f);
+    }
+
+    // The client's request of this type has reached the server (the window's other requests are passed over).
+    void Sent(eServerPrivate type)
+    {
+        CMsg msg = m_Server.Read(m_Scene.m_Player);
+        while (msg != null && msg.GetMsgType() != (ushort)type) msg = m_Server.Read(m_Scene.m_Player);
+        Assert.NotNull(msg);
     }
 
     // A reply as the network hands it on: the dispatcher reads it on the next frames.
@@ -81,6 +79,7 @@ public class ActivityTests
 
         uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
         m_Scene.m_Player.Do("click UI_MailWindow/MailInfoBar/getButton");
+        Sent(eServerPrivate.MSG_CBMD_REQ_EMAIL_ITEM);
         CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_DMBC_ACK_EMAIL_ITEM);
         claim.PushU32(501);
         claim.PushU32(1000);
@@ -166,6 +165,7 @@ public class ActivityTests
 
         uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
         m_Scene.m_Player.Do("click " + grid + "1/Btn_GoTo");
+        Sent(eServerPrivate.MSG_CBM_REQ_7DAY_LEVEL_BONUS);
         CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_7DAY_LEVEL_BONUS);
         claim.PushU16(1);
         claim.PushU32(500);
@@ -214,6 +214,7 @@ public class ActivityTests
 
         uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
         m_Scene.m_Player.Do("click " + grid + "1/btn_Get");
+        Sent(eServerPrivate.MSG_C2SV_REQ_APPLY_AWARD);
         CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_SV2C_ACK_APPLY_AWARD);
         claim.PushU16(201);
         claim.PushU32(200);
@@ -263,6 +264,7 @@ public class ActivityTests
         uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
         m_Scene.m_Player.Do("click UI_RewardActivity/Mainwidget/right/rightRoot/UI_SignInWindow(Clone)/m_grid/SignIcon(Clone)");
         Assert.True(GameMain.Instance.loadData.activeSelf);
+        Sent(eServerPrivate.MSG_CBM_REQ_DAILY_SIGN);
         CMsgPacket sign = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_DAILY_SIGN);
         sign.PushU32(2);
         sign.PushU32(1000);
@@ -289,6 +291,7 @@ public class ActivityTests
 
         ushort potions = CAccountData.Instance.GetItemCount(121);
         m_Scene.m_Player.Do("click " + panel + "btn_Get");
+        Sent(eServerPrivate.MSG_CBM_REQ_LOGIN_GIFT);
         CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_LOGIN_GIFT);
         claim.PushDic(new Dictionary<ushort, ushort> { { 121, 2 } });
         claim.PushU32(1);
@@ -329,6 +332,7 @@ public class ActivityTests
         Assert.Equal("Claim", RewardActivity_First.Instance.lblBtnText.text);
         uint gold = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
         m_Scene.m_Player.Do("click UI_FirstGift/panel/btnGet");
+        Sent(eServerPrivate.MSG_CBM_REQ_FIRST_PAY_BONUS);
         CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_FIRST_PAY_BONUS);
         claim.PushU32(20000);
         claim.PushU32(100);
@@ -360,6 +364,7 @@ public class ActivityTests
 
         uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
         m_Scene.m_Player.Do("click " + grid + "0/btn_Get");
+        Sent(eServerPrivate.MSG_CBM_REQ_ONLINE_GIFT_BONUS);
         CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_ONLINE_GIFT_BONUS);
         claim.PushU32(300);
         claim.PushU32(0);
@@ -399,6 +404,7 @@ public class ActivityTests
 
         uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
         m_Scene.m_Player.Do("click " + grid + "1/Btn_GoTo");
+        Sent(eServerPrivate.MSG_CBM_REQ_DAILY_CONSUME_BONUS);
         CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_DAILY_CONSUME_BONUS);
         claim.PushU8(1);
         claim.PushU32(500);
@@ -426,6 +432,7 @@ public class ActivityTests
         uint gold = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
         m_Scene.m_Player.Do("click UI_TaskWindow/UIStretchX/Root_Weekly/btn_Get");
         Assert.True(GameMain.Instance.loadData.activeSelf);
+        Sent(eServerPrivate.MSG_CBM_REQ_RANDTASK_BONUS);
         CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_RANDTASK_BONUS);
         claim.PushU8((byte)eTaskType.eTT_WeeklyTask);
         claim.PushU32(2000);
@@ -472,6 +479,7 @@ public class ActivityTests
 
         m_Scene.m_Player.Do("click " + grid + "1/btn_Buy");
         Assert.True(GameMain.Instance.loadData.activeSelf);
+        Sent(eServerPrivate.MSG_CBM_REQ_TIMED_SHOP_BONUS);
         CMsgPacket bought = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_TIMED_SHOP_BONUS);
         bought.PushU16(1);
         bought.PushU16(121);
