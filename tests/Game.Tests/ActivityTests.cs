@@ -15,9 +15,12 @@ public class ActivityTests : IDisposable
         m_Scene = scene;
     }
 
+    // The game closes its end first, as a logout does, so that the server's going away raises no disconnect notice.
     public void Dispose()
     {
-        if (m_Server != null) m_Server.Dispose();
+        if (m_Server == null) return;
+        MGUtility.CloseConnected();
+        m_Server.Dispose();
     }
 
     // The scene's home screen (every table loaded as the run loads them) with the role of the role data, a level 1
