@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -51,44 +50,14 @@ public class GrowthTests
         return reply;
     }
 
-    static string Data(string name)
-    {
-        return File.ReadAllText(Path.Combine(Root(), "data", "Android", name));
-    }
-
-    static bool s_bTablesLoaded;
-
-    // The role-data reply of replies.txt through the dispatcher (CAccountData.Deserialize), after the
-    // tables of data/Android that the boot loads; then the city's reply opens the home screen.
+    // The scene's home screen (every table of data/Android loaded as the run loads them), then the role-data
+    // reply of replies.txt again through the dispatcher (CAccountData.Deserialize), which sets the role's
+    // values afresh; then the city's reply opens the home screen.
     void OpenHome()
     {
+        m_Scene.Home();
         // no connection: the replies come in through the client's local-message hook
         MGUtility.CloseConnected();
-        // the icon atlases come from a downloaded bundle at boot; here the manager is new and empty
-        if (IConManager.Instance == null) new UnityEngine.GameObject("IConManager").AddComponent<IConManager>();
-        if (!s_bTablesLoaded)
-        {
-            s_bTablesLoaded = true;
-            Language.DoSwitch(LanguageCode.EN, Data("HintEN.txt"));
-            GameConfig config = Single<GameConfig>.Instance;
-            config.LoadHeroInfo(Data("Hero.txt"));
-            config.LoadCharacterJobInfo(Data("CharacterJob.xml"));
-            config.LoadFashionInfo(Data("Fashion.txt"));
-            config.LoadLevelLock(Data("LevelLock.xml"));
-            Single<GuideManager>.Instance.LoadGuideInfo(Data("Guide.xml"));
-            Single<CSkillManager>.Instance.LoadConfig2(Data("Skill.xml"));
-            config.LoadItemInfo(Data("Item.txt"));
-            config.LoadMagicArrayInfo(Data("Magic.txt"));
-            config.LoadMagicArraySkillInfo(Data("MagicContainer.txt"));
-            Single<CBloodConfig>.Instance.LoadCBloodConfig(Data("Blood.txt"));
-            // the artifact loaders are internal to the game assembly: called as VersionManager calls them
-            foreach (string[] load in new string[][] { new[] { "LoadArtifact", "Artifact.txt" },
-                new[] { "LoadArtifactEnergy", "ArtifactEnergy.txt" }, new[] { "LoadArtifactForge", "ArtifactForge.txt" },
-                new[] { "LoadWingConfig", "Wing.txt" } })
-            {
-                typeof(GameConfig).GetMethod(load[0], BindingFlags.Instance | BindingFlags.NonPublic).Invoke(config, new object[] { Data(load[1]) });
-            }
-        }
         Reply(ReplyOf("MSG_CBMD_REQ_SELECTROLE"));
         // the city is art that is not here: the home screen opens as the city's reply opens it
         Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
