@@ -102,8 +102,8 @@ public class HomeTests
         m_Scene.m_Player.Do("click UI_RoleWindow/close");
     }
 
-    // The gold button's buy-count prompt shows the first price; buying sends the buy type and the reply's counts, gems
-    // and gold reach home and the prompt's next price, which the gems left cannot pay: the code refuses with its hint.
+    // The gold button's buy-count prompt shows the first price; buying sends the buy type and the server's reply (its
+    // counts, gems and gold) reaches home and the prompt's next price, which the gems left cannot pay: the code refuses with its hint.
     [Fact]
     public void TopupBuysGoldThenRefusesWhenGemsAreShort()
     {
@@ -111,7 +111,7 @@ public class HomeTests
         m_Scene.m_Player.Do("click UI_Home/AddgoldButton");
         Assert.Equal("Spend 10 gems for 2000 gold?", TopupWindow.Instance.lblValue.text);
         m_Scene.m_Player.Do("click UI_TopupWindow/root/btnOk");
-        Reply("MSG_CBM_REQ_BUYCOUNTS/1");
+        m_Scene.m_Player.Wait(0.5f);
         Assert.Equal("52150", HomeWindow.Instance.goldLabel.text);
         Assert.Equal("990", HomeWindow.Instance.gemLabel.text);
         Assert.Equal("Left today: 1/2", TopupWindow.Instance.lblCount.text);
@@ -123,7 +123,7 @@ public class HomeTests
     }
 
     // The stamina window lists the buy row and the potions 121-123 with the counts owned; using a potion and buying
-    // stamina send their requests, and the replies change the stamina that home shows and the rows' counts.
+    // stamina send their requests to the server, and its replies change the stamina that home shows and the rows' counts.
     [Fact]
     public void StaminaUsesAPotionAndBuysStamina()
     {
@@ -134,12 +134,12 @@ public class HomeTests
         Assert.Equal("2", text(row + "1/lb_RemainNum"));
         Assert.Equal("0", text(row + "2/lb_RemainNum"));
         m_Scene.m_Player.Do("click " + row + "1/btn");
-        Reply("MSG_C2SV_REQ_USE_ITEM");
+        m_Scene.m_Player.Wait(0.5f);
         Assert.Equal("1", text(row + "1/lb_RemainNum"));
         Assert.Equal("80/100", HomeWindow.Instance.strengthLabel.text);
 
         m_Scene.m_Player.Do("click " + row + "0/btn");
-        Reply("MSG_CBM_REQ_BUYCOUNTS/2");
+        m_Scene.m_Player.Wait(0.5f);
         Assert.Equal("200/100", HomeWindow.Instance.strengthLabel.text);
         Assert.Equal("1/2", text(row + "0/lb_RemainNum"));
         m_Scene.m_Player.Do("click UI_Energy/MapViewRoot/UIStretch/btn_Close");
@@ -172,7 +172,7 @@ public class HomeTests
         m_Scene.m_Player.Do("click UI_PlayerInfo/m_rootPlayerInfo/btn_nickButton");
         Assert.Equal("Arena Fighter", NickNameWindow.Instance.lb_titleName.text);
         m_Scene.m_Player.Do("click UI_NickNameWindow/useButton");
-        Reply("MSG_CBM_REQ_CHANGE_TITLE");
+        m_Scene.m_Player.Wait(0.5f);
         Assert.Equal(1, CAccountData.Instance.m_usCurTitleID);
         Assert.Equal("Take off", NickNameWindow.Instance.useButton.GetComponentInChildren<UILabel>().text);
         m_Scene.m_Player.Do("click UI_NickNameWindow/ReturnButton");

@@ -123,13 +123,17 @@ public class PveTests : IDisposable
         CAccountData.Instance.m_usRoleID = 200;
     }
 
-    /// <summary>The start request that the window sends, answered with the mode's enter reply.</summary>
-    void Start(string button, eCampaignType type, ushort usSceneID, eServerPrivate enterReply)
+    /// <summary>
+    /// The start request that the window sends, answered with the mode's enter reply (whose loading then takes the
+    /// windows away); a window that closes on its start is closed by then.
+    /// </summary>
+    void Start(string button, eCampaignType type, ushort usSceneID, eServerPrivate enterReply, GameObject closes = null)
     {
         using (ModeServer server = new ModeServer(m_Scene.m_Player))
         {
             m_Scene.m_Player.Do("click " + button);
             CMsg start = server.Next();
+            Assert.False(closes != null && closes.activeSelf);
             Assert.Equal((ushort)eServerPrivate.MSG_C2SV_REQ_START_CAMPAIGN, start.GetMsgType());
             Assert.Equal((byte)type, start.GetMsgExtra());
             Assert.Equal(usSceneID, start.PopU16());
@@ -260,8 +264,7 @@ public class PveTests : IDisposable
         Assert.Contains(Language.Get("1660"), Popups());
 
         CAccountData.Instance.m_EctypeCountMap[15801] = 0;
-        Start("UI_SkyCityWindow/CommonEctypeInfo/UIStretchX/btn_Start", eCampaignType.eCT_SKYCITY, 15801, eServerPrivate.MSG_MBC_ACK_ENTER_STORMEYE);
-        Assert.False(SkyCityWindow.Instance.gameObject.activeSelf);
+        Start("UI_SkyCityWindow/CommonEctypeInfo/UIStretchX/btn_Start", eCampaignType.eCT_SKYCITY, 15801, eServerPrivate.MSG_MBC_ACK_ENTER_STORMEYE, SkyCityWindow.Instance.gameObject);
     }
 
     // The fallen nest shows its difficulties, plays and rewards from FallenNestInfo.xml; a difficulty
@@ -275,15 +278,15 @@ public class PveTests : IDisposable
         CAccountData.Instance.m_ucLevel = 1;
         CAccountData.Instance.m_usActivityValue = 60;
         CAccountData.Instance.m_EctypeCountMap[11500] = 1;
+        // The window shows its panels 0.3 s after it opens (RefreshAni).
         Single<CUIManager>.Instance.UIState = eUIState.eUI_FallenNestInfo;
-        m_Scene.m_Player.Wait(0.1f);
+        m_Scene.m_Player.Wait(0.5f);
         Assert.Equal("[9DFF00]2[9DFF00]/3", Label("UI_FallenNestInfoWindow/ScenePayerCountLabel").text);
         Assert.Equal("Money1", FallenNestInfoWindow.Instance.AwardIconPrefabArray[1].AwardIconSprite.spriteName);
         m_Scene.m_Player.Do("click UI_FallenNestInfoWindow/ViewPanel/gird/1");
         Assert.Equal("800", Label("UI_FallenNestInfoWindow/SceneCombatValLabel").text);
 
-        Start("UI_FallenNestInfoWindow/StartGameButton", eCampaignType.eCT_FALLENNEST, 11501, eServerPrivate.MSG_MBC_ACK_ENTER_FALLENNEST);
-        Assert.False(FallenNestInfoWindow.Instance.gameObject.activeSelf);
+        Start("UI_FallenNestInfoWindow/StartGameButton", eCampaignType.eCT_FALLENNEST, 11501, eServerPrivate.MSG_MBC_ACK_ENTER_FALLENNEST, FallenNestInfoWindow.Instance.gameObject);
     }
 
     // The gold nation shows its difficulties, plays and rewards from GuardInfo.xml; with no plays left
@@ -352,8 +355,7 @@ public class PveTests : IDisposable
         CAccountData.Instance.m_EctypeCountMap[13102] = 0;
         Single<CUIManager>.Instance.UIState = eUIState.eUI_BossTower;
         m_Scene.m_Player.Wait(0.1f);
-        Start("UI_BossTowerWindow/BattleButton", eCampaignType.eCT_BOSSTOWER, 13102, eServerPrivate.MSG_SV2C_ACK_ENTER_BOSSTOWER);
-        Assert.False(BossTowerWindow.Instance.gameObject.activeSelf);
+        Start("UI_BossTowerWindow/BattleButton", eCampaignType.eCT_BOSSTOWER, 13102, eServerPrivate.MSG_SV2C_ACK_ENTER_BOSSTOWER, BossTowerWindow.Instance.gameObject);
 
         // Floor 1 cleared up to its boss: opening the tower asks for the next floor, whose reply moves the
         // account and the window to floor 2.
@@ -442,8 +444,7 @@ public class PveTests : IDisposable
         m_Scene.m_Player.Do("click UI_DarkPortalWindow/PortalInfoGameObject/SceneViewCloseButton");
         m_Scene.m_Player.Do("click UI_DarkPortalWindow/DarkPortalArray/0");
         m_Scene.m_Player.Wait(0.5f);
-        Start("UI_DarkPortalWindow/PortalInfoGameObject/StartGameButton", eCampaignType.eCT_DEVIL, 11201, eServerPrivate.MSG_SV2C_ACK_ENTER_DARKDOOR);
-        Assert.False(DarkPortalWindow.Instance.gameObject.activeSelf);
+        Start("UI_DarkPortalWindow/PortalInfoGameObject/StartGameButton", eCampaignType.eCT_DEVIL, 11201, eServerPrivate.MSG_SV2C_ACK_ENTER_DARKDOOR, DarkPortalWindow.Instance.gameObject);
     }
 
     // Pet mining lays out its sites from FamInfo.txt and asks the server for the account's mines on
