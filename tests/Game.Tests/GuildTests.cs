@@ -218,7 +218,7 @@ public class GuildTests
         Close();
     }
 
-    // The members tab shows the server's page; dismissing a plain member is refused; appointing
+    // The members tab shows the server's page; demoting a plain member is greyed out; appointing
     // him manager, once the server agrees, gives his row the new post and counts the manager.
     [Fact]
     public void FounderAppointsAMemberManager()
@@ -241,8 +241,8 @@ public class GuildTests
             Assert.Contains("TemplateGuildMember(Clone)/Name: \"Bran\"", m_Scene.m_Player.Screen());
 
             Do("click UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Members(Clone)/ScrollView/Stretch/Grid/TemplateGuildMember(Clone)/BtnSelect");
-            Do("click UI_GuildWindow/Operation(Clone)/Stretch/function/btn_remove");
-            Assert.True(Popped(Language.Get("2181")));
+            // The founder's remove (demote) is greyed out for a plain member: the button takes no touch.
+            Assert.EndsWith("is not active", m_Scene.m_Player.Do("click UI_GuildWindow/Operation(Clone)/Stretch/function/btn_remove"));
             Do("click UI_GuildWindow/Operation(Clone)/Stretch/function/btn_allot");
             CMsg request = Next(server, eServerPrivate.MSG_CBM_REQ_EDIT_MEMBER);
             Assert.Equal((byte)OperationType.Allot, request.GetMsgExtra());

@@ -95,10 +95,22 @@ public class PetTests : IDisposable
         m_Scene.m_Player.Wait(0.2f);
     }
 
+    // The servers' stand-in answers the request just sent (replies.txt); its reply ends the wait.
+    void Answered()
+    {
+        m_Scene.m_Player.Wait(0.1f);
+        for (int i = 0; i < 100 && GameMain.Instance.loadData.activeSelf; i++)
+        {
+            m_Scene.m_Player.Wait(Player.FrameTime);
+        }
+        m_Scene.m_Player.Wait(0.1f);
+    }
+
     // The tables that the pet windows read, the role data reply (the Fox owned, soul stones, pills
     // and talent fruit in the bag), the home screen, and the pet window opened from its home button.
     void OpenPets()
     {
+        m_Scene.Home();
         GameConfig config = Single<GameConfig>.Instance;
         Language.DoSwitch(LanguageCode.EN, Data("HintEN.txt"));
         config.m_CItemDic.Clear();
@@ -158,7 +170,7 @@ public class PetTests : IDisposable
         m_Scene.m_Player.Do("click UI_PetWindow/m_rootAttribute/m_btnActive");
         Assert.True(GameMain.Instance.loadData.activeSelf);
 
-        Reply("MSG_C2SV_REQ_ADD_PET");
+        Answered();
 
         Assert.False(GameMain.Instance.loadData.activeSelf);
         Assert.True(Single<CAccountData>.Instance.m_PetDataDic.ContainsKey(3011));
@@ -182,7 +194,7 @@ public class PetTests : IDisposable
         m_Scene.m_Player.Do("click PetLvUp/m_gridPet/m_petLvItem(Clone)/OnclickObj");
         m_Scene.m_Player.Do("press PetLvUp/m_gridCL/m_cailiaoObj0 0.5");
         Assert.True(GameMain.Instance.loadData.activeSelf);
-        Reply("MSG_BM_REQ_USE_PETPILL");
+        Answered();
         CPetData fox = Single<CAccountData>.Instance.GetPetData(3001);
         Assert.Equal(2, fox.btLevel);
         Assert.Equal(9, Single<CAccountData>.Instance.GetItemCount(3201));
@@ -190,7 +202,7 @@ public class PetTests : IDisposable
         m_Scene.m_Player.Do("click PetLvUp/m_closeBtn");
 
         m_Scene.m_Player.Do("click UI_PetWindow/m_rootAptitude/m_btnDevelop");
-        Reply("MSG_CBM_REQ_PET_TALENT_UP");
+        Answered();
         Assert.Equal(30000u, Single<CAccountData>.Instance.m_CoinArray[0]);
         Assert.Equal(0, Single<CAccountData>.Instance.GetItemCount(3401));
         Assert.Contains("150/150", m_Scene.m_Player.Screen());
@@ -199,7 +211,7 @@ public class PetTests : IDisposable
         Assert.False(GameMain.Instance.loadData.activeSelf);
 
         m_Scene.m_Player.Do("click UI_PetWindow/m_rootAptitude/m_btnPromote");
-        Reply("MSG_CBM_REQ_PET_PROMOTE");
+        Answered();
         Assert.Equal(2, Single<CAccountData>.Instance.GetPetData(3001).btQuality);
         Assert.Contains("150/300", m_Scene.m_Player.Screen());
     }
@@ -215,7 +227,7 @@ public class PetTests : IDisposable
         m_Scene.m_Player.Do("click UI_PetWindow/m_rootSubSkill/m_rootBook/m_gridBook/m_preBookItem(Clone)/m_btnUse");
         Assert.Equal(3301, PetSkillRoot.Instance.m_SelectBook.uiID);
         m_Scene.m_Player.Do("click UI_PetWindow/m_rootSkill/m_rootBook/m_btnLearn");
-        Reply("MSG_CBM_REQ_CHANGE_PET_PASSIVE_SKILL");
+        Answered();
         Assert.Equal(5102, Single<CAccountData>.Instance.GetPetData(3001).usSkillArray[3]);
         Assert.Equal(1, Single<CAccountData>.Instance.GetItemCount(3301));
         Assert.Equal("skill_5102", PetSkillRoot.Instance.m_PetSkillList[1].m_spIcon.spriteName);
@@ -239,7 +251,7 @@ public class PetTests : IDisposable
         Assert.Equal("1/1", PetSkillSub.Instance.m_lbLockCount.text);
         m_Scene.m_Player.Do("click UI_PetWindow/m_rootSubSkill/m_rootPassive/m_btnLock");
         Assert.True(GameMain.Instance.loadData.activeSelf);
-        Reply("MSG_CBM_REQ_LOCK_PET_PASSIVE_SKILL");
+        Answered();
         Assert.Equal(4u, Single<CAccountData>.Instance.GetPetData(3001).uiState);
         Assert.Equal(new byte[] { 2 }, PetSkillRoot.Instance.m_LockIDList.ToArray());
         Assert.True(PetSkillRoot.Instance.m_PetSkillList[0].m_goLock.activeSelf);
@@ -256,7 +268,7 @@ public class PetTests : IDisposable
         Assert.Equal("black", PetGoBattle.Instance.m_PetGoObj[0].GetComponent<PetCailiaoItem>().m_icon.spriteName);
         m_Scene.m_Player.Do("click PetGoBattle/m_gridPet/m_petLvItem(Clone)/OnclickObj");
         Assert.True(GameMain.Instance.loadData.activeSelf);
-        Reply("MSG_C2SV_REQ_CHANGE_PET");
+        Answered();
         Assert.Equal(new ushort[] { 3002 }, Single<CAccountData>.Instance.currentPetID.ToArray());
         Assert.Equal("pet_3001", PetGoBattle.Instance.m_PetGoObj[0].GetComponent<PetCailiaoItem>().m_icon.spriteName);
         Assert.Equal("black", PetGoBattle.Instance.m_PetGoObj[1].GetComponent<PetCailiaoItem>().m_icon.spriteName);

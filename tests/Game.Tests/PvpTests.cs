@@ -43,34 +43,25 @@ public class PvpTests
         }
     }
 
-    // The ranking window asks for the level board when it opens; the rows of the reply fill its
-    // level grid in order, the first three places with their medal.
+    // The ranking window asks for the level board when it opens; the rows of the stand-in's reply
+    // (replies.txt) fill its level grid in order, the first three places with their medal.
     [Fact]
     public void RankingWindowFillsLevelBoardFromReply()
     {
+        m_Scene.Home();
         GameObject icons = IconManager();
         Single<CUIManager>.Instance.UIState = eUIState.eUI_Ranking;
-        m_Scene.m_Player.Wait(0.1f);
-        CMsgPacket msg = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_RANKLIST);
-        msg.SetMsgExtra(3);
-        msg.PushU32(4); msg.PushU32(0); msg.PushU16(4);
-        string[] names = { "Brutus", "Selene", "Orrin", "Maeve" };
-        for (int i = 0; i < names.Length; i++)
-        {
-            msg.PushU32((uint)(2001 + i)); msg.PushU16(100); msg.PushU8((byte)(45 - i)); msg.PushUtf8String(names[i]); msg.PushU32(9000);
-        }
-        Reply(msg);
-        m_Scene.m_Player.Wait(1f);
+        m_Scene.m_Player.Wait(1.5f);
 
         RankingWindow window = RankingWindow.Instance;
-        Assert.Equal(4, window.levelItemList.Count);
+        Assert.Equal(3, window.levelItemList.Count);
         RankingItem first = window.levelItemList[0].GetComponent<RankingItem>();
         Assert.Equal("Brutus", first.playerNameLable.text);
         Assert.Equal("paihang_1", first.rankingIconSprite.spriteName);
-        RankingItem fourth = window.levelItemList[3].GetComponent<RankingItem>();
-        Assert.Equal("42", fourth.tmpLabel.text);
-        Assert.Equal("4", fourth.rankLable.text);
-        Assert.Equal(2004u, fourth.uiCharID);
+        RankingItem third = window.levelItemList[2].GetComponent<RankingItem>();
+        Assert.Equal("1", third.tmpLabel.text);
+        Assert.Equal("paihang_3", third.rankingIconSprite.spriteName);
+        Assert.Equal(1002u, third.uiCharID);
         window.gameObject.SetActive(false);
         if (icons != null) Object.DestroyImmediate(icons);
     }
@@ -81,6 +72,9 @@ public class PvpTests
     [Fact]
     public void ArenaEnterListsOpponentsAndChallengeWaitsForCooldown()
     {
+        // The replies are this test's own (the stand-in's challenge reply would load its arena scene).
+        using TestServer server = new TestServer();
+        server.Connect();
         GameObject icons = IconManager();
         Single<GameConfig>.Instance.ArenaRewardDic[999] = new SArenaReward { usLimitStart = 101, usLimitEnd = 999, usArenaPoints = 50, usGem = 5 };
         Single<GameConfig>.Instance.m_CAbattoirInfoData.LevelLock = 30;
@@ -147,7 +141,7 @@ public class PvpTests
         if (icons != null) Object.DestroyImmediate(icons);
     }
 
-    // The abattoir asks for its rank list when it opens; the reply's rows fill the list and its
+    // The abattoir asks for its rank list when it opens; the stand-in's reply's rows fill the list and its
     // own place and score; a match outside the opening hours is refused.
     [Fact]
     public void AbattoirRankListFromReplyAndMatchRefusedWhenClosed()
@@ -171,21 +165,15 @@ public class PvpTests
         hub._athObj.gameObject.SetActive(false);
         hub._pvpObj.gameObject.SetActive(false);
         m_Scene.m_Player.Do("click UI_AthleticsWindow/_pvpBtn");
-        CMsgPacket msg = new CMsgPacket(eServerPrivate.MSG_RMBC_ACK_PVP_RANKLIST);
-        msg.SetMsgExtra(9);
-        msg.PushI32(1); msg.PushU32(250); msg.PushU32(1); msg.PushU16(2);
-        msg.PushU32(2001); msg.PushU16(100); msg.PushU8(45); msg.PushUtf8String("Brutus"); msg.PushU32(98000); msg.PushU32(320);
-        msg.PushU32(2002); msg.PushU16(200); msg.PushU8(38); msg.PushUtf8String("Selene"); msg.PushU32(76000); msg.PushU32(250);
-        Reply(msg);
-        m_Scene.m_Player.Wait(0.2f);
+        m_Scene.m_Player.Wait(0.5f);
 
         AbattoirWindow window = AbattoirWindow.Instance;
         AbattoirItem[] rows = window._grid.GetComponentsInChildren<AbattoirItem>(true);
-        Assert.Equal(2, rows.Length);
+        Assert.Equal(3, rows.Length);
         Assert.Equal("Selene", rows[1]._name.text);
         Assert.Equal("2", rows[1]._rank.text);
-        Assert.Equal("2", window._myRankLabel.text);
-        Assert.Equal("250", window._myScore.text);
+        Assert.Equal("3", window._myRankLabel.text);
+        Assert.Equal("40", window._myScore.text);
 
         m_Scene.m_Player.Do("click UI_AthleticsWindow/_pvpObj/_statrFightBtn");
         Assert.False(window._findPlayer.activeSelf);
@@ -195,49 +183,27 @@ public class PvpTests
     }
 
     // The limited lottery fills its score ranking (ranking extra 4) and its rank rewards and point
-    // chests from the settings reply; a chest with more points than the player has is refused.
+    // chests from the stand-in's replies (replies.txt); a chest with more points than the player has is refused.
     [Fact]
     public void LimitLotteryShowsRankingAndChestsAndRefusesChestWithoutPoints()
     {
+        m_Scene.Home();
         GameObject icons = IconManager();
+        Single<CAccountData>.Instance.m_LimitLotteryInfo = null;
         Single<CUIManager>.Instance.UIState = eUIState.eUI_LimitLottery;
-        m_Scene.m_Player.Wait(0.1f);
-        CMsgPacket rank = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_RANKLIST);
-        rank.SetMsgExtra(4);
-        rank.PushU32(3); rank.PushU32(1); rank.PushU16(1);
-        rank.PushU32(1); rank.PushU32(2001); rank.PushUtf8String("Brutus");
-        for (int i = 0; i < 5; i++) rank.PushU16(0);
-        for (int i = 0; i < 8; i++)
-        {
-            rank.PushU16(0); rank.PushU8(0); rank.PushU8(0); rank.PushU8(0); rank.PushU8(0); rank.PushU32(0);
-            rank.PushU16(0); rank.PushU16(0); rank.PushU16(0); rank.PushU16(0); rank.PushU16(0);
-        }
-        rank.PushU32(880);
-        Reply(rank);
-        CMsgPacket info = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_TIMED_LOTTERY_INFO);
-        info.PushU16(1); info.PushU32(1767225600); info.PushU8(7); info.PushU16(0); info.PushU32(100); info.PushU32(900);
-        info.PushU8(1); info.PushU8(2); info.PushFloat(1f); info.PushU16(0);
-        info.PushU8(1);
-        info.PushU8(1); info.PushU16(1); info.PushU16(3); info.PushU32(50000); info.PushU32(500); info.PushU16(0);
-        info.PushU8(2);
-        info.PushU8(1); info.PushU32(50); info.PushU32(5000); info.PushU32(10); info.PushU16(0);
-        info.PushU8(2); info.PushU32(150); info.PushU32(10000); info.PushU32(30); info.PushU16(0);
-        info.PushU32(20);
-        info.PushU16(0);
-        Reply(info);
-        m_Scene.m_Player.Wait(0.2f);
-
+        m_Scene.m_Player.Wait(0.5f);
         LimitLotteryWindow window = LimitLotteryWindow.Instance;
         Assert.Equal(20u, Single<CAccountData>.Instance.m_uiLotteryPoint);
         Assert.Equal(100u, Single<CAccountData>.Instance.m_LimitLotteryInfo.uiOnePrice);
         Assert.Equal("Brutus", window.m_RankList[0].transform.Find("lb_Name").GetComponent<UILabel>().text);
-        Assert.Equal("1-3", window.m_RankReward[0].GetComponent<LimitLotteryAwardItem>().m_lbRank.text);
-        Assert.Equal(2, window.m_BoxList.Count);
+        Assert.Equal("2-10", window.m_RankReward[1].GetComponent<LimitLotteryAwardItem>().m_lbRank.text);
+        Assert.Equal(3, window.m_BoxList.Count);
         Assert.Equal("50", window.m_BoxList[0].transform.Find("lb_Score").GetComponent<UILabel>().text);
 
         UICamera.Click(window.m_BoxList[0]);
         m_Scene.m_Player.Wait(0.1f);
-        UILabel[] shown = MessageWindow.Instance.GetComponentsInChildren<UILabel>();
+        // The message may wait behind a dialog that an earlier window left.
+        UILabel[] shown = MessageWindow.Instance.GetComponentsInChildren<UILabel>(true);
         Assert.Contains(shown, label => label.text == Language.Get("20139"));
         m_Scene.m_Player.Do("click UI_LimitLotteryWindow/btn_Cloth");
         if (icons != null) Object.DestroyImmediate(icons);
