@@ -213,7 +213,7 @@ public class ActivityTests : IDisposable
         Assert.Equal("0/1", m_Scene.m_Player.Find(grid + "10002/sp_Process/lb_Process").GetComponent<UILabel>().text);
 
         m_Scene.m_Player.Do("click " + grid + "10002/btn_Get");
-        Assert.Contains(MessageWindow.Instance.tsParent.GetComponentsInChildren<UILabel>(true), l => l.text == "You are not in a guild yet.");
+        Assert.True(GameScene.Popped("You are not in a guild yet."));
 
         uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
         m_Scene.m_Player.Do("click " + grid + "1/btn_Get");
@@ -478,7 +478,7 @@ public class ActivityTests : IDisposable
 
         m_Scene.m_Player.Do("click " + grid + "2/btn_Buy");
         Assert.False(GameMain.Instance.loadData.activeSelf);
-        Assert.Contains(MessageWindow.Instance.tsParent.GetComponentsInChildren<UILabel>(true), l => l.text == "Not enough gems.");
+        Assert.True(GameScene.Popped("Not enough gems."));
 
         m_Scene.m_Player.Do("click " + grid + "1/btn_Buy");
         Assert.True(GameMain.Instance.loadData.activeSelf);

@@ -92,6 +92,16 @@ public class GameScene : IDisposable
         return m_Player.Do(line);
     }
 
+    /// <summary>Whether the message window holds the popup text, shown or queued behind others.</summary>
+    public static bool Popped(string text)
+    {
+        foreach (UILabel label in MessageWindow.Instance.tsParent.GetComponentsInChildren<UILabel>(true))
+        {
+            if (label.text == text) return true;
+        }
+        return false;
+    }
+
     public void Dispose()
     {
         m_Server.Kill();

@@ -13,15 +13,6 @@ public class GuildTests
         m_Scene = scene;
     }
 
-    static bool Popped(string text)
-    {
-        foreach (UILabel label in MessageWindow.Instance.tsParent.GetComponentsInChildren<UILabel>(true))
-        {
-            if (label.text == text) return true;
-        }
-        return false;
-    }
-
     /// <summary>A guild as CMsgFactory.ReadGuildInfo reads it: one member, no war.</summary>
     static void PushGuild(CMsgPacket msg, uint guildID, string name, byte level, string notice)
     {
@@ -134,7 +125,7 @@ public class GuildTests
             Do("type " + create + "InputGuildName Starfall");
             account.m_CoinArray[0] = 100;
             Do("click " + create + "BtnCreate");
-            Assert.True(Popped(Language.Get("2104")));
+            Assert.True(GameScene.Popped(Language.Get("2104")));
 
             account.m_CoinArray[0] = 50000;
             Do("click " + create + "BtnCreate");
@@ -172,7 +163,7 @@ public class GuildTests
             Home();
             Do("click UI_Home/ButtonRoot/icon_juntuan");
             Do("click " + MAIN + "ChangeNotice");
-            Assert.True(Popped(Language.Get("10901")));
+            Assert.True(GameScene.Popped(Language.Get("10901")));
 
             Do("click UI_GuildWindow/MyGuildWindow(Clone)/ScrollView/Stretch/Grid/Leave/Btn");
             Do("click UI_MessageWindow/OkButton");
@@ -313,7 +304,7 @@ public class GuildTests
             Assert.True(screen.Contains("Skill/MainWidget/lbLevel: \"" + string.Format(Language.Get("10861"), 0, 1) + "\""), screen);
             account.m_CoinArray[3] = 100;
             Do("click " + skill + "btnLevelUp");
-            Assert.True(Popped(Language.Get("2160")));
+            Assert.True(GameScene.Popped(Language.Get("2160")));
 
             account.m_CoinArray[3] = 500;
             Do("click " + skill + "btnLevelUp");

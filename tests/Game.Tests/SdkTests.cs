@@ -22,16 +22,6 @@ public class SdkTests
         m_Scene.m_Player.Do("send SDKMgr InitSDKType " + sdkType);
     }
 
-    /// <summary>Whether the message window holds the popup text, shown or queued behind others.</summary>
-    static bool Popped(string text)
-    {
-        foreach (UILabel label in MessageWindow.Instance.tsParent.GetComponentsInChildren<UILabel>(true))
-        {
-            if (label.text == text) return true;
-        }
-        return false;
-    }
-
     void NoSdk()
     {
         GameMain.GetSDKManager().m_eSDKType = ESDKType.ESDK_None;
@@ -53,7 +43,7 @@ public class SdkTests
             {
                 LoginWithSdk(server, "1");
                 m_Scene.m_Player.Do("send SDKCallback OnLoginCallback {\"IsChange\":\"N\",\"ChannelCode\":\"qq\",\"UserId\":\"\",\"Token\":\"t1\"}");
-                Assert.True(Popped(Language.Get("10844")));
+                Assert.True(GameScene.Popped(Language.Get("10844")));
 
                 m_Scene.m_Player.Do("send SDKCallback OnLoginCallback {\"IsChange\":\"N\",\"ChannelCode\":\"qq\",\"UserId\":\"tester\",\"Token\":\"t1\"}");
                 CMsg request = server.Read(m_Scene.m_Player);
@@ -113,7 +103,7 @@ public class SdkTests
             {
                 LoginWithSdk(server, "4");
                 m_Scene.m_Player.Do("send SDKCallback OnLoginCallback {\"ChannelCode\":\"pp\",\"Token\":\"s1\"}");
-                Assert.True(Popped(Language.Get("VALID_ERROR")));
+                Assert.True(GameScene.Popped(Language.Get("VALID_ERROR")));
                 Assert.False(LoginWindow.Instance.bSendLogin);
             }
         }

@@ -11,16 +11,6 @@ public class SocialTests
         m_Scene = scene;
     }
 
-    /// <summary>Whether the message window holds the popup text, shown or queued behind others.</summary>
-    static bool Popped(string text)
-    {
-        foreach (UILabel label in MessageWindow.Instance.tsParent.GetComponentsInChildren<UILabel>(true))
-        {
-            if (label.text == text) return true;
-        }
-        return false;
-    }
-
     // Chat opens on the world channel; an empty message is refused; a message goes out with its
     // shielded words masked, and the channel's countdown (ChatChannelCountDown.txt) holds the next
     // one back; the server's broadcast comes back as a row with the sender's name and text.
@@ -35,7 +25,7 @@ public class SocialTests
             m_Scene.m_Player.Wait(0.1f);
             string input = "UI_ChatWindow/m_objChatWindow/InputItem(Clone)/";
             m_Scene.m_Player.Do("click " + input + "btn_Send");
-            Assert.True(Popped(Language.Get("1140")));
+            Assert.True(GameScene.Popped(Language.Get("1140")));
 
             m_Scene.m_Player.Do("type " + input + "UIInput hi admin");
             m_Scene.m_Player.Do("click " + input + "btn_Send");
@@ -93,7 +83,7 @@ public class SocialTests
         m_Scene.m_Player.Do("click UI_FriendWindow/functionRoot/btnHeard");
         m_Scene.m_Player.Wait(0.5f);
         m_Scene.m_Player.Do("click UI_FriendWindow/btn_allHeart");
-        Assert.True(Popped(Language.Get("20189")));
+        Assert.True(GameScene.Popped(Language.Get("20189")));
         m_Scene.m_Player.Do("click " + row + "/btn_Heart");
         m_Scene.m_Player.Wait(0.5f);
         screen = m_Scene.m_Player.Screen();
