@@ -60,7 +60,16 @@ public class GameScene : IDisposable
     /// </summary>
     public void Home()
     {
-        if (HomeWindow.Instance != null && GameMain.Instance.IsConnected && GameGlobal.ServerIP == m_strServerIP) return;
+        // a loaded machine once lost a login here (no role window came within the waits): one more then
+        for (int i = 0; i < 2 && !(HomeWindow.Instance != null && GameMain.Instance.IsConnected && GameGlobal.ServerIP == m_strServerIP); i++)
+        {
+            Login();
+        }
+        Assert.True(HomeWindow.Instance != null, m_Player.Screen());
+    }
+
+    void Login()
+    {
         GameGlobal.ServerIP = m_strServerIP;
         MGUtility.CloseConnected();
         Single<CUIManager>.Instance.DesortyPopupUI(eUIState.eUI_Home, true);
@@ -73,7 +82,6 @@ public class GameScene : IDisposable
         {
             Do(line);
         }
-        Assert.NotNull(HomeWindow.Instance);
     }
 
     /// <summary>
