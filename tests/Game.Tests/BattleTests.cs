@@ -67,19 +67,22 @@ public class CampaignTests
     // player/battle.txt in-process against the servers' stand-in, from the home screen: the battle
     // button walks the hero and opens the chapter map, whose points and stars come from MapInfo.xml
     // and the role's chapter stars; the elite stages refuse; a point shows its scene's values; its
-    // start sends GT2M_REQ_MAIN_TASK, whose reply loads the stage into the battle HUD; the hero is
+    // start sends GT2M_REQ_MAIN_TASK, whose reply loads the stage into the battle HUD; the fireball
+    // button kills the wolf, the finish reply opens the win window; the stage again: the hero is
     // revived once, then the fight is lost.
     [Fact]
-    public void BattleButtonOpensChapterMapAndStageIsFoughtAndLost()
+    public void BattleButtonOpensChapterMapAndStageIsWonThenLost()
     {
         m_Scene.Home();
         string build;
         string[] lines = File.ReadAllLines(Path.Combine(GameScene.Root(out build), "player", "battle.txt"));
         string screen = string.Empty;
+        int stars = 0;
         foreach (string line in lines[Array.FindIndex(lines, l => l.Contains("icon_zhanyi"))..])
         {
             if (line.StartsWith("quit")) break;
             screen += m_Scene.Do(line) + "\n";
+            if (WinWindow.Instance != null) stars = Array.FindAll(WinWindow.Instance.StarArray, s => s.activeSelf).Length;
         }
         string map = screen.Substring(screen.IndexOf("== UI_MapWindow"));
         Assert.Contains("ChapterName: \"Plains\"", map);
@@ -88,9 +91,22 @@ public class CampaignTests
         Assert.Contains("Earn every star of chapter 1 to open the elite stages.", screen);
         Assert.Contains("MapInfoGameObject/SceneCombatValLabel: \"300\"", screen);
         Assert.Contains("MapInfoGameObject/MapInfoStarIconSpriteArray1/DifficultyValLabel: \"Win within 3 minutes\"", screen);
+        // The fireball (SkillIcon1: the button's name gives slot 1, Skill.xml 20101) kills the wolf: the last wave
+        // is dead, C2SV_MISSION_COMPLETE goes out and its reply (OnFinishEctype) opens the win window with the
+        // reply's EXP, gold and item; its three stars are lit, the chapter's stars and the role's gold are the reply's.
+        string won = screen.Substring(screen.IndexOf("clicked UI_GameWindow/SkillIcon1"));
+        Assert.Contains("SkillIcon1: [skill_20101]", won);
+        Assert.Matches("playerHUDTextManager/HUDText: \"[0-9]+\"", won);
+        string win = won.Substring(won.IndexOf("== UI_WinWindow"));
+        Assert.Equal(3, stars);
+        Assert.Contains("AwardInfoBar/expLabel: \"60\"", win);
+        Assert.Contains("AwardIconArray0/AwardIconNameLabel: \"[ffffff]Small Stamina Potion\"", win);
+        Assert.Contains("goldBar/goldLabel: \"50100\"", win.Substring(win.IndexOf("clicked UI_WinWindow/ButtonNextObj")));
+        Assert.Contains("MapPointICon0/MapStarLevelArray2: [star0]", win);
+        Assert.Equal(7u, Single<CAccountData>.Instance.GetChapterStarFlag(0));
         // The wolf walks to the hero and bites (AI.xml, Skill.xml, DmgSttleFml.txt): the HUD counts the damage and
         // the HP falls until the stage is lost; OK goes back home.
-        string battle = screen.Substring(screen.IndexOf("== UI_GameWindow"));
+        string battle = win.Substring(win.IndexOf("== UI_GameWindow"));
         Assert.Matches("enimyHUDManager/HUDText: \"-[0-9]+\"", battle);
         Assert.Contains("GameTimeLabel: \"02:5", battle);
         // At 0 HP the die window offers a revive for the gems of Resurrected.xml; it is asked for
