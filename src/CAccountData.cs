@@ -754,8 +754,20 @@ public class CAccountData : IS2C
         Single<SceneManagerX>.Instance.StartLoadingCity(msg);
     }
 
+    /// <summary>
+    /// A star chest's reply (extra: the chapters' type, as the request): the chapter, its new flag with the
+    /// chest's opened bit (from eStarChestBitStart), then the chest's reward, added to the account.
+    /// </summary>
     public void UpdateChapter(CMsg Msg)
     {
+        byte btChapterIndex = Msg.PopU8();
+        uint uiFlag = Msg.PopU32();
+        SetStarAndChestStatus(btChapterIndex, uiFlag);
+        new CBonus(Msg, true);
+        if (ChapterWindow.Instance != null)
+        {
+            ChapterWindow.Instance.RefreshChests(btChapterIndex);
+        }
     }
 
     public bool IsEventFinished(EventFlag EventID)

@@ -68,8 +68,8 @@ public class CampaignTests
     // button walks the hero and opens the chapter map, whose points and stars come from MapInfo.xml
     // and the role's chapter stars; the elite stages refuse; a point shows its scene's values; its
     // start sends GT2M_REQ_MAIN_TASK, whose reply loads the stage into the battle HUD; the fireball
-    // button kills the wolf, the finish reply opens the win window; the stage again: the hero is
-    // revived once, then the fight is lost.
+    // button kills the wolf, the finish reply opens the win window; the chapter's chest is claimed and
+    // the point swept; the stage again: the hero is revived once, then the fight is lost.
     [Fact]
     public void BattleButtonOpensChapterMapAndStageIsWonThenLost()
     {
@@ -78,11 +78,14 @@ public class CampaignTests
         string[] lines = File.ReadAllLines(Path.Combine(GameScene.Root(out build), "player", "battle.txt"));
         string screen = string.Empty;
         int stars = 0;
+        int tickets = Single<CAccountData>.Instance.ItemCount(102);
+        bool refused = false;
         foreach (string line in lines[Array.FindIndex(lines, l => l.Contains("icon_zhanyi"))..])
         {
             if (line.StartsWith("quit")) break;
             screen += m_Scene.Do(line) + "\n";
             if (WinWindow.Instance != null) stars = Array.FindAll(WinWindow.Instance.StarArray, s => s.activeSelf).Length;
+            if (line.EndsWith("combatO")) refused = GameScene.Popped("Sweeping five times needs VIP 2 and level 20.");
         }
         string map = screen.Substring(screen.IndexOf("== UI_MapWindow"));
         Assert.Contains("ChapterName: \"Plains\"", map);
@@ -103,10 +106,25 @@ public class CampaignTests
         Assert.Contains("AwardIconArray0/AwardIconNameLabel: \"[ffffff]Small Stamina Potion\"", win);
         Assert.Contains("goldBar/goldLabel: \"50100\"", win.Substring(win.IndexOf("clicked UI_WinWindow/ButtonNextObj")));
         Assert.Contains("MapPointICon0/MapStarLevelArray2: [star0]", win);
-        Assert.Equal(7u, Single<CAccountData>.Instance.GetChapterStarFlag(0));
+        // The three stars open the chapter's first chest (MapInfo.xml 3=171): its award window shows item 171's
+        // goods, its claim (C2SV_REQ_GET_STARCHEST) comes back to UpdateChapter, which marks it opened and adds them.
+        string chest = win.Substring(win.IndexOf("clicked UI_MapWindow/dt_lj1"));
+        Assert.Contains("mapAwardTitleLabel: \"The chest of 3 stars (stars: 3/9)\"", chest);
+        Assert.Contains("TaskAwardItemArray0/AwardItemCount: \"500\"", chest);
+        string opened = chest.Substring(chest.IndexOf("clicked UI_TaskAwardWindow/BottomCloseButton"));
+        Assert.Contains("dt_lj1/ChestsIConSprite: [Ches1_a]", opened);
+        Assert.Equal(268435463u, Single<CAccountData>.Instance.GetChapterStarFlag(0));
+        // Five sweeps need VIP 2 and level 20 (refused); one sweep spends the ticket (item 102) and the sweeping
+        // window shows the reply's round: EXP, gold and the item.
+        Assert.True(refused);
+        string sweep = opened.Substring(opened.IndexOf("== UI_SweepingWindow"));
+        Assert.Contains("sweepTotal/lbl_exp: \"60\"", sweep);
+        Assert.Contains("sweepTotal/lbl_coin: \"50\"", sweep);
+        Assert.Contains("sweepTotal/awardList0/AwardIconSprite: [item_121]", sweep);
+        Assert.Equal(tickets - 1, Single<CAccountData>.Instance.ItemCount(102));
         // The wolf walks to the hero and bites (AI.xml, Skill.xml, DmgSttleFml.txt): the HUD counts the damage and
         // the HP falls until the stage is lost; OK goes back home.
-        string battle = win.Substring(win.IndexOf("== UI_GameWindow"));
+        string battle = sweep.Substring(sweep.IndexOf("== UI_GameWindow"));
         Assert.Matches("enimyHUDManager/HUDText: \"-[0-9]+\"", battle);
         Assert.Contains("GameTimeLabel: \"02:5", battle);
         // At 0 HP the die window offers a revive for the gems of Resurrected.xml; it is asked for
