@@ -94,12 +94,13 @@ public class CampaignTests
         Assert.Contains("Earn every star of chapter 1 to open the elite stages.", screen);
         Assert.Contains("MapInfoGameObject/SceneCombatValLabel: \"300\"", screen);
         Assert.Contains("MapInfoGameObject/MapInfoStarIconSpriteArray1/DifficultyValLabel: \"Win within 3 minutes\"", screen);
-        // The fireball (SkillIcon1: the button's name gives slot 1, Skill.xml 20101) kills the wolf: the last wave
+        // The fireball (SkillIcon1: the button's name gives slot 1, Skill.xml 20101) hits (a plain or a critical
+        // hit's number, as the role's attributes after other tests may give) and kills the wolf: the last wave
         // is dead, C2SV_MISSION_COMPLETE goes out and its reply (OnFinishEctype) opens the win window with the
         // reply's EXP, gold and item; its three stars are lit, the chapter's stars and the role's gold are the reply's.
         string won = screen.Substring(screen.IndexOf("clicked UI_GameWindow/SkillIcon1"));
         Assert.Contains("SkillIcon1: [skill_20101]", won);
-        Assert.Matches("playerHUDTextManager/HUDText: \"[0-9]+\"", won);
+        Assert.Matches("(player|crit)HUDTextManager/HUDText: \"[^-\"][^\"]*[0-9]\"", won);
         string win = won.Substring(won.IndexOf("== UI_WinWindow"));
         Assert.Equal(3, stars);
         Assert.Contains("AwardInfoBar/expLabel: \"60\"", win);
