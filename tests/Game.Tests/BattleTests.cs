@@ -67,19 +67,25 @@ public class CampaignTests
     // player/battle.txt in-process against the servers' stand-in, from the home screen: the battle
     // button walks the hero and opens the chapter map, whose points and stars come from MapInfo.xml
     // and the role's chapter stars; the elite stages refuse; a point shows its scene's values; its
-    // start sends GT2M_REQ_MAIN_TASK, whose reply loads the stage into the battle HUD; the hero is
-    // revived once, then the fight is lost.
+    // start sends GT2M_REQ_MAIN_TASK, whose reply loads the stage into the battle HUD; the fireball
+    // button kills the wolf, the finish reply opens the win window; the chapter's chest is claimed and
+    // the point swept; the stage again: the hero is revived once, then the fight is lost.
     [Fact]
-    public void BattleButtonOpensChapterMapAndStageIsFoughtAndLost()
+    public void BattleButtonOpensChapterMapAndStageIsWonThenLost()
     {
         m_Scene.Home();
         string build;
         string[] lines = File.ReadAllLines(Path.Combine(GameScene.Root(out build), "player", "battle.txt"));
         string screen = string.Empty;
+        int stars = 0;
+        int tickets = Single<CAccountData>.Instance.ItemCount(102);
+        bool refused = false;
         foreach (string line in lines[Array.FindIndex(lines, l => l.Contains("icon_zhanyi"))..])
         {
             if (line.StartsWith("quit")) break;
             screen += m_Scene.Do(line) + "\n";
+            if (WinWindow.Instance != null) stars = Array.FindAll(WinWindow.Instance.StarArray, s => s.activeSelf).Length;
+            if (line.EndsWith("combatO")) refused = GameScene.Popped("Sweeping five times needs VIP 2 and level 20.");
         }
         string map = screen.Substring(screen.IndexOf("== UI_MapWindow"));
         Assert.Contains("ChapterName: \"Plains\"", map);
@@ -88,9 +94,38 @@ public class CampaignTests
         Assert.Contains("Earn every star of chapter 1 to open the elite stages.", screen);
         Assert.Contains("MapInfoGameObject/SceneCombatValLabel: \"300\"", screen);
         Assert.Contains("MapInfoGameObject/MapInfoStarIconSpriteArray1/DifficultyValLabel: \"Win within 3 minutes\"", screen);
+        // The fireball (SkillIcon1: the button's name gives slot 1, Skill.xml 20101) hits (a plain or a critical
+        // hit's number, as the role's attributes after other tests may give) and kills the wolf: the last wave
+        // is dead, C2SV_MISSION_COMPLETE goes out and its reply (OnFinishEctype) opens the win window with the
+        // reply's EXP, gold and item; its three stars are lit, the chapter's stars and the role's gold are the reply's.
+        string won = screen.Substring(screen.IndexOf("clicked UI_GameWindow/SkillIcon1"));
+        Assert.Contains("SkillIcon1: [skill_20101]", won);
+        Assert.Matches("(player|crit)HUDTextManager/HUDText: \"[^-\"][^\"]*[0-9]\"", won);
+        string win = won.Substring(won.IndexOf("== UI_WinWindow"));
+        Assert.Equal(3, stars);
+        Assert.Contains("AwardInfoBar/expLabel: \"60\"", win);
+        Assert.Contains("AwardIconArray0/AwardIconNameLabel: \"[ffffff]Small Stamina Potion\"", win);
+        Assert.Contains("goldBar/goldLabel: \"50100\"", win.Substring(win.IndexOf("clicked UI_WinWindow/ButtonNextObj")));
+        Assert.Contains("MapPointICon0/MapStarLevelArray2: [star0]", win);
+        // The three stars open the chapter's first chest (MapInfo.xml 3=171): its award window shows item 171's
+        // goods, its claim (C2SV_REQ_GET_STARCHEST) comes back to UpdateChapter, which marks it opened and adds them.
+        string chest = win.Substring(win.IndexOf("clicked UI_MapWindow/dt_lj1"));
+        Assert.Contains("mapAwardTitleLabel: \"The chest of 3 stars (stars: 3/9)\"", chest);
+        Assert.Contains("TaskAwardItemArray0/AwardItemCount: \"500\"", chest);
+        string opened = chest.Substring(chest.IndexOf("clicked UI_TaskAwardWindow/BottomCloseButton"));
+        Assert.Contains("dt_lj1/ChestsIConSprite: [Ches1_a]", opened);
+        Assert.Equal(268435463u, Single<CAccountData>.Instance.GetChapterStarFlag(0));
+        // Five sweeps need VIP 2 and level 20 (refused); one sweep spends the ticket (item 102) and the sweeping
+        // window shows the reply's round: EXP, gold and the item.
+        Assert.True(refused);
+        string sweep = opened.Substring(opened.IndexOf("== UI_SweepingWindow"));
+        Assert.Contains("sweepTotal/lbl_exp: \"60\"", sweep);
+        Assert.Contains("sweepTotal/lbl_coin: \"50\"", sweep);
+        Assert.Contains("sweepTotal/awardList0/AwardIconSprite: [item_121]", sweep);
+        Assert.Equal(tickets - 1, Single<CAccountData>.Instance.ItemCount(102));
         // The wolf walks to the hero and bites (AI.xml, Skill.xml, DmgSttleFml.txt): the HUD counts the damage and
         // the HP falls until the stage is lost; OK goes back home.
-        string battle = screen.Substring(screen.IndexOf("== UI_GameWindow"));
+        string battle = sweep.Substring(sweep.IndexOf("== UI_GameWindow"));
         Assert.Matches("enimyHUDManager/HUDText: \"-[0-9]+\"", battle);
         Assert.Contains("GameTimeLabel: \"02:5", battle);
         // At 0 HP the die window offers a revive for the gems of Resurrected.xml; it is asked for
