@@ -809,7 +809,8 @@ public class ArtifactWindow : BaseWindow
 			MGUtility.Message(Language.Get("10888"));
 			return;
 		}
-		Single<CUIManager>.Instance.UIState = eUIState.eUI_GodLocality;
+		// The plunder level of the first chapter, where opponents give artifact energy.
+		PlunderDataManage.Instance.OpenRobItem(1, Single<CAccountData>.Instance.m_ArtifactId);
 		// This flag records that the god-locality screen was entered from here. Closing the window
 		// clears it.
 		Single<CAccountData>.Instance.FromGodWeapon = true;

@@ -49,6 +49,14 @@ public partial class CMsgFactory
 	/// </summary>
 	public void OnStartArenaBattle(CMsg Msg)
 	{
+		OnStartArenaBattle(Msg, eCampaignType.eCT_ARENA);
+	}
+
+	/// <summary>
+	/// 开始竞技场或掠夺战斗 (掠夺与复仇同一回复): 字段同上, 场景按战斗类型载入.
+	/// </summary>
+	public void OnStartArenaBattle(CMsg Msg, eCampaignType campaignType)
+	{
 		ushort usSceneID = Msg.PopU16();
 		uint uiFightTime = Msg.PopU32();
 		SMsgArenaMemberInfo sMsgPlayer = new SMsgArenaMemberInfo(Msg);
@@ -70,7 +78,93 @@ public partial class CMsgFactory
 		sceneInfo.uiFightTime = uiFightTime;
 		Single<CSceneManager>.Instance.SetArenaPlayerInfo(sMsgPlayer.ArenaMember);
 		Single<CSceneManager>.Instance.SetArenaOpponentInfo(dicOpponent);
-		LoadingArena(sceneInfo, eCampaignType.eCT_ARENA);
+		LoadingArena(sceneInfo, campaignType);
+	}
+
+	/// <summary>
+	/// 进入掠夺 (刷新对手): 对手数, 然后每个对手的玩家信息和神力; 掠夺关卡界面随之显示对手.
+	/// </summary>
+	public void OnEnterRob(CMsg Msg)
+	{
+		PlunderDataManage plunder = PlunderDataManage.Instance;
+		plunder.PlunderDataList.Clear();
+		plunder.m_RobbedDic.Clear();
+		ushort usCount = Msg.PopU16();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			SMsgS2CRobbedInfo info = new SMsgS2CRobbedInfo(Msg);
+			plunder.PlunderDataList.Add(PlunderData.SetVoteData(info, Msg.PopU32()));
+			plunder.m_RobbedDic[i] = info;
+		}
+		EventManage.Instance.NotfyUI("RefurbishTime");
+	}
+
+	/// <summary>
+	/// 掠夺战报: 条数, 每条: 报告ID, 结果, 对方信息, 神力, 可领的钻石; 神域的战报框和神器的战报页随之刷新.
+	/// </summary>
+	public void OnRobReports(CMsg Msg)
+	{
+		List<SMsgS2CRobReports> reports = PlunderDataManage.Instance._fightTaskLis;
+		reports.Clear();
+		Single<GameConfig>.Instance.m_RobInfoList.Clear();
+		ushort usCount = Msg.PopU16();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			SMsgS2CRobReports report = new SMsgS2CRobReports();
+			report.uiReportID = Msg.PopU32();
+			report.ucResult = Msg.PopU8();
+			report.RoleTip = new SMsgS2CRobbedInfo(Msg);
+			report.uiPower = Msg.PopU32();
+			report.uiGetGem = Msg.PopU32();
+			reports.Add(report);
+			Single<GameConfig>.Instance.m_RobInfoList.Add(report);
+		}
+		if (TacticWindow.Instance != null && TacticWindow.Instance._fightTaskBox.gameObject.activeInHierarchy)
+		{
+			TacticWindow.Instance._fightTaskBox.Init();
+		}
+		if (ArtifactWindow.Instance != null && ArtifactWindow.Instance.m_fightTaskBox.gameObject.activeInHierarchy)
+		{
+			ArtifactWindow.Instance.m_fightTaskBox.UpdateRobInfo();
+		}
+	}
+
+	/// <summary>
+	/// 领取防守奖励: 领取后的货币; 战报框重新请求战报.
+	/// </summary>
+	public void OnRobDefendReward(CMsg Msg)
+	{
+		new SMsgGetCoin(Msg);
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.RefreshPlayerInfo();
+		}
+		if (TacticWindow.Instance != null && TacticWindow.Instance._fightTaskBox.gameObject.activeInHierarchy)
+		{
+			TacticWindow.Instance._fightTaskBox.RefurbishItem();
+		}
+	}
+
+	/// <summary>
+	/// 掠夺排行 (extra 7 荣誉榜, 8 耻辱榜): 自己的名次, 第一行的名次, 行数, 然后各行的玩家信息和神力.
+	/// </summary>
+	public void OnRobRankList(CMsg Msg)
+	{
+		uint uiSelfRank = Msg.PopU32();
+		uint uiStart = Msg.PopU32();
+		ushort usCount = Msg.PopU16();
+		List<RobRankData> rankList = Single<GameConfig>.Instance.m_RobRankList;
+		rankList.Clear();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			SMsgS2CRobbedInfo info = new SMsgS2CRobbedInfo(Msg);
+			// The row's place is index plus its place in the list (from 1).
+			rankList.Add(RobRankData.GetRobRankData(info, uiSelfRank, Msg.PopU32(), uiStart - 1));
+		}
+		if (ArtifactWindow.Instance != null && ArtifactWindow.Instance.m_rank.gameObject.activeInHierarchy)
+		{
+			ArtifactWindow.Instance.m_rank.SetInfo();
+		}
 	}
 
 	/// <summary>

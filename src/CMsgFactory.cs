@@ -181,6 +181,11 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_SV2C_ACK_START_BATTLE: OnStartArenaBattle(Msg); break;
 			case eServerPrivate.MSG_RMBC_ACK_PVP_RANKLIST: OnPvpRankList(Msg); break;
 			case eServerPrivate.MSG_RMBC_ACK_PVPREPORT: OnPvpReports(Msg); break;
+			case eServerPrivate.MSG_RMBC_ACK_ENTER_ROB: OnEnterRob(Msg); break;
+			case eServerPrivate.MSG_RMBC_ACK_START_ROB_BATTLE: OnStartArenaBattle(Msg, eCampaignType.eCT_ROB); break;
+			case eServerPrivate.MSG_RMBC_ACK_ROB_REPORTS: OnRobReports(Msg); break;
+			case eServerPrivate.MSG_RMBC_ACK_ROB_DEFEND_REWARD: OnRobDefendReward(Msg); break;
+			case eServerPrivate.MSG_RMBC_ACK_ROB_RANKLIST: OnRobRankList(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_TIMED_LOTTERY_INFO: OnTimedLotteryInfo(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_TIMED_LOTTERY_POINTCHEST: OnTimedLotteryPointChest(Msg); break;
 			case eServerPrivate.MSG_RMBC_ACK_HARVEST_AND_PLANT_TREE: OnHarvestAndPlantTree(Msg); break;

@@ -783,6 +783,13 @@ public class GameConfig
 
 	public void AddArtifactLootingData(FightChapterData data)
 	{
+		// The table has no chapter or level column: its rows are the levels of the first chapter
+		// (page 1), numbered from 1 in the table's order.
+		if (!this.m_FighChapterDic.ContainsKey(1))
+		{
+			this.m_FighChapterDic[1] = new Dictionary<ushort, FightChapterData>();
+		}
+		this.m_FighChapterDic[1][(ushort)(this.m_FighChapterDic[1].Count + 1)] = data;
 	}
 
 	/// <summary>
@@ -3849,6 +3856,7 @@ public class GameConfig
 	public void LoadArtifactLootingConfig(string WwwContext)
 	{
 		CSVReader csvReader = new CSVReader(WwwContext, '\t', 2);
+		this.m_FighChapterDic.Clear();
 		while (csvReader.Next)
 		{
 			FightChapterData fightChapterData = new FightChapterData();
@@ -3856,6 +3864,7 @@ public class GameConfig
 			fightChapterData.EnergyRatio = csvReader[1].asFloat();
 			// Every row replaces RobFightData, so the last row in the file wins.
 			this.RobFightData = fightChapterData;
+			this.AddArtifactLootingData(fightChapterData);
 		}
 	}
 

@@ -58,6 +58,14 @@ public class PlunderDataManage
     public void OpenRobPlane( bool level, bool zhanbao ) {
 		Single<CUIManager>.Instance.UIState = eUIState.eUI_GodLocality;
         if (TacticWindow.Instance != null) {
+            // Back from a plunder: its level's opponents again; back from a revenge: the reports.
+            if (level) {
+                OpenRobItem(_levelID, _robItemID);
+            }
+            if (zhanbao) {
+                TacticWindow.Instance._fight.gameObject.SetActive(true);
+                TacticWindow.Instance._fightTaskBox.gameObject.SetActive(true);
+            }
         }
     }
 
