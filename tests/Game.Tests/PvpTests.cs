@@ -337,4 +337,122 @@ public class PvpTests
         m_Scene.m_Player.Do("click UI_LimitLotteryWindow/btn_Cloth");
         if (icons != null) Object.DestroyImmediate(icons);
     }
+
+    // Waits (up to 5 s) until the rows of a list are there.
+    T[] Rows<T>(Component list, int count) where T : Component
+    {
+        for (int i = 0; i < 250 && list.GetComponentsInChildren<T>().Length < count; i++)
+        {
+            m_Scene.m_Player.Wait(0.02f);
+        }
+        return list.GetComponentsInChildren<T>();
+    }
+
+    // The artifact's energy button is refused with no artifact in use; with one it opens the plunder
+    // level of the locality (OpenRobItem), whose plunders left come from ArtifactLooting.txt; its
+    // refresh asks for opponents after the shuffle, and the stand-in's enter reply fills the rows
+    // (a win's power times the table's energy ratio, at least 1).
+    [Fact]
+    public void PlunderLevelFromArtifactListsOpponentsAndRefusesWithoutArtifact()
+    {
+        m_Scene.Home();
+        GameObject icons = IconManager();
+        CAccountData account = Single<CAccountData>.Instance;
+        ushort usArtifactID = account.m_ArtifactId;
+        account.m_ArtifactId = 0;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Artifact;
+        m_Scene.m_Player.Wait(0.1f);
+        // The button is on the panel of an awoken artifact; its handler is the one the tap runs.
+        GameObject energy = m_Scene.m_Player.Find("UI_ArtifactWindow/UIStretchX/Root_Activate/btn_GetEnergy");
+        UIEventListener.Get(energy).onClick(energy);
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.True(GameScene.Popped(Language.Get("10888")));
+        Assert.False(account.FromGodWeapon);
+
+        account.m_ArtifactId = 4001;
+        UIEventListener.Get(energy).onClick(energy);
+        m_Scene.m_Player.Wait(0.1f);
+        FightLevel level = TacticWindow.Instance._fightLevel.GetComponent<FightLevel>();
+        Assert.True(level.gameObject.activeInHierarchy);
+        Assert.EndsWith("/5", level._vipPlunderLabel.text);
+        m_Scene.m_Player.Do("click UI_GodLocality/_fightLevel/_refurbishBtn");
+        FightLevelItem[] rows = Rows<FightLevelItem>(level._itemListRoot, 2);
+        Assert.Equal(2, rows.Length);
+        Assert.Equal("Garrick", rows[0]._name.text);
+        Assert.Equal("5", rows[0]._powerLabel.text);
+        Assert.Equal("1", rows[1]._powerLabel.text);
+        Assert.Equal(2202u, PlunderDataManage.Instance.m_RobbedDic[1].uiCharID);
+
+        m_Scene.m_Player.Do("click UI_GodLocality/_fightLevel/_closeBtn");
+        Assert.False(TacticWindow.Instance.gameObject.activeSelf);
+        ArtifactWindow.Instance.gameObject.SetActive(false);
+        account.FromGodWeapon = false;
+        account.m_ArtifactId = usArtifactID;
+        if (icons != null) Object.DestroyImmediate(icons);
+    }
+
+    // The locality's plunder map opens its reports box: the stand-in's reports show last first, the
+    // robbery with its revenge, the defence with its reward, whose claim pays the reply's gems.
+    [Fact]
+    public void PlunderReportsShowRevengeAndPayDefenceReward()
+    {
+        m_Scene.Home();
+        GameObject icons = IconManager();
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_dbqb");
+        m_Scene.Do("click UI_GodLocality/_rightBtn");
+        m_Scene.Do("click UI_GodLocality/_fight/_figtTaskBtn");
+        FightTaskItem[] rows = Rows<FightTaskItem>(TacticWindow.Instance._fightTaskBox._grid, 3);
+        Assert.Equal(3, rows.Length);
+        Assert.Equal("Brutus", rows[0]._name.text);
+        Assert.Equal(Language.Get("2241"), rows[0]._titleLabel.text);
+        Assert.Equal("Garrick", rows[2]._name.text);
+        Assert.True(rows[2]._revengeBtn.activeSelf);
+        Assert.False(rows[0]._fightTaskAwardBtn.activeSelf);
+
+        UICamera.Click(rows[1]._fightTaskAwardBtn);
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.Equal(1005u, Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        m_Scene.Do("click UI_GodLocality/_fightTaskBox/_closeBtn");
+        m_Scene.Do("click UI_GodLocality/_fight/_closeBtn");
+        m_Scene.Do("click UI_GodLocality/_closeBtn");
+        if (icons != null) Object.DestroyImmediate(icons);
+    }
+
+    // The artifact window's plunder rank fills the glory board (extra 7) and the shame board (extra 8)
+    // from their replies; its reports page shows the attacks, then the defences.
+    [Fact]
+    public void ArtifactPlunderRankBoardsAndReportPages()
+    {
+        m_Scene.Home();
+        GameObject icons = IconManager();
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Artifact;
+        m_Scene.m_Player.Wait(0.1f);
+        RobRankWindow rank = ArtifactWindow.Instance.m_rank;
+        m_Scene.Do("click UI_ArtifactWindow/UIStretchX/btn_Rank");
+        RobRankItem[] ranks = Rows<RobRankItem>(rank.Grid, 3);
+        Assert.Equal(3, ranks.Length);
+        Assert.Equal("Garrick", ranks[0].NameLabel.text);
+        Assert.Equal("paihang_1", ranks[0].RankUI.spriteName);
+        Assert.Equal("300", ranks[1].PowerLabel.text);
+        m_Scene.Do("click UI_ArtifactWindow/Rank/RevengeRankBtn");
+        m_Scene.m_Player.Wait(0.5f);
+        ranks = rank.Grid.GetComponentsInChildren<RobRankItem>();
+        Assert.Equal(2, ranks.Length);
+        Assert.Equal("Ysolde", ranks[0].NameLabel.text);
+        Assert.Equal(Language.Get(10987), rank.PowerLabel.text);
+        m_Scene.Do("click UI_ArtifactWindow/Rank/CloseBtn");
+
+        RobInfoWindow reports = ArtifactWindow.Instance.m_fightTaskBox;
+        m_Scene.Do("click UI_ArtifactWindow/UIStretchX/btn_RobInfo");
+        Assert.Equal(3, Rows<RobInfoItem>(reports._grid, 3).Length);
+        m_Scene.Do("click UI_ArtifactWindow/UI_FightingReport/_defBtn");
+        m_Scene.m_Player.Wait(0.3f);
+        RobInfoItem[] items = reports._grid.GetComponentsInChildren<RobInfoItem>();
+        Assert.Equal(2, items.Length);
+        Assert.Equal("Garrick", items[0]._playerNameLabel[1].text);
+        Assert.Equal(Language.Get(10951), items[0]._resultLabel[0].text);
+        m_Scene.Do("click UI_ArtifactWindow/UI_FightingReport/_closeBtn");
+        ArtifactWindow.Instance.gameObject.SetActive(false);
+        if (icons != null) Object.DestroyImmediate(icons);
+    }
 }
