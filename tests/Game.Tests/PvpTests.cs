@@ -385,6 +385,12 @@ public class PvpTests
 
         m_Scene.m_Player.Do("click UI_GodLocality/_fightLevel/_closeBtn");
         Assert.False(TacticWindow.Instance.gameObject.activeSelf);
+        // Back in the city from a plunder fight, the locality opens on the same level again.
+        PlunderDataManage.Instance.OpenRobPlane(true, false);
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.True(level.gameObject.activeInHierarchy);
+        Assert.Equal(1, PlunderDataManage.Instance._levelID);
+        m_Scene.m_Player.Do("click UI_GodLocality/_fightLevel/_closeBtn");
         ArtifactWindow.Instance.gameObject.SetActive(false);
         account.FromGodWeapon = false;
         account.m_ArtifactId = usArtifactID;
@@ -403,13 +409,13 @@ public class PvpTests
         m_Scene.Do("click UI_GodLocality/_fight/_figtTaskBtn");
         FightTaskItem[] rows = Rows<FightTaskItem>(TacticWindow.Instance._fightTaskBox._grid, 3);
         Assert.Equal(3, rows.Length);
-        Assert.Equal("Brutus", rows[0]._name.text);
-        Assert.Equal(Language.Get("2241"), rows[0]._titleLabel.text);
-        Assert.Equal("Garrick", rows[2]._name.text);
-        Assert.True(rows[2]._revengeBtn.activeSelf);
-        Assert.False(rows[0]._fightTaskAwardBtn.activeSelf);
+        Assert.Equal("Brutus", rows[2]._name.text);
+        Assert.Equal(Language.Get("2241"), rows[2]._titleLabel.text);
+        Assert.False(rows[2]._fightTaskAwardBtn.activeSelf);
+        Assert.Equal("Garrick", rows[1]._name.text);
+        Assert.True(rows[1]._revengeBtn.activeSelf);
 
-        UICamera.Click(rows[1]._fightTaskAwardBtn);
+        UICamera.Click(rows[0]._fightTaskAwardBtn);
         m_Scene.m_Player.Wait(0.5f);
         Assert.Equal(1005u, Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
         m_Scene.Do("click UI_GodLocality/_fightTaskBox/_closeBtn");
