@@ -461,4 +461,43 @@ public class PvpTests
         ArtifactWindow.Instance.gameObject.SetActive(false);
         if (icons != null) Object.DestroyImmediate(icons);
     }
+
+    // A plunder level's fight button asks for the fight (extra 0: a plunder, the opponent's character
+    // id) and marks it a plunder; the start reply is read as the arena's (this test's reply names a
+    // scene missing from the table, which loads nothing).
+    [Fact]
+    public void PlunderFightSendsItsRequestAndReadsTheStartReply()
+    {
+        m_Scene.Home();
+        GameObject icons = IconManager();
+        using TestServer server = new TestServer();
+        server.Connect();
+        PlunderDataManage.Instance.OpenRobItem(1, 0);
+        m_Scene.m_Player.Wait(0.1f);
+        CMsgPacket enter = new CMsgPacket(eServerPrivate.MSG_RMBC_ACK_ENTER_ROB);
+        enter.PushU16(1);
+        enter.PushU32(2301); enter.PushU16(100); enter.PushU8(9); enter.PushUtf8String("Odo"); enter.PushU32(800); enter.PushU32(10);
+        Reply(enter);
+        FightLevelItem row = Rows<FightLevelItem>(TacticWindow.Instance._fightLevel.GetComponent<FightLevel>()._itemListRoot, 1)[0];
+        Assert.Equal("Odo", row._name.text);
+
+        UICamera.Click(row._fightBtn);
+        CMsg request = server.Read(m_Scene.m_Player);
+        Assert.Equal((ushort)eServerPrivate.MSG_CBMR_REQ_START_ROB_BATTLE, request.GetMsgType());
+        Assert.Equal(0, request.GetMsgExtra());
+        Assert.Equal(2301u, request.PopU32());
+        Assert.Equal(eRobFightType.eRob_Fight, Single<CSceneManager>.Instance.robFightType);
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+
+        CMsgPacket start = new CMsgPacket(eServerPrivate.MSG_RMBC_ACK_START_ROB_BATTLE);
+        start.PushU16(14999); start.PushU32(180);
+        PushMember(start, 200, 1, "Ariel", 1200);
+        start.PushU16(1); start.PushU32(2301);
+        PushMember(start, 100, 9, "Odo", 800);
+        Reply(start);
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.False(GameMain.Instance.loadData.activeSelf);
+        TacticWindow.Instance.gameObject.SetActive(false);
+        if (icons != null) Object.DestroyImmediate(icons);
+    }
 }
