@@ -202,6 +202,12 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_WING_LEVELUP: OnWingLevelUp(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_BUY_WING: OnBuyWing(Msg); break;
 
+			// ---- 装备锻造与宝石 ----
+			case eServerPrivate.MSG_MBC_ACK_EQUIP_PUT_ON: OnEquipPutOn(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_EQUIP_LEVELUP: case eServerPrivate.MSG_MBC_ACK_ONEKEY_EQUIP_UP: OnEquipLevelUp(Msg); break;
+			case eServerPrivate.MSG_SV2C_ACK_INLAY_GEMS: OnEquipGem(Msg, true); break;
+			case eServerPrivate.MSG_SV2C_ACK_REMOVE_GEMS: OnEquipGem(Msg, false); break;
+
 			// ---- 宠物 ----
 			case eServerPrivate.MSG_SV2C_ACK_ADD_PET: OnAddPet(Msg); break;
 			case eServerPrivate.MSG_SV2C_ACK_PET_STARUP: OnPetStarUp(Msg); break;

@@ -67,6 +67,7 @@ public class EquipFuncIntensify : MBase
         btnIntersify = m_ts.Find("UIStretch/btnIntersify").GetComponent<GuildInfoItem>();
         btnAuto = m_ts.Find("UIStretch/btnAuto").GetComponent<GuildInfoItem>();
         btnIntersify.InitData(new FuncIntensify(), OnClickIntensify);
+        btnAuto.InitData(new FuncAutoIntensify(), OnClickAutoIntensify);
 
         needGrid = m_ts.Find("UIStretch/NeedItem").GetComponent<UIGrid>();
 

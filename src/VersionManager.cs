@@ -1105,6 +1105,7 @@ public class VersionManager : BaseWindow
         }
         else if (fileName == "EquipRefine.txt")
         {
+            Single<GameConfig>.Instance.LoadEquipRefineConfig(data_str);
         }
         else if (fileName == "EquipLevel.txt")
         {

@@ -1,0 +1,137 @@
+using UnityEngine;
+
+public partial class CMsgFactory
+{
+	/// <summary>
+	/// 穿装备的回复: extra 为 0 时成功, 然后是部位 (eEquip), 穿上的装备key, 换下的装备key (0: 该部位原来是空的).
+	/// 穿上的记为已穿 (ucState 1) 放进该部位, 换下的回到背包; 装备界面的身上格, 背包和详情随之刷新.
+	/// </summary>
+	public void OnEquipPutOn(CMsg Msg)
+	{
+		if (Msg.GetMsgExtra() != 0)
+		{
+			return;
+		}
+		byte btPart = Msg.PopU8();
+		ulong ulNewKey = Msg.PopU64();
+		ulong ulOldKey = Msg.PopU64();
+		CAccountData account = Single<CAccountData>.Instance;
+		CEquipData data;
+		if (ulOldKey != 0 && account.m_EquipMap.TryGetValue(ulOldKey, out data))
+		{
+			data.ucState = 0;
+		}
+		if (!account.m_EquipMap.TryGetValue(ulNewKey, out data))
+		{
+			Debug.LogError("Not find key" + ulNewKey);
+			return;
+		}
+		data.ucState = 1;
+		account.m_EquipKeyArray[btPart] = ulNewKey;
+		account.m_EquipArray[btPart] = data;
+		RefreshForge(ulNewKey);
+		if (UI_Back.Instance != null)
+		{
+			UI_Back.Instance.GetComponentInChildren<EquipBack>().RefreshEquipPut(ulNewKey, ulOldKey);
+		}
+	}
+
+	/// <summary>
+	/// 装备强化的回复: extra 为 0 时成功, 然后是原来的装备key, 强化后的key, 强化后的装备 (SMsgEquipData),
+	/// 花掉的金币, 花掉的材料 (个数, 然后是物品ID和数量). 穿着的装备随之换成新的数据; 装备界面的背包格,
+	/// 详情和强化页随之刷新.
+	/// </summary>
+	public void OnEquipLevelUp(CMsg Msg)
+	{
+		if (Msg.GetMsgExtra() != 0)
+		{
+			return;
+		}
+		ulong ulOldKey = Msg.PopU64();
+		ulong ulNewKey = Msg.PopU64();
+		CEquipData data = new SMsgEquipData(Msg).data;
+		uint uiGold = Msg.PopU32();
+		CAccountData account = Single<CAccountData>.Instance;
+		account.ChangeItem(CAccountData.eCoinType.eCT_Gold, -(int)uiGold);
+		ushort usCount = Msg.PopU16();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			ushort usItemID = Msg.PopU16();
+			account.SubItem(usItemID, Msg.PopU16());
+		}
+		account.ReplaceEquip(ulOldKey, data, ulNewKey);
+		for (int i = 0; i < account.m_EquipKeyArray.Length; i++)
+		{
+			if (account.m_EquipKeyArray[i] == ulOldKey)
+			{
+				account.m_EquipKeyArray[i] = ulNewKey;
+				account.m_EquipArray[i] = data;
+			}
+		}
+		RefreshForge(ulNewKey);
+		if (UI_Back.Instance != null)
+		{
+			UI_Back.Instance.GetComponentInChildren<EquipBack>().RefreshEquipLevelUp(BackFactory.equipFunc.GetPartType(data), ulNewKey, ulOldKey);
+			if (UI_Back.Instance.ef != null)
+			{
+				UI_Back.Instance.ef.Key = ulNewKey;
+				UI_Back.Instance.ef.DoEvent();
+			}
+		}
+	}
+
+	/// <summary>
+	/// 镶嵌 (bInlay) 或取下宝石的回复: extra 为 0 时成功, 然后是孔位, 装备key, 宝石ID. 穿着的装备在该孔镶上宝石并用掉背包里的一颗,
+	/// 或取下宝石放回背包; 宝石页重建后转到下一个空孔, 装备界面随之刷新.
+	/// </summary>
+	public void OnEquipGem(CMsg Msg, bool bInlay)
+	{
+		if (Msg.GetMsgExtra() != 0)
+		{
+			return;
+		}
+		byte btSocket = Msg.PopU8();
+		ulong ulKey = Msg.PopU64();
+		ushort usGemID = Msg.PopU16();
+		CAccountData account = Single<CAccountData>.Instance;
+		int iPart = System.Array.IndexOf(account.m_EquipKeyArray, ulKey);
+		CEquipData data;
+		if (iPart < 0 || !account.m_EquipMap.TryGetValue(ulKey, out data))
+		{
+			Debug.LogError("Not find key" + ulKey);
+			return;
+		}
+		account.m_EquipArray[iPart] = data;
+		if (bInlay)
+		{
+			account.AddEquipGem(iPart, btSocket, usGemID);
+			account.SubItem(usGemID, 1);
+		}
+		else
+		{
+			account.RemoveEquipGem(iPart, btSocket, usGemID);
+		}
+		RefreshForge(ulKey);
+		if (UI_Back.Instance != null && UI_Back.Instance.ef != null && UI_Back.Instance.ef.bg != null)
+		{
+			UI_Back.Instance.ef.bg.Key = ulKey;
+			UI_Back.Instance.ef.bg.Refresh();
+		}
+	}
+
+	/// <summary>
+	/// 装备变了以后: 主界面的角色信息, 装备界面身上的格子和所选装备的详情.
+	/// </summary>
+	private void RefreshForge(ulong ulKey)
+	{
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.RefreshPlayerInfo();
+		}
+		if (UI_Back.Instance != null)
+		{
+			UI_Back.Instance.ShowEquips(true);
+			UI_Back.Instance.SelectEquipCell(ulKey);
+		}
+	}
+}

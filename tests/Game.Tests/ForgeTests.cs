@@ -1,0 +1,187 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+[Collection("scene")]
+public class ForgeTests
+{
+    GameScene m_Scene;
+
+    public ForgeTests(GameScene scene)
+    {
+        m_Scene = scene;
+    }
+
+    // The reply that stubs/GameServer/replies.txt writes for a request: type, extra byte, then the typed values.
+    static CMsgPacket ReplyOf(string request)
+    {
+        string build;
+        string[] lines = File.ReadAllLines(Path.Combine(GameScene.Root(out build), "stubs", "GameServer", "replies.txt"));
+        int i = Array.FindIndex(lines, l => l.StartsWith(request + " -> "));
+        string[] head = lines[i].Split('#')[0].Substring(request.Length + 4).Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        CMsgPacket reply = new CMsgPacket((eServerPrivate)Enum.Parse(typeof(eServerPrivate), head[0]));
+        if (head.Length > 1) reply.SetMsgExtra(byte.Parse(head[1]));
+        for (i++; i < lines.Length && lines[i].Length > 0 && char.IsWhiteSpace(lines[i][0]); i++)
+        {
+            foreach (Match m in Regex.Matches(lines[i].Split('#')[0], "(\\w+):(\\S+)"))
+            {
+                string type = m.Groups[1].Value, value = m.Groups[2].Value;
+                if (type == "u8") reply.PushU8(byte.Parse(value));
+                else if (type == "u16") reply.PushU16(ushort.Parse(value));
+                else if (type == "u32") reply.PushU32(uint.Parse(value));
+                else if (type == "u64") reply.PushU64(ulong.Parse(value));
+                else if (type == "f32") reply.PushFloat(float.Parse(value, System.Globalization.CultureInfo.InvariantCulture));
+            }
+        }
+        return reply;
+    }
+
+    // A reply as the server sends it, through the dispatcher (no connection: the client's local-message hook).
+    void Reply(CMsgPacket reply)
+    {
+        Single<CNetwork>.Instance.DebugLocalMessage(new CMsg(reply.m_Buffer, (int)reply.GetLength(), 0));
+        m_Scene.m_Player.Wait(0.2f);
+    }
+
+    // An equipment of the bag as the role data brings it (SMsgEquipData): id, level 0, nothing else.
+    static CEquipData Equip(ushort id)
+    {
+        CEquipData data = new CEquipData();
+        data.usEquipID = id;
+        return data;
+    }
+
+    byte m_btLevel;
+
+    // The forge opens from the character hub's equipment tab at level 10 (LevelLock.xml); the scene's role is level 1,
+    // so the test gives its role level 10 and two swords of EquipLevel.txt in the bag, then opens the bag and the tab.
+    void OpenForge()
+    {
+        m_Scene.Home();
+        MGUtility.CloseConnected();
+        CAccountData account = CAccountData.Instance;
+        m_btLevel = account.m_ucLevel;
+        account.m_ucLevel = 10;
+        account.AddEquip(Equip(7101), 1001);
+        account.AddEquip(Equip(7102), 1002);
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_beibao");
+        m_Scene.m_Player.Do("click UI_RoleWindow/Btns0");
+    }
+
+    // Closes the hub with the forge and gives the role its own values back.
+    void CloseForge()
+    {
+        CAccountData account = CAccountData.Instance;
+        m_Scene.m_Player.Do("click UI_RoleWindow/close");
+        account.m_ucLevel = m_btLevel;
+        account.m_EquipKeyArray[(int)eEquip.eEquip_Weapon] = 0;
+        account.m_EquipArray[(int)eEquip.eEquip_Weapon] = new CEquipData();
+        account.m_EquipMap.Clear();
+        HomeWindow.Instance.RefreshPlayerInfo();
+    }
+
+    // Wears the Iron Sword: its cell, the details' put-on button and the reply.
+    void PutOnIronSword()
+    {
+        m_Scene.m_Player.Do("click UI_Back/EquipBack/gridCell/7101");
+        UICamera.Click(m_Scene.m_Player.Find("UI_Back/m_rootSelect/SelectEquip(Clone)/MainFuncGrid/Equip/Btn"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_EQUIP_PUT_ON"));
+        Assert.False(GameMain.Instance.loadData.activeSelf);
+    }
+
+    // The bag lists the swords; putting on the Iron Sword waits for the server, whose reply wears it in the weapon slot;
+    // its enhance tab shows the next level and the gold, the level-up reply raises it to +1 and takes 500 gold, the auto
+    // enhance to its top +2 for 800; then the enhance is refused at the top level, and the level-20 Knight Sword too.
+    [Fact]
+    public void ForgePutsOnAndEnhancesASword()
+    {
+        OpenForge();
+        CAccountData account = CAccountData.Instance;
+        try
+        {
+            string screen = m_Scene.m_Player.Screen();
+            Assert.Contains("EquipBack/m_lbCount: \"Equipment 2/100\"", screen);
+            Assert.Contains("EquipBack/gridCell/7101/Icon: [item_7101]", screen);
+
+            PutOnIronSword();
+            Assert.Equal(1001ul, account.m_EquipKeyArray[(int)eEquip.eEquip_Weapon]);
+            screen = m_Scene.m_Player.Screen();
+            Assert.Contains("m_rootEquips/m_EquipSlotArray7/Icon: [item_7101]", screen);
+            Assert.Contains("EquipBack/m_lbCount: \"Equipment 1/100\"", screen);
+
+            uint uiGold = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+            m_Scene.m_Player.Do("click UI_Back/m_rootSelect/SelectEquip(Clone)/FuncGrid/Intensify/Btn");
+            screen = m_Scene.m_Player.Screen();
+            Assert.Contains("UIStretch/next/Intensify/value: \"+1\"", screen);
+            Assert.Contains("UIStretch/NeedItem/AwardIcon(Clone)/AwardItemCount: \"500\"", screen);
+
+            string strPath = "UI_Back/EquipFunc(Clone)/EquipFuncIntensify(Clone)/UIStretch/";
+            UICamera.Click(m_Scene.m_Player.Find(strPath + "btnIntersify/Btn"));
+            Assert.True(GameMain.Instance.loadData.activeSelf);
+            Reply(ReplyOf("MSG_CBM_REQ_EQUIP_LEVELUP"));
+            Assert.Equal(1, account.m_EquipMap[1001].ucEquipLevel);
+            Assert.Equal(uiGold - 500, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+            Assert.Contains("UIStretch/cur/Intensify/value: \"+1\"", m_Scene.m_Player.Screen());
+
+            UICamera.Click(m_Scene.m_Player.Find(strPath + "btnAuto/Btn"));
+            Assert.True(GameMain.Instance.loadData.activeSelf);
+            Reply(ReplyOf("MSG_CBM_REQ_ONEKEY_EQUIP_UP"));
+            Assert.Equal(2, account.m_EquipMap[1001].ucEquipLevel);
+            Assert.Equal(uiGold - 1300, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+            Assert.Contains("m_EquipSlotArray7/EquipLevel: \"+2\"", m_Scene.m_Player.Screen());
+
+            m_Scene.m_Player.Do("click " + strPath + "btnIntersify/Btn");
+            Assert.True(GameScene.Popped("The equipment is at its top level."));
+            m_Scene.m_Player.Do("click UI_Back/EquipFunc(Clone)/UIStretch/Root/CloseButton");
+
+            m_Scene.m_Player.Do("click UI_Back/EquipBack/gridCell/7102");
+            m_Scene.m_Player.Do("click UI_Back/m_rootSelect/SelectEquip(Clone)/MainFuncGrid/Equip/Btn");
+            Assert.True(GameScene.Popped("You need level 20 to wear this."));
+        }
+        finally
+        {
+            CloseForge();
+        }
+    }
+
+    // The gem button of the worn sword opens its sockets and the bag's gems (Gem.txt); the bag's Fire Bead set in the first socket waits
+    // for the server, whose reply sets it and takes it from the bag; with no gem left the next socket is refused; the
+    // first socket's button then takes the bead off, and its reply puts it back.
+    [Fact]
+    public void GemsAreSetAndTakenOff()
+    {
+        OpenForge();
+        CAccountData account = CAccountData.Instance;
+        try
+        {
+            PutOnIronSword();
+            int iCount = account.GetItemCount(102);
+            m_Scene.m_Player.Do("click UI_Back/m_rootSelect/SelectEquip(Clone)/FuncGrid/Gem/Btn");
+            string strPath = "UI_Back/EquipFunc(Clone)/BackGem(Clone)/";
+            m_Scene.m_Player.Do("click " + strPath + "UIStretch/_Bg/Grid/0/Btn");
+            Assert.Contains("UIStretch/_BgGem/Name: \"Fire Bead\"", m_Scene.m_Player.Screen());
+
+            UICamera.Click(m_Scene.m_Player.Find(strPath + "UIStretch/_BgGem/GuildInfoItem/Btn"));
+            Assert.True(GameMain.Instance.loadData.activeSelf);
+            Reply(ReplyOf("MSG_C2SV_REQ_INLAY_GEMS"));
+            Assert.Equal(102, account.m_EquipMap[1001].GemArray[0]);
+            Assert.Equal(iCount - 1, account.GetItemCount(102));
+            Assert.Contains("GemGrid/InlayGemBar(Clone)/Label: \"Fire Bead\"", m_Scene.m_Player.Screen());
+
+            m_Scene.m_Player.Do("click " + strPath + "UIStretch/_BgGem/GuildInfoItem/Btn");
+            Assert.True(GameScene.Popped("Choose a gem first."));
+
+            UICamera.Click(m_Scene.m_Player.Find(strPath + "UIStretch/_Bg/Grid/0/Btn"));
+            Assert.True(GameMain.Instance.loadData.activeSelf);
+            Reply(ReplyOf("MSG_C2SV_REQ_REMOVE_GEMS"));
+            Assert.Equal(0, account.m_EquipMap[1001].GemArray[0]);
+            Assert.Equal(iCount, account.GetItemCount(102));
+        }
+        finally
+        {
+            CloseForge();
+        }
+    }
+}
