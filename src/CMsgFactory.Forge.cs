@@ -120,6 +120,68 @@ public partial class CMsgFactory
 	}
 
 	/// <summary>
+	/// 分解装备的回复: extra 为 0 时成功, 然后是分解掉的装备key, 得到的金币和物品. 装备从背包和装备界面去掉.
+	/// </summary>
+	public void OnEquipBreak(CMsg Msg)
+	{
+		if (Msg.GetMsgExtra() != 0)
+		{
+			return;
+		}
+		ulong ulKey = Msg.PopU64();
+		OnBreakGains(Msg);
+		if (UI_Back.Instance != null)
+		{
+			UI_Back.Instance.GetComponentInChildren<EquipBack>().RefreshEquipResolve(ulKey);
+		}
+		else
+		{
+			Single<CAccountData>.Instance.SubEquip(ulKey);
+		}
+	}
+
+	/// <summary>
+	/// 一键分解的回复: extra 为 0 时成功, 然后是分解掉的装备 (个数, 然后是各装备key), 得到的金币和物品.
+	/// 装备背包重建, 一键分解窗口关闭.
+	/// </summary>
+	public void OnEquipOneKeyBreak(CMsg Msg)
+	{
+		if (Msg.GetMsgExtra() != 0)
+		{
+			return;
+		}
+		ushort usCount = Msg.PopU16();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			Single<CAccountData>.Instance.SubEquip(Msg.PopU64());
+		}
+		OnBreakGains(Msg);
+		if (UI_Back.Instance != null)
+		{
+			UI_Back.Instance.GetComponentInChildren<EquipBack>().RefreshEquipOneKeyResolve();
+		}
+	}
+
+	/// <summary>
+	/// 分解得到的金币, 物品 (个数, 然后是物品ID和数量).
+	/// </summary>
+	private void OnBreakGains(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		account.ChangeItem(CAccountData.eCoinType.eCT_Gold, (int)Msg.PopU32());
+		ushort usCount = Msg.PopU16();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			ushort usItemID = Msg.PopU16();
+			account.AddItem(usItemID, Msg.PopU16());
+		}
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.RefreshPlayerInfo();
+		}
+	}
+
+	/// <summary>
 	/// 装备变了以后: 主界面的角色信息, 装备界面身上的格子和所选装备的详情.
 	/// </summary>
 	private void RefreshForge(ulong ulKey)

@@ -184,4 +184,45 @@ public class ForgeTests
             CloseForge();
         }
     }
+
+    // The details' break button of the Knight Sword waits for the server, whose reply takes it from the bag and gives its
+    // gold; the one-key break window with no quality picked is refused, with white picked its reply breaks the Iron Sword.
+    [Fact]
+    public void BreakAndOneKeyBreakTakeEquipmentForGold()
+    {
+        OpenForge();
+        CAccountData account = CAccountData.Instance;
+        try
+        {
+            uint uiGold = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+            m_Scene.m_Player.Do("click UI_Back/EquipBack/gridCell/7102");
+            UICamera.Click(m_Scene.m_Player.Find("UI_Back/m_rootSelect/SelectEquip(Clone)/MainFuncGrid/Resolve/Btn"));
+            Assert.True(GameMain.Instance.loadData.activeSelf);
+            Reply(ReplyOf("MSG_CBM_REQ_EQUIP_BREAK"));
+            Assert.False(account.m_EquipMap.ContainsKey(1002));
+            Assert.Equal(uiGold + 200, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+            Assert.Contains("EquipBack/m_lbCount: \"Equipment 1/100\"", m_Scene.m_Player.Screen());
+
+            m_Scene.m_Player.Do("click UI_Back/EquipBack/onekeyResolve");
+            string strPath = "UI_Back/EquipBack/Resolve(Clone)/UIStretch/";
+            Assert.Contains("Root/ResolveSet(Clone)/Label: \"White\"", m_Scene.m_Player.Screen());
+            m_Scene.m_Player.Do("click " + strPath + "Root/ResolveSet(Clone)");
+            m_Scene.m_Player.Do("click " + strPath + "Btn");
+            Assert.True(GameScene.Popped("Choose the qualities to break."));
+
+            m_Scene.m_Player.Do("click " + strPath + "Root/ResolveSet(Clone)");
+            UICamera.Click(m_Scene.m_Player.Find(strPath + "Btn"));
+            Assert.True(GameMain.Instance.loadData.activeSelf);
+            Reply(ReplyOf("MSG_CBM_REQ_EQUIP_ONEKEY_BREAK"));
+            Assert.Empty(account.m_EquipMap);
+            Assert.Equal(uiGold + 250, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+            string screen = m_Scene.m_Player.Screen();
+            Assert.Contains("EquipBack/m_lbCount: \"Equipment 0/100\"", screen);
+            Assert.DoesNotContain("Resolve(Clone)", screen);
+        }
+        finally
+        {
+            CloseForge();
+        }
+    }
 }
