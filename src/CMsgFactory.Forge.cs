@@ -68,16 +68,11 @@ public partial class CMsgFactory
 				account.m_EquipArray[i] = data;
 			}
 		}
-		RefreshForge(ulNewKey);
 		if (UI_Back.Instance != null)
 		{
 			UI_Back.Instance.GetComponentInChildren<EquipBack>().RefreshEquipLevelUp(BackFactory.equipFunc.GetPartType(data), ulNewKey, ulOldKey);
-			if (UI_Back.Instance.ef != null)
-			{
-				UI_Back.Instance.ef.Key = ulNewKey;
-				UI_Back.Instance.ef.DoEvent();
-			}
 		}
+		RefreshForgeFunc(ulNewKey);
 	}
 
 	/// <summary>
@@ -116,6 +111,82 @@ public partial class CMsgFactory
 		{
 			UI_Back.Instance.ef.bg.Key = ulKey;
 			UI_Back.Instance.ef.bg.Refresh();
+		}
+	}
+
+	/// <summary>
+	/// 吞噬的回复: extra 为 0 时成功, 然后是装备key, 它的新突破经验, 花掉的金币, 吞掉的装备 (个数, 然后是各装备key).
+	/// 吞掉的装备从背包去掉; 装备界面和突破页随之刷新.
+	/// </summary>
+	public void OnEquipDevour(CMsg Msg)
+	{
+		if (Msg.GetMsgExtra() != 0)
+		{
+			return;
+		}
+		CAccountData account = Single<CAccountData>.Instance;
+		ulong ulKey = Msg.PopU64();
+		uint uiExp = Msg.PopU32();
+		account.ChangeItem(CAccountData.eCoinType.eCT_Gold, -(int)Msg.PopU32());
+		System.Collections.Generic.List<ulong> list = new System.Collections.Generic.List<ulong>();
+		ushort usCount = Msg.PopU16();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			list.Add(Msg.PopU64());
+		}
+		CEquipData data;
+		if (account.m_EquipMap.TryGetValue(ulKey, out data))
+		{
+			data.exp = uiExp;
+		}
+		if (UI_Back.Instance != null)
+		{
+			UI_Back.Instance.GetComponentInChildren<EquipBack>().RefreshEquipDevour(ulKey, list);
+		}
+		else
+		{
+			list.ForEach(account.SubEquip);
+		}
+		RefreshForgeFunc(ulKey);
+	}
+
+	/// <summary>
+	/// 突破的回复: extra 为 0 时成功, 然后是装备key, 突破后的装备 (SMsgEquipData), 花掉的金币. 穿着的装备随之换成新的数据;
+	/// 装备界面和突破页随之刷新.
+	/// </summary>
+	public void OnEquipThrough(CMsg Msg)
+	{
+		if (Msg.GetMsgExtra() != 0)
+		{
+			return;
+		}
+		CAccountData account = Single<CAccountData>.Instance;
+		ulong ulKey = Msg.PopU64();
+		CEquipData data = new SMsgEquipData(Msg).data;
+		account.ChangeItem(CAccountData.eCoinType.eCT_Gold, -(int)Msg.PopU32());
+		account.ReplaceEquip(ulKey, data, ulKey);
+		int iPart = System.Array.IndexOf(account.m_EquipKeyArray, ulKey);
+		if (iPart >= 0)
+		{
+			account.m_EquipArray[iPart] = data;
+		}
+		if (UI_Back.Instance != null)
+		{
+			UI_Back.Instance.GetComponentInChildren<EquipBack>().RefreshEquipThrough(ulKey);
+		}
+		RefreshForgeFunc(ulKey);
+	}
+
+	/// <summary>
+	/// 装备界面, 和开着的功能窗口的当前页.
+	/// </summary>
+	private void RefreshForgeFunc(ulong ulKey)
+	{
+		RefreshForge(ulKey);
+		if (UI_Back.Instance != null && UI_Back.Instance.ef != null)
+		{
+			UI_Back.Instance.ef.Key = ulKey;
+			UI_Back.Instance.ef.DoEvent();
 		}
 	}
 

@@ -207,6 +207,8 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_EQUIP_LEVELUP: case eServerPrivate.MSG_MBC_ACK_ONEKEY_EQUIP_UP: OnEquipLevelUp(Msg); break;
 			case eServerPrivate.MSG_SV2C_ACK_INLAY_GEMS: OnEquipGem(Msg, true); break;
 			case eServerPrivate.MSG_SV2C_ACK_REMOVE_GEMS: OnEquipGem(Msg, false); break;
+			case eServerPrivate.MSG_MBC_ACK_EQUIP_DEVOUR: OnEquipDevour(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_EQUIP_THROUGH: OnEquipThrough(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_EQUIP_BREAK: OnEquipBreak(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_EQUIP_ONEKEY_BREAK: OnEquipOneKeyBreak(Msg); break;
 

@@ -225,4 +225,49 @@ public class ForgeTests
             CloseForge();
         }
     }
+
+    // The breakthrough tab of the worn Iron Sword refuses a devour with nothing fed; the Knight Sword picked from the bag
+    // and devoured waits for the server, whose reply fills the break bar, takes the sword and its gold; the full bar opens
+    // the preview, whose breakthrough reply turns the Iron Sword into the Steel Sword (EquipBreak.txt) for 1000 gold.
+    [Fact]
+    public void DevourFillsTheBarAndBreakthroughTurnsTheSword()
+    {
+        OpenForge();
+        CAccountData account = CAccountData.Instance;
+        try
+        {
+            PutOnIronSword();
+            uint uiGold = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+            m_Scene.m_Player.Do("click UI_Back/m_rootSelect/SelectEquip(Clone)/FuncGrid/Train/Btn");
+            m_Scene.m_Player.Do("click UI_Back/EquipFunc(Clone)/UIStretch/Root/Tab/Tab1");
+            string strPath = "UI_Back/EquipFunc(Clone)/EquipFuncThrough(Clone)/";
+            Assert.Contains("UIStretch/Root/curScroll/Label: \"Break: 0/120\"", m_Scene.m_Player.Screen());
+            m_Scene.m_Player.Do("click " + strPath + "UIStretch/Root/BtnThrough");
+            Assert.True(GameScene.Popped("Choose equipment to feed."));
+
+            m_Scene.m_Player.Do("click " + strPath + "UIStretch/Root/Grid/Slot0");
+            m_Scene.m_Player.Do("click " + strPath + "sv/UIStretch/Grid/7102");
+            Assert.Contains("UIStretch/Root/g/g: \"300\"", m_Scene.m_Player.Screen());
+            UICamera.Click(m_Scene.m_Player.Find(strPath + "UIStretch/Root/BtnThrough"));
+            Assert.True(GameMain.Instance.loadData.activeSelf);
+            Reply(ReplyOf("MSG_CBM_REQ_EQUIP_DEVOUR"));
+            Assert.Equal(120u, account.m_EquipMap[1001].exp);
+            Assert.False(account.m_EquipMap.ContainsKey(1002));
+            Assert.Equal(uiGold - 300, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+            Assert.Contains("Preview/UIStretch/NeedLevel: \"Needs Lv.5\"", m_Scene.m_Player.Screen());
+
+            UICamera.Click(m_Scene.m_Player.Find(strPath + "Preview/UIStretch/BtnThrough"));
+            Assert.True(GameMain.Instance.loadData.activeSelf);
+            Reply(ReplyOf("MSG_CBM_REQ_EQUIP_THROUGH"));
+            Assert.Equal(7103, account.m_EquipMap[1001].usEquipID);
+            Assert.Equal(uiGold - 1300, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+            string screen = m_Scene.m_Player.Screen();
+            Assert.Contains("m_rootEquips/m_EquipSlotArray7/Icon: [item_7103]", screen);
+            Assert.Contains("m_rootSelect/SelectEquip(Clone)/Name: \"Steel Sword\"", screen);
+        }
+        finally
+        {
+            CloseForge();
+        }
+    }
 }
