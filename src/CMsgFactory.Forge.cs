@@ -37,7 +37,7 @@ public partial class CMsgFactory
 	}
 
 	/// <summary>
-	/// 装备强化的回复: extra 为 0 时成功, 然后是原来的装备key, 强化后的key, 强化后的装备 (SMsgEquipData),
+	/// 装备强化 (单次, 自动) 与进阶的回复: extra 为 0 时成功, 然后是原来的装备key, 之后的key, 之后的装备 (SMsgEquipData),
 	/// 花掉的金币, 花掉的材料 (个数, 然后是物品ID和数量). 穿着的装备随之换成新的数据; 装备界面的背包格,
 	/// 详情和强化页随之刷新.
 	/// </summary>

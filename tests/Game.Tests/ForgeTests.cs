@@ -270,4 +270,38 @@ public class ForgeTests
             CloseForge();
         }
     }
+
+    // The advance tab of the worn Iron Sword shows the Steel Sword it advances to (Item.txt ComposeResult) and its 2000 gold;
+    // the advance waits for the server, whose reply turns the sword and takes the gold; the Steel Sword is refused.
+    [Fact]
+    public void AdvanceTurnsTheSwordUntilTheTop()
+    {
+        OpenForge();
+        CAccountData account = CAccountData.Instance;
+        try
+        {
+            PutOnIronSword();
+            uint uiGold = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+            m_Scene.m_Player.Do("click UI_Back/m_rootSelect/SelectEquip(Clone)/FuncGrid/Train/Btn");
+            m_Scene.m_Player.Do("click UI_Back/EquipFunc(Clone)/UIStretch/Root/Tab/Tab2");
+            string strPath = "UI_Back/EquipFunc(Clone)/EquipFuncAdvance(Clone)/UIStretch/";
+            string screen = m_Scene.m_Player.Screen();
+            Assert.Contains("UIStretch/AwardIcon/AwardIconNameLabel: \"Steel Sword\"", screen);
+            Assert.Contains("UIStretch/NeedItem/AwardIcon(Clone)/AwardItemCount: \"2000\"", screen);
+
+            UICamera.Click(m_Scene.m_Player.Find(strPath + "btnIntersify/Btn"));
+            Assert.True(GameMain.Instance.loadData.activeSelf);
+            Reply(ReplyOf("MSG_CBM_REQ_EQUIP_PROMOTE"));
+            Assert.Equal(7103, account.m_EquipMap[1001].usEquipID);
+            Assert.Equal(uiGold - 2000, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+            Assert.Contains("m_rootEquips/m_EquipSlotArray7/Icon: [item_7103]", m_Scene.m_Player.Screen());
+
+            m_Scene.m_Player.Do("click " + strPath + "btnIntersify/Btn");
+            Assert.True(GameScene.Popped("Already at the top level."));
+        }
+        finally
+        {
+            CloseForge();
+        }
+    }
 }
