@@ -191,6 +191,85 @@ public partial class CMsgFactory
 	}
 
 	/// <summary>
+	/// 洗练的回复: extra 为 0 时成功, 然后是装备key, 花掉的金币, 花掉的材料 (个数, 然后是物品ID和数量), 洗出的随机属性
+	/// (个数, 然后是属性和数值). 洗练界面换成结果界面, 比较原来的和洗出的属性, 等保存或放弃.
+	/// </summary>
+	public void OnEquipRefine(CMsg Msg)
+	{
+		if (Msg.GetMsgExtra() != 0)
+		{
+			return;
+		}
+		CAccountData account = Single<CAccountData>.Instance;
+		ulong ulKey = Msg.PopU64();
+		account.ChangeItem(CAccountData.eCoinType.eCT_Gold, -(int)Msg.PopU32());
+		ushort usCount = Msg.PopU16();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			ushort usItemID = Msg.PopU16();
+			account.SubItem(usItemID, Msg.PopU16());
+		}
+		System.Collections.Generic.Dictionary<eAttribute, float> dic = ReadRandomAttribute(Msg);
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.RefreshPlayerInfo();
+		}
+		CEquipData data;
+		if (!account.m_EquipMap.TryGetValue(ulKey, out data) || UI_Back.Instance == null || UI_Back.Instance.ef == null)
+		{
+			return;
+		}
+		UI_Back.Instance.ef.er.gameObject.SetActive(false);
+		Equip_RefineResult result = UI_Back.Instance.ef.CacheTransform.GetComponentsInChildren<Equip_RefineResult>(true)[0];
+		result.gameObject.SetActive(true);
+		result.SetUI(data, dic, ulKey);
+	}
+
+	/// <summary>
+	/// 保存洗练的回复: extra 为 0 时成功, 然后是装备key, 它保存后的随机属性 (个数, 然后是属性和数值).
+	/// 结果界面关闭, 洗练界面和装备界面随之刷新.
+	/// </summary>
+	public void OnEquipRefineConfirm(CMsg Msg)
+	{
+		if (Msg.GetMsgExtra() != 0)
+		{
+			return;
+		}
+		ulong ulKey = Msg.PopU64();
+		CEquipData data;
+		if (!Single<CAccountData>.Instance.m_EquipMap.TryGetValue(ulKey, out data))
+		{
+			return;
+		}
+		data.RandomAttribute = ReadRandomAttribute(Msg);
+		RefreshForge(ulKey);
+		if (Equip_RefineResult.Instance != null)
+		{
+			Equip_RefineResult.Instance.gameObject.SetActive(false);
+		}
+		if (Equip_Refine.Instance != null)
+		{
+			Equip_Refine.Instance.gameObject.SetActive(true);
+			Equip_Refine.Instance.SetUI(data, ulKey);
+		}
+	}
+
+	/// <summary>
+	/// 随机属性: 个数, 然后是属性 (eAttribute) 和数值.
+	/// </summary>
+	private System.Collections.Generic.Dictionary<eAttribute, float> ReadRandomAttribute(CMsg Msg)
+	{
+		System.Collections.Generic.Dictionary<eAttribute, float> dic = new System.Collections.Generic.Dictionary<eAttribute, float>();
+		ushort usCount = Msg.PopU16();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			eAttribute att = (eAttribute)Msg.PopU8();
+			dic[att] = Msg.PopFloat();
+		}
+		return dic;
+	}
+
+	/// <summary>
 	/// 分解装备的回复: extra 为 0 时成功, 然后是分解掉的装备key, 得到的金币和物品. 装备从背包和装备界面去掉.
 	/// </summary>
 	public void OnEquipBreak(CMsg Msg)

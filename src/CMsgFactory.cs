@@ -209,6 +209,8 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_SV2C_ACK_REMOVE_GEMS: OnEquipGem(Msg, false); break;
 			case eServerPrivate.MSG_MBC_ACK_EQUIP_DEVOUR: OnEquipDevour(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_EQUIP_THROUGH: OnEquipThrough(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_EQUIP_REFINE: OnEquipRefine(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_EQUIP_REFINE_CONFIRM: OnEquipRefineConfirm(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_EQUIP_BREAK: OnEquipBreak(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_EQUIP_ONEKEY_BREAK: OnEquipOneKeyBreak(Msg); break;
 

@@ -304,4 +304,50 @@ public class ForgeTests
             CloseForge();
         }
     }
+
+    // The refine button of the worn Iron Sword (random health 25 and attack 10; the test gives a Refine Stone and a Seal
+    // Stone) lists its attributes; one is locked, a second lock is refused; the refine waits for the server, whose reply
+    // takes the gold and stones and shows the new rolls beside the old; saving keeps them.
+    [Fact]
+    public void RefineLocksAnAttributeAndSavesTheNewRolls()
+    {
+        OpenForge();
+        CAccountData account = CAccountData.Instance;
+        account.m_EquipMap[1001].RandomAttribute[eAttribute.eAT_MaxHealthPoint] = 25;
+        account.m_EquipMap[1001].RandomAttribute[eAttribute.eAT_Attack] = 10;
+        account.AddItem(7301, 1, false, false);
+        account.AddItem(7302, 1, false, false);
+        try
+        {
+            PutOnIronSword();
+            uint uiGold = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+            m_Scene.m_Player.Do("click UI_Back/m_rootSelect/SelectEquip(Clone)/FuncGrid/Forge/Btn");
+            string strPath = "UI_Back/EquipFunc(Clone)/UIStretch/";
+            Assert.Contains("Root_Refine/icon_Gold/AwardItemCount: \"[9EFD00]300\"", m_Scene.m_Player.Screen());
+            m_Scene.m_Player.Do("click " + strPath + "Root_Refine/Grid/0/sp_State");
+            Assert.Contains("Root_Refine/Grid/0/lb_State: \"[ffda10]【Locked】\"", m_Scene.m_Player.Screen());
+            m_Scene.m_Player.Do("click " + strPath + "Root_Refine/Grid/1/sp_State");
+            Assert.True(GameScene.Popped("No more can be locked."));
+
+            UICamera.Click(m_Scene.m_Player.Find(strPath + "Root_Refine/btn_Refine"));
+            Assert.True(GameMain.Instance.loadData.activeSelf);
+            Reply(ReplyOf("MSG_CBM_REQ_EQUIP_REFINE"));
+            Assert.Equal(uiGold - 300, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+            Assert.Equal(0, account.GetItemCount(7302));
+            Assert.Contains("Root_RefineResult/z/Grid_Current/EquipAttributeItem(Clone): \"[ffffff]Attack +18 (5~20)\"", m_Scene.m_Player.Screen());
+            Assert.Equal(10, account.m_EquipMap[1001].RandomAttribute[eAttribute.eAT_Attack]);
+
+            UICamera.Click(m_Scene.m_Player.Find(strPath + "Root_RefineResult/z/btn_Save"));
+            Assert.True(GameMain.Instance.loadData.activeSelf);
+            Reply(ReplyOf("MSG_CBM_REQ_EQUIP_REFINE_CONFIRM"));
+            Assert.Equal(18, account.m_EquipMap[1001].RandomAttribute[eAttribute.eAT_Attack]);
+            Assert.Contains("Root_Refine/Grid/1/EquipAttributeItem: \"[ffffff]Attack +18 (5~20)\"", m_Scene.m_Player.Screen());
+        }
+        finally
+        {
+            account.SubItem(7301, account.GetItemCount(7301));
+            account.SubItem(7302, account.GetItemCount(7302));
+            CloseForge();
+        }
+    }
 }
