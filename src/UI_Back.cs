@@ -77,6 +77,9 @@ public class UI_Back : BaseWindow
                 m_EquipCells[i] = new EquipCellM();
             }
             m_EquipCells[i].Clone(m_EquipSlotArray[i], keys[i], false);
+            // 空的部位显示该部位的底图
+            m_EquipCells[i].SetBgIconName(i);
+            m_EquipCells[i].HideEquipState();
         }
     }
 

@@ -104,6 +104,7 @@ public class ForgeTests
             string screen = m_Scene.m_Player.Screen();
             Assert.Contains("EquipBack/m_lbCount: \"Equipment 2/100\"", screen);
             Assert.Contains("EquipBack/gridCell/7101/Icon: [item_7101]", screen);
+            Assert.Contains("m_rootEquips/m_EquipSlotArray0/Bg: [toukui]", screen);
 
             PutOnIronSword();
             Assert.Equal(1001ul, account.m_EquipKeyArray[(int)eEquip.eEquip_Weapon]);
