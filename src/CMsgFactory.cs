@@ -236,6 +236,9 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MB_ACK_DELETE_FRIEND: OnDeleteFriend(Msg); break;
 			case eServerPrivate.MSG_DM_ACK_SEND_HEART: OnFriendHeart(Msg, true); break;
 			case eServerPrivate.MSG_MB_ACK_ACCEPT_HEART: OnFriendHeart(Msg, false); break;
+			case eServerPrivate.MSG_MB_ACK_ADDINTO_FRIENDAPPLYLIST: OnFriendApplyList(Msg); break;
+			case eServerPrivate.MSG_MB_ACK_ADDFRIEND_RESULT: OnAddFriend(Msg); break;
+			case eServerPrivate.MSG_MB_ACK_CANCEL_FRIENDAPPLY: OnCancelFriendApply(Msg); break;
 
 			// ---- 公会 ----
 			case eServerPrivate.MSG_MBC_ACK_GUILDLIST: OnGuildList(Msg); break;

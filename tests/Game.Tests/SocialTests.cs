@@ -93,4 +93,37 @@ public class SocialTests
         Assert.Equal(61, Single<CAccountData>.Instance.m_usActivityValue);
         m_Scene.m_Player.Do("click UI_FriendWindow/CloseButton");
     }
+
+    // Friend applications: the players who asked come with the friend list and show on the
+    // applications tab; accepting one moves them into the friends and the count up, refusing one
+    // takes their row away.
+    [Fact]
+    public void ApplicationsAreAcceptedIntoTheFriendsOrRefused()
+    {
+        m_Scene.Home();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_haoyou");
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.m_Player.Do("click UI_FriendWindow/Tabs/Tab1");
+        string screen = m_Scene.m_Player.Screen();
+        Assert.Contains("gridApply/FriendWindowItem(Clone)/playerName: \"Dara\"", screen);
+        Assert.Contains("gridApply/FriendWindowItem(Clone)/playerName: \"Evan\"", screen);
+
+        int iFriends = Single<CAccountData>.Instance.FriendList.Count;
+        string row = "UI_FriendWindow/FriendPanel/scrollView/gridApply/FriendWindowItem(Clone)/applyRoot/";
+        m_Scene.m_Player.Do("click " + row + "applyOK");
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.Equal(iFriends + 1, Single<CAccountData>.Instance.FriendList.Count);
+        Assert.True(Single<CAccountData>.Instance.FriendList.ContainsKey(2004));
+        Assert.False(Single<CAccountData>.Instance.ApplyFriendDic.ContainsKey(2004));
+        screen = m_Scene.m_Player.Screen();
+        Assert.Contains("friendCountLabel: \"" + (iFriends + 1) + "/30\"", screen);
+        Assert.DoesNotContain("\"Dara\"", screen);
+
+        m_Scene.m_Player.Do("click " + row + "applyCancel");
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.False(Single<CAccountData>.Instance.ApplyFriendDic.ContainsKey(2005));
+        Assert.DoesNotContain("\"Evan\"", m_Scene.m_Player.Screen());
+        Assert.Equal(iFriends + 1, Single<CAccountData>.Instance.FriendList.Count);
+        m_Scene.m_Player.Do("click UI_FriendWindow/CloseButton");
+    }
 }
