@@ -319,4 +319,43 @@ public class GuildTests
         }
         Close();
     }
+
+    // Applying to a guild of the list that takes players on its own: the guild's info that comes
+    // back turns the window into my guild with that guild's name and members.
+    [Fact]
+    public void ApplyFromTheListJoinsTheGuild()
+    {
+        CAccountData account = Single<CAccountData>.Instance;
+        Close();
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            Home();
+            Do("click UI_Home/ButtonRoot/icon_juntuan");
+            Assert.NotNull(Next(server, eServerPrivate.MSG_CBM_REQ_GUILDLIST));
+            CMsgPacket list = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_GUILDLIST);
+            list.PushU16(1);
+            list.PushU16(1);
+            PushGuild(list, 501, "Iron Wolves", 2, "");
+            server.Send(list, m_Scene.m_Player);
+
+            Do("click UI_GuildWindow/CreateGuildWindow(Clone)/Join/JoinScrollView/Stretch/Grid/TemplateGuildItem(Clone)/m_btnApply");
+            CMsg request = Next(server, eServerPrivate.MSG_CBM_REQ_APPLY_GUILD);
+            Assert.NotNull(request);
+            Assert.Equal(501u, request.PopU32());
+            CMsgPacket info = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_GUILDINFO);
+            PushGuild(info, 501, "Iron Wolves", 2, "");
+            server.Send(info, m_Scene.m_Player);
+            Assert.Equal(501u, account.m_uiGuildID);
+
+            Assert.NotNull(Next(server, eServerPrivate.MSG_CBM_REQ_VIEW_MEMBER));
+            CMsgPacket member = new CMsgPacket(eServerPrivate.MSG_RMBC_ACK_VIEW_MEMBER);
+            PushMember(member, CGuildInfo.eJobTitle.eJT_Member, account.m_uiCharID, "Ariel");
+            server.Send(member, m_Scene.m_Player);
+            string screen = m_Scene.m_Player.Screen();
+            Assert.Contains("MyGuildWindow(Clone)/Stretch/LabelPlayerName: \"Iron Wolves\"", screen);
+            Assert.Contains("LabelJob: \"" + Language.Get("eJT_Member") + "\"", screen);
+        }
+        Close();
+    }
 }
