@@ -55,6 +55,10 @@ public partial class CMsgFactory
 			else
 				UI_GuildWindow.Instance.UpdateGuild();
 		}
+		if (TemplateDeclareWar.Instance != null)
+		{
+			TemplateDeclareWar.Instance.RefreshInfo();
+		}
 	}
 
 	/// <summary>
@@ -84,6 +88,10 @@ public partial class CMsgFactory
 		if (UI_GuildWindow.Instance != null && UI_GuildWindow.Instance.gameObject.activeSelf)
 		{
 			UI_GuildWindow.Instance.UpdateMyGuild();
+		}
+		if (GuildMemberSet.Instance != null)
+		{
+			GuildMemberSet.Instance.Refresh();
 		}
 	}
 
@@ -183,6 +191,103 @@ public partial class CMsgFactory
 		if (TemplateSkill.Instance != null)
 		{
 			TemplateSkill.Instance.Refresh(skill);
+		}
+	}
+
+	/// <summary>
+	/// 一个公会的丹炉: 公会ID, 名字, 冶炼等级, 个数, 然后每个丹炉的类型, 占领的公会ID和守卫 (SMsgS2CRobbedInfo, 英雄ID 0 为无人).
+	/// </summary>
+	public static Dictionary<byte, CGuildFurnace> ReadFurnaces(CMsg Msg, out uint uiGuildID, out string name, out byte btMetaLevel)
+	{
+		uiGuildID = Msg.PopU32();
+		name = Msg.PopUtf8String();
+		btMetaLevel = Msg.PopU8();
+		Dictionary<byte, CGuildFurnace> dic = new Dictionary<byte, CGuildFurnace>();
+		ushort usCount = Msg.PopU16();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			byte btType = Msg.PopU8();
+			CGuildFurnace furnace = new CGuildFurnace();
+			furnace.guildId = Msg.PopU32();
+			furnace.RoleTip = new SMsgS2CRobbedInfo(Msg);
+			dic[btType] = furnace;
+		}
+		return dic;
+	}
+
+	/// <summary>
+	/// 公会的丹炉显示在宣战界面: 自己公会的为防守, 别的公会的为进攻; 该公会记为 LastGuildID.
+	/// </summary>
+	static void ShowFurnaces(CMsg Msg)
+	{
+		uint uiGuildID;
+		string name;
+		byte btMetaLevel;
+		Dictionary<byte, CGuildFurnace> dic = ReadFurnaces(Msg, out uiGuildID, out name, out btMetaLevel);
+		if (TemplateDeclareWar.Instance == null)
+		{
+			return;
+		}
+		TemplateDeclareWar.Instance.LastGuildID = uiGuildID;
+		eDeclareWar type = uiGuildID == Single<CAccountData>.Instance.m_uiGuildID ? eDeclareWar.defend : eDeclareWar.attack;
+		TemplateDeclareWar.Instance.Refresh(type, name, btMetaLevel, dic);
+	}
+
+	/// <summary>
+	/// 寻找对手: extra 0 为找到, 对手公会的丹炉 (ReadFurnaces), 宣战界面进入准备; 否则没有对手, 回到寻找, 寻找冷却结束.
+	/// </summary>
+	public void OnSearchGuild(CMsg Msg)
+	{
+		if (Msg.GetMsgExtra() != 0)
+		{
+			if (TemplateDeclareWar.Instance != null)
+			{
+				TemplateDeclareWar.Instance.SearchLose();
+			}
+			if (UI_GuildWindow.Instance != null)
+			{
+				UI_GuildWindow.Instance.CancelSearchCD();
+			}
+			return;
+		}
+		uint uiGuildID;
+		string name;
+		byte btMetaLevel;
+		Dictionary<byte, CGuildFurnace> dic = ReadFurnaces(Msg, out uiGuildID, out name, out btMetaLevel);
+		if (TemplateDeclareWar.Instance != null)
+		{
+			TemplateDeclareWar.Instance.LastGuildID = uiGuildID;
+			TemplateDeclareWar.Instance.Refresh(eDeclareWar.ready, name, btMetaLevel, dic);
+		}
+	}
+
+	/// <summary>
+	/// 宣战: extra 0 为成功, 进攻的公会ID, 宣战时间, 今日宣战次数, 然后对手公会的丹炉; 宣战界面进入进攻.
+	/// </summary>
+	public void OnDeclareGuildWar(CMsg Msg)
+	{
+		CGuildInfo info = Single<CAccountData>.Instance.m_selfGuildInfo;
+		if (Msg.GetMsgExtra() != 0 || info == null)
+		{
+			return;
+		}
+		Msg.Deserialize(ref info.uiGuildAtkID).Deserialize(ref info.uiWarTime).Deserialize(ref info.uiGuildCount);
+		ShowFurnaces(Msg);
+	}
+
+	/// <summary>
+	/// 设置守卫: extra 0 为成功, 然后自己公会的丹炉 (守卫已换上); 宣战界面和成员选择随之刷新.
+	/// </summary>
+	public void OnSetGuard(CMsg Msg)
+	{
+		if (Msg.GetMsgExtra() != 0)
+		{
+			return;
+		}
+		ShowFurnaces(Msg);
+		if (GuildMemberSet.Instance != null)
+		{
+			GuildMemberSet.Instance.Refresh();
 		}
 	}
 }

@@ -250,6 +250,10 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_RMBC_ACK_APPLYLIST: OnGuildApplyList(Msg); break;
 			case eServerPrivate.MSG_RMBC_ACK_ACCPET_APPLY: OnAcceptApply(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_GUILD_SKILL: OnGuildSkill(Msg); break;
+			case eServerPrivate.MSG_RMBC_ACK_SEARCH_GUILD: OnSearchGuild(Msg); break;
+			case eServerPrivate.MSG_RMBC_ACK_DECLARE_GUILDWAR: OnDeclareGuildWar(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_HOSTILE_GUILD_INFO: ShowFurnaces(Msg); break;
+			case eServerPrivate.MSG_RMBC_ACK_SET_GUARD: OnSetGuard(Msg); break;
 
 			// ---- SDK 回调 ----
 			case eServerPrivate.MSG_CBMH_IOS_CHECK_PAY: if (IOSIAPCallback.Instance != null) IOSIAPCallback.Instance.RemoveOrder(); break;

@@ -358,4 +358,127 @@ public class GuildTests
         }
         Close();
     }
+
+    /// <summary>A guild's furnaces as CMsgFactory.ReadFurnaces reads them: per furnace its type, the guild holding it and its guard (0: none).</summary>
+    static void PushFurnaces(CMsgPacket msg, uint guildID, string name, params object[] furnaces)
+    {
+        msg.PushU32(guildID);
+        msg.PushUtf8String(name);
+        msg.PushU8(1);
+        msg.PushU16((ushort)(furnaces.Length / 4));
+        for (int i = 0; i < furnaces.Length; i += 4)
+        {
+            uint charID = (uint)(int)furnaces[i + 2];
+            msg.PushU8((byte)(int)furnaces[i]);
+            msg.PushU32((uint)(int)furnaces[i + 1]);
+            msg.PushU32(charID);
+            msg.PushU16((ushort)(charID == 0 ? 0 : 100));
+            msg.PushU8(9);
+            msg.PushUtf8String((string)furnaces[i + 3]);
+            msg.PushU32(1500);
+        }
+    }
+
+    /// <summary>A founder of a guild at the guild war's level opens the declare-war panel, which asks for the guild's info.</summary>
+    void OpenDeclareWar(TestServer server)
+    {
+        Home();
+        Do("click UI_Home/ButtonRoot/icon_juntuan");
+        m_Scene.m_Player.Wait(0.1f);
+        Do("click UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Main(Clone)/ScrollView/Stretch/Grid/DeclareWar/Btn");
+        Assert.NotNull(Next(server, eServerPrivate.MSG_CBM_REQ_GUILDINFO));
+        CMsgPacket info = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_GUILDINFO);
+        PushGuild(info, 601, "Starfall", 3, "");
+        server.Send(info, m_Scene.m_Player);
+    }
+
+    const string WAR = "UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Main(Clone)/TemplateChildUIBase(Clone)/m_rootChild/DeclareWar/";
+
+    // Declare war: the panel opens on the search with the day's declares (GuildWar.txt); a member's
+    // search is refused; the founder's search finds a guild whose furnaces show (AlchemyStudio.xml
+    // names) while the war waits to start; the declare turns the panel to the attack on that guild.
+    [Fact]
+    public void FounderFindsAGuildAndDeclaresWar()
+    {
+        CAccountData account = Single<CAccountData>.Instance;
+        Close();
+        SetGuild((byte)CGuildInfo.eJobTitle.eJT_Member);
+        account.m_selfGuildInfo.ucGuildLevel = 3;
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            OpenDeclareWar(server);
+            Assert.Contains("Search/_Label/LabelSearchCount: \"5/5\"", m_Scene.m_Player.Screen());
+            Do("click " + WAR + "MainWidget/Search/search/Btn");
+            Assert.True(GameScene.Popped(Language.Get("10882")));
+
+            account.m_selfMemberData.info.btJobTitle = (byte)CGuildInfo.eJobTitle.eJT_Founder;
+            Do("click " + WAR + "MainWidget/Search/search/Btn");
+            CMsg request = Next(server, eServerPrivate.MSG_CBMR_REQ_SEARCH_GUILD);
+            Assert.Equal((byte)1, request.PopU8());
+            CMsgPacket found = new CMsgPacket(eServerPrivate.MSG_RMBC_ACK_SEARCH_GUILD);
+            PushFurnaces(found, 502, "Silver Dawn", 1, 502, 2201, "Gwen", 2, 502, 0, "", 3, 502, 0, "", 4, 502, 0, "");
+            server.Send(found, m_Scene.m_Player);
+            string screen = m_Scene.m_Player.Screen();
+            Assert.Contains("Ready/LabelEnemyGuildName: \"Silver Dawn\"", screen);
+            Assert.Contains("TemplateDeclareWarItem(Clone)/Name: \"Gold Furnace\"", screen);
+            Assert.Contains("TemplateDeclareWarItem(Clone)/GameObject/PlayerName: \"[ff0000]Gwen\"", screen);
+
+            Do("click " + WAR + "MainWidget/Ready/start/Btn");
+            request = Next(server, eServerPrivate.MSG_CBMR_REQ_DECLARE_GUILDWAR);
+            Assert.Equal(502u, request.PopU32());
+            CMsgPacket declared = new CMsgPacket(eServerPrivate.MSG_RMBC_ACK_DECLARE_GUILDWAR);
+            declared.PushU32(502);
+            declared.PushU32(0);
+            declared.PushU32(1);
+            PushFurnaces(declared, 502, "Silver Dawn", 1, 502, 2201, "Gwen", 2, 502, 0, "", 3, 502, 0, "", 4, 502, 0, "");
+            server.Send(declared, m_Scene.m_Player);
+            Assert.Equal(502u, account.m_selfGuildInfo.uiGuildAtkID);
+            screen = m_Scene.m_Player.Screen();
+            Assert.Contains("Atk/LabelEnemyGuildName: \"Silver Dawn\"", screen);
+            Assert.Contains("GuildInfoItem/Btn/Label: \"" + Language.Get("10864") + "\"", screen);
+        }
+        Close();
+    }
+
+    // Set a guard: the defend tab shows the own guild's furnaces; a free one's button opens the
+    // member picker, and the member chosen there is the furnace's guard in the server's answer and
+    // leaves the picker.
+    [Fact]
+    public void FounderSetsAFurnaceGuard()
+    {
+        Close();
+        SetGuild((byte)CGuildInfo.eJobTitle.eJT_Founder);
+        Single<CAccountData>.Instance.m_selfGuildInfo.ucGuildLevel = 3;
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            OpenDeclareWar(server);
+            Do("click " + WAR + "MainWidget/GuildBar/DEF");
+            Assert.Equal(601u, Next(server, eServerPrivate.MSG_CBM_REQ_HOSTILE_GUILD_INFO).PopU32());
+            CMsgPacket own = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_HOSTILE_GUILD_INFO);
+            PushFurnaces(own, 601, "Starfall", 1, 601, 0, "");
+            server.Send(own, m_Scene.m_Player);
+            Assert.Contains("GuildInfoItem/Btn/Label: \"" + Language.Get("10871") + "\"", m_Scene.m_Player.Screen());
+
+            Do("click " + WAR + "ScrollView/Stretch/Grid/TemplateDeclareWarItem(Clone)/GuildInfoItem/Btn");
+            Assert.NotNull(Next(server, eServerPrivate.MSG_CBMR_REQ_GUILDMEMBERS));
+            CMsgPacket members = new CMsgPacket(eServerPrivate.MSG_RMBC_ACK_GUILDMEMBERS);
+            members.PushU16(1);
+            PushMember(members, CGuildInfo.eJobTitle.eJT_Member, 2002, "Bran");
+            server.Send(members, m_Scene.m_Player);
+            Do("click " + WAR + "GuildMembersSet(Clone)/ScrollView/Stretch/Grid/TemplateGuildMember(Clone)/BtnSelect");
+            CMsg request = Next(server, eServerPrivate.MSG_CBMR_REQ_SET_GUARD);
+            Assert.Equal((byte)1, request.PopU8());
+            Assert.Equal(2002u, request.PopU32());
+
+            CMsgPacket set = new CMsgPacket(eServerPrivate.MSG_RMBC_ACK_SET_GUARD);
+            PushFurnaces(set, 601, "Starfall", 1, 601, 2002, "Bran");
+            server.Send(set, m_Scene.m_Player);
+            string screen = m_Scene.m_Player.Screen();
+            Assert.Contains("TemplateDeclareWarItem(Clone)/GameObject/PlayerName: \"Bran\"", screen);
+            Assert.DoesNotContain("GuildMembersSet(Clone)/ScrollView/Stretch/Grid/TemplateGuildMember(Clone)/Name", screen);
+        }
+        Close();
+    }
 }
