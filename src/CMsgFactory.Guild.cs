@@ -290,4 +290,21 @@ public partial class CMsgFactory
 			GuildMemberSet.Instance.Refresh();
 		}
 	}
+
+	/// <summary>
+	/// 公会战记录: 个数, 每条记录的文字; 宣战界面弹出记录.
+	/// </summary>
+	public void OnGuildWarReports(CMsg Msg)
+	{
+		List<string> list = new List<string>();
+		ushort usCount = Msg.PopU16();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			list.Add(Msg.PopUtf8String());
+		}
+		if (TemplateDeclareWar.Instance != null)
+		{
+			TemplateDeclareWar.Instance.ShowLog(list);
+		}
+	}
 }

@@ -443,7 +443,7 @@ public class GuildTests
 
     // Set a guard: the defend tab shows the own guild's furnaces; a free one's button opens the
     // member picker, and the member chosen there is the furnace's guard in the server's answer and
-    // leaves the picker.
+    // leaves the picker; the records button shows the server's war records.
     [Fact]
     public void FounderSetsAFurnaceGuard()
     {
@@ -478,6 +478,16 @@ public class GuildTests
             string screen = m_Scene.m_Player.Screen();
             Assert.Contains("TemplateDeclareWarItem(Clone)/GameObject/PlayerName: \"Bran\"", screen);
             Assert.DoesNotContain("GuildMembersSet(Clone)/ScrollView/Stretch/Grid/TemplateGuildMember(Clone)/Name", screen);
+
+            // the war records come from the server as lines of text
+            Do("click " + WAR + "MainWidget/log/Btn");
+            Assert.NotNull(Next(server, eServerPrivate.MSG_CBMR_REQ_GUILDWAR_REPORTS));
+            CMsgPacket reports = new CMsgPacket(eServerPrivate.MSG_RMBC_ACK_GUILDWAR_REPORTS);
+            reports.PushU16(1);
+            reports.PushUtf8String("Bran now guards the Gold Furnace.");
+            server.Send(reports, m_Scene.m_Player);
+            Assert.Contains("GuildLog(Clone)/ScrollView/Stretch/Grid/GuildDescItem(Clone)/Label: \"Bran now guards the Gold Furnace.\"", m_Scene.m_Player.Screen());
+            Do("click " + WAR + "GuildLog(Clone)/UIStretch/_Bg/CloseButton");
         }
         Close();
     }
