@@ -45,4 +45,20 @@ public partial class CMsgFactory
 		Single<CAccountData>.Instance.ApplyFriendDic.Remove(FriendWindow.Instance.m_character.Info.uiCharID);
 		FriendWindow.Instance.RemoveCharacter();
 	}
+
+	/// <summary>
+	/// 申请加好友的结果: extra 为 0 时已申请; 在推荐页申请的, 该玩家记为已推荐, 界面去掉他的行.
+	/// </summary>
+	public void OnApplyFriend(CMsg Msg)
+	{
+		if (Msg.GetMsgExtra() != 0 || FriendWindow.Instance == null || !FriendWindow.Instance.gameObject.activeInHierarchy)
+		{
+			return;
+		}
+		if (FriendWindow.Instance.curState == FriendWindow.FriendState.eRecommend && FriendWindow.Instance.m_character != null)
+		{
+			FriendWindow.Instance.addRecommendFriendDic();
+			FriendWindow.Instance.RemoveCharacter();
+		}
+	}
 }

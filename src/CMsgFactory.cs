@@ -239,6 +239,7 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MB_ACK_ADDINTO_FRIENDAPPLYLIST: OnFriendApplyList(Msg); break;
 			case eServerPrivate.MSG_MB_ACK_ADDFRIEND_RESULT: OnAddFriend(Msg); break;
 			case eServerPrivate.MSG_MB_ACK_CANCEL_FRIENDAPPLY: OnCancelFriendApply(Msg); break;
+			case eServerPrivate.MSG_MB_ACK_APPLY_FRIEND_RESULT: OnApplyFriend(Msg); break;
 
 			// ---- 公会 ----
 			case eServerPrivate.MSG_MBC_ACK_GUILDLIST: OnGuildList(Msg); break;

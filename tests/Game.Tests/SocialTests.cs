@@ -126,4 +126,45 @@ public class SocialTests
         Assert.Equal(iFriends + 1, Single<CAccountData>.Instance.FriendList.Count);
         m_Scene.m_Player.Do("click UI_FriendWindow/CloseButton");
     }
+
+    // Recommended players: a city player who is no friend (the server's enter-view message) shows on
+    // the recommended tab; adding them sends the application, and the answer marks them applied and
+    // takes their row away.
+    [Fact]
+    public void RecommendedCityPlayerIsAppliedTo()
+    {
+        m_Scene.Home();
+        CMsgPacket enter = new CMsgPacket(eServerPrivate.MSG_SV2C_ENTER_EYESHOT);
+        enter.PushU32(10006);
+        enter.PushU32(2006);
+        enter.PushUtf8String("Fay");
+        enter.PushU16(100);
+        enter.PushU8(10);
+        enter.PushU8(0);
+        enter.PushFloat(2f);
+        enter.PushFloat(2f);
+        enter.PushU16(0);
+        enter.PushU16(2001);
+        enter.PushU16(0);
+        enter.PushU16(0);
+        enter.PushU16(0);
+        enter.PushU16(0);
+        enter.PushU8(0);
+        Single<CNetwork>.Instance.DebugLocalMessage(new CMsg(enter.m_Buffer, (int)enter.GetLength(), 0));
+        m_Scene.m_Player.Wait(0.5f);
+
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_haoyou");
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.m_Player.Do("click UI_FriendWindow/Tabs/Tab2");
+        Assert.Contains("gridRecommend/FriendWindowItem(Clone)/playerName: \"Fay\"", m_Scene.m_Player.Screen());
+        m_Scene.m_Player.Do("click UI_FriendWindow/FriendPanel/scrollView/gridRecommend/FriendWindowItem(Clone)/addFirend");
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.True(Single<CAccountData>.Instance.RecommendFriendDic.ContainsKey(2006));
+        Assert.DoesNotContain("\"Fay\"", m_Scene.m_Player.Screen().Replace("NPCNamesView/10006: \"Fay\"", ""));
+        m_Scene.m_Player.Do("click UI_FriendWindow/CloseButton");
+
+        // the player leaves the city again
+        Single<CCityManager>.Instance.CityDictionary[10006].clear();
+        Single<CCityManager>.Instance.CityDictionary.Remove(10006);
+    }
 }
