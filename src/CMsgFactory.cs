@@ -256,6 +256,7 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_HOSTILE_GUILD_INFO: ShowFurnaces(Msg); break;
 			case eServerPrivate.MSG_RMBC_ACK_SET_GUARD: OnSetGuard(Msg); break;
 			case eServerPrivate.MSG_RMBC_ACK_GUILDWAR_REPORTS: OnGuildWarReports(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_START_EXPLORE: LoadingCampaign(Msg); break;
 
 			// ---- SDK 回调 ----
 			case eServerPrivate.MSG_CBMH_IOS_CHECK_PAY: if (IOSIAPCallback.Instance != null) IOSIAPCallback.Instance.RemoveOrder(); break;

@@ -491,4 +491,40 @@ public class GuildTests
         }
         Close();
     }
+
+    // Explore: the panel lists the stages of DiscoveryInfo.xml open at the guild's level with their
+    // stars; choosing one sends its scene, and the enter reply prepares that scene as a guild
+    // exploration (eCT_GUILDEXPLORE).
+    [Fact]
+    public void ExploreListsTheOpenStagesAndEntersOne()
+    {
+        Close();
+        SetGuild((byte)CGuildInfo.eJobTitle.eJT_Member);
+        string explore = "UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Main(Clone)/TemplateChildUIBase(Clone)/m_rootChild/Exploration/m_grid/ExplorationItem(Clone)/";
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            Home();
+            Do("click UI_Home/ButtonRoot/icon_juntuan");
+            m_Scene.m_Player.Wait(0.1f);
+            Do("click UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Main(Clone)/ScrollView/Stretch/Grid/Exploration/Btn");
+            string screen = m_Scene.m_Player.Screen();
+            Assert.Contains("_Sprite/LabelName: \"Misty Ruins\"", screen);
+            Assert.DoesNotContain("Sunken Keep", screen);
+
+            Do("click " + explore + "_Bg");
+            CMsg request = Next(server, eServerPrivate.MSG_CBM_REQ_START_EXPLORE);
+            Assert.Equal((ushort)12601, request.PopU16());
+            CMsgPacket enter = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_START_EXPLORE);
+            enter.SetMsgExtra((byte)eCampaignType.eCT_GUILDEXPLORE);
+            enter.PushU16(12601);
+            enter.PushU32(180);
+            server.Send(enter, m_Scene.m_Player);
+            Assert.Equal((ushort)12601, Single<CSceneManager>.Instance.m_SceneData.usID);
+            Assert.Equal((byte)eCampaignType.eCT_GUILDEXPLORE, Single<CSceneManager>.Instance.m_SceneData.type);
+        }
+        // back from the stage to the scene's home
+        m_Scene.Home();
+        Close();
+    }
 }
