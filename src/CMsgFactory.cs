@@ -253,6 +253,10 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MB_ACK_DELETE_FRIEND: OnDeleteFriend(Msg); break;
 			case eServerPrivate.MSG_DM_ACK_SEND_HEART: OnFriendHeart(Msg, true); break;
 			case eServerPrivate.MSG_MB_ACK_ACCEPT_HEART: OnFriendHeart(Msg, false); break;
+			case eServerPrivate.MSG_MB_ACK_ADDINTO_FRIENDAPPLYLIST: OnFriendApplyList(Msg); break;
+			case eServerPrivate.MSG_MB_ACK_ADDFRIEND_RESULT: OnAddFriend(Msg); break;
+			case eServerPrivate.MSG_MB_ACK_CANCEL_FRIENDAPPLY: OnCancelFriendApply(Msg); break;
+			case eServerPrivate.MSG_MB_ACK_APPLY_FRIEND_RESULT: OnApplyFriend(Msg); break;
 
 			// ---- 公会 ----
 			case eServerPrivate.MSG_MBC_ACK_GUILDLIST: OnGuildList(Msg); break;
@@ -264,6 +268,12 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_RMBC_ACK_APPLYLIST: OnGuildApplyList(Msg); break;
 			case eServerPrivate.MSG_RMBC_ACK_ACCPET_APPLY: OnAcceptApply(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_GUILD_SKILL: OnGuildSkill(Msg); break;
+			case eServerPrivate.MSG_RMBC_ACK_SEARCH_GUILD: OnSearchGuild(Msg); break;
+			case eServerPrivate.MSG_RMBC_ACK_DECLARE_GUILDWAR: OnDeclareGuildWar(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_HOSTILE_GUILD_INFO: ShowFurnaces(Msg); break;
+			case eServerPrivate.MSG_RMBC_ACK_SET_GUARD: OnSetGuard(Msg); break;
+			case eServerPrivate.MSG_RMBC_ACK_GUILDWAR_REPORTS: OnGuildWarReports(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_START_EXPLORE: LoadingCampaign(Msg); break;
 
 			// ---- SDK 回调 ----
 			case eServerPrivate.MSG_CBMH_IOS_CHECK_PAY: if (IOSIAPCallback.Instance != null) IOSIAPCallback.Instance.RemoveOrder(); break;

@@ -93,4 +93,78 @@ public class SocialTests
         Assert.Equal(61, Single<CAccountData>.Instance.m_usActivityValue);
         m_Scene.m_Player.Do("click UI_FriendWindow/CloseButton");
     }
+
+    // Friend applications: the players who asked come with the friend list and show on the
+    // applications tab; accepting one moves them into the friends and the count up, refusing one
+    // takes their row away.
+    [Fact]
+    public void ApplicationsAreAcceptedIntoTheFriendsOrRefused()
+    {
+        m_Scene.Home();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_haoyou");
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.m_Player.Do("click UI_FriendWindow/Tabs/Tab1");
+        string screen = m_Scene.m_Player.Screen();
+        Assert.Contains("gridApply/FriendWindowItem(Clone)/playerName: \"Dara\"", screen);
+        Assert.Contains("gridApply/FriendWindowItem(Clone)/playerName: \"Evan\"", screen);
+
+        int iFriends = Single<CAccountData>.Instance.FriendList.Count;
+        string row = "UI_FriendWindow/FriendPanel/scrollView/gridApply/FriendWindowItem(Clone)/applyRoot/";
+        m_Scene.m_Player.Do("click " + row + "applyOK");
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.Equal(iFriends + 1, Single<CAccountData>.Instance.FriendList.Count);
+        Assert.True(Single<CAccountData>.Instance.FriendList.ContainsKey(2004));
+        Assert.False(Single<CAccountData>.Instance.ApplyFriendDic.ContainsKey(2004));
+        screen = m_Scene.m_Player.Screen();
+        Assert.Contains("friendCountLabel: \"" + (iFriends + 1) + "/30\"", screen);
+        Assert.DoesNotContain("\"Dara\"", screen);
+
+        m_Scene.m_Player.Do("click " + row + "applyCancel");
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.False(Single<CAccountData>.Instance.ApplyFriendDic.ContainsKey(2005));
+        Assert.DoesNotContain("\"Evan\"", m_Scene.m_Player.Screen());
+        Assert.Equal(iFriends + 1, Single<CAccountData>.Instance.FriendList.Count);
+        m_Scene.m_Player.Do("click UI_FriendWindow/CloseButton");
+    }
+
+    // Recommended players: a city player who is no friend (the server's enter-view message) shows on
+    // the recommended tab; adding them sends the application, and the answer marks them applied and
+    // takes their row away.
+    [Fact]
+    public void RecommendedCityPlayerIsAppliedTo()
+    {
+        m_Scene.Home();
+        CMsgPacket enter = new CMsgPacket(eServerPrivate.MSG_SV2C_ENTER_EYESHOT);
+        enter.PushU32(10006);
+        enter.PushU32(2006);
+        enter.PushUtf8String("Fay");
+        enter.PushU16(100);
+        enter.PushU8(10);
+        enter.PushU8(0);
+        enter.PushFloat(2f);
+        enter.PushFloat(2f);
+        enter.PushU16(0);
+        enter.PushU16(2001);
+        enter.PushU16(0);
+        enter.PushU16(0);
+        enter.PushU16(0);
+        enter.PushU16(0);
+        enter.PushU8(0);
+        Single<CNetwork>.Instance.DebugLocalMessage(new CMsg(enter.m_Buffer, (int)enter.GetLength(), 0));
+        m_Scene.m_Player.Wait(0.5f);
+
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_haoyou");
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.m_Player.Do("click UI_FriendWindow/Tabs/Tab2");
+        Assert.Contains("gridRecommend/FriendWindowItem(Clone)/playerName: \"Fay\"", m_Scene.m_Player.Screen());
+        m_Scene.m_Player.Do("click UI_FriendWindow/FriendPanel/scrollView/gridRecommend/FriendWindowItem(Clone)/addFirend");
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.True(Single<CAccountData>.Instance.RecommendFriendDic.ContainsKey(2006));
+        Assert.DoesNotContain("\"Fay\"", m_Scene.m_Player.Screen().Replace("NPCNamesView/10006: \"Fay\"", ""));
+        m_Scene.m_Player.Do("click UI_FriendWindow/CloseButton");
+
+        // the player leaves the city again
+        Single<CCityManager>.Instance.CityDictionary[10006].clear();
+        Single<CCityManager>.Instance.CityDictionary.Remove(10006);
+    }
 }
