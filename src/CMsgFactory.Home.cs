@@ -133,4 +133,26 @@ public partial class CMsgFactory
 			HomeWindow.Instance.JudgeHaveVipGift();
 		}
 	}
+
+	/// <summary>
+	/// 查看其他玩家的回复 (RankingItem, FriendWindow, BoxMenuUI, Operation, RobRankItem, CityDataManage): 玩家的英雄, 等级, 名字,
+	/// 战斗力, 外观, 技能与装备 (SMsgArenaMemberInfo). 玩家模型界面显示名字, 等级与战斗力, 按其时装, 装备和神器加载外观.
+	/// </summary>
+	public void OnCheckRoleData(CMsg Msg)
+	{
+		CArenaMember member = new SMsgArenaMemberInfo(Msg).ArenaMember;
+		SMsgRankBase data = new SMsgRankBase();
+		data.usHeroID = member.usHeroID;
+		data.usFashionWeaponID = member.usWeaponID;
+		data.usFashionArmorID = member.usFashionID;
+		data.usFashionWingID = member.usWingsID;
+		data.EquipArray = member.m_EquipArray;
+		data.PlayerName = member.PlayerName;
+		data.usGodID = member.usGodID;
+		Single<CUIManager>.Instance.UIState = eUIState.eUI_PlayerModel;
+		if (PlayerModelWindow.Instance != null)
+		{
+			PlayerModelWindow.Instance.ShowModel(data, member);
+		}
+	}
 }

@@ -152,6 +152,7 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_BUYCOUNTS: OnBuyCounts(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_CHANGE_TITLE: OnChangeTitle(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_VIPLEVEL_EVENT: OnVipLevelEvent(Msg); break;
+			case eServerPrivate.MSG_RMBC_ACK_CHECK_ROLEDATA: OnCheckRoleData(Msg); break;
 
 			// ---- 关卡与战斗 ----
 

@@ -245,4 +245,22 @@ public class HomeTests
         Assert.True(Vector3.Distance(Single<CCityManager>.Instance.MainRole.gameObject.transform.position, new Vector3(0, 0, 6)) < 1f);
         m_Scene.m_Player.Do("click UI_Home/BtnActionLockExit");
     }
+
+    // A ranking row's look button asks the server for that player's role by its character id; the reply opens the
+    // player model window with the player's name, level and combat power.
+    [Fact]
+    public void RankingLookButtonShowsTheOtherPlayersModel()
+    {
+        EnterHome();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_phb");
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.m_Player.Do("click UI_RankingWindow/scrollView/levelGrid/RankingItem(Clone)/showButton");
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.True(PlayerModelWindow.Instance.gameObject.activeInHierarchy);
+        Assert.Equal("Brutus", PlayerModelWindow.Instance.lbl_name.text);
+        Assert.Equal("45", PlayerModelWindow.Instance.lbl_level.text);
+        Assert.Equal("98000", PlayerModelWindow.Instance.lbl_combat.text);
+        m_Scene.m_Player.Do("click UI_PlayerModel/btn_close");
+        m_Scene.m_Player.Do("click UI_RankingWindow/closeButton");
+    }
 }
