@@ -155,4 +155,59 @@ public partial class CMsgFactory
 			PlayerModelWindow.Instance.ShowModel(data, member);
 		}
 	}
+
+	/// <summary>
+	/// 称号更新 (GameMain.SetTitleTime 到时发出的 REFRESH_TITLE): 拥有的称号 (个数, 再是称号 ID 与到期时间), 再是戴着的称号 (0 为没有).
+	/// 新得到的称号记入 btNewTitleList, 主界面头像亮起红点; 称号界面与主界面的称号随之刷新.
+	/// </summary>
+	public void OnTitleUpdate(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		Dictionary<byte, uint> nickMap = new Dictionary<byte, uint>();
+		Msg.Deserialize(ref nickMap);
+		foreach (byte ucTitleID in nickMap.Keys)
+		{
+			if (!account.m_NickMap.ContainsKey(ucTitleID) && !Single<CUIManager>.Instance.btNewTitleList.Contains(ucTitleID))
+			{
+				Single<CUIManager>.Instance.btNewTitleList.Add(ucTitleID);
+			}
+		}
+		account.m_NickMap = nickMap;
+		account.m_usCurTitleID = Msg.PopU8();
+		if (NickNameWindow.Instance != null && NickNameWindow.Instance.gameObject.activeSelf)
+		{
+			NickNameWindow.Instance.RefreshState();
+			NickNameWindow.Instance.RefreshTitle();
+		}
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.ShowNickTitle();
+			HomeWindow.Instance.SetTitleName();
+		}
+	}
+
+	/// <summary>
+	/// 公会福利信息的回复 (HomeWindow.Awake 的 SMsmC2SWellfareInfo): 项数, 再是各项 (福利类型 eWellfareType, 自己是否该项第一名, 是否已领取).
+	/// Welfare.txt 有的项记下这两个状态 (GuildFunc_Reward 按它们亮红点), 主界面的公会红点随之刷新.
+	/// </summary>
+	public void OnWellfareInfo(CMsg Msg)
+	{
+		ushort usCount = Msg.PopU16();
+		for (int i = 0; i < usCount; i++)
+		{
+			eWellfareType type = (eWellfareType)Msg.PopU8();
+			bool bFirst = Msg.PopU8() != 0;
+			bool bGot = Msg.PopU8() != 0;
+			Welfare welfare;
+			if (Single<GameConfig>.Instance.m_WelfareDic.TryGetValue(type, out welfare))
+			{
+				welfare.bFirst = bFirst;
+				welfare.bGot = bGot;
+			}
+		}
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.OnRefreshGuildContribute();
+		}
+	}
 }

@@ -153,6 +153,9 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_CHANGE_TITLE: OnChangeTitle(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_VIPLEVEL_EVENT: OnVipLevelEvent(Msg); break;
 			case eServerPrivate.MSG_RMBC_ACK_CHECK_ROLEDATA: OnCheckRoleData(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ENERGY_UPDATE: Single<CAccountData>.Instance.SetArtifactEnergy(Msg.PopU32()); break;
+			case eServerPrivate.MSG_MBC_ACK_TITLE_UPDATE: OnTitleUpdate(Msg); break;
+			case eServerPrivate.MSG_RMBC_ACK_WELLFARE_INFO: OnWellfareInfo(Msg); break;
 
 			// ---- 关卡与战斗 ----
 

@@ -263,4 +263,22 @@ public class HomeTests
         m_Scene.m_Player.Do("click UI_PlayerModel/btn_close");
         m_Scene.m_Player.Do("click UI_RankingWindow/closeButton");
     }
+
+    // Home's own requests: the artifact energy update sets the energy; the timed title refresh's reply gives the titles
+    // owned, and a title not owned before lights the red dots of the home avatar and of the info window's title button.
+    [Fact]
+    public void TitleRefreshMarksANewTitleAndEnergyUpdateSetsTheEnergy()
+    {
+        EnterHome();
+        Reply("MSG_CBM_REQ_ENERGY_UPDATE");
+        Assert.Equal(120u, CAccountData.Instance.ArtifactEnergy);
+        Reply("MSG_MBC_REQ_REFRESH_TITLE");
+        Assert.True(CAccountData.Instance.m_NickMap.ContainsKey(2));
+        Assert.Contains((byte)2, Single<CUIManager>.Instance.btNewTitleList);
+        Assert.True(m_Scene.m_Player.Find("UI_Home/playerIcon/RedPoint(Clone)").activeSelf);
+        m_Scene.m_Player.Do("click UI_Home/playerInfoButton");
+        Assert.True(m_Scene.m_Player.Find("UI_PlayerInfo/m_rootPlayerInfo/btn_nickButton/RedPoint(Clone)").activeSelf);
+        m_Scene.m_Player.Do("click UI_PlayerInfo/m_rootPlayerInfo/btn_close");
+        Single<CUIManager>.Instance.btNewTitleList.Clear();
+    }
 }
