@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -145,5 +146,56 @@ public class ShopTests
         Assert.Equal(6, sdk.G_Price);
         Assert.StartsWith("1_", sdk.G_appExt);
         Assert.Equal(1000u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+    }
+
+    // The run's role data (the SELECTROLE reply of stubs/GameServer/replies.txt) with another role level: the test's own
+    // reply for what a level gates.
+    static CMsgPacket RoleDataAtLevel(byte level)
+    {
+        string root = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(root, "Game.slnx"))) root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
+        string[] lines = File.ReadAllLines(Path.Combine(root, "stubs", "GameServer", "replies.txt"));
+        int i = Array.FindIndex(lines, l => l.StartsWith("MSG_CBMD_REQ_SELECTROLE -> "));
+        CMsgPacket reply = new CMsgPacket(eServerPrivate.MSG_DMBC_ACK_ROLE_DATA);
+        reply.SetID(10001);
+        for (i++; i < lines.Length && lines[i].Length > 0 && char.IsWhiteSpace(lines[i][0]); i++)
+        {
+            string line = lines[i].Contains("# m_ucLevel") ? "u8:" + level : lines[i];
+            foreach (Match m in Regex.Matches(line, "(\\w+):(\"[^\"]*\"|\\S+)|#.*"))
+            {
+                string type = m.Groups[1].Value, value = m.Groups[2].Value;
+                if (type == "u8") reply.PushU8(byte.Parse(value));
+                else if (type == "u16") reply.PushU16(ushort.Parse(value));
+                else if (type == "u32") reply.PushU32(uint.Parse(value));
+                else if (type == "u64") reply.PushU64(ulong.Parse(value));
+                else if (type == "f32") reply.PushFloat(float.Parse(value, System.Globalization.CultureInfo.InvariantCulture));
+                else if (type == "str") reply.PushUtf8String(value.Trim('"'));
+            }
+        }
+        return reply;
+    }
+
+    // The gem box opens at level 10 (ShopView.xml): a level-10 role's draw sends its request, and the reply gives the
+    // drawn pet, which joins the role's pets, and starts the box's free-draw timer.
+    [Fact]
+    public void GemBoxDrawAtLevelTenGivesItsPet()
+    {
+        m_Scene.Home();
+        CAccountData account = Single<CAccountData>.Instance;
+        Reply(RoleDataAtLevel(10));
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.Equal(10, account.m_ucLevel);
+        Assert.False(account.m_PetDataDic.ContainsKey(3021));
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_shangdian");
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.m_Player.Do("click UI_StorehouseWindow/UIStretch/StorehouseView/StorehouseSubView/DevildomBar/DevildomOpenOnceButton");
+        m_Scene.m_Player.Wait(1.5f);
+        Assert.True(account.m_PetDataDic.ContainsKey(3021));
+        Assert.Equal(1, account.BigGiftBox.ucTotal);
+        Assert.InRange(account.BigGiftBox.fTimeup - Time.realtimeSinceStartup, 86000f, 86400f);
+        m_Scene.m_Player.Do("click UI_StorehouseWindow/StoreAwardSubView/StoreAwardClose_Button");
+        m_Scene.m_Player.Do("click UI_StorehouseWindow/Close_Button");
+        Reply(RoleDataAtLevel(1));
+        m_Scene.m_Player.Wait(0.5f);
     }
 }
