@@ -281,4 +281,23 @@ public class HomeTests
         m_Scene.m_Player.Do("click UI_PlayerInfo/m_rootPlayerInfo/btn_close");
         Single<CUIManager>.Instance.btNewTitleList.Clear();
     }
+
+    // The artifact window's material icon opens the material's sources of MaterialOrigin.txt with the count owned; a
+    // source that opens above the role's level is refused with the code's message.
+    [Fact]
+    public void MaterialIconListsItsSourcesAndRefusesALockedOne()
+    {
+        EnterHome();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_sq");
+        m_Scene.m_Player.Do("click UI_ArtifactWindow/UIStretchX/Root_UnActivate/AwardIcon");
+        Assert.Equal("Flame Blade Shard", MaterialOriginWindow.Instance.m_AwardIcon.AwardIconNameLabel.text);
+        Assert.Equal("3/9999", MaterialOriginWindow.Instance.m_AwardIcon.AwardItemCount.text);
+        string[] names = MaterialOriginWindow.Instance.m_MaterialOrigin.GetComponentsInChildren<MatOriItem>()
+            .Select(c => c.transform.Find("lb_Name").GetComponent<UILabel>().text).ToArray();
+        Assert.Equal(new[] { "Forge", "Chapter 1 stage 3", "Treasure shop" }, names);
+        m_Scene.m_Player.Do("click UI_MaterialOrigin/m_MaterialOrigin/Grid/MatOriItem(Clone)");
+        Assert.True(GameScene.Popped("Reach level 10 first."));
+        m_Scene.m_Player.Do("click UI_MaterialOrigin/m_btnClose");
+        m_Scene.m_Player.Do("click UI_ArtifactWindow/btn_Close");
+    }
 }
