@@ -300,4 +300,20 @@ public class HomeTests
         m_Scene.m_Player.Do("click UI_MaterialOrigin/m_btnClose");
         m_Scene.m_Player.Do("click UI_ArtifactWindow/btn_Close");
     }
+
+    // The gold shop opens the auto-sell panel with the bag's rubbish (type 24: the 3 Broken Swords, 50 gold each);
+    // its OK sends them in one sell request, and the reply takes them out of the bag and sets the gold home shows.
+    [Fact]
+    public void AutoSellSellsTheBagsRubbishFromTheShop()
+    {
+        EnterHome();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_jbsd");
+        Assert.Equal("150", StoreWindow.Instance.autoSellItem.AllCoin.text);
+        m_Scene.m_Player.Do("click UI_ShopWindow/autoSellItem/OKBtn");
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.False(StoreWindow.Instance.autoSellItem.gameObject.activeSelf);
+        Assert.False(CAccountData.Instance.m_ItemMap.ContainsKey(101));
+        Assert.Equal("50150", HomeWindow.Instance.goldLabel.text);
+        m_Scene.m_Player.Do("click UI_ShopWindow/Close_Button");
+    }
 }
