@@ -245,4 +245,75 @@ public class HomeTests
         Assert.True(Vector3.Distance(Single<CCityManager>.Instance.MainRole.gameObject.transform.position, new Vector3(0, 0, 6)) < 1f);
         m_Scene.m_Player.Do("click UI_Home/BtnActionLockExit");
     }
+
+    // A ranking row's look button asks the server for that player's role by its character id; the reply opens the
+    // player model window with the player's name, level and combat power.
+    [Fact]
+    public void RankingLookButtonShowsTheOtherPlayersModel()
+    {
+        EnterHome();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_phb");
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.m_Player.Do("click UI_RankingWindow/scrollView/levelGrid/RankingItem(Clone)/showButton");
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.True(PlayerModelWindow.Instance.gameObject.activeInHierarchy);
+        Assert.Equal("Brutus", PlayerModelWindow.Instance.lbl_name.text);
+        Assert.Equal("45", PlayerModelWindow.Instance.lbl_level.text);
+        Assert.Equal("98000", PlayerModelWindow.Instance.lbl_combat.text);
+        m_Scene.m_Player.Do("click UI_PlayerModel/btn_close");
+        m_Scene.m_Player.Do("click UI_RankingWindow/closeButton");
+    }
+
+    // Home's own requests: the artifact energy update sets the energy; the timed title refresh's reply gives the titles
+    // owned, and a title not owned before lights the red dots of the home avatar and of the info window's title button.
+    [Fact]
+    public void TitleRefreshMarksANewTitleAndEnergyUpdateSetsTheEnergy()
+    {
+        EnterHome();
+        Reply("MSG_CBM_REQ_ENERGY_UPDATE");
+        Assert.Equal(120u, CAccountData.Instance.ArtifactEnergy);
+        Reply("MSG_MBC_REQ_REFRESH_TITLE");
+        Assert.True(CAccountData.Instance.m_NickMap.ContainsKey(2));
+        Assert.Contains((byte)2, Single<CUIManager>.Instance.btNewTitleList);
+        Assert.True(m_Scene.m_Player.Find("UI_Home/playerIcon/RedPoint(Clone)").activeSelf);
+        m_Scene.m_Player.Do("click UI_Home/playerInfoButton");
+        Assert.True(m_Scene.m_Player.Find("UI_PlayerInfo/m_rootPlayerInfo/btn_nickButton/RedPoint(Clone)").activeSelf);
+        m_Scene.m_Player.Do("click UI_PlayerInfo/m_rootPlayerInfo/btn_close");
+        Single<CUIManager>.Instance.btNewTitleList.Clear();
+    }
+
+    // The artifact window's material icon opens the material's sources of MaterialOrigin.txt with the count owned; a
+    // source that opens above the role's level is refused with the code's message.
+    [Fact]
+    public void MaterialIconListsItsSourcesAndRefusesALockedOne()
+    {
+        EnterHome();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_sq");
+        m_Scene.m_Player.Do("click UI_ArtifactWindow/UIStretchX/Root_UnActivate/AwardIcon");
+        Assert.Equal("Flame Blade Shard", MaterialOriginWindow.Instance.m_AwardIcon.AwardIconNameLabel.text);
+        Assert.Equal("3/9999", MaterialOriginWindow.Instance.m_AwardIcon.AwardItemCount.text);
+        string[] names = MaterialOriginWindow.Instance.m_MaterialOrigin.GetComponentsInChildren<MatOriItem>()
+            .Select(c => c.transform.Find("lb_Name").GetComponent<UILabel>().text).ToArray();
+        Assert.Equal(new[] { "Forge", "Chapter 1 stage 3", "Treasure shop" }, names);
+        m_Scene.m_Player.Do("click UI_MaterialOrigin/m_MaterialOrigin/Grid/MatOriItem(Clone)");
+        Assert.True(GameScene.Popped("Reach level 10 first."));
+        m_Scene.m_Player.Do("click UI_MaterialOrigin/m_btnClose");
+        m_Scene.m_Player.Do("click UI_ArtifactWindow/btn_Close");
+    }
+
+    // The gold shop opens the auto-sell panel with the bag's rubbish (type 24: the 3 Broken Swords, 50 gold each);
+    // its OK sends them in one sell request, and the reply takes them out of the bag and sets the gold home shows.
+    [Fact]
+    public void AutoSellSellsTheBagsRubbishFromTheShop()
+    {
+        EnterHome();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_jbsd");
+        Assert.Equal("150", StoreWindow.Instance.autoSellItem.AllCoin.text);
+        m_Scene.m_Player.Do("click UI_ShopWindow/autoSellItem/OKBtn");
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.False(StoreWindow.Instance.autoSellItem.gameObject.activeSelf);
+        Assert.False(CAccountData.Instance.m_ItemMap.ContainsKey(101));
+        Assert.Equal("50150", HomeWindow.Instance.goldLabel.text);
+        m_Scene.m_Player.Do("click UI_ShopWindow/Close_Button");
+    }
 }
