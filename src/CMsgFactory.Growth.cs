@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public partial class CMsgFactory
 {
@@ -232,6 +233,94 @@ public partial class CMsgFactory
 		if (WingWindow.Instance != null && WingWindow.Instance.gameObject.activeSelf)
 		{
 			WingWindow.Instance.RefreshActive();
+		}
+	}
+
+	/// <summary>
+	/// 神器锻造的回复: 神器ID, 锻造后的神器数据(锻造等级, 好感度...), 花掉的材料(数量, 然后ID和数量).
+	/// 锻造等级升了时播放强化成功, 神器界面开着时重画锻造面板.
+	/// </summary>
+	public void OnForgeArtifact(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		ushort usID = Msg.PopU16();
+		CArtifactData data = new CArtifactData();
+		data.Deserialize(Msg);
+		CArtifactData oldData = account.GetArtifactData(usID);
+		bool bForgeUp = oldData == null || oldData.ucForgeLevel != data.ucForgeLevel;
+		account.UpdateArtifact(usID, data);
+		foreach (KeyValuePair<ushort, ushort> kvp in Msg.PopDic<ushort, ushort>())
+		{
+			account.SubItem(kvp.Key, kvp.Value);
+		}
+		if (ArtifactWindow.Instance != null && ArtifactWindow.Instance.gameObject.activeSelf)
+		{
+			if (bForgeUp)
+			{
+				ArtifactWindow.Instance.ShowEffect(true);
+			}
+			ArtifactWindow.Instance.RefreshForge();
+		}
+	}
+
+	/// <summary>
+	/// 神器进阶的回复: 旧神器ID, 新神器ID, 新神器的数据, 花掉的材料(数量, 然后ID和数量).
+	/// 旧神器换成新神器(使用中的也换), 神器界面开着时播放进阶成功并换掉列表里的那一格.
+	/// </summary>
+	public void OnPromoteArtifact(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		ushort usOldID = Msg.PopU16();
+		ushort usNewID = Msg.PopU16();
+		CArtifactData data = new CArtifactData();
+		data.Deserialize(Msg);
+		account.m_ArtifactDataDic.Remove(usOldID);
+		account.UpdateArtifact(usNewID, data);
+		if (account.m_ArtifactId == usOldID)
+		{
+			account.m_ArtifactId = usNewID;
+		}
+		foreach (KeyValuePair<ushort, ushort> kvp in Msg.PopDic<ushort, ushort>())
+		{
+			account.SubItem(kvp.Key, kvp.Value);
+		}
+		if (ArtifactWindow.Instance != null && ArtifactWindow.Instance.gameObject.activeSelf)
+		{
+			ArtifactWindow.Instance.ShowEffect(false);
+			ArtifactWindow.Instance.RefreshAdva(usOldID, usNewID);
+		}
+	}
+
+	/// <summary>
+	/// 神器重生的回复: 旧神器ID, 重生后的神器ID, 它的数据, 花掉的钻石, 返还的材料(数量, 然后ID和数量).
+	/// 神器界面开着时关掉重生面板并换掉列表里的那一格.
+	/// </summary>
+	public void OnResetArtifact(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		ushort usOldID = Msg.PopU16();
+		ushort usNewID = Msg.PopU16();
+		CArtifactData data = new CArtifactData();
+		data.Deserialize(Msg);
+		account.m_ArtifactDataDic.Remove(usOldID);
+		account.UpdateArtifact(usNewID, data);
+		if (account.m_ArtifactId == usOldID)
+		{
+			account.m_ArtifactId = usNewID;
+		}
+		account.ChangeItem(CAccountData.eCoinType.eCT_Gem, -(int)Msg.PopU32());
+		foreach (KeyValuePair<ushort, ushort> kvp in Msg.PopDic<ushort, ushort>())
+		{
+			account.AddItem(kvp.Key, kvp.Value);
+		}
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.RefreshPlayerInfo();
+		}
+		if (ArtifactWindow.Instance != null && ArtifactWindow.Instance.gameObject.activeSelf)
+		{
+			ArtifactWindow.Instance.CloseReset();
+			ArtifactWindow.Instance.RefreshAdva(usOldID, usNewID);
 		}
 	}
 }

@@ -196,6 +196,9 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_CHANGE_ARTIFACT: OnChangeArtifact(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_UPGRADE_ARTIFACT: OnUpgradeArtifact(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_ARTIFACT_SKILL_UPGRADE: OnArtifactSkillUpgrade(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_FORGE_ARTIFACT: OnForgeArtifact(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_PROMOTE_ARTIFACT: OnPromoteArtifact(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_RESET_ARTIFACT: OnResetArtifact(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_ACTIVE_BLOOD: OnActiveBlood(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_ACTIVE_WING: OnActiveWing(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_CHANGE_WING: OnChangeWing(Msg); break;

@@ -288,4 +288,50 @@ public class GrowthTests
         Assert.Contains("m_lbCount: \"2\"", m_Scene.m_Player.Screen());
         WingWindow.Instance.gameObject.SetActive(false);
     }
+
+    // The awakened Flame Blade's forge panel (ArtifactForge.txt) shows its forge stones; the forge reply raises its forge
+    // level for them, the promote reply at the top forge level turns it into the Inferno Blade, whose forge is refused
+    // with no stones left; the reset reply turns it back for gems and returns half the stones.
+    [Fact]
+    public void ArtifactIsForgedPromotedAndReset()
+    {
+        OpenHome();
+        Reply(ReplyOf("MSG_CBM_REQ_ACTIVE_ARTIFACT"));
+        uint gems = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem];
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_sq");
+        m_Scene.m_Player.Do("click UI_ArtifactWindow/UIStretchX/Root_Activate/btn_Forge");
+        Assert.Contains("Forge/forgeRoot/award/AwardItemCount: \"2/2\"", m_Scene.m_Player.Screen());
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_ArtifactWindow/Forge/forgeRoot/forge"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_FORGE_ARTIFACT"));
+        Assert.Equal(1, CAccountData.Instance.GetArtifactData(4001).ucForgeLevel);
+        Assert.Equal(0, CAccountData.Instance.GetItemCount(4003));
+        Assert.True(m_Scene.m_Player.Find("UI_ArtifactWindow/Forge/adavRoot").activeInHierarchy);
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_ArtifactWindow/Forge/adavRoot/adav"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_PROMOTE_ARTIFACT"));
+        Assert.Null(CAccountData.Instance.GetArtifactData(4001));
+        string screen = m_Scene.m_Player.Screen();
+        Assert.Contains("UIStretchX/TopTitleBar/Title/Label: \"Inferno Blade\"", screen);
+        Assert.Contains("Forge/forgeRoot/award/AwardItemCount: \"0/4\"", screen);
+
+        m_Scene.m_Player.Do("click UI_ArtifactWindow/Forge/forgeRoot/forge");
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Contains("MessageItem(Clone): \"Not enough materials.\"", m_Scene.m_Player.Screen());
+        Assert.Equal(0, CAccountData.Instance.GetArtifactData(4005).ucForgeLevel);
+
+        m_Scene.m_Player.Do("click UI_ArtifactWindow/Forge/close");
+        m_Scene.m_Player.Do("click UI_ArtifactWindow/UIStretchX/Root_Activate/btn_Reset");
+        Assert.Contains("Reset/lblResetGem: \"50\"", m_Scene.m_Player.Screen());
+        UICamera.Click(m_Scene.m_Player.Find("UI_ArtifactWindow/Reset/reset"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_RESET_ARTIFACT"));
+        Assert.False(m_Scene.m_Player.Find("UI_ArtifactWindow/Reset").activeSelf);
+        Assert.Equal(gems - 50, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        Assert.Equal(1, CAccountData.Instance.GetItemCount(4003));
+        Assert.Contains("UIStretchX/TopTitleBar/Title/Label: \"Flame Blade\"", m_Scene.m_Player.Screen());
+        m_Scene.m_Player.Do("click UI_ArtifactWindow/btn_Close");
+    }
 }
