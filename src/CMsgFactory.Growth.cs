@@ -323,4 +323,28 @@ public partial class CMsgFactory
 			ArtifactWindow.Instance.RefreshAdva(usOldID, usNewID);
 		}
 	}
+
+	/// <summary>
+	/// 符文镶嵌(元素之心)的回复: 穿上(1)或卸下(0), 凹槽位置, 符文ID. 穿上的符文离开背包, 卸下的回到背包;
+	/// 符文槽界面开着时刷新那个凹槽和右侧的元素属性.
+	/// </summary>
+	public void OnElementResult(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		bool bPutOn = Msg.PopU8() != 0;
+		byte ucPosition = Msg.PopU8();
+		ushort usItemID = Msg.PopU16();
+		if (bPutOn)
+		{
+			account.SubItem(usItemID, 1);
+		}
+		else
+		{
+			account.AddItem(usItemID, 1);
+		}
+		if (RuneGrooveWindow.Instance != null && RuneGrooveWindow.Instance.gameObject.activeSelf)
+		{
+			RuneGrooveWindow.Instance.SetRuneItem(ucPosition, usItemID, bPutOn);
+		}
+	}
 }

@@ -204,6 +204,7 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_CHANGE_WING: OnChangeWing(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_WING_LEVELUP: OnWingLevelUp(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_BUY_WING: OnBuyWing(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ELEMENT_RESULT: OnElementResult(Msg); break;
 
 			// ---- 宠物 ----
 			case eServerPrivate.MSG_SV2C_ACK_ADD_PET: OnAddPet(Msg); break;

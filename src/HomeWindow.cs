@@ -382,6 +382,8 @@ public class HomeWindow : BaseWindow
 
 		UIEventListener.Get(DemonButton).onClick = new UIEventListener.VoidDelegate(OnDemonButtonEvent);
 
+		UIEventListener.Get(RuneGrooveButton).onClick = OnRuneGrooveButtonEvent;
+
 		UIEventListener.Get(NutritionBtn).onClick = (go) =>
 		{
 			LevelMusicManager.instance.PlayMusic(8, false, MusicTag.button);

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 [Collection("scene")]
@@ -333,5 +334,37 @@ public class GrowthTests
         Assert.Equal(1, CAccountData.Instance.GetItemCount(4003));
         Assert.Contains("UIStretchX/TopTitleBar/Title/Label: \"Flame Blade\"", m_Scene.m_Player.Screen());
         m_Scene.m_Player.Do("click UI_ArtifactWindow/btn_Close");
+    }
+
+    // The home's rune button opens the grooves of RuneGroove.txt (the third locked to level 30); the Fire Rune does not
+    // fit the cold groove and is refused without a request; fitted into the fire groove, the reply takes it from the bag
+    // and the window adds its fire bonus of RuneAttribute.txt.
+    [Fact]
+    public void FireRuneIsRefusedByTheColdGrooveAndFitsTheFireGroove()
+    {
+        OpenHome();
+        m_Scene.m_Player.Do("click UI_Home/RuneGrooveButton");
+        Assert.Contains("m_RuneList/RuneProperty(Clone)/UnlockLevel: \"Unlocks at level 30\"", m_Scene.m_Player.Screen());
+
+        Transform grooves = RuneGrooveWindow.Instance.m_RuneList.transform;
+        m_Scene.m_Player.Wait(0.1f);
+        UICamera.Click(grooves.GetChild(1).gameObject);
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Contains("playerEnchantRuneSubWindow/itemNameLabel: \"Fire Rune\"", m_Scene.m_Player.Screen());
+        UICamera.Click(m_Scene.m_Player.Find("UI_RuneGrooveWindow/playerEnchantRuneSubWindow/MosaicButton"));
+        Assert.False(GameMain.Instance.loadData.activeSelf);
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Contains("MessageItem(Clone): \"This rune does not fit the groove.\"", m_Scene.m_Player.Screen());
+        m_Scene.m_Player.Do("click UI_RuneGrooveWindow/playerEnchantRuneSubWindow/closeButton");
+
+        UICamera.Click(grooves.GetChild(0).gameObject);
+        m_Scene.m_Player.Wait(0.1f);
+        UICamera.Click(m_Scene.m_Player.Find("UI_RuneGrooveWindow/playerEnchantRuneSubWindow/MosaicButton"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_ELEMENT_OPER"));
+        Assert.Equal(0, CAccountData.Instance.GetItemCount(8001));
+        Assert.Equal("30", RuneGrooveWindow.Instance.m_fireReinforce.text);
+        Assert.Equal(8001, grooves.GetChild(0).GetComponent<RuneItem>().EnchantGemId);
+        m_Scene.m_Player.Do("click UI_RuneGrooveWindow/MainWidget/Close");
     }
 }
