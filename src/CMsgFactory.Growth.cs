@@ -347,4 +347,56 @@ public partial class CMsgFactory
 			RuneGrooveWindow.Instance.SetRuneItem(ucPosition, usItemID, bPutOn);
 		}
 	}
+
+	/// <summary>
+	/// 时装购买的回复: 套装ID, 品级, 货币类型, 花掉的数量. 角色得到这套时装, 时装界面开着时播放激活.
+	/// </summary>
+	public void OnBuyFashionSuit(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		ushort usSuitID = Msg.PopU16();
+		account.AddFashion(usSuitID, Msg.PopU8());
+		CAccountData.eCoinType coinType = (CAccountData.eCoinType)Msg.PopU8();
+		account.ChangeItem(coinType, -(int)Msg.PopU32());
+		if (FashionWindow.Instance != null && FashionWindow.Instance.gameObject.activeSelf)
+		{
+			FashionWindow.Instance.Activity();
+		}
+	}
+
+	/// <summary>
+	/// 时装兑换(激活)的回复: 套装ID, 品级, 花掉的材料和数量. 时装界面开着时播放激活.
+	/// </summary>
+	public void OnAddFashionSuitSkin(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		ushort usSuitID = Msg.PopU16();
+		account.AddFashion(usSuitID, Msg.PopU8());
+		ushort usItemID = Msg.PopU16();
+		account.SubItem(usItemID, Msg.PopU16());
+		if (FashionWindow.Instance != null && FashionWindow.Instance.gameObject.activeSelf)
+		{
+			FashionWindow.Instance.Activity();
+		}
+	}
+
+	/// <summary>
+	/// 时装穿戴的回复: 穿上的武器时装ID和衣服时装ID(卸下时是英雄本来的那套); 套装和品级按武器时装取.
+	/// </summary>
+	public void OnChangeFashionSuit(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		account.m_usFashionWeaponID = Msg.PopU16();
+		account.m_usFashionClothesID = Msg.PopU16();
+		CFashion fashion = Single<GameConfig>.Instance.GetFashionInfo(account.m_usFashionWeaponID);
+		if (fashion != null)
+		{
+			account.m_usFashionSuitID = fashion.usSuitId;
+			account.m_btSkinID = fashion.btColorType;
+		}
+		if (FashionWindow.Instance != null && FashionWindow.Instance.gameObject.activeSelf)
+		{
+			FashionWindow.Instance.Change();
+		}
+	}
 }

@@ -205,6 +205,9 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_WING_LEVELUP: OnWingLevelUp(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_BUY_WING: OnBuyWing(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_ELEMENT_RESULT: OnElementResult(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_BUY_FASHION_SUIT: OnBuyFashionSuit(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ADD_FASHION_SUIT_SKIN: OnAddFashionSuitSkin(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_CHANGE_FASHION_SUIT: OnChangeFashionSuit(Msg); break;
 
 			// ---- 宠物 ----
 			case eServerPrivate.MSG_SV2C_ACK_ADD_PET: OnAddPet(Msg); break;

@@ -367,4 +367,66 @@ public class GrowthTests
         Assert.Equal(8001, grooves.GetChild(0).GetComponent<RuneItem>().EnchantGemId);
         m_Scene.m_Player.Do("click UI_RuneGrooveWindow/MainWidget/Close");
     }
+
+    // Costumes open at level 15 (the hub's costume tab refuses the role at level 1, see the run); opened as the home's
+    // costume button opens it, the window shows the Crimson costume of Fashion.txt; the buy reply gives its first skin for
+    // gold, the put-on reply wears it, the exchange reply gives the second skin for its dyes, the third skin's price is
+    // refused, and the take-off reply puts the hero's own suit back.
+    [Fact]
+    public void CostumeIsBoughtWornAndItsSkinExchanged()
+    {
+        OpenHome();
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Fashion;
+        FashionWindow.Instance.ShowNormal();
+        m_Scene.m_Player.Wait(0.5f);
+        string screen = m_Scene.m_Player.Screen();
+        Assert.Contains("UIStretch/FashionAttributeRoot/lb_Name: \"Crimson Blade\"", screen);
+        Assert.Contains("m_rootNo/m_lbCoinCount: \"5000\"", screen);
+        uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_FashionWindow/UIStretch/FashionAttributeRoot/m_rootNo/m_btnBuy"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_BUY_FASHION_SUIT"));
+        Assert.True(CAccountData.Instance.m_FashionDataMap.ContainsKey(1071));
+        Assert.Equal(gold - 5000, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        // the activate effect holds the window for 1.8 seconds
+        m_Scene.m_Player.Wait(2f);
+        Assert.Contains("btn_Activate/lb_BtnState: \"Put on\"", m_Scene.m_Player.Screen());
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_FashionWindow/UIStretch/FashionAttributeRoot/btn_Activate"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_CHANGE_FASHION_SUIT"));
+        Assert.Equal(7, CAccountData.Instance.m_usFashionSuitID);
+        Assert.Contains("btn_Activate/lb_BtnState: \"Take off\"", m_Scene.m_Player.Screen());
+
+        Transform skins = m_Scene.m_Player.Find("UI_FashionWindow/UIStretch/FashionQualityGrid").transform;
+        UICamera.Click(skins.GetChild(1).Find("sp_Icon").gameObject);
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.Contains("m_rootNo/m_lbMaterialCount: \"2/2\"", m_Scene.m_Player.Screen());
+        UICamera.Click(m_Scene.m_Player.Find("UI_FashionWindow/UIStretch/FashionAttributeRoot/m_rootNo/m_btnExchange"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_ADD_FASHION_SUIT_SKIN"));
+        Assert.True(CAccountData.Instance.m_FashionDataMap.ContainsKey(1072));
+        Assert.Equal(0, CAccountData.Instance.GetItemCount(8101));
+        m_Scene.m_Player.Wait(2f);
+
+        UICamera.Click(skins.GetChild(2).Find("sp_Icon").gameObject);
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.m_Player.Do("click UI_FashionWindow/UIStretch/FashionAttributeRoot/m_rootNo/m_btnBuy");
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Contains("MessageItem(Clone): \"Not enough coins.\"", m_Scene.m_Player.Screen());
+        Assert.False(CAccountData.Instance.m_FashionDataMap.ContainsKey(1073));
+
+        // the worn skin's button takes the costume off: the server puts the hero's own suit back
+        UICamera.Click(skins.GetChild(0).Find("sp_Icon").gameObject);
+        m_Scene.m_Player.Wait(0.5f);
+        UICamera.Click(m_Scene.m_Player.Find("UI_FashionWindow/UIStretch/FashionAttributeRoot/btn_Activate"));
+        CMsgPacket takeOff = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_CHANGE_FASHION_SUIT);
+        takeOff.PushU16(1001);
+        takeOff.PushU16(2001);
+        Reply(takeOff);
+        Assert.Equal(1, CAccountData.Instance.m_usFashionSuitID);
+        Assert.Contains("btn_Activate/lb_BtnState: \"Put on\"", m_Scene.m_Player.Screen());
+        FashionWindow.Instance.gameObject.SetActive(false);
+    }
 }
