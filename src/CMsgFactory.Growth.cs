@@ -399,4 +399,83 @@ public partial class CMsgFactory
 			FashionWindow.Instance.Change();
 		}
 	}
+
+	/// <summary>
+	/// 契约卡装备(更换)的回复: 卸下的卡(0: 没有), 装上的卡(0: 只卸下). 卡的状态换成已装备或闲置(锁定保留),
+	/// 装上的卡成为当前的卡; 契约界面开着时刷新左侧面板.
+	/// </summary>
+	public void OnChangeContractCard(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		CContractData offData = null;
+		CContractData onData = null;
+		if (account.m_ContractMap.TryGetValue(Msg.PopU64(), out offData))
+		{
+			offData.ucState = ChangeCardDataManage.Instance.isLock(offData) ? (byte)eContractState.CST_Lock : (byte)eContractState.eContract_HangUp;
+		}
+		ulong ulOnIndex = Msg.PopU64();
+		if (account.m_ContractMap.TryGetValue(ulOnIndex, out onData))
+		{
+			// 6: 已装备且锁定
+			onData.ucState = ChangeCardDataManage.Instance.isLock(onData) ? (byte)6 : (byte)eContractState.CST_Equip;
+			account.m_ulCurContractID = ulOnIndex;
+		}
+		if (ChangeCardWindow.Instance != null && ChangeCardWindow.Instance.gameObject.activeSelf)
+		{
+			EventManage.Instance.NotfyUI("LeftPanel");
+		}
+	}
+
+	/// <summary>
+	/// 契约卡锁定的回复: 卡, 它的新状态(eContractState; 6 是已装备且锁定). 契约界面开着时刷新左侧面板.
+	/// </summary>
+	public void OnLockContractCard(CMsg Msg)
+	{
+		CContractData data = ChangeCardDataManage.Instance.GetItemData(Msg.PopU64());
+		byte ucState = Msg.PopU8();
+		if (data != null)
+		{
+			data.ucState = ucState;
+		}
+		if (ChangeCardWindow.Instance != null && ChangeCardWindow.Instance.gameObject.activeSelf)
+		{
+			EventManage.Instance.NotfyUI("LeftPanel");
+		}
+	}
+
+	/// <summary>
+	/// 契约卡展示的回复: 展示的卡ID(0: 不展示). 契约界面开着时刷新左侧面板的展示按钮.
+	/// </summary>
+	public void OnShowContractCard(CMsg Msg)
+	{
+		Single<CAccountData>.Instance.m_usContractCardID = Msg.PopU16();
+		if (ChangeCardWindow.Instance != null && ChangeCardWindow.Instance.gameObject.activeSelf)
+		{
+			EventManage.Instance.NotfyUI("LeftPanel");
+		}
+	}
+
+	/// <summary>
+	/// 契约卡出售的回复: 卖掉的卡(数量, 然后每张的编号), 得到的金币. 卡从角色和选择列表里去掉, 契约界面重画卡牌列表.
+	/// </summary>
+	public void OnSellContractCard(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		List<ulong> soldList = Msg.PopList<ulong>();
+		account.ChangeItem(CAccountData.eCoinType.eCT_Gold, (int)Msg.PopU32());
+		ChangeCardDataManage.Instance._sellItemDic.Clear();
+		bool bOpen = ChangeCardWindow.Instance != null && ChangeCardWindow.Instance.gameObject.activeSelf;
+		foreach (ulong ulIndex in soldList)
+		{
+			account.m_ContractMap.Remove(ulIndex);
+			if (bOpen)
+			{
+				ChangeCardWindow.Instance._choiceCardPanel.CreanItem(ulIndex);
+			}
+		}
+		if (bOpen)
+		{
+			EventManage.Instance.NotfyUI("ContractPanel");
+		}
+	}
 }

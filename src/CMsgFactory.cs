@@ -208,6 +208,10 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_BUY_FASHION_SUIT: OnBuyFashionSuit(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_ADD_FASHION_SUIT_SKIN: OnAddFashionSuitSkin(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_CHANGE_FASHION_SUIT: OnChangeFashionSuit(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_CHANGE_CONTRACT_CARD: OnChangeContractCard(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_LOCK_CONTRACT_CARD: OnLockContractCard(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_SHOW_CONTRACT_CARD: OnShowContractCard(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_SELL_CONTRACT_CARD: OnSellContractCard(Msg); break;
 
 			// ---- 宠物 ----
 			case eServerPrivate.MSG_SV2C_ACK_ADD_PET: OnAddPet(Msg); break;

@@ -429,4 +429,66 @@ public class GrowthTests
         Assert.Contains("btn_Activate/lb_BtnState: \"Put on\"", m_Scene.m_Player.Screen());
         FashionWindow.Instance.gameObject.SetActive(false);
     }
+
+    // Cards open at level 32 (no home button at level 1); opened as the home's card button opens it, the window lists the
+    // role's two cards of Contract.txt. The chosen Wolf Spirit is put on, locked and shown by the replies; the Bear Spirit
+    // is sold for gold; the upgrade with no card to feed is refused.
+    [Fact]
+    public void ContractCardIsWornLockedShownAndTheOtherSold()
+    {
+        OpenHome();
+        uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_ChangeCard;
+        m_Scene.m_Player.Wait(0.2f);
+        Transform cards = m_Scene.m_Player.Find("UI_ChangeCardWindow/_allCardPanel/_grid").transform;
+        Assert.Equal(2, cards.childCount);
+        Assert.Contains("_allCardPanel/_grid/_prefab(Clone)/_levelLabel: \"Lv.1/3\"", m_Scene.m_Player.Screen());
+
+        UICamera.Click(cards.GetChild(0).gameObject);
+        m_Scene.m_Player.Wait(0.2f);
+        string screen = m_Scene.m_Player.Screen();
+        Assert.Contains("_cardInfoPanel/_cardNameLabel: \"Wolf Spirit\"", screen);
+        Assert.Contains("_leftPanel/_equipBtn/_equipLabel: \"Put on\"", screen);
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_ChangeCardWindow/_leftPanel/_equipBtn"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_CHANGE_CONTRACT_CARD"));
+        Assert.True(ChangeCardDataManage.Instance.isEquip(CAccountData.Instance.m_ContractMap[1]));
+        Assert.Contains("_leftPanel/_equipBtn/_equipLabel: \"Take off\"", m_Scene.m_Player.Screen());
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_ChangeCardWindow/_leftPanel/_lcokObj"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_LOCK_CONTRACT_CARD"));
+        Assert.True(ChangeCardDataManage.Instance.isLock(CAccountData.Instance.m_ContractMap[1]));
+        Assert.Contains("_leftPanel/_lcokObj/_lockLabel: \"Unlock\"", m_Scene.m_Player.Screen());
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_ChangeCardWindow/_leftPanel/_displayBtn"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_SHOW_CONTRACT_CARD"));
+        Assert.Equal(1, CAccountData.Instance.m_usContractCardID);
+        Assert.Contains("_leftPanel/_displayBtn/_displayLabel: \"Hide\"", m_Scene.m_Player.Screen());
+
+        // back to the list: the sell list leaves out the worn and locked card
+        m_Scene.m_Player.Do("click UI_ChangeCardWindow/_closeBtn");
+        m_Scene.m_Player.Do("click UI_ChangeCardWindow/_leftPanel/_sellBtn");
+        Transform sell = m_Scene.m_Player.Find("UI_ChangeCardWindow/_choiceCardPanel/ScorllList/_grid").transform;
+        Assert.Equal(1, sell.childCount);
+        UICamera.Click(sell.GetChild(0).gameObject);
+        UICamera.Click(m_Scene.m_Player.Find("UI_ChangeCardWindow/_choiceCardPanel/_okBtn"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_SELL_CONTRACT_CARD"));
+        Assert.False(CAccountData.Instance.m_ContractMap.ContainsKey(2));
+        Assert.Equal(gold + 300, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.Equal(1, m_Scene.m_Player.Find("UI_ChangeCardWindow/_allCardPanel/_grid").transform.childCount);
+
+        m_Scene.m_Player.Do("click UI_ChangeCardWindow/_leftPanel/_strongBtn");
+        m_Scene.m_Player.Do("click UI_ChangeCardWindow/_cardStoringPanel/_strongBtn");
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Contains("MessageItem(Clone): \"Choose the cards to feed first.\"", m_Scene.m_Player.Screen());
+        m_Scene.m_Player.Do("click UI_ChangeCardWindow/_cardStoringPanel/_closeBtn");
+        m_Scene.m_Player.Do("click UI_ChangeCardWindow/_closeBtn");
+        Assert.False(ChangeCardWindow.Instance.gameObject.activeSelf);
+        // the role's cards as the role data gives them (no card worn) for the other tests
+        OpenHome();
+    }
 }
