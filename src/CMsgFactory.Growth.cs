@@ -478,4 +478,31 @@ public partial class CMsgFactory
 			EventManage.Instance.NotfyUI("ContractPanel");
 		}
 	}
+
+	/// <summary>
+	/// 契约卡强化的回复: 主卡, 强化后的等级和经验, 吃掉的卡(数量, 然后每张的编号), 花掉的金币.
+	/// 吃掉的卡从角色里去掉, 清空材料, 契约界面开着时重画强化面板.
+	/// </summary>
+	public void OnUpgradeContractCard(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		CContractData data = ChangeCardDataManage.Instance.GetItemData(Msg.PopU64());
+		byte ucLevel = Msg.PopU8();
+		uint uiExp = Msg.PopU32();
+		if (data != null)
+		{
+			data.ucLevel = ucLevel;
+			data.uiExp = uiExp;
+		}
+		foreach (ulong ulIndex in Msg.PopList<ulong>())
+		{
+			account.m_ContractMap.Remove(ulIndex);
+		}
+		account.ChangeItem(CAccountData.eCoinType.eCT_Gold, -(int)Msg.PopU32());
+		ChangeCardDataManage.Instance._needItemDic.Clear();
+		if (ChangeCardWindow.Instance != null && ChangeCardWindow.Instance.gameObject.activeSelf)
+		{
+			EventManage.Instance.NotfyUI("StrongPanel");
+		}
+	}
 }

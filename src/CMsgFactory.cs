@@ -212,6 +212,7 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_LOCK_CONTRACT_CARD: OnLockContractCard(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_SHOW_CONTRACT_CARD: OnShowContractCard(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_SELL_CONTRACT_CARD: OnSellContractCard(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_UPGRADE_CONTRACT_CARD: OnUpgradeContractCard(Msg); break;
 
 			// ---- 宠物 ----
 			case eServerPrivate.MSG_SV2C_ACK_ADD_PET: OnAddPet(Msg); break;

@@ -431,8 +431,8 @@ public class GrowthTests
     }
 
     // Cards open at level 32 (no home button at level 1); opened as the home's card button opens it, the window lists the
-    // role's two cards of Contract.txt. The chosen Wolf Spirit is put on, locked and shown by the replies; the Bear Spirit
-    // is sold for gold; the upgrade with no card to feed is refused.
+    // role's three cards of Contract.txt. The chosen Wolf Spirit is put on, locked and shown by the replies; the Bear Spirit
+    // is sold for gold; the upgrade with no card to feed is refused, then the worn card eats the other Wolf Spirit for gold.
     [Fact]
     public void ContractCardIsWornLockedShownAndTheOtherSold()
     {
@@ -441,7 +441,7 @@ public class GrowthTests
         Single<CUIManager>.Instance.UIState = eUIState.eUI_ChangeCard;
         m_Scene.m_Player.Wait(0.2f);
         Transform cards = m_Scene.m_Player.Find("UI_ChangeCardWindow/_allCardPanel/_grid").transform;
-        Assert.Equal(2, cards.childCount);
+        Assert.Equal(3, cards.childCount);
         Assert.Contains("_allCardPanel/_grid/_prefab(Clone)/_levelLabel: \"Lv.1/3\"", m_Scene.m_Player.Screen());
 
         UICamera.Click(cards.GetChild(0).gameObject);
@@ -472,19 +472,33 @@ public class GrowthTests
         m_Scene.m_Player.Do("click UI_ChangeCardWindow/_closeBtn");
         m_Scene.m_Player.Do("click UI_ChangeCardWindow/_leftPanel/_sellBtn");
         Transform sell = m_Scene.m_Player.Find("UI_ChangeCardWindow/_choiceCardPanel/ScorllList/_grid").transform;
-        Assert.Equal(1, sell.childCount);
+        Assert.Equal(2, sell.childCount);
         UICamera.Click(sell.GetChild(0).gameObject);
         UICamera.Click(m_Scene.m_Player.Find("UI_ChangeCardWindow/_choiceCardPanel/_okBtn"));
         Assert.True(GameMain.Instance.loadData.activeSelf);
         Reply(ReplyOf("MSG_CBM_REQ_SELL_CONTRACT_CARD"));
         Assert.False(CAccountData.Instance.m_ContractMap.ContainsKey(2));
         Assert.Equal(gold + 300, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
-        Assert.Equal(1, m_Scene.m_Player.Find("UI_ChangeCardWindow/_allCardPanel/_grid").transform.childCount);
+        Assert.Equal(2, m_Scene.m_Player.Find("UI_ChangeCardWindow/_allCardPanel/_grid").transform.childCount);
 
+        // the worn card's upgrade: refused with no card to feed, then fed the second Wolf Spirit
         m_Scene.m_Player.Do("click UI_ChangeCardWindow/_leftPanel/_strongBtn");
         m_Scene.m_Player.Do("click UI_ChangeCardWindow/_cardStoringPanel/_strongBtn");
         m_Scene.m_Player.Wait(0.2f);
         Assert.Contains("MessageItem(Clone): \"Choose the cards to feed first.\"", m_Scene.m_Player.Screen());
+        UICamera.Click(m_Scene.m_Player.Find("UI_ChangeCardWindow/_cardStoringPanel/_listGrid").transform.GetChild(0).Find("_addItemBtn").gameObject);
+        Transform feed = m_Scene.m_Player.Find("UI_ChangeCardWindow/_choiceCardPanel/ScorllList/_grid").transform;
+        Assert.Equal(1, feed.childCount);
+        UICamera.Click(feed.GetChild(0).gameObject);
+        m_Scene.m_Player.Do("click UI_ChangeCardWindow/_choiceCardPanel/_okBtn");
+        Assert.Equal("500", ChangeCardWindow.Instance._cardStoringPanel._needGoldLabel.text);
+        gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        UICamera.Click(m_Scene.m_Player.Find("UI_ChangeCardWindow/_cardStoringPanel/_strongBtn"));
+        Reply(ReplyOf("MSG_CBM_REQ_UPGRADE_CONTRACT_CARD"));
+        Assert.Equal(2, CAccountData.Instance.m_ContractMap[1].ucLevel);
+        Assert.False(CAccountData.Instance.m_ContractMap.ContainsKey(3));
+        Assert.Equal(gold - 500, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.Contains("_cardStoringPanel/_cardInfoItem0/_currentLevelLabel: \"2\"", m_Scene.m_Player.Screen());
         m_Scene.m_Player.Do("click UI_ChangeCardWindow/_cardStoringPanel/_closeBtn");
         m_Scene.m_Player.Do("click UI_ChangeCardWindow/_closeBtn");
         Assert.False(ChangeCardWindow.Instance.gameObject.activeSelf);
