@@ -205,11 +205,23 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_CHANGE_ARTIFACT: OnChangeArtifact(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_UPGRADE_ARTIFACT: OnUpgradeArtifact(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_ARTIFACT_SKILL_UPGRADE: OnArtifactSkillUpgrade(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_FORGE_ARTIFACT: OnForgeArtifact(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_PROMOTE_ARTIFACT: OnPromoteArtifact(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_RESET_ARTIFACT: OnResetArtifact(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_ACTIVE_BLOOD: OnActiveBlood(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_ACTIVE_WING: OnActiveWing(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_CHANGE_WING: OnChangeWing(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_WING_LEVELUP: OnWingLevelUp(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_BUY_WING: OnBuyWing(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ELEMENT_RESULT: OnElementResult(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_BUY_FASHION_SUIT: OnBuyFashionSuit(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ADD_FASHION_SUIT_SKIN: OnAddFashionSuitSkin(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_CHANGE_FASHION_SUIT: OnChangeFashionSuit(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_CHANGE_CONTRACT_CARD: OnChangeContractCard(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_LOCK_CONTRACT_CARD: OnLockContractCard(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_SHOW_CONTRACT_CARD: OnShowContractCard(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_SELL_CONTRACT_CARD: OnSellContractCard(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_UPGRADE_CONTRACT_CARD: OnUpgradeContractCard(Msg); break;
 
 			// ---- 装备锻造与宝石 ----
 			case eServerPrivate.MSG_MBC_ACK_EQUIP_PUT_ON: OnEquipPutOn(Msg); break;

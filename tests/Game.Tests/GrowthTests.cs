@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 [Collection("scene")]
@@ -287,5 +288,221 @@ public class GrowthTests
         m_Scene.m_Player.Wait(1.1f);
         Assert.Contains("m_lbCount: \"2\"", m_Scene.m_Player.Screen());
         WingWindow.Instance.gameObject.SetActive(false);
+    }
+
+    // The awakened Flame Blade's forge panel (ArtifactForge.txt) shows its forge stones; the forge reply raises its forge
+    // level for them, the promote reply at the top forge level turns it into the Inferno Blade, whose forge is refused
+    // with no stones left; the reset reply turns it back for gems and returns half the stones.
+    [Fact]
+    public void ArtifactIsForgedPromotedAndReset()
+    {
+        OpenHome();
+        Reply(ReplyOf("MSG_CBM_REQ_ACTIVE_ARTIFACT"));
+        uint gems = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem];
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_sq");
+        m_Scene.m_Player.Do("click UI_ArtifactWindow/UIStretchX/Root_Activate/btn_Forge");
+        Assert.Contains("Forge/forgeRoot/award/AwardItemCount: \"2/2\"", m_Scene.m_Player.Screen());
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_ArtifactWindow/Forge/forgeRoot/forge"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_FORGE_ARTIFACT"));
+        Assert.Equal(1, CAccountData.Instance.GetArtifactData(4001).ucForgeLevel);
+        Assert.Equal(0, CAccountData.Instance.GetItemCount(4003));
+        Assert.True(m_Scene.m_Player.Find("UI_ArtifactWindow/Forge/adavRoot").activeInHierarchy);
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_ArtifactWindow/Forge/adavRoot/adav"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_PROMOTE_ARTIFACT"));
+        Assert.Null(CAccountData.Instance.GetArtifactData(4001));
+        string screen = m_Scene.m_Player.Screen();
+        Assert.Contains("UIStretchX/TopTitleBar/Title/Label: \"Inferno Blade\"", screen);
+        Assert.Contains("Forge/forgeRoot/award/AwardItemCount: \"0/4\"", screen);
+
+        m_Scene.m_Player.Do("click UI_ArtifactWindow/Forge/forgeRoot/forge");
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Contains("MessageItem(Clone): \"Not enough materials.\"", m_Scene.m_Player.Screen());
+        Assert.Equal(0, CAccountData.Instance.GetArtifactData(4005).ucForgeLevel);
+
+        m_Scene.m_Player.Do("click UI_ArtifactWindow/Forge/close");
+        m_Scene.m_Player.Do("click UI_ArtifactWindow/UIStretchX/Root_Activate/btn_Reset");
+        Assert.Contains("Reset/lblResetGem: \"50\"", m_Scene.m_Player.Screen());
+        UICamera.Click(m_Scene.m_Player.Find("UI_ArtifactWindow/Reset/reset"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_RESET_ARTIFACT"));
+        Assert.False(m_Scene.m_Player.Find("UI_ArtifactWindow/Reset").activeSelf);
+        Assert.Equal(gems - 50, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        Assert.Equal(1, CAccountData.Instance.GetItemCount(4003));
+        Assert.Contains("UIStretchX/TopTitleBar/Title/Label: \"Flame Blade\"", m_Scene.m_Player.Screen());
+        m_Scene.m_Player.Do("click UI_ArtifactWindow/btn_Close");
+    }
+
+    // The home's rune button opens the grooves of RuneGroove.txt (the third locked to level 30); the Fire Rune does not
+    // fit the cold groove and is refused without a request; fitted into the fire groove, the reply takes it from the bag
+    // and the window adds its fire bonus of RuneAttribute.txt.
+    [Fact]
+    public void FireRuneIsRefusedByTheColdGrooveAndFitsTheFireGroove()
+    {
+        OpenHome();
+        m_Scene.m_Player.Do("click UI_Home/RuneGrooveButton");
+        Assert.Contains("m_RuneList/RuneProperty(Clone)/UnlockLevel: \"Unlocks at level 30\"", m_Scene.m_Player.Screen());
+
+        Transform grooves = RuneGrooveWindow.Instance.m_RuneList.transform;
+        m_Scene.m_Player.Wait(0.1f);
+        UICamera.Click(grooves.GetChild(1).gameObject);
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Contains("playerEnchantRuneSubWindow/itemNameLabel: \"Fire Rune\"", m_Scene.m_Player.Screen());
+        UICamera.Click(m_Scene.m_Player.Find("UI_RuneGrooveWindow/playerEnchantRuneSubWindow/MosaicButton"));
+        Assert.False(GameMain.Instance.loadData.activeSelf);
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Contains("MessageItem(Clone): \"This rune does not fit the groove.\"", m_Scene.m_Player.Screen());
+        m_Scene.m_Player.Do("click UI_RuneGrooveWindow/playerEnchantRuneSubWindow/closeButton");
+
+        UICamera.Click(grooves.GetChild(0).gameObject);
+        m_Scene.m_Player.Wait(0.1f);
+        UICamera.Click(m_Scene.m_Player.Find("UI_RuneGrooveWindow/playerEnchantRuneSubWindow/MosaicButton"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_ELEMENT_OPER"));
+        Assert.Equal(0, CAccountData.Instance.GetItemCount(8001));
+        Assert.Equal("30", RuneGrooveWindow.Instance.m_fireReinforce.text);
+        Assert.Equal(8001, grooves.GetChild(0).GetComponent<RuneItem>().EnchantGemId);
+        m_Scene.m_Player.Do("click UI_RuneGrooveWindow/MainWidget/Close");
+    }
+
+    // Costumes open at level 15 (the hub's costume tab refuses the role at level 1, see the run); opened as the home's
+    // costume button opens it, the window shows the Crimson costume of Fashion.txt; the buy reply gives its first skin for
+    // gold, the put-on reply wears it, the exchange reply gives the second skin for its dyes, the third skin's price is
+    // refused, and the take-off reply puts the hero's own suit back.
+    [Fact]
+    public void CostumeIsBoughtWornAndItsSkinExchanged()
+    {
+        OpenHome();
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Fashion;
+        FashionWindow.Instance.ShowNormal();
+        m_Scene.m_Player.Wait(0.5f);
+        string screen = m_Scene.m_Player.Screen();
+        Assert.Contains("UIStretch/FashionAttributeRoot/lb_Name: \"Crimson Blade\"", screen);
+        Assert.Contains("m_rootNo/m_lbCoinCount: \"5000\"", screen);
+        uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_FashionWindow/UIStretch/FashionAttributeRoot/m_rootNo/m_btnBuy"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_BUY_FASHION_SUIT"));
+        Assert.True(CAccountData.Instance.m_FashionDataMap.ContainsKey(1071));
+        Assert.Equal(gold - 5000, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        // the activate effect holds the window for 1.8 seconds
+        m_Scene.m_Player.Wait(2f);
+        Assert.Contains("btn_Activate/lb_BtnState: \"Put on\"", m_Scene.m_Player.Screen());
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_FashionWindow/UIStretch/FashionAttributeRoot/btn_Activate"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_CHANGE_FASHION_SUIT"));
+        Assert.Equal(7, CAccountData.Instance.m_usFashionSuitID);
+        Assert.Contains("btn_Activate/lb_BtnState: \"Take off\"", m_Scene.m_Player.Screen());
+
+        Transform skins = m_Scene.m_Player.Find("UI_FashionWindow/UIStretch/FashionQualityGrid").transform;
+        UICamera.Click(skins.GetChild(1).Find("sp_Icon").gameObject);
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.Contains("m_rootNo/m_lbMaterialCount: \"2/2\"", m_Scene.m_Player.Screen());
+        UICamera.Click(m_Scene.m_Player.Find("UI_FashionWindow/UIStretch/FashionAttributeRoot/m_rootNo/m_btnExchange"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_ADD_FASHION_SUIT_SKIN"));
+        Assert.True(CAccountData.Instance.m_FashionDataMap.ContainsKey(1072));
+        Assert.Equal(0, CAccountData.Instance.GetItemCount(8101));
+        m_Scene.m_Player.Wait(2f);
+
+        UICamera.Click(skins.GetChild(2).Find("sp_Icon").gameObject);
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.m_Player.Do("click UI_FashionWindow/UIStretch/FashionAttributeRoot/m_rootNo/m_btnBuy");
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Contains("MessageItem(Clone): \"Not enough coins.\"", m_Scene.m_Player.Screen());
+        Assert.False(CAccountData.Instance.m_FashionDataMap.ContainsKey(1073));
+
+        // the worn skin's button takes the costume off: the server puts the hero's own suit back
+        UICamera.Click(skins.GetChild(0).Find("sp_Icon").gameObject);
+        m_Scene.m_Player.Wait(0.5f);
+        UICamera.Click(m_Scene.m_Player.Find("UI_FashionWindow/UIStretch/FashionAttributeRoot/btn_Activate"));
+        CMsgPacket takeOff = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_CHANGE_FASHION_SUIT);
+        takeOff.PushU16(1001);
+        takeOff.PushU16(2001);
+        Reply(takeOff);
+        Assert.Equal(1, CAccountData.Instance.m_usFashionSuitID);
+        Assert.Contains("btn_Activate/lb_BtnState: \"Put on\"", m_Scene.m_Player.Screen());
+        FashionWindow.Instance.gameObject.SetActive(false);
+    }
+
+    // Cards open at level 32 (no home button at level 1); opened as the home's card button opens it, the window lists the
+    // role's three cards of Contract.txt. The chosen Wolf Spirit is put on, locked and shown by the replies; the Bear Spirit
+    // is sold for gold; the upgrade with no card to feed is refused, then the worn card eats the other Wolf Spirit for gold.
+    [Fact]
+    public void ContractCardIsWornLockedShownAndTheOtherSold()
+    {
+        OpenHome();
+        uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_ChangeCard;
+        m_Scene.m_Player.Wait(0.2f);
+        Transform cards = m_Scene.m_Player.Find("UI_ChangeCardWindow/_allCardPanel/_grid").transform;
+        Assert.Equal(3, cards.childCount);
+        Assert.Contains("_allCardPanel/_grid/_prefab(Clone)/_levelLabel: \"Lv.1/3\"", m_Scene.m_Player.Screen());
+
+        UICamera.Click(cards.GetChild(0).gameObject);
+        m_Scene.m_Player.Wait(0.2f);
+        string screen = m_Scene.m_Player.Screen();
+        Assert.Contains("_cardInfoPanel/_cardNameLabel: \"Wolf Spirit\"", screen);
+        Assert.Contains("_leftPanel/_equipBtn/_equipLabel: \"Put on\"", screen);
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_ChangeCardWindow/_leftPanel/_equipBtn"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_CHANGE_CONTRACT_CARD"));
+        Assert.True(ChangeCardDataManage.Instance.isEquip(CAccountData.Instance.m_ContractMap[1]));
+        Assert.Contains("_leftPanel/_equipBtn/_equipLabel: \"Take off\"", m_Scene.m_Player.Screen());
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_ChangeCardWindow/_leftPanel/_lcokObj"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_LOCK_CONTRACT_CARD"));
+        Assert.True(ChangeCardDataManage.Instance.isLock(CAccountData.Instance.m_ContractMap[1]));
+        Assert.Contains("_leftPanel/_lcokObj/_lockLabel: \"Unlock\"", m_Scene.m_Player.Screen());
+
+        UICamera.Click(m_Scene.m_Player.Find("UI_ChangeCardWindow/_leftPanel/_displayBtn"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_SHOW_CONTRACT_CARD"));
+        Assert.Equal(1, CAccountData.Instance.m_usContractCardID);
+        Assert.Contains("_leftPanel/_displayBtn/_displayLabel: \"Hide\"", m_Scene.m_Player.Screen());
+
+        // back to the list: the sell list leaves out the worn and locked card
+        m_Scene.m_Player.Do("click UI_ChangeCardWindow/_closeBtn");
+        m_Scene.m_Player.Do("click UI_ChangeCardWindow/_leftPanel/_sellBtn");
+        Transform sell = m_Scene.m_Player.Find("UI_ChangeCardWindow/_choiceCardPanel/ScorllList/_grid").transform;
+        Assert.Equal(2, sell.childCount);
+        UICamera.Click(sell.GetChild(0).gameObject);
+        UICamera.Click(m_Scene.m_Player.Find("UI_ChangeCardWindow/_choiceCardPanel/_okBtn"));
+        Assert.True(GameMain.Instance.loadData.activeSelf);
+        Reply(ReplyOf("MSG_CBM_REQ_SELL_CONTRACT_CARD"));
+        Assert.False(CAccountData.Instance.m_ContractMap.ContainsKey(2));
+        Assert.Equal(gold + 300, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.Equal(2, m_Scene.m_Player.Find("UI_ChangeCardWindow/_allCardPanel/_grid").transform.childCount);
+
+        // the worn card's upgrade: refused with no card to feed, then fed the second Wolf Spirit
+        m_Scene.m_Player.Do("click UI_ChangeCardWindow/_leftPanel/_strongBtn");
+        m_Scene.m_Player.Do("click UI_ChangeCardWindow/_cardStoringPanel/_strongBtn");
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Contains("MessageItem(Clone): \"Choose the cards to feed first.\"", m_Scene.m_Player.Screen());
+        UICamera.Click(m_Scene.m_Player.Find("UI_ChangeCardWindow/_cardStoringPanel/_listGrid").transform.GetChild(0).Find("_addItemBtn").gameObject);
+        Transform feed = m_Scene.m_Player.Find("UI_ChangeCardWindow/_choiceCardPanel/ScorllList/_grid").transform;
+        Assert.Equal(1, feed.childCount);
+        UICamera.Click(feed.GetChild(0).gameObject);
+        m_Scene.m_Player.Do("click UI_ChangeCardWindow/_choiceCardPanel/_okBtn");
+        Assert.Equal("500", ChangeCardWindow.Instance._cardStoringPanel._needGoldLabel.text);
+        gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        UICamera.Click(m_Scene.m_Player.Find("UI_ChangeCardWindow/_cardStoringPanel/_strongBtn"));
+        Reply(ReplyOf("MSG_CBM_REQ_UPGRADE_CONTRACT_CARD"));
+        Assert.Equal(2, CAccountData.Instance.m_ContractMap[1].ucLevel);
+        Assert.False(CAccountData.Instance.m_ContractMap.ContainsKey(3));
+        Assert.Equal(gold - 500, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.Contains("_cardStoringPanel/_cardInfoItem0/_currentLevelLabel: \"2\"", m_Scene.m_Player.Screen());
+        m_Scene.m_Player.Do("click UI_ChangeCardWindow/_cardStoringPanel/_closeBtn");
+        m_Scene.m_Player.Do("click UI_ChangeCardWindow/_closeBtn");
+        Assert.False(ChangeCardWindow.Instance.gameObject.activeSelf);
+        // the role's cards as the role data gives them (no card worn) for the other tests
+        OpenHome();
     }
 }
