@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Text.RegularExpressions;
 using Xunit;
 
 [Collection("scene")]
@@ -11,30 +9,6 @@ public class ForgeTests
     public ForgeTests(GameScene scene)
     {
         m_Scene = scene;
-    }
-
-    // The reply that stubs/GameServer/replies.txt writes for a request: type, extra byte, then the typed values.
-    static CMsgPacket ReplyOf(string request)
-    {
-        string build;
-        string[] lines = File.ReadAllLines(Path.Combine(GameScene.Root(out build), "stubs", "GameServer", "replies.txt"));
-        int i = Array.FindIndex(lines, l => l.StartsWith(request + " -> "));
-        string[] head = lines[i].Split('#')[0].Substring(request.Length + 4).Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-        CMsgPacket reply = new CMsgPacket((eServerPrivate)Enum.Parse(typeof(eServerPrivate), head[0]));
-        if (head.Length > 1) reply.SetMsgExtra(byte.Parse(head[1]));
-        for (i++; i < lines.Length && lines[i].Length > 0 && char.IsWhiteSpace(lines[i][0]); i++)
-        {
-            foreach (Match m in Regex.Matches(lines[i].Split('#')[0], "(\\w+):(\\S+)"))
-            {
-                string type = m.Groups[1].Value, value = m.Groups[2].Value;
-                if (type == "u8") reply.PushU8(byte.Parse(value));
-                else if (type == "u16") reply.PushU16(ushort.Parse(value));
-                else if (type == "u32") reply.PushU32(uint.Parse(value));
-                else if (type == "u64") reply.PushU64(ulong.Parse(value));
-                else if (type == "f32") reply.PushFloat(float.Parse(value, System.Globalization.CultureInfo.InvariantCulture));
-            }
-        }
-        return reply;
     }
 
     // A reply as the server sends it, through the dispatcher (no connection: the client's local-message hook).
@@ -87,7 +61,7 @@ public class ForgeTests
         m_Scene.m_Player.Do("click UI_Back/EquipBack/gridCell/7101");
         UICamera.Click(m_Scene.m_Player.Find("UI_Back/m_rootSelect/SelectEquip(Clone)/MainFuncGrid/Equip/Btn"));
         Assert.True(GameMain.Instance.loadData.activeSelf);
-        Reply(ReplyOf("MSG_CBM_REQ_EQUIP_PUT_ON"));
+        Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_EQUIP_PUT_ON"));
         Assert.False(GameMain.Instance.loadData.activeSelf);
     }
 
@@ -121,14 +95,14 @@ public class ForgeTests
             string strPath = "UI_Back/EquipFunc(Clone)/EquipFuncIntensify(Clone)/UIStretch/";
             UICamera.Click(m_Scene.m_Player.Find(strPath + "btnIntersify/Btn"));
             Assert.True(GameMain.Instance.loadData.activeSelf);
-            Reply(ReplyOf("MSG_CBM_REQ_EQUIP_LEVELUP"));
+            Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_EQUIP_LEVELUP"));
             Assert.Equal(1, account.m_EquipMap[1001].ucEquipLevel);
             Assert.Equal(uiGold - 500, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
             Assert.Contains("UIStretch/cur/Intensify/value: \"+1\"", m_Scene.m_Player.Screen());
 
             UICamera.Click(m_Scene.m_Player.Find(strPath + "btnAuto/Btn"));
             Assert.True(GameMain.Instance.loadData.activeSelf);
-            Reply(ReplyOf("MSG_CBM_REQ_ONEKEY_EQUIP_UP"));
+            Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_ONEKEY_EQUIP_UP"));
             Assert.Equal(2, account.m_EquipMap[1001].ucEquipLevel);
             Assert.Equal(uiGold - 1300, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
             Assert.Contains("m_EquipSlotArray7/EquipLevel: \"+2\"", m_Scene.m_Player.Screen());
@@ -166,7 +140,7 @@ public class ForgeTests
 
             UICamera.Click(m_Scene.m_Player.Find(strPath + "UIStretch/_BgGem/GuildInfoItem/Btn"));
             Assert.True(GameMain.Instance.loadData.activeSelf);
-            Reply(ReplyOf("MSG_C2SV_REQ_INLAY_GEMS"));
+            Reply(GrowthTests.ReplyOf("MSG_C2SV_REQ_INLAY_GEMS"));
             Assert.Equal(102, account.m_EquipMap[1001].GemArray[0]);
             Assert.Equal(iCount - 1, account.GetItemCount(102));
             Assert.Contains("GemGrid/InlayGemBar(Clone)/Label: \"Fire Bead\"", m_Scene.m_Player.Screen());
@@ -176,7 +150,7 @@ public class ForgeTests
 
             UICamera.Click(m_Scene.m_Player.Find(strPath + "UIStretch/_Bg/Grid/0/Btn"));
             Assert.True(GameMain.Instance.loadData.activeSelf);
-            Reply(ReplyOf("MSG_C2SV_REQ_REMOVE_GEMS"));
+            Reply(GrowthTests.ReplyOf("MSG_C2SV_REQ_REMOVE_GEMS"));
             Assert.Equal(0, account.m_EquipMap[1001].GemArray[0]);
             Assert.Equal(iCount, account.GetItemCount(102));
         }
@@ -199,7 +173,7 @@ public class ForgeTests
             m_Scene.m_Player.Do("click UI_Back/EquipBack/gridCell/7102");
             UICamera.Click(m_Scene.m_Player.Find("UI_Back/m_rootSelect/SelectEquip(Clone)/MainFuncGrid/Resolve/Btn"));
             Assert.True(GameMain.Instance.loadData.activeSelf);
-            Reply(ReplyOf("MSG_CBM_REQ_EQUIP_BREAK"));
+            Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_EQUIP_BREAK"));
             Assert.False(account.m_EquipMap.ContainsKey(1002));
             Assert.Equal(uiGold + 200, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
             Assert.Contains("EquipBack/m_lbCount: \"Equipment 1/100\"", m_Scene.m_Player.Screen());
@@ -214,7 +188,7 @@ public class ForgeTests
             m_Scene.m_Player.Do("click " + strPath + "Root/ResolveSet(Clone)");
             UICamera.Click(m_Scene.m_Player.Find(strPath + "Btn"));
             Assert.True(GameMain.Instance.loadData.activeSelf);
-            Reply(ReplyOf("MSG_CBM_REQ_EQUIP_ONEKEY_BREAK"));
+            Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_EQUIP_ONEKEY_BREAK"));
             Assert.Empty(account.m_EquipMap);
             Assert.Equal(uiGold + 250, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
             string screen = m_Scene.m_Player.Screen();
@@ -251,7 +225,7 @@ public class ForgeTests
             Assert.Contains("UIStretch/Root/g/g: \"300\"", m_Scene.m_Player.Screen());
             UICamera.Click(m_Scene.m_Player.Find(strPath + "UIStretch/Root/BtnThrough"));
             Assert.True(GameMain.Instance.loadData.activeSelf);
-            Reply(ReplyOf("MSG_CBM_REQ_EQUIP_DEVOUR"));
+            Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_EQUIP_DEVOUR"));
             Assert.Equal(120u, account.m_EquipMap[1001].exp);
             Assert.False(account.m_EquipMap.ContainsKey(1002));
             Assert.Equal(uiGold - 300, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
@@ -259,7 +233,7 @@ public class ForgeTests
 
             UICamera.Click(m_Scene.m_Player.Find(strPath + "Preview/UIStretch/BtnThrough"));
             Assert.True(GameMain.Instance.loadData.activeSelf);
-            Reply(ReplyOf("MSG_CBM_REQ_EQUIP_THROUGH"));
+            Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_EQUIP_THROUGH"));
             Assert.Equal(7103, account.m_EquipMap[1001].usEquipID);
             Assert.Equal(uiGold - 1300, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
             string screen = m_Scene.m_Player.Screen();
@@ -292,7 +266,7 @@ public class ForgeTests
 
             UICamera.Click(m_Scene.m_Player.Find(strPath + "btnIntersify/Btn"));
             Assert.True(GameMain.Instance.loadData.activeSelf);
-            Reply(ReplyOf("MSG_CBM_REQ_EQUIP_PROMOTE"));
+            Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_EQUIP_PROMOTE"));
             Assert.Equal(7103, account.m_EquipMap[1001].usEquipID);
             Assert.Equal(uiGold - 2000, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
             Assert.Contains("m_rootEquips/m_EquipSlotArray7/Icon: [item_7103]", m_Scene.m_Player.Screen());
@@ -332,7 +306,7 @@ public class ForgeTests
 
             UICamera.Click(m_Scene.m_Player.Find(strPath + "Root_Refine/btn_Refine"));
             Assert.True(GameMain.Instance.loadData.activeSelf);
-            Reply(ReplyOf("MSG_CBM_REQ_EQUIP_REFINE"));
+            Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_EQUIP_REFINE"));
             Assert.Equal(uiGold - 300, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
             Assert.Equal(0, account.GetItemCount(7302));
             Assert.Contains("Root_RefineResult/z/Grid_Current/EquipAttributeItem(Clone): \"[ffffff]Attack +18 (5~20)\"", m_Scene.m_Player.Screen());
@@ -340,7 +314,7 @@ public class ForgeTests
 
             UICamera.Click(m_Scene.m_Player.Find(strPath + "Root_RefineResult/z/btn_Save"));
             Assert.True(GameMain.Instance.loadData.activeSelf);
-            Reply(ReplyOf("MSG_CBM_REQ_EQUIP_REFINE_CONFIRM"));
+            Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_EQUIP_REFINE_CONFIRM"));
             Assert.Equal(18, account.m_EquipMap[1001].RandomAttribute[eAttribute.eAT_Attack]);
             Assert.Contains("Root_Refine/Grid/1/EquipAttributeItem: \"[ffffff]Attack +18 (5~20)\"", m_Scene.m_Player.Screen());
         }

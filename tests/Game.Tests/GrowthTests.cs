@@ -23,7 +23,7 @@ public class GrowthTests
 
     // The reply that stubs/GameServer/replies.txt writes for a request, as the server stand-in sends it:
     // type, extra byte, id, then the typed values in their order.
-    static CMsgPacket ReplyOf(string request)
+    internal static CMsgPacket ReplyOf(string request)
     {
         string[] lines = File.ReadAllLines(Path.Combine(Root(), "stubs", "GameServer", "replies.txt"));
         int i = Array.FindIndex(lines, l => l.StartsWith(request + " -> "));
