@@ -476,4 +476,30 @@ public class PveTests : IDisposable
         }
         m_Scene.m_Player.Do("click UI_MiningWindow/btnClose");
     }
+    // From the home's mines button a free site takes a pet: its list shows the pet and the dig's gold from
+    // FamInfo.txt, the send starts the dig (OnStartPetMining; the mines reply after it puts the pet and its
+    // time on the site), and the site's call back ends it (OnFinishPetMining): the reply's gold, the site free.
+    [Fact]
+    public void PetMiningSendsPetAndCallsItBack()
+    {
+        m_Scene.Home();
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_mijing");
+        string site = "UI_MiningWindow/miningRoot/grid/MiningItem(Clone)";
+        m_Scene.Do("click " + site);
+        m_Scene.Do("click UI_MiningWindow/selectPetRoot/PetGrid/3001");
+        Assert.Equal("Fox", Label("UI_MiningWindow/selectPetRoot/PetGrid/3001/lblPetName").text);
+        Assert.Equal("300", MiningWindow.Instance.awardArray[0].AwardItemCount.text);
+        m_Scene.Do("click UI_MiningWindow/selectPetRoot/petGo");
+        m_Scene.m_Player.Wait(1f);
+        Assert.Equal(1767232800u, CAccountData.Instance.m_MinesMap[14001].uiMiningEndTime);
+        Assert.Equal(Single<CUIManager>.Instance.localText((ushort)1463), Label(site + "/btnCancel/Label").text);
+        Assert.StartsWith(Language.Get("REMAIN_TIME"), Label(site + "/lblState").text);
+
+        m_Scene.Do("click " + site + "/btnCancel");
+        m_Scene.m_Player.Wait(1f);
+        Assert.False(CAccountData.Instance.m_MinesMap.ContainsKey(14001));
+        Assert.Equal(50300u, CAccountData.Instance.m_CoinArray[0]);
+        Assert.Equal(Single<CUIManager>.Instance.localText((ushort)1460), Label(site + "/lblState").text);
+        m_Scene.Do("click UI_MiningWindow/btnClose");
+    }
 }
