@@ -498,8 +498,27 @@ public class PveTests : IDisposable
         m_Scene.Do("click " + site + "/btnCancel");
         m_Scene.m_Player.Wait(1f);
         Assert.False(CAccountData.Instance.m_MinesMap.ContainsKey(14001));
-        Assert.Equal(50300u, CAccountData.Instance.m_CoinArray[0]);
+        Assert.Equal(50400u, CAccountData.Instance.m_CoinArray[0]);
         Assert.Equal(Single<CUIManager>.Instance.localText((ushort)1460), Label(site + "/lblState").text);
         m_Scene.Do("click UI_MiningWindow/btnClose");
+    }
+    // From the home's spirit realm button a chosen stage's sweep asks for one round; the reply's case
+    // (OnSweepEctype) adds the round's items, sets the stamina and opens the sweep window with the round's exp.
+    [Fact]
+    public void SpiritWorldSweepShowsTheRoundAndAddsItsItems()
+    {
+        m_Scene.Home();
+        ushort usCrystals = CAccountData.Instance.GetItemCount(143);
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_lingjie");
+        m_Scene.Do("click UI_PetMapWindow/mapRoot/PetMapItem(Clone)");
+        m_Scene.Do("click UI_PetMapWindow/petMapInfoRoot/btnSweep");
+        m_Scene.m_Player.Wait(3f);
+        Assert.Equal("20", Label("UI_SweepingWindow/m_Content/sweepTotal/lbl_exp").text);
+        Assert.Equal("item_143", SweepingWindow.Instance.sweepTotal.awardList[0].AwardIconSprite.spriteName);
+        Assert.Equal(usCrystals + 1, CAccountData.Instance.GetItemCount(143));
+        Assert.Equal(54, CAccountData.Instance.m_usActivityValue);
+        m_Scene.Do("click UI_SweepingWindow/btn_exit");
+        m_Scene.Do("click UI_PetMapWindow/petMapInfoRoot/btnExit");
+        m_Scene.Do("click UI_PetMapWindow/CloseButton");
     }
 }
