@@ -521,4 +521,26 @@ public class PveTests : IDisposable
         m_Scene.Do("click UI_PetMapWindow/petMapInfoRoot/btnExit");
         m_Scene.Do("click UI_PetMapWindow/CloseButton");
     }
+    // With the first floor's ghoul captain cleared, its stage is chosen from the home's boss tower button and
+    // its sweep asks for one round; the reply's case (OnSweepBossTower) counts the play and opens the sweep
+    // window with the round's exp.
+    [Fact]
+    public void BossTowerSweepsClearedStage()
+    {
+        m_Scene.Home();
+        CAccountData.Instance.m_ucTowerLevel = 1;
+        CAccountData.Instance.m_ucTowerIndexInLevel = 2;
+        CAccountData.Instance.m_EctypeCountMap[13102] = 0;
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_bosstower");
+        m_Scene.Do("click UI_BossTowerWindow/bossTowerBar1");
+        Assert.Equal("The ghoul captain.", Label("UI_BossTowerWindow/lbl_desc").text);
+        Assert.True(BossTowerWindow.Instance.StartGameButton.GetComponent<BoxCollider>().enabled);
+        m_Scene.Do("click UI_BossTowerWindow/StartGameButton");
+        m_Scene.m_Player.Wait(3f);
+        Assert.Equal("40", Label("UI_SweepingWindow/m_Content/sweepTotal/lbl_exp").text);
+        Assert.Equal(1, CAccountData.Instance.GetEctypePlayCount(13102));
+        Assert.Equal("[AEFF00]2/3", Label("UI_BossTowerWindow/lbl_surplusCount").text);
+        m_Scene.Do("click UI_SweepingWindow/btn_exit");
+        m_Scene.Do("click UI_BossTowerWindow/CloseButton");
+    }
 }
