@@ -1128,14 +1128,15 @@ public class HomeWindow : BaseWindow
             case "icon_hjgd":
                 GoldInfoButton = go;
                 return onGoldInfoButtonEvent;
-            // "boss1" and "icon_mrjz" both open the demon event without storing the GameObject.
+            // "boss1" opens the demon event without storing the GameObject.
             case "boss1":
                 return OnDemonButtonEvent;
             case "icon_fz":
                 MagicArrayButton = go;
                 return OnMagicArrayButtonEvent;
             case "icon_mrjz":
-                return OnDemonButtonEvent;
+                LastDayButton = go;
+                return OnLastDayButtonEvent;
             case "icon_yy":
                 WingButton = go;
                 return OnWingButtonEvent;

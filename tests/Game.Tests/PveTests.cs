@@ -543,4 +543,23 @@ public class PveTests : IDisposable
         m_Scene.Do("click UI_SweepingWindow/btn_exit");
         m_Scene.Do("click UI_BossTowerWindow/CloseButton");
     }
+    // The home's doomsday button opens the doomsday battle with ArmageddonInfo.xml's title, courage points
+    // and plays for the role's VIP level, the role in the first party slot; its fight sends the boss scene
+    // as eCT_ARMAGEDDON, and the stand-in's reply goes to its case (LoadingArmageddon), which prepares the scene.
+    [Fact]
+    public void DoomsdayShowsBossAndStartsFight()
+    {
+        m_Scene.Home();
+        CAccountData.Instance.m_EctypeCountMap[12801] = 0;
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_mrjz");
+        Assert.Equal("Doomsday Battle", Label("LayoutLastDayBattle/MainWidget/Title/TitleBg/TitleBg/Label").text);
+        Assert.Equal("30", Label("LayoutLastDayBattle/MainWidget/FriendWidget/ScoreBg/ScoreNum").text);
+        Assert.Equal("[83F400]2/2", Label("LayoutLastDayBattle/MainWidget/FriendWidget/VipCount").text);
+        Assert.Equal(CAccountData.Instance.m_ucLevel.ToString(), Label("LayoutLastDayBattle/FriendScrollView/Widget/Grid/TemplateAddFriend(Clone)/MainWidget/LevelBg/Lv").text);
+        m_Scene.Do("click LayoutLastDayBattle/MainWidget/FriendWidget/ChallengeBtn");
+        m_Scene.m_Player.Wait(1f);
+        Assert.Equal(12801, Single<CSceneManager>.Instance.m_SceneData.usID);
+        Assert.Equal((byte)eCampaignType.eCT_ARMAGEDDON, Single<CSceneManager>.Instance.m_SceneData.type);
+        Assert.Equal(180u, Single<CSceneManager>.Instance.m_SceneData.uiFightTime);
+    }
 }
