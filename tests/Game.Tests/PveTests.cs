@@ -476,6 +476,7 @@ public class PveTests : IDisposable
         }
         m_Scene.m_Player.Do("click UI_MiningWindow/btnClose");
     }
+
     // From the home's mines button a free site takes a pet: its list shows the pet and the dig's gold from
     // FamInfo.txt, the send starts the dig (OnStartPetMining; the mines reply after it puts the pet and its
     // time on the site), and the site's call back ends it (OnFinishPetMining): the reply's gold, the site free.
@@ -502,6 +503,7 @@ public class PveTests : IDisposable
         Assert.Equal(Single<CUIManager>.Instance.localText((ushort)1460), Label(site + "/lblState").text);
         m_Scene.Do("click UI_MiningWindow/btnClose");
     }
+
     // From the home's spirit realm button a chosen stage's sweep asks for one round; the reply's case
     // (OnSweepEctype) adds the round's items, sets the stamina and opens the sweep window with the round's exp.
     [Fact]
@@ -521,6 +523,7 @@ public class PveTests : IDisposable
         m_Scene.Do("click UI_PetMapWindow/petMapInfoRoot/btnExit");
         m_Scene.Do("click UI_PetMapWindow/CloseButton");
     }
+
     // With the first floor's ghoul captain cleared, its stage is chosen from the home's boss tower button and
     // its sweep asks for one round; the reply's case (OnSweepBossTower) counts the play and opens the sweep
     // window with the round's exp.
@@ -543,11 +546,12 @@ public class PveTests : IDisposable
         m_Scene.Do("click UI_SweepingWindow/btn_exit");
         m_Scene.Do("click UI_BossTowerWindow/CloseButton");
     }
+
     // The home's doomsday button opens the doomsday battle with ArmageddonInfo.xml's title, courage points
     // and plays for the role's VIP level, the role in the first party slot; its fight sends the boss scene
-    // as eCT_ARMAGEDDON, and the stand-in's reply goes to its case (LoadingArmageddon), which prepares the scene.
+    // as eCT_ARMAGEDDON, and the reply's case (LoadingArmageddon) prepares the scene.
     [Fact]
-    public void DoomsdayShowsBossAndStartsFight()
+    public void DoomsdayShowsBossBuysPlaysAndStartsFight()
     {
         m_Scene.Home();
         CAccountData.Instance.m_EctypeCountMap[12801] = 0;
@@ -556,8 +560,34 @@ public class PveTests : IDisposable
         Assert.Equal("30", Label("LayoutLastDayBattle/MainWidget/FriendWidget/ScoreBg/ScoreNum").text);
         Assert.Equal("[83F400]2/2", Label("LayoutLastDayBattle/MainWidget/FriendWidget/VipCount").text);
         Assert.Equal(CAccountData.Instance.m_ucLevel.ToString(), Label("LayoutLastDayBattle/FriendScrollView/Widget/Grid/TemplateAddFriend(Clone)/MainWidget/LevelBg/Lv").text);
-        m_Scene.Do("click LayoutLastDayBattle/MainWidget/FriendWidget/ChallengeBtn");
+        // Its buy-plays goes through the buy window (BuyCount.xml: one a day at VIP 0): the reply's case (OnBuyCounts)
+        // counts the purchase and sets the gems; a second purchase is refused with the code's message.
+        CAccountData.Instance.m_BuyCountMap[(byte)eBuyCountType.eBCT_Armageddon] = 0;
+        m_Scene.Do("click LayoutLastDayBattle/MainWidget/ResetBtn");
+        Assert.Equal(Single<CUIManager>.Instance.localText(1950, 1, 1), Label("UI_TopupWindow/root/lblCount").text);
+        m_Scene.Do("click UI_TopupWindow/root/btnOk");
         m_Scene.m_Player.Wait(1f);
+        Assert.Equal(1, CAccountData.Instance.m_BuyCountMap[(byte)eBuyCountType.eBCT_Armageddon]);
+        Assert.Equal(980u, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        m_Scene.Do("click LayoutLastDayBattle/MainWidget/ResetBtn");
+        m_Scene.Do("click UI_TopupWindow/root/btnOk");
+        Assert.Equal(Single<CUIManager>.Instance.localText(1943), Label("UI_TopupWindow/childRoot/lblHint").text);
+        m_Scene.Do("click UI_TopupWindow/childRoot/btnChildCancel");
+
+        using (ModeServer server = new ModeServer(m_Scene.m_Player))
+        {
+            m_Scene.Do("click LayoutLastDayBattle/MainWidget/FriendWidget/ChallengeBtn");
+            CMsg start = server.Next();
+            Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_START_BIGBOSS, start.GetMsgType());
+            Assert.Equal((byte)eCampaignType.eCT_ARMAGEDDON, start.GetMsgExtra());
+            Assert.Equal(12801, start.PopU16());
+            CMsgPacket fight = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_START_BIGBOSS);
+            fight.SetMsgExtra((byte)eCampaignType.eCT_ARMAGEDDON);
+            fight.PushU16(12801);
+            fight.PushU32(1);
+            fight.PushU32(180);
+            server.Reply(fight);
+        }
         Assert.Equal(12801, Single<CSceneManager>.Instance.m_SceneData.usID);
         Assert.Equal((byte)eCampaignType.eCT_ARMAGEDDON, Single<CSceneManager>.Instance.m_SceneData.type);
         Assert.Equal(180u, Single<CSceneManager>.Instance.m_SceneData.uiFightTime);
