@@ -548,7 +548,7 @@ public class PveTests : IDisposable
     }
 
     // The home's doomsday button opens the doomsday battle with ArmageddonInfo.xml's title, courage points
-    // and plays for the role's VIP level, the role in the first party slot; its fight sends the boss scene
+    // and plays for the role's VIP level, the role in the first party slot; its fight sends the boss scene and the friend invited
     // as eCT_ARMAGEDDON, and the reply's case (LoadingArmageddon) prepares the scene.
     [Fact]
     public void DoomsdayShowsBossBuysPlaysAndStartsFight()
@@ -574,6 +574,16 @@ public class PveTests : IDisposable
         Assert.Equal(Single<CUIManager>.Instance.localText(1943), Label("UI_TopupWindow/childRoot/lblHint").text);
         m_Scene.Do("click UI_TopupWindow/childRoot/btnChildCancel");
 
+        // A free party slot's add lists the role's friends; the friend picked fills the slot and goes with the fight.
+        Transform slots = m_Scene.m_Player.Find("LayoutLastDayBattle/FriendScrollView/Widget/Grid").transform;
+        UICamera.Click(slots.GetChild(1).Find("MainWidget/Add").gameObject);
+        m_Scene.m_Player.Wait(0.1f);
+        Transform friends = TemplateChildUIBase.Instance.m_gridInviteFriend.transform;
+        Assert.Equal(CAccountData.Instance.FriendTipList.Count, friends.childCount);
+        SMsgS2CFriendTip friend = friends.GetChild(0).GetComponent<TemplateInviteFriendItem>().m_FriendData;
+        UICamera.Click(friends.GetChild(0).gameObject);
+        Assert.Equal(friend.Tip.PlayerName, slots.GetChild(1).Find("MainWidget/Name").GetComponent<UILabel>().text);
+
         using (ModeServer server = new ModeServer(m_Scene.m_Player))
         {
             m_Scene.Do("click LayoutLastDayBattle/MainWidget/FriendWidget/ChallengeBtn");
@@ -581,6 +591,8 @@ public class PveTests : IDisposable
             Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_START_BIGBOSS, start.GetMsgType());
             Assert.Equal((byte)eCampaignType.eCT_ARMAGEDDON, start.GetMsgExtra());
             Assert.Equal(12801, start.PopU16());
+            Assert.Equal(1, start.PopU16());
+            Assert.Equal(friend.Tip.uiCharID, start.PopU32());
             CMsgPacket fight = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_START_BIGBOSS);
             fight.SetMsgExtra((byte)eCampaignType.eCT_ARMAGEDDON);
             fight.PushU16(12801);
