@@ -476,4 +476,132 @@ public class PveTests : IDisposable
         }
         m_Scene.m_Player.Do("click UI_MiningWindow/btnClose");
     }
+
+    // From the home's mines button a free site takes a pet: its list shows the pet and the dig's gold from
+    // FamInfo.txt, the send starts the dig (OnStartPetMining; the mines reply after it puts the pet and its
+    // time on the site), and the site's call back ends it (OnFinishPetMining): the reply's gold, the site free.
+    [Fact]
+    public void PetMiningSendsPetAndCallsItBack()
+    {
+        m_Scene.Home();
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_mijing");
+        string site = "UI_MiningWindow/miningRoot/grid/MiningItem(Clone)";
+        m_Scene.Do("click " + site);
+        m_Scene.Do("click UI_MiningWindow/selectPetRoot/PetGrid/3001");
+        Assert.Equal("Fox", Label("UI_MiningWindow/selectPetRoot/PetGrid/3001/lblPetName").text);
+        Assert.Equal("300", MiningWindow.Instance.awardArray[0].AwardItemCount.text);
+        m_Scene.Do("click UI_MiningWindow/selectPetRoot/petGo");
+        m_Scene.m_Player.Wait(1f);
+        Assert.Equal(1767232800u, CAccountData.Instance.m_MinesMap[14001].uiMiningEndTime);
+        Assert.Equal(Single<CUIManager>.Instance.localText((ushort)1463), Label(site + "/btnCancel/Label").text);
+        Assert.StartsWith(Language.Get("REMAIN_TIME"), Label(site + "/lblState").text);
+
+        m_Scene.Do("click " + site + "/btnCancel");
+        m_Scene.m_Player.Wait(1f);
+        Assert.False(CAccountData.Instance.m_MinesMap.ContainsKey(14001));
+        Assert.Equal(50400u, CAccountData.Instance.m_CoinArray[0]);
+        Assert.Equal(Single<CUIManager>.Instance.localText((ushort)1460), Label(site + "/lblState").text);
+        m_Scene.Do("click UI_MiningWindow/btnClose");
+    }
+
+    // From the home's spirit realm button a chosen stage's sweep asks for one round; the reply's case
+    // (OnSweepEctype) adds the round's items, sets the stamina and opens the sweep window with the round's exp.
+    [Fact]
+    public void SpiritWorldSweepShowsTheRoundAndAddsItsItems()
+    {
+        m_Scene.Home();
+        ushort usCrystals = CAccountData.Instance.GetItemCount(143);
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_lingjie");
+        m_Scene.Do("click UI_PetMapWindow/mapRoot/PetMapItem(Clone)");
+        m_Scene.Do("click UI_PetMapWindow/petMapInfoRoot/btnSweep");
+        m_Scene.m_Player.Wait(3f);
+        Assert.Equal("20", Label("UI_SweepingWindow/sweepTotal/lbl_exp").text);
+        Assert.Equal("item_143", SweepingWindow.Instance.sweepTotal.awardList[0].AwardIconSprite.spriteName);
+        Assert.Equal(usCrystals + 1, CAccountData.Instance.GetItemCount(143));
+        Assert.Equal(54, CAccountData.Instance.m_usActivityValue);
+        m_Scene.Do("click UI_SweepingWindow/btn_exit");
+        m_Scene.Do("click UI_PetMapWindow/petMapInfoRoot/btnExit");
+        m_Scene.Do("click UI_PetMapWindow/CloseButton");
+    }
+
+    // With the first floor's ghoul captain cleared, its stage is chosen from the home's boss tower button and
+    // its sweep asks for one round; the reply's case (OnSweepBossTower) counts the play and opens the sweep
+    // window with the round's exp.
+    [Fact]
+    public void BossTowerSweepsClearedStage()
+    {
+        m_Scene.Home();
+        CAccountData.Instance.m_ucTowerLevel = 1;
+        CAccountData.Instance.m_ucTowerIndexInLevel = 2;
+        CAccountData.Instance.m_EctypeCountMap[13102] = 0;
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_bosstower");
+        m_Scene.Do("click UI_BossTowerWindow/bossTowerBar1");
+        Assert.Equal("The ghoul captain.", Label("UI_BossTowerWindow/lbl_desc").text);
+        Assert.True(BossTowerWindow.Instance.StartGameButton.GetComponent<BoxCollider>().enabled);
+        m_Scene.Do("click UI_BossTowerWindow/StartGameButton");
+        m_Scene.m_Player.Wait(3f);
+        Assert.Equal("40", Label("UI_SweepingWindow/sweepTotal/lbl_exp").text);
+        Assert.Equal(1, CAccountData.Instance.GetEctypePlayCount(13102));
+        Assert.Equal("[AEFF00]2/3", Label("UI_BossTowerWindow/lbl_surplusCount").text);
+        m_Scene.Do("click UI_SweepingWindow/btn_exit");
+        m_Scene.Do("click UI_BossTowerWindow/CloseButton");
+    }
+
+    // The home's doomsday button opens the doomsday battle with ArmageddonInfo.xml's title, courage points
+    // and plays for the role's VIP level, the role in the first party slot; its fight sends the boss scene and the friend invited
+    // as eCT_ARMAGEDDON, and the reply's case (LoadingArmageddon) prepares the scene.
+    [Fact]
+    public void DoomsdayShowsBossBuysPlaysAndStartsFight()
+    {
+        m_Scene.Home();
+        CAccountData.Instance.m_EctypeCountMap[12801] = 0;
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_mrjz");
+        Assert.Equal("Doomsday Battle", Label("LayoutLastDayBattle/MainWidget/Title/TitleBg/TitleBg/Label").text);
+        Assert.Equal("30", Label("LayoutLastDayBattle/MainWidget/FriendWidget/ScoreBg/ScoreNum").text);
+        Assert.Equal("[83F400]2/2", Label("LayoutLastDayBattle/MainWidget/FriendWidget/VipCount").text);
+        Assert.Equal(CAccountData.Instance.m_ucLevel.ToString(), Label("LayoutLastDayBattle/FriendScrollView/Widget/Grid/TemplateAddFriend(Clone)/MainWidget/LevelBg/Lv").text);
+        // Its buy-plays goes through the buy window (BuyCount.xml: one a day at VIP 0): the reply's case (OnBuyCounts)
+        // counts the purchase and sets the gems; a second purchase is refused with the code's message.
+        CAccountData.Instance.m_BuyCountMap[(byte)eBuyCountType.eBCT_Armageddon] = 0;
+        m_Scene.Do("click LayoutLastDayBattle/MainWidget/ResetBtn");
+        Assert.Equal(Single<CUIManager>.Instance.localText(1950, 1, 1), Label("UI_TopupWindow/root/lblCount").text);
+        m_Scene.Do("click UI_TopupWindow/root/btnOk");
+        m_Scene.m_Player.Wait(1f);
+        Assert.Equal(1, CAccountData.Instance.m_BuyCountMap[(byte)eBuyCountType.eBCT_Armageddon]);
+        Assert.Equal(980u, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        m_Scene.Do("click LayoutLastDayBattle/MainWidget/ResetBtn");
+        m_Scene.Do("click UI_TopupWindow/root/btnOk");
+        Assert.Equal(Single<CUIManager>.Instance.localText(1943), Label("UI_TopupWindow/childRoot/lblHint").text);
+        m_Scene.Do("click UI_TopupWindow/childRoot/btnChildCancel");
+
+        // A free party slot's add lists the role's friends; the friend picked fills the slot and goes with the fight.
+        Transform slots = m_Scene.m_Player.Find("LayoutLastDayBattle/FriendScrollView/Widget/Grid").transform;
+        UICamera.Click(slots.GetChild(1).Find("MainWidget/Add").gameObject);
+        m_Scene.m_Player.Wait(0.1f);
+        Transform friends = TemplateChildUIBase.Instance.m_gridInviteFriend.transform;
+        Assert.Equal(CAccountData.Instance.FriendTipList.Count, friends.childCount);
+        SMsgS2CFriendTip friend = friends.GetChild(0).GetComponent<TemplateInviteFriendItem>().m_FriendData;
+        UICamera.Click(friends.GetChild(0).gameObject);
+        Assert.Equal(friend.Tip.PlayerName, slots.GetChild(1).Find("MainWidget/Name").GetComponent<UILabel>().text);
+
+        using (ModeServer server = new ModeServer(m_Scene.m_Player))
+        {
+            m_Scene.Do("click LayoutLastDayBattle/MainWidget/FriendWidget/ChallengeBtn");
+            CMsg start = server.Next();
+            Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_START_BIGBOSS, start.GetMsgType());
+            Assert.Equal((byte)eCampaignType.eCT_ARMAGEDDON, start.GetMsgExtra());
+            Assert.Equal(12801, start.PopU16());
+            Assert.Equal(1, start.PopU16());
+            Assert.Equal(friend.Tip.uiCharID, start.PopU32());
+            CMsgPacket fight = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_START_BIGBOSS);
+            fight.SetMsgExtra((byte)eCampaignType.eCT_ARMAGEDDON);
+            fight.PushU16(12801);
+            fight.PushU32(1);
+            fight.PushU32(180);
+            server.Reply(fight);
+        }
+        Assert.Equal(12801, Single<CSceneManager>.Instance.m_SceneData.usID);
+        Assert.Equal((byte)eCampaignType.eCT_ARMAGEDDON, Single<CSceneManager>.Instance.m_SceneData.type);
+        Assert.Equal(180u, Single<CSceneManager>.Instance.m_SceneData.uiFightTime);
+    }
 }
