@@ -122,7 +122,8 @@ public class ActivityTests : IDisposable
     // The events the hub tests open, so that whichever test makes the hub first makes all their tabs.
     static readonly eRewardActivityType[] Hub = { eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign,
         eRewardActivityType.eRAT_OnlineGift, eRewardActivityType.eRAT_EveryTopup, eRewardActivityType.eRAT_EveryUse,
-        eRewardActivityType.eRAT_LimitPurchase };
+        eRewardActivityType.eRAT_LimitPurchase, eRewardActivityType.eBET_BattleValueBonus, eRewardActivityType.eBET_HeartBonus,
+        eRewardActivityType.eBET_WitchTest };
 
     // The hub as the user opens it from home, after its back button if it is still open.
     void OpenHub()
@@ -141,7 +142,7 @@ public class ActivityTests : IDisposable
         OpenEvents(Hub);
         OpenHub();
         Assert.Equal("Level Gift", RewardActivityWindow.Instance.lblTital.text);
-        Assert.Equal(7, RewardActivityWindow.Instance.m_BtnDic.Count);
+        Assert.Equal(10, RewardActivityWindow.Instance.m_BtnDic.Count);
 
         CMsgPacket rows = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_7DAY_LEVEL_EVENT);
         rows.PushU16(2);
@@ -177,6 +178,57 @@ public class ActivityTests : IDisposable
         claim.PushU32(2);
         Reply(claim);
         Assert.Equal(gold + 500, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.True(m_Scene.m_Player.Find(grid + "91/sp_AlreadyGet").activeSelf);
+    }
+
+    // The power event tab (ActivitiesOrder's eighth) shows its goals against the role's power: a reached one is claimed,
+    // the reply adds its reward and marks it taken; one not reached offers its "go".
+    [Fact]
+    public void PowerEventClaimsReachedPower()
+    {
+        EnterHome();
+        CAccountData.Instance.m_uiBattleValue = 1200;
+        Single<RewardActivityAll>.Instance.FightabilityDic.Clear();
+        OpenEvents(Hub);
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/8");
+        Assert.Equal("Power Rewards", RewardActivityWindow.Instance.lblTital.text);
+        Sent(eServerPrivate.MSG_CBM_REQ_BATTLEVALUE_EVENT);
+        CMsgPacket rows = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_BATTLEVALUE_EVENT);
+        rows.PushU16(2);
+        foreach (uint power in new uint[] { 1000, 5000 })
+        {
+            rows.PushU16((ushort)(power / 1000));
+            rows.PushU8(1);
+            rows.PushU16((ushort)eTaskCompleteType.eCT_BattleValue);
+            rows.PushU32(power);
+            rows.PushU32(0);
+            rows.PushU16((ushort)eUIState.eUI_Role);
+            rows.PushUtf8String("Reach " + power + " power");
+            rows.PushUtf8String("Raise your power");
+            rows.PushU32(0);
+            rows.PushU8(7);
+            rows.PushU32(800);
+            rows.PushU32(0);
+            rows.PushU16(0);
+        }
+        Reply(rows);
+        string grid = "UI_RewardActivity/Mainwidget/right/rightRoot/Fightability(Clone)/Scroll View/UIStretch/Grid/";
+        Assert.Equal("Claim", m_Scene.m_Player.Find(grid + "1/Btn_GoTo/lb_State").GetComponent<UILabel>().text);
+        Assert.Equal("1200/5000", m_Scene.m_Player.Find(grid + "5/Btn_GoTo/lb_Process").GetComponent<UILabel>().text);
+        Assert.Equal("Go", m_Scene.m_Player.Find(grid + "5/Btn_GoTo/lb_State").GetComponent<UILabel>().text);
+
+        uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        m_Scene.m_Player.Do("click " + grid + "1/Btn_GoTo");
+        Sent(eServerPrivate.MSG_CBM_REQ_BATTLEVALUE_BONUS);
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_BATTLEVALUE_BONUS);
+        claim.PushU16(1);
+        claim.PushU32(800);
+        claim.PushU32(0);
+        claim.PushU16(0);
+        claim.PushU32(2);
+        Reply(claim);
+        Assert.Equal(gold + 800, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
         Assert.True(m_Scene.m_Player.Find(grid + "91/sp_AlreadyGet").activeSelf);
     }
 
