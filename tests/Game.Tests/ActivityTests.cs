@@ -123,7 +123,7 @@ public class ActivityTests : IDisposable
     static readonly eRewardActivityType[] Hub = { eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign,
         eRewardActivityType.eRAT_OnlineGift, eRewardActivityType.eRAT_EveryTopup, eRewardActivityType.eRAT_EveryUse,
         eRewardActivityType.eRAT_LimitPurchase, eRewardActivityType.eBET_BattleValueBonus, eRewardActivityType.eBET_HeartBonus,
-        eRewardActivityType.eBET_WitchTest };
+        eRewardActivityType.eBET_WitchTest, eRewardActivityType.eBET_MonthCardLottery };
 
     // The hub as the user opens it from home, after its back button if it is still open.
     void OpenHub()
@@ -142,7 +142,7 @@ public class ActivityTests : IDisposable
         OpenEvents(Hub);
         OpenHub();
         Assert.Equal("Level Gift", RewardActivityWindow.Instance.lblTital.text);
-        Assert.Equal(10, RewardActivityWindow.Instance.m_BtnDic.Count);
+        Assert.Equal(11, RewardActivityWindow.Instance.m_BtnDic.Count);
 
         CMsgPacket rows = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_7DAY_LEVEL_EVENT);
         rows.PushU16(2);
@@ -230,6 +230,62 @@ public class ActivityTests : IDisposable
         Reply(claim);
         Assert.Equal(gold + 800, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
         Assert.True(m_Scene.m_Player.Find(grid + "91/sp_AlreadyGet").activeSelf);
+    }
+
+    // The month card wheel tab puts the rewards of its reply round the wheel; with a month card running the day's draw
+    // is sent, the wheel spins to the item of the reply and puts it in the bag when it stops, and a second draw the same
+    // day is refused with the code's message.
+    [Fact]
+    public void MonthCardWheelDrawsOnceADay()
+    {
+        EnterHome();
+        CAccountData account = CAccountData.Instance;
+        DateTime card = account.m_MonthlyTime;
+        account.m_MonthlyTime = GameGlobal.Now.AddDays(10);
+        account.m_TotalCountMap[(ushort)eActionCountType.eACT_DailyMonthCardLottery] = 0;
+        Single<RewardActivityAll>.Instance.MonthCardDic.Clear();
+        OpenEvents(Hub);
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/11");
+        Sent(eServerPrivate.MSG_CBM_REQ_MONTHCARD_LOTTERY_INFO);
+        CMsgPacket wheel = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_MONTHCARD_LOTTERY_INFO);
+        wheel.PushU16(1);
+        wheel.PushU8(1);
+        wheel.PushU16((ushort)eTaskCompleteType.eCT_MonthlyCard);
+        wheel.PushU32(0);
+        wheel.PushU32(0);
+        wheel.PushU16((ushort)eUIState.eUI_Topup);
+        wheel.PushUtf8String("Draw once a day");
+        wheel.PushUtf8String("Month card wheel");
+        wheel.PushU32(0);
+        wheel.PushU8(30);
+        wheel.PushU32(0);
+        wheel.PushU32(0);
+        wheel.PushDic(new Dictionary<ushort, ushort> { { 121, 1 }, { 122, 1 }, { 123, 1 }, { 101, 1 } });
+        Reply(wheel);
+        string panel = "UI_RewardActivity/Mainwidget/right/rightRoot/MonthCardRoot(Clone)/StretchX/";
+        Assert.Equal("Draw once a day", m_Scene.m_Player.Find(panel + "lb_Des").GetComponent<UILabel>().text);
+        Assert.Equal("Draws left: 1", m_Scene.m_Player.Find(panel + "lb_Count").GetComponent<UILabel>().text);
+        Assert.Equal(4, m_Scene.m_Player.Find(panel + "Texture/itemRoot").transform.childCount);
+
+        ushort potions = account.GetItemCount(122);
+        m_Scene.m_Player.Do("click " + panel + "btn_GoTo");
+        Sent(eServerPrivate.MSG_CBM_REQ_MONTHCARD_LOTTERY_BONUS);
+        CMsgPacket draw = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_MONTHCARD_LOTTERY_BONUS);
+        draw.PushU16(122);
+        draw.PushU16(1);
+        draw.PushU32(2);
+        draw.PushU32(1);
+        Reply(draw);
+        Assert.False(RewardActivityWindow.Instance.m_bCanClick);
+        m_Scene.m_Player.Wait(4f);
+        Assert.True(RewardActivityWindow.Instance.m_bCanClick);
+        Assert.Equal(potions + 1, account.GetItemCount(122));
+        Assert.Equal("Draws left: 0", m_Scene.m_Player.Find(panel + "lb_Count").GetComponent<UILabel>().text);
+
+        m_Scene.m_Player.Do("click " + panel + "btn_GoTo");
+        Assert.True(GameScene.Popped("None left for today."));
+        account.m_MonthlyTime = card;
     }
 
     // The quest lists as the server sends them: type, then the task ids; in hand, claimable, claimed.
