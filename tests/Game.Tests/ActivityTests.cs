@@ -123,7 +123,7 @@ public class ActivityTests : IDisposable
     static readonly eRewardActivityType[] Hub = { eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign,
         eRewardActivityType.eRAT_OnlineGift, eRewardActivityType.eRAT_EveryTopup, eRewardActivityType.eRAT_EveryUse,
         eRewardActivityType.eRAT_LimitPurchase, eRewardActivityType.eBET_BattleValueBonus, eRewardActivityType.eBET_HeartBonus,
-        eRewardActivityType.eBET_WitchTest, eRewardActivityType.eBET_MonthCardLottery };
+        eRewardActivityType.eBET_WitchTest, eRewardActivityType.eBET_MonthCardLottery, eRewardActivityType.eBET_Bless };
 
     // The hub as the user opens it from home, after its back button if it is still open.
     void OpenHub()
@@ -142,7 +142,7 @@ public class ActivityTests : IDisposable
         OpenEvents(Hub);
         OpenHub();
         Assert.Equal("Level Gift", RewardActivityWindow.Instance.lblTital.text);
-        Assert.Equal(11, RewardActivityWindow.Instance.m_BtnDic.Count);
+        Assert.Equal(12, RewardActivityWindow.Instance.m_BtnDic.Count);
 
         CMsgPacket rows = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_7DAY_LEVEL_EVENT);
         rows.PushU16(2);
@@ -286,6 +286,58 @@ public class ActivityTests : IDisposable
         m_Scene.m_Player.Do("click " + panel + "btn_GoTo");
         Assert.True(GameScene.Popped("None left for today."));
         account.m_MonthlyTime = card;
+    }
+
+    // The bless tab offers the role's current bless for its gems; buying it waits for the server, whose reply takes the
+    // gems and sets the time its return can be claimed (already past here), so the tab offers the claim with the return's
+    // range, and the claim's reply adds the gems returned.
+    [Fact]
+    public void BlessBoughtThenItsReturnClaimed()
+    {
+        EnterHome();
+        CAccountData account = CAccountData.Instance;
+        account.m_TotalCountMap[(ushort)eActionCountType.eACT_Bless] = 0;
+        account.m_TotalCountMap[(ushort)eActionCountType.eACT_BlessBuyFlag] = 0;
+        account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = 1000;
+        Single<RewardActivityAll>.Instance.BlessDic.Clear();
+        OpenEvents(Hub);
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/12");
+        Sent(eServerPrivate.MSG_CBM_REQ_TIMED_BLESS_INFO);
+        CMsgPacket info = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_TIMED_BLESS_INFO);
+        info.PushU16(1);
+        info.PushU8(0);
+        info.PushU32(100);
+        info.PushFloat(1.2f);
+        info.PushFloat(1.5f);
+        info.PushU32(1767225600);
+        info.PushU8(3);
+        info.PushU8(7);
+        Reply(info);
+        string panel = "UI_RewardActivity/Mainwidget/right/rightRoot/BlessRoot(Clone)/StretchX/";
+        Assert.Equal("Buy", m_Scene.m_Player.Find(panel + "btn_Buy/lb_State").GetComponent<UILabel>().text);
+        Assert.Equal("100", m_Scene.m_Player.Find(panel + "btn_Buy/lb_Benefit").GetComponent<UILabel>().text);
+
+        m_Scene.m_Player.Do("click " + panel + "btn_Buy");
+        Sent(eServerPrivate.MSG_CBM_REQ_BUY_TIMED_BLESS);
+        CMsgPacket bought = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_BUY_TIMED_BLESS);
+        bought.PushDic(new Dictionary<byte, uint> { { (byte)CAccountData.eCoinType.eCT_Gem, 900 } });
+        bought.PushU32(1767225600);
+        bought.PushU32(1);
+        Reply(bought);
+        Assert.Equal(900u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        Assert.Equal("Claim", m_Scene.m_Player.Find(panel + "btn_Buy/lb_State").GetComponent<UILabel>().text);
+        Assert.Equal("120~150", m_Scene.m_Player.Find(panel + "btn_Buy/lb_Benefit").GetComponent<UILabel>().text);
+
+        m_Scene.m_Player.Do("click " + panel + "btn_Buy");
+        Sent(eServerPrivate.MSG_CBM_REQ_TIMED_BLESS_BONUS);
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_TIMED_BLESS_BONUS);
+        claim.PushU8(0);
+        claim.PushU32(135);
+        claim.PushU32(1);
+        Reply(claim);
+        Assert.Equal(1035u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        Assert.True(GameScene.Popped("You got 135 gems."));
     }
 
     // The quest lists as the server sends them: type, then the task ids; in hand, claimable, claimed.
