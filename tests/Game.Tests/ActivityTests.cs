@@ -117,13 +117,31 @@ public class ActivityTests : IDisposable
             tiers.PushU16(0);
         }
         Reply(tiers);
+        // And the VIP welfare's weekly packs (its tab opens only with one not bought): VIP 0's for 50 gems, VIP 3's for 300.
+        CMsgPacket packs = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_VIPBAG_INFO);
+        packs.PushU16(2);
+        foreach (byte vip in new byte[] { 0, 3 })
+        {
+            packs.PushU8(vip);
+            packs.PushU16((ushort)(vip + 1));
+            packs.PushUtf8String("VIP " + vip + " weekly pack");
+            packs.PushU32(vip == 0 ? 50u : 300u);
+            packs.PushU16((ushort)eUIState.eUI_Topup);
+            packs.PushU32(1767225600);
+            packs.PushU8(1);
+            packs.PushU32(0);
+            packs.PushU32(0);
+            packs.PushDic(new Dictionary<ushort, ushort> { { 121, 3 } });
+        }
+        Reply(packs);
     }
 
     // The events the hub tests open, so that whichever test makes the hub first makes all their tabs.
     static readonly eRewardActivityType[] Hub = { eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign,
         eRewardActivityType.eRAT_OnlineGift, eRewardActivityType.eRAT_EveryTopup, eRewardActivityType.eRAT_EveryUse,
         eRewardActivityType.eRAT_LimitPurchase, eRewardActivityType.eBET_BattleValueBonus, eRewardActivityType.eBET_HeartBonus,
-        eRewardActivityType.eBET_WitchTest, eRewardActivityType.eBET_MonthCardLottery, eRewardActivityType.eBET_Bless };
+        eRewardActivityType.eBET_WitchTest, eRewardActivityType.eBET_MonthCardLottery, eRewardActivityType.eBET_Bless,
+        eRewardActivityType.eBET_VipWelfare };
 
     // The hub as the user opens it from home, after its back button if it is still open.
     void OpenHub()
@@ -142,7 +160,7 @@ public class ActivityTests : IDisposable
         OpenEvents(Hub);
         OpenHub();
         Assert.Equal("Level Gift", RewardActivityWindow.Instance.lblTital.text);
-        Assert.Equal(12, RewardActivityWindow.Instance.m_BtnDic.Count);
+        Assert.Equal(13, RewardActivityWindow.Instance.m_BtnDic.Count);
 
         CMsgPacket rows = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_7DAY_LEVEL_EVENT);
         rows.PushU16(2);
@@ -338,6 +356,46 @@ public class ActivityTests : IDisposable
         Reply(claim);
         Assert.Equal(1035u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
         Assert.True(GameScene.Popped("You got 135 gems."));
+    }
+
+    // The VIP welfare tab shows the weekly packs of the reply; a pack above the role's VIP level is refused with the
+    // recharge hint, the role's own pack is bought after its price is confirmed, and the reply adds its rewards and takes
+    // the gems.
+    [Fact]
+    public void VipWelfareRefusesHigherTierAndBuysOwnPack()
+    {
+        EnterHome();
+        CAccountData account = CAccountData.Instance;
+        account.m_ucVIPLevel = 0;
+        account.m_TotalCountMap[(ushort)eActionCountType.eACT_WeeklyVipBagFlag] = 0;
+        account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = 1000;
+        OpenEvents(Hub);
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/13");
+        Assert.Equal("VIP Welfare", RewardActivityWindow.Instance.lblTital.text);
+        string grid = "UI_RewardActivity/Mainwidget/right/rightRoot/VipWelfareRoot(Clone)/Scroll View/UIStretch/Grid/";
+        Assert.Equal("VIP 3 weekly pack", m_Scene.m_Player.Find(grid + "3/lb_Name").GetComponent<UILabel>().text);
+        Assert.Equal("50", m_Scene.m_Player.Find(grid + "0/Btn_GoTo/lb_Gem").GetComponent<UILabel>().text);
+
+        m_Scene.m_Player.Do("click " + grid + "3/Btn_GoTo");
+        Assert.True(TopupWindow.Instance.gameObject.activeSelf);
+        Assert.Equal("Your VIP level is too low for this pack. Recharge to raise it.", TopupWindow.Instance.lblHint.text);
+        m_Scene.m_Player.Do("click UI_TopupWindow/childRoot/btnChildCancel");
+        Assert.False(TopupWindow.Instance.gameObject.activeSelf);
+
+        ushort potions = account.GetItemCount(121);
+        m_Scene.m_Player.Do("click " + grid + "0/Btn_GoTo");
+        Assert.Equal("Spend 50 gems?", MessageWindow.Instance.LabelMessage.text);
+        m_Scene.m_Player.Do("click UI_MessageWindow/OkButton");
+        Sent(eServerPrivate.MSG_CBM_REQ_VIPBAG_BONUS);
+        CMsgPacket bought = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_VIPBAG_BONUS);
+        bought.PushU32(0);
+        bought.PushU32(0);
+        bought.PushDic(new Dictionary<ushort, ushort> { { 121, 3 } });
+        bought.PushDic(new Dictionary<byte, uint> { { (byte)CAccountData.eCoinType.eCT_Gem, 950 } });
+        Reply(bought);
+        Assert.Equal(potions + 3, account.GetItemCount(121));
+        Assert.Equal(950u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
     }
 
     // The quest lists as the server sends them: type, then the task ids; in hand, claimable, claimed.
