@@ -141,7 +141,7 @@ public class ActivityTests : IDisposable
         eRewardActivityType.eRAT_OnlineGift, eRewardActivityType.eRAT_EveryTopup, eRewardActivityType.eRAT_EveryUse,
         eRewardActivityType.eRAT_LimitPurchase, eRewardActivityType.eBET_BattleValueBonus, eRewardActivityType.eBET_HeartBonus,
         eRewardActivityType.eBET_WitchTest, eRewardActivityType.eBET_MonthCardLottery, eRewardActivityType.eBET_Bless,
-        eRewardActivityType.eBET_VipWelfare };
+        eRewardActivityType.eBET_VipWelfare, eRewardActivityType.eBET_RMBGift };
 
     // The hub as the user opens it from home, after its back button if it is still open.
     void OpenHub()
@@ -160,7 +160,7 @@ public class ActivityTests : IDisposable
         OpenEvents(Hub);
         OpenHub();
         Assert.Equal("Level Gift", RewardActivityWindow.Instance.lblTital.text);
-        Assert.Equal(13, RewardActivityWindow.Instance.m_BtnDic.Count);
+        Assert.Equal(14, RewardActivityWindow.Instance.m_BtnDic.Count);
 
         CMsgPacket rows = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_7DAY_LEVEL_EVENT);
         rows.PushU16(2);
@@ -396,6 +396,63 @@ public class ActivityTests : IDisposable
         Reply(bought);
         Assert.Equal(potions + 3, account.GetItemCount(121));
         Assert.Equal(950u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+    }
+
+    // The cash packs tab shows its pack from the reply; not bought, its button pays through the SDK's doPay with the
+    // pack's recharge (billing has no device: nothing is credited); once its purchase flag is set (here by the test) the
+    // button claims it, and the reply puts the item in the bag and marks the pack bought.
+    [Fact]
+    public void CashPackPaysThroughSdkThenClaimsOnceBought()
+    {
+        EnterHome();
+        CAccountData account = CAccountData.Instance;
+        GameConfig config = Single<GameConfig>.Instance;
+        if (!config.m_payList.Exists(p => p.btPayLevel == 1)) config.m_payList.Add(new SPay { ID = 1, btPayLevel = 1, usChannelID = 2, MoneyCost = 600, DiamondGet = 60, pictureID = "pay_1" });
+        uint flags = account.m_uiEventFlag;
+        Single<RewardActivityAll>.Instance.RMBDic.Clear();
+        OpenEvents(Hub);
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/14");
+        Sent(eServerPrivate.MSG_CBM_REQ_CASHGIFT_INFO);
+        CMsgPacket packs = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_CASHGIFT_INFO);
+        packs.PushU16(1);
+        packs.PushU8(1);
+        packs.PushU8(10);
+        packs.PushU8(1);
+        packs.PushU16(122);
+        packs.PushUtf8String("12 yuan|6 yuan");
+        packs.PushUtf8String("Half price, once.");
+        packs.PushFloat(0);
+        packs.PushFloat(0);
+        packs.PushFloat(0);
+        Reply(packs);
+        string pack = "UI_RewardActivity/Mainwidget/right/rightRoot/rmbRoot(Clone)/StretchX/RMBItem(Clone)/";
+        Assert.Equal("6 yuan", m_Scene.m_Player.Find(pack + "lb_CurPrice").GetComponent<UILabel>().text);
+        Assert.Equal("Buy", m_Scene.m_Player.Find(pack + "btn_Buy/lb_State").GetComponent<UILabel>().text);
+
+        uint gems = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem];
+        m_Scene.m_Player.Do("click " + pack + "btn_Buy");
+        SDKManager sdk = GameMain.GetSDKManager();
+        Assert.Equal(1, sdk.G_indexID);
+        Assert.Equal(6, sdk.G_Price);
+        Assert.Equal(gems, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+
+        account.m_uiEventFlag |= 1u << 10;
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/13");
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/14");
+        Assert.Equal("Claim", m_Scene.m_Player.Find(pack + "btn_Buy/lb_State").GetComponent<UILabel>().text);
+        ushort potions = account.GetItemCount(122);
+        m_Scene.m_Player.Do("click " + pack + "btn_Buy");
+        Sent(eServerPrivate.MSG_CBM_REQ_CASHGIFT_BONUS);
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_CASHGIFT_BONUS);
+        claim.PushU8(1);
+        claim.PushU16(122);
+        claim.PushU16(5);
+        claim.PushU32(2);
+        Reply(claim);
+        Assert.Equal(potions + 5, account.GetItemCount(122));
+        Assert.True(m_Scene.m_Player.Find(pack + "sp_AlreadyBuy").activeSelf);
+        account.m_uiEventFlag = flags;
     }
 
     // The quest lists as the server sends them: type, then the task ids; in hand, claimable, claimed.
