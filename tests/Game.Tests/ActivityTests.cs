@@ -141,7 +141,7 @@ public class ActivityTests : IDisposable
         eRewardActivityType.eRAT_OnlineGift, eRewardActivityType.eRAT_EveryTopup, eRewardActivityType.eRAT_EveryUse,
         eRewardActivityType.eRAT_LimitPurchase, eRewardActivityType.eBET_BattleValueBonus, eRewardActivityType.eBET_HeartBonus,
         eRewardActivityType.eBET_WitchTest, eRewardActivityType.eBET_MonthCardLottery, eRewardActivityType.eBET_Bless,
-        eRewardActivityType.eBET_VipWelfare, eRewardActivityType.eBET_RMBGift };
+        eRewardActivityType.eBET_VipWelfare, eRewardActivityType.eBET_RMBGift, eRewardActivityType.eBET_TimedRate };
 
     // The hub as the user opens it from home, after its back button if it is still open.
     void OpenHub()
@@ -160,7 +160,7 @@ public class ActivityTests : IDisposable
         OpenEvents(Hub);
         OpenHub();
         Assert.Equal("Level Gift", RewardActivityWindow.Instance.lblTital.text);
-        Assert.Equal(14, RewardActivityWindow.Instance.m_BtnDic.Count);
+        Assert.Equal(15, RewardActivityWindow.Instance.m_BtnDic.Count);
 
         CMsgPacket rows = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_7DAY_LEVEL_EVENT);
         rows.PushU16(2);
@@ -453,6 +453,39 @@ public class ActivityTests : IDisposable
         Assert.Equal(potions + 5, account.GetItemCount(122));
         Assert.True(m_Scene.m_Player.Find(pack + "sp_AlreadyBuy").activeSelf);
         account.m_uiEventFlag = flags;
+    }
+
+    // The timed boosts tab shows every boost of the reply and the hours they run; while they run, tapping the tab again
+    // clears its one-time red dot.
+    [Fact]
+    public void TimedBoostsShowTheirTextAndClearTheirDot()
+    {
+        EnterHome();
+        Single<RewardActivityAll>.Instance.TimedRateDic.Clear();
+        ActivityUtility.Instance.m_bShowTimedRateRed = true;
+        OpenEvents(Hub);
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/15");
+        Sent(eServerPrivate.MSG_CBM_REQ_TIMEDRATE_INFO);
+        CMsgPacket boosts = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_TIMEDRATE_INFO);
+        boosts.PushU16(2);
+        boosts.PushU8(1);
+        boosts.PushUtf8String("Double gold");
+        boosts.PushU32(1767225600);
+        boosts.PushU32(7200);
+        boosts.PushU8(2);
+        boosts.PushUtf8String("Double experience\\nfor two hours");
+        boosts.PushU32(1767225600);
+        boosts.PushU32(7200);
+        Reply(boosts);
+        string panel = "UI_RewardActivity/Mainwidget/right/rightRoot/TimedRateRoot(Clone)/StretchX/";
+        Assert.Equal("Double gold\nDouble experience\nfor two hours\n", m_Scene.m_Player.Find(panel + "lb_Des").GetComponent<UILabel>().text);
+        Assert.Equal("00:00:00~02:00:00", m_Scene.m_Player.Find(panel + "lb_EndTime").GetComponent<UILabel>().text);
+        Assert.True(ActivityUtility.Instance.GetTimedRateState());
+
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/4");
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/15");
+        Assert.False(ActivityUtility.Instance.m_bShowTimedRateRed);
     }
 
     // The quest lists as the server sends them: type, then the task ids; in hand, claimable, claimed.
