@@ -141,7 +141,8 @@ public class ActivityTests : IDisposable
         eRewardActivityType.eRAT_OnlineGift, eRewardActivityType.eRAT_EveryTopup, eRewardActivityType.eRAT_EveryUse,
         eRewardActivityType.eRAT_LimitPurchase, eRewardActivityType.eBET_BattleValueBonus, eRewardActivityType.eBET_HeartBonus,
         eRewardActivityType.eBET_WitchTest, eRewardActivityType.eBET_MonthCardLottery, eRewardActivityType.eBET_Bless,
-        eRewardActivityType.eBET_VipWelfare, eRewardActivityType.eBET_RMBGift, eRewardActivityType.eBET_TimedRate };
+        eRewardActivityType.eBET_VipWelfare, eRewardActivityType.eBET_RMBGift, eRewardActivityType.eBET_TimedRate,
+        eRewardActivityType.eRAT_SevenDaySign, eRewardActivityType.eRAT_TimedSign };
 
     // The hub as the user opens it from home, after its back button if it is still open.
     void OpenHub()
@@ -160,7 +161,7 @@ public class ActivityTests : IDisposable
         OpenEvents(Hub);
         OpenHub();
         Assert.Equal("Level Gift", RewardActivityWindow.Instance.lblTital.text);
-        Assert.Equal(15, RewardActivityWindow.Instance.m_BtnDic.Count);
+        Assert.Equal(17, RewardActivityWindow.Instance.m_BtnDic.Count);
 
         CMsgPacket rows = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_7DAY_LEVEL_EVENT);
         rows.PushU16(2);
@@ -486,6 +487,51 @@ public class ActivityTests : IDisposable
         m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/4");
         m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/15");
         Assert.False(ActivityUtility.Instance.m_bShowTimedRateRed);
+    }
+
+    // The seven-day sign-in tab shows its rewards from the reply against the days signed (a count of the role data): a
+    // reward whose days are signed is claimed, the reply adds it and marks it taken; one still waiting shows the days.
+    [Fact]
+    public void SevenDaySignInClaimsSignedDay()
+    {
+        EnterHome();
+        CAccountData account = CAccountData.Instance;
+        account.m_TotalCountMap[(ushort)eActionCountType.eACT_7DaySign] = 1;
+        Single<RewardActivityAll>.Instance.SevenDaySignDic.Clear();
+        OpenEvents(Hub);
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/16");
+        Assert.Equal("Seven-day Login", RewardActivityWindow.Instance.lblTital.text);
+        Sent(eServerPrivate.MSG_CBM_REQ_SEVENDAY_SIGN_INFO);
+        CMsgPacket days = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_SEVENDAY_SIGN_INFO);
+        days.PushU16(2);
+        foreach (byte day in new byte[] { 1, 2 })
+        {
+            days.PushU8(day);
+            days.PushU8(day);
+            days.PushU32(1767225600);
+            days.PushU32(1000);
+            days.PushU32(0);
+            days.PushU16(0);
+        }
+        Reply(days);
+        string grid = "UI_RewardActivity/Mainwidget/right/rightRoot/UI_SevenDayGift(Clone)/Scroll View/UIStretch/Grid/";
+        Assert.True(m_Scene.m_Player.Find(grid + "1/Btn_GoTo").activeSelf);
+        Assert.False(m_Scene.m_Player.Find(grid + "2/Btn_GoTo").activeSelf);
+        Assert.Equal("1/2", m_Scene.m_Player.Find(grid + "2/lb_Process").GetComponent<UILabel>().text);
+
+        uint gold = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        m_Scene.m_Player.Do("click " + grid + "1/Btn_GoTo");
+        Sent(eServerPrivate.MSG_CBM_REQ_SEVENDAY_SIGN_BONUS);
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_SEVENDAY_SIGN_BONUS);
+        claim.PushU16(1);
+        claim.PushU32(1000);
+        claim.PushU32(0);
+        claim.PushU16(0);
+        claim.PushU32(2);
+        Reply(claim);
+        Assert.Equal(gold + 1000, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.True(m_Scene.m_Player.Find(grid + "91/sp_AlreadyGet").activeSelf);
     }
 
     // The quest lists as the server sends them: type, then the task ids; in hand, claimable, claimed.
