@@ -142,7 +142,7 @@ public class ActivityTests : IDisposable
         eRewardActivityType.eRAT_LimitPurchase, eRewardActivityType.eBET_BattleValueBonus, eRewardActivityType.eBET_HeartBonus,
         eRewardActivityType.eBET_WitchTest, eRewardActivityType.eBET_MonthCardLottery, eRewardActivityType.eBET_Bless,
         eRewardActivityType.eBET_VipWelfare, eRewardActivityType.eBET_RMBGift, eRewardActivityType.eBET_TimedRate,
-        eRewardActivityType.eRAT_SevenDaySign, eRewardActivityType.eRAT_TimedSign };
+        eRewardActivityType.eRAT_SevenDaySign, eRewardActivityType.eRAT_TimedSign, eRewardActivityType.eBET_TodayRecharge };
 
     // The hub as the user opens it from home, after its back button if it is still open.
     void OpenHub()
@@ -161,7 +161,7 @@ public class ActivityTests : IDisposable
         OpenEvents(Hub);
         OpenHub();
         Assert.Equal("Level Gift", RewardActivityWindow.Instance.lblTital.text);
-        Assert.Equal(17, RewardActivityWindow.Instance.m_BtnDic.Count);
+        Assert.Equal(18, RewardActivityWindow.Instance.m_BtnDic.Count);
 
         CMsgPacket rows = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_7DAY_LEVEL_EVENT);
         rows.PushU16(2);
@@ -532,6 +532,47 @@ public class ActivityTests : IDisposable
         Reply(claim);
         Assert.Equal(gold + 1000, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
         Assert.True(m_Scene.m_Player.Find(grid + "91/sp_AlreadyGet").activeSelf);
+    }
+
+    // Today's recharge tab shows its rewards from the reply; once the role has recharged today (set here by the test: a
+    // purchase never completes) its button claims them, the reply adds them and counts the claim, and the tab closes.
+    [Fact]
+    public void TodayRechargeClaimedAfterRechargeClosesTab()
+    {
+        EnterHome();
+        CAccountData account = CAccountData.Instance;
+        account.m_TotalCountMap[(ushort)eActionCountType.eACT_DailyRecharge] = 60;
+        account.m_TotalCountMap[(ushort)eActionCountType.eACT_TodayRechargeBonus] = 0;
+        Single<RewardActivityAll>.Instance.TodayRechargeInfo = null;
+        OpenEvents(Hub);
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/19");
+        Sent(eServerPrivate.MSG_CBM_REQ_TODAYRECHARGE_INFO);
+        CMsgPacket info = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_TODAYRECHARGE_INFO);
+        info.PushU32(0);
+        info.PushU16((ushort)eUIState.eUI_Pay);
+        info.PushU32(0);
+        info.PushU32(100);
+        info.PushDic(new Dictionary<ushort, ushort> { { 121, 5 } });
+        Reply(info);
+        string panel = "UI_RewardActivity/Mainwidget/right/rightRoot/TodayRechargeRoot(Clone)/StretchX/";
+        Assert.Equal("Claim", m_Scene.m_Player.Find(panel + "btn_Recharge/lb_State").GetComponent<UILabel>().text);
+
+        uint gems = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem];
+        ushort potions = account.GetItemCount(121);
+        m_Scene.m_Player.Do("click " + panel + "btn_Recharge");
+        Sent(eServerPrivate.MSG_CBM_REQ_TODAYRECHARGE_BONUS);
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_TODAYRECHARGE_BONUS);
+        claim.PushU32(0);
+        claim.PushU32(100);
+        claim.PushDic(new Dictionary<ushort, ushort> { { 121, 5 } });
+        claim.PushU32(1);
+        Reply(claim);
+        Assert.Equal(gems + 100, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        Assert.Equal(potions + 5, account.GetItemCount(121));
+        Assert.False(RewardActivityWindow.Instance.m_BtnDic[eRewardActivityType.eBET_TodayRecharge].gameObject.activeSelf);
+        account.m_TotalCountMap[(ushort)eActionCountType.eACT_DailyRecharge] = 0;
+        account.m_TotalCountMap[(ushort)eActionCountType.eACT_TodayRechargeBonus] = 0;
     }
 
     // The quest lists as the server sends them: type, then the task ids; in hand, claimable, claimed.
