@@ -117,12 +117,32 @@ public class ActivityTests : IDisposable
             tiers.PushU16(0);
         }
         Reply(tiers);
+        // And the VIP welfare's weekly packs (its tab opens only with one not bought): VIP 0's for 50 gems, VIP 3's for 300.
+        CMsgPacket packs = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_VIPBAG_INFO);
+        packs.PushU16(2);
+        foreach (byte vip in new byte[] { 0, 3 })
+        {
+            packs.PushU8(vip);
+            packs.PushU16((ushort)(vip + 1));
+            packs.PushUtf8String("VIP " + vip + " weekly pack");
+            packs.PushU32(vip == 0 ? 50u : 300u);
+            packs.PushU16((ushort)eUIState.eUI_Topup);
+            packs.PushU32(1767225600);
+            packs.PushU8(1);
+            packs.PushU32(0);
+            packs.PushU32(0);
+            packs.PushDic(new Dictionary<ushort, ushort> { { 121, 3 } });
+        }
+        Reply(packs);
     }
 
     // The events the hub tests open, so that whichever test makes the hub first makes all their tabs.
     static readonly eRewardActivityType[] Hub = { eRewardActivityType.eBET_CRLevelGift, eRewardActivityType.eBET_Sign,
         eRewardActivityType.eRAT_OnlineGift, eRewardActivityType.eRAT_EveryTopup, eRewardActivityType.eRAT_EveryUse,
-        eRewardActivityType.eRAT_LimitPurchase };
+        eRewardActivityType.eRAT_LimitPurchase, eRewardActivityType.eBET_BattleValueBonus, eRewardActivityType.eBET_HeartBonus,
+        eRewardActivityType.eBET_WitchTest, eRewardActivityType.eBET_MonthCardLottery, eRewardActivityType.eBET_Bless,
+        eRewardActivityType.eBET_VipWelfare, eRewardActivityType.eBET_RMBGift, eRewardActivityType.eBET_TimedRate,
+        eRewardActivityType.eRAT_SevenDaySign, eRewardActivityType.eRAT_TimedSign, eRewardActivityType.eBET_TodayRecharge };
 
     // The hub as the user opens it from home, after its back button if it is still open.
     void OpenHub()
@@ -141,7 +161,7 @@ public class ActivityTests : IDisposable
         OpenEvents(Hub);
         OpenHub();
         Assert.Equal("Level Gift", RewardActivityWindow.Instance.lblTital.text);
-        Assert.Equal(7, RewardActivityWindow.Instance.m_BtnDic.Count);
+        Assert.Equal(18, RewardActivityWindow.Instance.m_BtnDic.Count);
 
         CMsgPacket rows = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_7DAY_LEVEL_EVENT);
         rows.PushU16(2);
@@ -178,6 +198,381 @@ public class ActivityTests : IDisposable
         Reply(claim);
         Assert.Equal(gold + 500, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
         Assert.True(m_Scene.m_Player.Find(grid + "91/sp_AlreadyGet").activeSelf);
+    }
+
+    // The power event tab (ActivitiesOrder's eighth) shows its goals against the role's power: a reached one is claimed,
+    // the reply adds its reward and marks it taken; one not reached offers its "go".
+    [Fact]
+    public void PowerEventClaimsReachedPower()
+    {
+        EnterHome();
+        CAccountData.Instance.m_uiBattleValue = 1200;
+        Single<RewardActivityAll>.Instance.FightabilityDic.Clear();
+        OpenEvents(Hub);
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/8");
+        Assert.Equal("Power Rewards", RewardActivityWindow.Instance.lblTital.text);
+        Sent(eServerPrivate.MSG_CBM_REQ_BATTLEVALUE_EVENT);
+        CMsgPacket rows = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_BATTLEVALUE_EVENT);
+        rows.PushU16(2);
+        foreach (uint power in new uint[] { 1000, 5000 })
+        {
+            rows.PushU16((ushort)(power / 1000));
+            rows.PushU8(1);
+            rows.PushU16((ushort)eTaskCompleteType.eCT_BattleValue);
+            rows.PushU32(power);
+            rows.PushU32(0);
+            rows.PushU16((ushort)eUIState.eUI_Role);
+            rows.PushUtf8String("Reach " + power + " power");
+            rows.PushUtf8String("Raise your power");
+            rows.PushU32(0);
+            rows.PushU8(7);
+            rows.PushU32(800);
+            rows.PushU32(0);
+            rows.PushU16(0);
+        }
+        Reply(rows);
+        string grid = "UI_RewardActivity/Mainwidget/right/rightRoot/Fightability(Clone)/Scroll View/UIStretch/Grid/";
+        Assert.Equal("Claim", m_Scene.m_Player.Find(grid + "1/Btn_GoTo/lb_State").GetComponent<UILabel>().text);
+        Assert.Equal("1200/5000", m_Scene.m_Player.Find(grid + "5/Btn_GoTo/lb_Process").GetComponent<UILabel>().text);
+        Assert.Equal("Go", m_Scene.m_Player.Find(grid + "5/Btn_GoTo/lb_State").GetComponent<UILabel>().text);
+
+        uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        m_Scene.m_Player.Do("click " + grid + "1/Btn_GoTo");
+        Sent(eServerPrivate.MSG_CBM_REQ_BATTLEVALUE_BONUS);
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_BATTLEVALUE_BONUS);
+        claim.PushU16(1);
+        claim.PushU32(800);
+        claim.PushU32(0);
+        claim.PushU16(0);
+        claim.PushU32(2);
+        Reply(claim);
+        Assert.Equal(gold + 800, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.True(m_Scene.m_Player.Find(grid + "91/sp_AlreadyGet").activeSelf);
+    }
+
+    // The month card wheel tab puts the rewards of its reply round the wheel; with a month card running the day's draw
+    // is sent, the wheel spins to the item of the reply and puts it in the bag when it stops, and a second draw the same
+    // day is refused with the code's message.
+    [Fact]
+    public void MonthCardWheelDrawsOnceADay()
+    {
+        EnterHome();
+        CAccountData account = CAccountData.Instance;
+        DateTime card = account.m_MonthlyTime;
+        account.m_MonthlyTime = GameGlobal.Now.AddDays(10);
+        account.m_TotalCountMap[(ushort)eActionCountType.eACT_DailyMonthCardLottery] = 0;
+        Single<RewardActivityAll>.Instance.MonthCardDic.Clear();
+        OpenEvents(Hub);
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/11");
+        Sent(eServerPrivate.MSG_CBM_REQ_MONTHCARD_LOTTERY_INFO);
+        CMsgPacket wheel = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_MONTHCARD_LOTTERY_INFO);
+        wheel.PushU16(1);
+        wheel.PushU8(1);
+        wheel.PushU16((ushort)eTaskCompleteType.eCT_MonthlyCard);
+        wheel.PushU32(0);
+        wheel.PushU32(0);
+        wheel.PushU16((ushort)eUIState.eUI_Topup);
+        wheel.PushUtf8String("Draw once a day");
+        wheel.PushUtf8String("Month card wheel");
+        wheel.PushU32(0);
+        wheel.PushU8(30);
+        wheel.PushU32(0);
+        wheel.PushU32(0);
+        wheel.PushDic(new Dictionary<ushort, ushort> { { 121, 1 }, { 122, 1 }, { 123, 1 }, { 101, 1 } });
+        Reply(wheel);
+        string panel = "UI_RewardActivity/Mainwidget/right/rightRoot/MonthCardRoot(Clone)/StretchX/";
+        Assert.Equal("Draw once a day", m_Scene.m_Player.Find(panel + "lb_Des").GetComponent<UILabel>().text);
+        Assert.Equal("Draws left: 1", m_Scene.m_Player.Find(panel + "lb_Count").GetComponent<UILabel>().text);
+        Assert.Equal(4, m_Scene.m_Player.Find(panel + "Texture/itemRoot").transform.childCount);
+
+        ushort potions = account.GetItemCount(122);
+        m_Scene.m_Player.Do("click " + panel + "btn_GoTo");
+        Sent(eServerPrivate.MSG_CBM_REQ_MONTHCARD_LOTTERY_BONUS);
+        CMsgPacket draw = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_MONTHCARD_LOTTERY_BONUS);
+        draw.PushU16(122);
+        draw.PushU16(1);
+        draw.PushU32(2);
+        draw.PushU32(1);
+        Reply(draw);
+        Assert.False(RewardActivityWindow.Instance.m_bCanClick);
+        m_Scene.m_Player.Wait(4f);
+        Assert.True(RewardActivityWindow.Instance.m_bCanClick);
+        Assert.Equal(potions + 1, account.GetItemCount(122));
+        Assert.Equal("Draws left: 0", m_Scene.m_Player.Find(panel + "lb_Count").GetComponent<UILabel>().text);
+
+        m_Scene.m_Player.Do("click " + panel + "btn_GoTo");
+        Assert.True(GameScene.Popped("None left for today."));
+        account.m_MonthlyTime = card;
+    }
+
+    // The bless tab offers the role's current bless for its gems; buying it waits for the server, whose reply takes the
+    // gems and sets the time its return can be claimed (already past here), so the tab offers the claim with the return's
+    // range, and the claim's reply adds the gems returned.
+    [Fact]
+    public void BlessBoughtThenItsReturnClaimed()
+    {
+        EnterHome();
+        CAccountData account = CAccountData.Instance;
+        account.m_TotalCountMap[(ushort)eActionCountType.eACT_Bless] = 0;
+        account.m_TotalCountMap[(ushort)eActionCountType.eACT_BlessBuyFlag] = 0;
+        account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = 1000;
+        Single<RewardActivityAll>.Instance.BlessDic.Clear();
+        OpenEvents(Hub);
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/12");
+        Sent(eServerPrivate.MSG_CBM_REQ_TIMED_BLESS_INFO);
+        CMsgPacket info = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_TIMED_BLESS_INFO);
+        info.PushU16(1);
+        info.PushU8(0);
+        info.PushU32(100);
+        info.PushFloat(1.2f);
+        info.PushFloat(1.5f);
+        info.PushU32(1767225600);
+        info.PushU8(3);
+        info.PushU8(7);
+        Reply(info);
+        string panel = "UI_RewardActivity/Mainwidget/right/rightRoot/BlessRoot(Clone)/StretchX/";
+        Assert.Equal("Buy", m_Scene.m_Player.Find(panel + "btn_Buy/lb_State").GetComponent<UILabel>().text);
+        Assert.Equal("100", m_Scene.m_Player.Find(panel + "btn_Buy/lb_Benefit").GetComponent<UILabel>().text);
+
+        m_Scene.m_Player.Do("click " + panel + "btn_Buy");
+        Sent(eServerPrivate.MSG_CBM_REQ_BUY_TIMED_BLESS);
+        CMsgPacket bought = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_BUY_TIMED_BLESS);
+        bought.PushDic(new Dictionary<byte, uint> { { (byte)CAccountData.eCoinType.eCT_Gem, 900 } });
+        bought.PushU32(1767225600);
+        bought.PushU32(1);
+        Reply(bought);
+        Assert.Equal(900u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        Assert.Equal("Claim", m_Scene.m_Player.Find(panel + "btn_Buy/lb_State").GetComponent<UILabel>().text);
+        Assert.Equal("120~150", m_Scene.m_Player.Find(panel + "btn_Buy/lb_Benefit").GetComponent<UILabel>().text);
+
+        m_Scene.m_Player.Do("click " + panel + "btn_Buy");
+        Sent(eServerPrivate.MSG_CBM_REQ_TIMED_BLESS_BONUS);
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_TIMED_BLESS_BONUS);
+        claim.PushU8(0);
+        claim.PushU32(135);
+        claim.PushU32(1);
+        Reply(claim);
+        Assert.Equal(1035u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        Assert.True(GameScene.Popped("You got 135 gems."));
+    }
+
+    // The VIP welfare tab shows the weekly packs of the reply; a pack above the role's VIP level is refused with the
+    // recharge hint, the role's own pack is bought after its price is confirmed, and the reply adds its rewards and takes
+    // the gems.
+    [Fact]
+    public void VipWelfareRefusesHigherTierAndBuysOwnPack()
+    {
+        EnterHome();
+        CAccountData account = CAccountData.Instance;
+        account.m_ucVIPLevel = 0;
+        account.m_TotalCountMap[(ushort)eActionCountType.eACT_WeeklyVipBagFlag] = 0;
+        account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = 1000;
+        OpenEvents(Hub);
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/13");
+        Assert.Equal("VIP Welfare", RewardActivityWindow.Instance.lblTital.text);
+        string grid = "UI_RewardActivity/Mainwidget/right/rightRoot/VipWelfareRoot(Clone)/Scroll View/UIStretch/Grid/";
+        Assert.Equal("VIP 3 weekly pack", m_Scene.m_Player.Find(grid + "3/lb_Name").GetComponent<UILabel>().text);
+        Assert.Equal("50", m_Scene.m_Player.Find(grid + "0/Btn_GoTo/lb_Gem").GetComponent<UILabel>().text);
+
+        m_Scene.m_Player.Do("click " + grid + "3/Btn_GoTo");
+        Assert.True(TopupWindow.Instance.gameObject.activeSelf);
+        Assert.Equal("Your VIP level is too low for this pack. Recharge to raise it.", TopupWindow.Instance.lblHint.text);
+        m_Scene.m_Player.Do("click UI_TopupWindow/childRoot/btnChildCancel");
+        Assert.False(TopupWindow.Instance.gameObject.activeSelf);
+
+        ushort potions = account.GetItemCount(121);
+        m_Scene.m_Player.Do("click " + grid + "0/Btn_GoTo");
+        Assert.Equal("Spend 50 gems?", MessageWindow.Instance.LabelMessage.text);
+        m_Scene.m_Player.Do("click UI_MessageWindow/OkButton");
+        Sent(eServerPrivate.MSG_CBM_REQ_VIPBAG_BONUS);
+        CMsgPacket bought = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_VIPBAG_BONUS);
+        bought.PushU32(0);
+        bought.PushU32(0);
+        bought.PushDic(new Dictionary<ushort, ushort> { { 121, 3 } });
+        bought.PushDic(new Dictionary<byte, uint> { { (byte)CAccountData.eCoinType.eCT_Gem, 950 } });
+        Reply(bought);
+        Assert.Equal(potions + 3, account.GetItemCount(121));
+        Assert.Equal(950u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+    }
+
+    // The cash packs tab shows its pack from the reply; not bought, its button pays through the SDK's doPay with the
+    // pack's recharge (billing has no device: nothing is credited); once its purchase flag is set (here by the test) the
+    // button claims it, and the reply puts the item in the bag and marks the pack bought.
+    [Fact]
+    public void CashPackPaysThroughSdkThenClaimsOnceBought()
+    {
+        EnterHome();
+        CAccountData account = CAccountData.Instance;
+        GameConfig config = Single<GameConfig>.Instance;
+        if (!config.m_payList.Exists(p => p.btPayLevel == 1)) config.m_payList.Add(new SPay { ID = 1, btPayLevel = 1, usChannelID = 2, MoneyCost = 600, DiamondGet = 60, pictureID = "pay_1" });
+        uint flags = account.m_uiEventFlag;
+        Single<RewardActivityAll>.Instance.RMBDic.Clear();
+        OpenEvents(Hub);
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/14");
+        Sent(eServerPrivate.MSG_CBM_REQ_CASHGIFT_INFO);
+        CMsgPacket packs = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_CASHGIFT_INFO);
+        packs.PushU16(1);
+        packs.PushU8(1);
+        packs.PushU8(10);
+        packs.PushU8(1);
+        packs.PushU16(122);
+        packs.PushUtf8String("12 yuan|6 yuan");
+        packs.PushUtf8String("Half price, once.");
+        packs.PushFloat(0);
+        packs.PushFloat(0);
+        packs.PushFloat(0);
+        Reply(packs);
+        string pack = "UI_RewardActivity/Mainwidget/right/rightRoot/rmbRoot(Clone)/StretchX/RMBItem(Clone)/";
+        Assert.Equal("6 yuan", m_Scene.m_Player.Find(pack + "lb_CurPrice").GetComponent<UILabel>().text);
+        Assert.Equal("Buy", m_Scene.m_Player.Find(pack + "btn_Buy/lb_State").GetComponent<UILabel>().text);
+
+        uint gems = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem];
+        m_Scene.m_Player.Do("click " + pack + "btn_Buy");
+        SDKManager sdk = GameMain.GetSDKManager();
+        Assert.Equal(1, sdk.G_indexID);
+        Assert.Equal(6, sdk.G_Price);
+        Assert.Equal(gems, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+
+        account.m_uiEventFlag |= 1u << 10;
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/13");
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/14");
+        Assert.Equal("Claim", m_Scene.m_Player.Find(pack + "btn_Buy/lb_State").GetComponent<UILabel>().text);
+        ushort potions = account.GetItemCount(122);
+        m_Scene.m_Player.Do("click " + pack + "btn_Buy");
+        Sent(eServerPrivate.MSG_CBM_REQ_CASHGIFT_BONUS);
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_CASHGIFT_BONUS);
+        claim.PushU8(1);
+        claim.PushU16(122);
+        claim.PushU16(5);
+        claim.PushU32(2);
+        Reply(claim);
+        Assert.Equal(potions + 5, account.GetItemCount(122));
+        Assert.True(m_Scene.m_Player.Find(pack + "sp_AlreadyBuy").activeSelf);
+        account.m_uiEventFlag = flags;
+    }
+
+    // The timed boosts tab shows every boost of the reply and the hours they run; while they run, tapping the tab again
+    // clears its one-time red dot.
+    [Fact]
+    public void TimedBoostsShowTheirTextAndClearTheirDot()
+    {
+        EnterHome();
+        Single<RewardActivityAll>.Instance.TimedRateDic.Clear();
+        ActivityUtility.Instance.m_bShowTimedRateRed = true;
+        OpenEvents(Hub);
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/15");
+        Sent(eServerPrivate.MSG_CBM_REQ_TIMEDRATE_INFO);
+        CMsgPacket boosts = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_TIMEDRATE_INFO);
+        boosts.PushU16(2);
+        boosts.PushU8(1);
+        boosts.PushUtf8String("Double gold");
+        boosts.PushU32(1767225600);
+        boosts.PushU32(7200);
+        boosts.PushU8(2);
+        boosts.PushUtf8String("Double experience\\nfor two hours");
+        boosts.PushU32(1767225600);
+        boosts.PushU32(7200);
+        Reply(boosts);
+        string panel = "UI_RewardActivity/Mainwidget/right/rightRoot/TimedRateRoot(Clone)/StretchX/";
+        Assert.Equal("Double gold\nDouble experience\nfor two hours\n", m_Scene.m_Player.Find(panel + "lb_Des").GetComponent<UILabel>().text);
+        Assert.Equal("00:00:00~02:00:00", m_Scene.m_Player.Find(panel + "lb_EndTime").GetComponent<UILabel>().text);
+        Assert.True(ActivityUtility.Instance.GetTimedRateState());
+
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/4");
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/15");
+        Assert.False(ActivityUtility.Instance.m_bShowTimedRateRed);
+    }
+
+    // The seven-day sign-in tab shows its rewards from the reply against the days signed (a count of the role data): a
+    // reward whose days are signed is claimed, the reply adds it and marks it taken; one still waiting shows the days.
+    [Fact]
+    public void SevenDaySignInClaimsSignedDay()
+    {
+        EnterHome();
+        CAccountData account = CAccountData.Instance;
+        account.m_TotalCountMap[(ushort)eActionCountType.eACT_7DaySign] = 1;
+        Single<RewardActivityAll>.Instance.SevenDaySignDic.Clear();
+        OpenEvents(Hub);
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/16");
+        Assert.Equal("Seven-day Login", RewardActivityWindow.Instance.lblTital.text);
+        Sent(eServerPrivate.MSG_CBM_REQ_SEVENDAY_SIGN_INFO);
+        CMsgPacket days = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_SEVENDAY_SIGN_INFO);
+        days.PushU16(2);
+        foreach (byte day in new byte[] { 1, 2 })
+        {
+            days.PushU8(day);
+            days.PushU8(day);
+            days.PushU32(1767225600);
+            days.PushU32(1000);
+            days.PushU32(0);
+            days.PushU16(0);
+        }
+        Reply(days);
+        string grid = "UI_RewardActivity/Mainwidget/right/rightRoot/UI_SevenDayGift(Clone)/Scroll View/UIStretch/Grid/";
+        Assert.True(m_Scene.m_Player.Find(grid + "1/Btn_GoTo").activeSelf);
+        Assert.False(m_Scene.m_Player.Find(grid + "2/Btn_GoTo").activeSelf);
+        Assert.Equal("1/2", m_Scene.m_Player.Find(grid + "2/lb_Process").GetComponent<UILabel>().text);
+
+        uint gold = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        m_Scene.m_Player.Do("click " + grid + "1/Btn_GoTo");
+        Sent(eServerPrivate.MSG_CBM_REQ_SEVENDAY_SIGN_BONUS);
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_SEVENDAY_SIGN_BONUS);
+        claim.PushU16(1);
+        claim.PushU32(1000);
+        claim.PushU32(0);
+        claim.PushU16(0);
+        claim.PushU32(2);
+        Reply(claim);
+        Assert.Equal(gold + 1000, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.True(m_Scene.m_Player.Find(grid + "91/sp_AlreadyGet").activeSelf);
+    }
+
+    // Today's recharge tab shows its rewards from the reply; once the role has recharged today (set here by the test: a
+    // purchase never completes) its button claims them, the reply adds them and counts the claim, and the tab closes.
+    [Fact]
+    public void TodayRechargeClaimedAfterRechargeClosesTab()
+    {
+        EnterHome();
+        CAccountData account = CAccountData.Instance;
+        account.m_TotalCountMap[(ushort)eActionCountType.eACT_DailyRecharge] = 60;
+        account.m_TotalCountMap[(ushort)eActionCountType.eACT_TodayRechargeBonus] = 0;
+        Single<RewardActivityAll>.Instance.TodayRechargeInfo = null;
+        OpenEvents(Hub);
+        OpenHub();
+        m_Scene.m_Player.Do("click UI_RewardActivity/m_scrollLeft/gridLeft/19");
+        Sent(eServerPrivate.MSG_CBM_REQ_TODAYRECHARGE_INFO);
+        CMsgPacket info = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_TODAYRECHARGE_INFO);
+        info.PushU32(0);
+        info.PushU16((ushort)eUIState.eUI_Pay);
+        info.PushU32(0);
+        info.PushU32(100);
+        info.PushDic(new Dictionary<ushort, ushort> { { 121, 5 } });
+        Reply(info);
+        string panel = "UI_RewardActivity/Mainwidget/right/rightRoot/TodayRechargeRoot(Clone)/StretchX/";
+        Assert.Equal("Claim", m_Scene.m_Player.Find(panel + "btn_Recharge/lb_State").GetComponent<UILabel>().text);
+
+        uint gems = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem];
+        ushort potions = account.GetItemCount(121);
+        m_Scene.m_Player.Do("click " + panel + "btn_Recharge");
+        Sent(eServerPrivate.MSG_CBM_REQ_TODAYRECHARGE_BONUS);
+        CMsgPacket claim = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_TODAYRECHARGE_BONUS);
+        claim.PushU32(0);
+        claim.PushU32(100);
+        claim.PushDic(new Dictionary<ushort, ushort> { { 121, 5 } });
+        claim.PushU32(1);
+        Reply(claim);
+        Assert.Equal(gems + 100, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        Assert.Equal(potions + 5, account.GetItemCount(121));
+        Assert.False(RewardActivityWindow.Instance.m_BtnDic[eRewardActivityType.eBET_TodayRecharge].gameObject.activeSelf);
+        account.m_TotalCountMap[(ushort)eActionCountType.eACT_DailyRecharge] = 0;
+        account.m_TotalCountMap[(ushort)eActionCountType.eACT_TodayRechargeBonus] = 0;
     }
 
     // The quest lists as the server sends them: type, then the task ids; in hand, claimable, claimed.
