@@ -113,6 +113,7 @@ public class GameScene : IDisposable
     public void Dispose()
     {
         m_Server.Kill();
+        m_Server.WaitForExit();
     }
 }
 

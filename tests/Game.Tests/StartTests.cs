@@ -52,6 +52,7 @@ public class StartTests
         finally
         {
             server.Kill();
+            server.WaitForExit();
         }
     }
 }
