@@ -650,6 +650,9 @@ public class CAccountData : IS2C
                 // 12901 is stored as the point index and also sent as the campaign to start, so
                 // the two values have to match.
                 m_PointIndex = 12901;
+                // The story battle is the role's first game: its story triggers play their stories
+                // (CSceneManager.DoEvent, eTT_Stroy).
+                IsFirstGame = true;
                 CMsgPacket campaignMsg = new CMsgPacket(eServerPrivate.MSG_C2SV_REQ_START_CAMPAIGN);
                 campaignMsg.SetMsgExtra(12);
                 campaignMsg.PushU16(12901);

@@ -20,7 +20,10 @@ public class CArenaMember
     public byte btMagicArrayID;
     public bool firstEnter;             //第一次进入（PVP 出生点不镜像）
     public List<ushort> skillList;
-    public CEquipData[] m_EquipArray;
+    /// <summary>
+    /// 各装备位 (GameGlobal.EquipMax 个): 剧情中的玩家 (CSceneManager.SetStoryPlayerInfo) 逐位填入.
+    /// </summary>
+    public CEquipData[] m_EquipArray = new CEquipData[GameGlobal.EquipMax];
     /// <summary>
     /// 基础属性，为 null 时取英雄表中该英雄的属性。
     /// </summary>

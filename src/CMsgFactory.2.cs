@@ -250,6 +250,8 @@ public partial class CMsgFactory
 		// Type 13 uses the arena loader with the story campaign type, not the normal loader.
 		if (msgExtra == 13)
 		{
+			// The story's hero comes from the guide data (GuideData.txt), as LoadStoryDone builds it.
+			Single<CSceneManager>.Instance.SetStroyPlayerInfo(Single<CAccountData>.Instance.Player);
 			Single<CUIManager>.Instance.ClearCachePopupAssets();
 			Single<CSceneManager>.Instance.StartLoadingForArena(eCampaignType.eCT_STORY);
 		}

@@ -141,3 +141,94 @@ public class CampaignTests
         Assert.Null(Single<CFighterManager>.Instance.Player);
     }
 }
+
+[Collection("scene")]
+public class StoryTests
+{
+    GameScene m_Scene;
+
+    public StoryTests(GameScene scene)
+    {
+        m_Scene = scene;
+    }
+
+    // The run's role data (the SELECTROLE reply of stubs/GameServer/replies.txt) with other event flags: the test's own
+    // reply for a role whose story is unfinished.
+    static CMsgPacket RoleDataWithEventFlag(uint flag)
+    {
+        string build;
+        string[] lines = File.ReadAllLines(Path.Combine(GameScene.Root(out build), "stubs", "GameServer", "replies.txt"));
+        int i = Array.FindIndex(lines, l => l.StartsWith("MSG_CBMD_REQ_SELECTROLE -> "));
+        CMsgPacket reply = new CMsgPacket(eServerPrivate.MSG_DMBC_ACK_ROLE_DATA);
+        reply.SetID(10001);
+        for (i++; i < lines.Length && lines[i].Length > 0 && char.IsWhiteSpace(lines[i][0]); i++)
+        {
+            string line = lines[i].Contains("# m_uiEventFlag") ? "u32:" + flag : lines[i];
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(line, "(\\w+):(\"[^\"]*\"|\\S+)|#.*"))
+            {
+                string type = m.Groups[1].Value, value = m.Groups[2].Value;
+                if (type == "u8") reply.PushU8(byte.Parse(value));
+                else if (type == "u16") reply.PushU16(ushort.Parse(value));
+                else if (type == "u32") reply.PushU32(uint.Parse(value));
+                else if (type == "u64") reply.PushU64(ulong.Parse(value));
+                else if (type == "f32") reply.PushFloat(float.Parse(value, System.Globalization.CultureInfo.InvariantCulture));
+                else if (type == "str") reply.PushUtf8String(value.Trim('"'));
+            }
+        }
+        return reply;
+    }
+
+    // A reply as the server sends it, through the dispatcher.
+    void Reply(CMsgPacket reply)
+    {
+        Single<CNetwork>.Instance.DebugLocalMessage(new CMsg(reply.m_Buffer, (int)reply.GetLength(), 0));
+        m_Scene.m_Player.Wait(0.2f);
+    }
+
+    // A role whose story is unfinished (event flag bit 6 clear) gets the guide hero of GuideData.txt, its pets put aside,
+    // and asks for the story battle (START_CAMPAIGN extra 12, 12901); the enter reply loads scene 12901 as eCT_STORY; its
+    // story trigger plays Story.xml 1 in the story panel (the role's name, then each line); its end fires the finish
+    // trigger: FINISH_STORY goes out, the role's own hero and pets come back and the city's reply opens the home screen.
+    [Fact]
+    public void UnfinishedStoryPlaysTheStoryBattleThenGoesHome()
+    {
+        m_Scene.Home();
+        CAccountData account = Single<CAccountData>.Instance;
+        // no connection: the replies come in through the client's local-message hook
+        MGUtility.CloseConnected();
+        Reply(RoleDataWithEventFlag(0));
+        Assert.Equal(12901, account.m_PointIndex);
+        Assert.Equal(new ushort[] { 20101, 20201, account.m_usDodgeSkillID, 20501 }, account.m_SkillArray.ToArray());
+        Assert.Empty(account.m_PetDataDic);
+
+        Reply(GrowthTests.ReplyOf("MSG_C2SV_REQ_START_CAMPAIGN:12"));
+        string screen = string.Empty;
+        bool story = false;
+        for (int i = 0; i < 200 && !account.IsEventFinished(EventFlag.eEF_FinishStory); i++)
+        {
+            m_Scene.m_Player.Wait(0.25f);
+            story |= Single<CSceneManager>.Instance.IsStory();
+            if (stroyInfo.Instance != null && stroyInfo.Instance.gameObject.activeInHierarchy) screen += m_Scene.m_Player.Screen() + "\n";
+        }
+        Assert.True(story);
+        Assert.Contains("lblRoot/lbl_name: \"Ariel\"", screen);
+        Assert.Contains("lblRoot/lbl_Desc: \"Where am I? The last thing I remember is the fire.\"", screen);
+        Assert.Contains("lblRoot/lbl_Desc: \"The stone ahead is glowing. I must reach it.\"", screen);
+        Assert.True(account.IsEventFinished(EventFlag.eEF_FinishStory));
+        Assert.Equal(200, account.m_usRoleID);
+        Assert.Equal(20101, account.m_SkillArray[0]);
+        Assert.True(account.m_PetDataDic.ContainsKey(3001));
+        Assert.Equal(0, account.m_PointIndex);
+
+        m_Scene.m_Player.Wait(2f);
+        Reply(GrowthTests.ReplyOf("MSG_GT2M_ENTER_CITY"));
+        m_Scene.m_Player.Wait(1f);
+        Assert.True(HomeWindow.Instance != null, m_Scene.m_Player.Screen());
+        Assert.Null(Single<CFighterManager>.Instance.Player);
+
+        // the run's role data again (its pets in the live dictionaries too), so other tests start from the same home
+        Reply(GrowthTests.ReplyOf("MSG_CBMD_REQ_SELECTROLE"));
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
+        m_Scene.m_Player.Wait(0.2f);
+    }
+}
