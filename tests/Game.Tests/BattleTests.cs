@@ -140,4 +140,59 @@ public class CampaignTests
         Assert.Contains("== UI_Home", screen.Substring(screen.LastIndexOf("clicked UI_LoseWindow/ButtonOk")));
         Assert.Null(Single<CFighterManager>.Instance.Player);
     }
+
+    // A sweep's reply that raises the role a level (its own reply: 800 EXP past the 1000 of level 1, Hero.txt 200, and
+    // the hero of the next level, Hero.txt 201): OnSweepEctype keeps the old and new hero and sets the level, and the
+    // sweeping window's total opens the level-up window with the new level and the attack, armour and HP of both heroes.
+    [Fact]
+    public void SweepThatRaisesTheLevelOpensTheLevelUpWindow()
+    {
+        m_Scene.Home();
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_zhanyi");
+        m_Scene.Do("click UI_MapWindow/_chapterObjList0/levelInfo/MapPointICon0");
+        // no connection: the reply comes in through the client's local-message hook
+        MGUtility.CloseConnected();
+        CAccountData account = CAccountData.Instance;
+        byte level = account.m_ucLevel;
+        ushort hero = account.m_usRoleID;
+        uint exp = account.m_uiExp;
+        if (!account.m_EctypeCountMap.ContainsKey(10001)) account.m_EctypeCountMap[10001] = 0;
+        CMsgPacket reply = new CMsgPacket(eServerPrivate.MSG_MB_ACK_SWEEP_ECTYPE);
+        reply.SetMsgExtra((byte)eCampaignType.eCT_ECTYPE);
+        reply.PushU8(1);                                                            // one round
+        reply.PushU32(800);
+        reply.PushU32(50);                                                          // EXP got, EXP now
+        reply.PushU32(account.m_CoinArray[0]);
+        reply.PushU32(account.m_CoinArray[1]);                                      // gold and gems as they are
+        reply.PushU16(0);                                                           // no items
+        reply.PushU16(10001);
+        reply.PushU16(0);                                                           // scene, no ticket
+        reply.PushU16(account.m_usActivityValue);
+        reply.PushU32(account.m_uiBattleValue);                                     // energy, battle value
+        reply.PushU16(201);
+        reply.PushU8((byte)(level + 1));                                            // hero, level
+        reply.PushU8(0);
+        reply.PushU16(0);
+        reply.PushU16(0);                                                           // lottery, gift, no EXP card
+        Single<CNetwork>.Instance.DebugLocalMessage(new CMsg(reply.m_Buffer, (int)reply.GetLength(), 0));
+        m_Scene.m_Player.Wait(2.5f);
+        string screen = m_Scene.m_Player.Screen();
+        Assert.Equal(level + 1, account.m_ucLevel);
+        Assert.Contains("== UI_PlayerLevelUP", screen);
+        string up = screen.Substring(screen.IndexOf("== UI_PlayerLevelUP"));
+        Assert.Contains("curLevel: \"" + (level + 1) + "\"", up);
+        Assert.Contains("attItems0/lblCurValue: \"[E5E0B3]100\"", up);
+        Assert.Contains("attItems0/lblNextValue: \"[54FF00]110\"", up);
+        Assert.Contains("attItems2/lblNextValue: \"[54FF00]1100\"", up);
+        Assert.False(account.bIsLevelup);
+        m_Scene.Do("click UI_PlayerLevelUP/btnClose");
+        Assert.False(PlayerLeveUpWindow.Instance.gameObject.activeSelf);
+        m_Scene.Do("click UI_SweepingWindow/btn_exit");
+        // the role's own values back; home again
+        account.m_ucLevel = level;
+        account.m_usRoleID = hero;
+        account.m_uiExp = exp;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
+        m_Scene.m_Player.Wait(0.2f);
+    }
 }
