@@ -193,6 +193,7 @@ public class CampaignTests
         account.m_usRoleID = hero;
         account.m_uiExp = exp;
         Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
+        HomeWindow.Instance.RefreshPlayerInfo();
         m_Scene.m_Player.Wait(0.2f);
     }
 }
