@@ -178,6 +178,8 @@ public partial class CMsgFactory
 				Single<CAccountData>.Instance.m_ucTowerIndexInLevel = Msg.PopU8();
 				if (BossTowerWindow.Instance != null) BossTowerWindow.Instance.showBossTowerInfo();
 				break;
+			// expedition
+			case eServerPrivate.MSG_MBC_ACK_EXPEDITION_BONUS: OnExpeditionBonus(Msg); break;
 
 			// ---- 竞技与排行 ----
 			case eServerPrivate.MSG_SV2C_ACK_ENTER_ARENA: OnEnterArena(Msg); break;

@@ -604,4 +604,55 @@ public class PveTests : IDisposable
         Assert.Equal((byte)eCampaignType.eCT_ARMAGEDDON, Single<CSceneManager>.Instance.m_SceneData.type);
         Assert.Equal(180u, Single<CSceneManager>.Instance.m_SceneData.uiFightTime);
     }
+
+    // The expedition map puts its stages from EternalFantasyInfo.txt on its path; with stage 1 cleared its chest can be
+    // claimed and stage 2 is the next; stage 1 itself is refused (cleared); the chest's reward window sends the claim, and
+    // the reply's case marks the chest taken, adds its reward and closes the reward window.
+    [Fact]
+    public void ExpeditionRefusesClearedStageAndClaimsItsChest()
+    {
+        Tables(13101);
+        if (GameConfig.Instance.GetExpeditionData().Count == 0) Load("LoadExptditionConfig", "EternalFantasyInfo.txt");
+        CAccountData.Instance.SetTotalCountMap(eActionCountType.eACT_Expedition, 2);
+        CAccountData.Instance.SetTotalCountMap(eActionCountType.eACT_ExpeditionBonus, 0);
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Expedition;
+        m_Scene.m_Player.Wait(0.1f);
+        ExpeditionLevelItem first = ExpeditionWindow.Instance._scrollRoot.GetChild(0).GetComponent<ExpeditionLevelItem>();
+        ExpeditionLevelItem second = ExpeditionWindow.Instance._scrollRoot.GetChild(1).GetComponent<ExpeditionLevelItem>();
+        Assert.Equal("Frozen Pass", first._itemName.text);
+        Assert.Equal("Mammoth Ridge", second._itemName.text);
+        Assert.True(first.effect.activeSelf);
+        Assert.True(second.LevelEffect.activeSelf);
+        UICamera.Click(first._levelIcon.gameObject);
+        Assert.Contains(Language.Get("20346"), Popups());
+
+        UICamera.Click(first._boxIcon.gameObject);
+        m_Scene.m_Player.Wait(0.1f);
+        // The chest's gold comes from the role's level and the stage ((1 + 0) * 500 + 10000), its items from chest 181.
+        Assert.Equal("10500", TaskAwardWindow.Instance.TaskAwardItemArray[0].AwardItemCount.text);
+        Assert.Equal("2", TaskAwardWindow.Instance.TaskAwardItemArray[1].AwardItemCount.text);
+        uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        using (ModeServer server = new ModeServer(m_Scene.m_Player))
+        {
+            UICamera.Click(TaskAwardWindow.Instance.BottomCloseButton);
+            CMsg claim = server.Next();
+            Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_EXPEDITION_BONUS, claim.GetMsgType());
+            Assert.Equal(14, claim.GetMsgExtra());
+            Assert.Equal(1, claim.PopU8());
+            CMsgPacket taken = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_EXPEDITION_BONUS);
+            taken.PushU32(2);
+            taken.PushU32(10500);
+            taken.PushU32(0);
+            taken.PushU16(1);
+            taken.PushU16(121);
+            taken.PushU16(2);
+            server.Reply(taken);
+        }
+        Assert.Equal(gold + 10500, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.False(TaskAwardWindow.Instance.gameObject.activeSelf);
+        Assert.Equal("qrmr_bx1_kai", first._boxIcon.spriteName);
+        Assert.True(first.BoxOpenEnd.activeSelf);
+        Assert.False(first.effect.activeSelf);
+        m_Scene.m_Player.Do("click UI_Expedition/_closeBtn");
+    }
 }

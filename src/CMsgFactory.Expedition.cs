@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+
+public partial class CMsgFactory
+{
+	/// <summary>
+	/// 领取了远征关卡宝箱: 新的远征奖励位标识 (eACT_ExpeditionBonus, 第 levelID 位为已领取), 加到账号上的奖励 (CBonus: 金币,
+	/// 钻石, 物品); 宝箱的奖励窗口随之关闭, 远征地图刷新.
+	/// </summary>
+	public void OnExpeditionBonus(CMsg Msg)
+	{
+		Single<CAccountData>.Instance.SetTotalCountMap(eActionCountType.eACT_ExpeditionBonus, Msg.PopU32());
+		new CBonus(Msg, true);
+		if (TaskAwardWindow.Instance != null && TaskAwardWindow.Instance.gameObject.activeInHierarchy)
+		{
+			TaskAwardWindow.Instance.Close();
+		}
+		if (ExpeditionWindow.Instance != null)
+		{
+			ExpeditionWindow.Instance.Refresh();
+		}
+	}
+}
