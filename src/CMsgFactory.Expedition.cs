@@ -19,4 +19,25 @@ public partial class CMsgFactory
 			ExpeditionWindow.Instance.Refresh();
 		}
 	}
+
+	/// <summary>
+	/// 进入远征关卡的编队界面: 敌方编队人数, 每人的角色 ID 和 SMsgArenaMemberInfo; 记为该关的敌方编队, 编队窗口显示敌我双方.
+	/// </summary>
+	public void OnEnterExpeditionMenu(CMsg Msg)
+	{
+		List<CArenaMember> list = new List<CArenaMember>();
+		ushort count = Msg.PopU16();
+		for (int i = 0; i < (int)count; i++)
+		{
+			uint uiPlayerID = Msg.PopU32();
+			SMsgArenaMemberInfo sMsgArenaMemberInfo = new SMsgArenaMemberInfo(Msg);
+			sMsgArenaMemberInfo.ArenaMember.uiPlayerID = uiPlayerID;
+			list.Add(sMsgArenaMemberInfo.ArenaMember);
+		}
+		if (TeamInfoWindow.Instance != null)
+		{
+			TeamInfoWindow.Instance.AddEnemyDataInfo(list);
+			TeamInfoWindow.Instance.InitData();
+		}
+	}
 }

@@ -180,6 +180,7 @@ public partial class CMsgFactory
 				break;
 			// expedition
 			case eServerPrivate.MSG_MBC_ACK_EXPEDITION_BONUS: OnExpeditionBonus(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ENTER_EXPEDITION_MENU: OnEnterExpeditionMenu(Msg); break;
 
 			// ---- 竞技与排行 ----
 			case eServerPrivate.MSG_SV2C_ACK_ENTER_ARENA: OnEnterArena(Msg); break;

@@ -607,9 +607,10 @@ public class PveTests : IDisposable
 
     // The expedition map puts its stages from EternalFantasyInfo.txt on its path; with stage 1 cleared its chest can be
     // claimed and stage 2 is the next; stage 1 itself is refused (cleared); the chest's reward window sends the claim, and
-    // the reply's case marks the chest taken, adds its reward and closes the reward window.
+    // the reply's case marks the chest taken, adds its reward and closes the reward window; the next stage shows its
+    // enemy team from the team reply.
     [Fact]
-    public void ExpeditionRefusesClearedStageAndClaimsItsChest()
+    public void ExpeditionRefusesClearedStageClaimsItsChestAndShowsNextTeam()
     {
         Tables(13101);
         if (GameConfig.Instance.GetExpeditionData().Count == 0) Load("LoadExptditionConfig", "EternalFantasyInfo.txt");
@@ -653,6 +654,25 @@ public class PveTests : IDisposable
         Assert.Equal("qrmr_bx1_kai", first._boxIcon.spriteName);
         Assert.True(first.BoxOpenEnd.activeSelf);
         Assert.False(first.effect.activeSelf);
+
+        // The next stage opens its team: the window asks for the stage's enemy team, and the reply's case shows it with
+        // the enemy's power times the stage's force (2500 * 1.2) beside the role's own row.
+        GameConfig.Instance.m_showEnemyDic.Remove(13010);
+        using (ModeServer server = new ModeServer(m_Scene.m_Player))
+        {
+            UICamera.Click(second._levelIcon.gameObject);
+            CMsg menu = server.Next();
+            Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_ENTER_EXPEDITION_MENU, menu.GetMsgType());
+            Assert.Equal(14, menu.GetMsgExtra());
+            Assert.Equal(13010, menu.PopU16());
+            server.Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_ENTER_EXPEDITION_MENU"));
+        }
+        Assert.Equal("Mammoth Ridge", TeamInfoWindow.Instance._titleLabel.text);
+        HeroInfoItem enemy = TeamInfoWindow.Instance._enemyItemList.GetChild(0).GetComponent<HeroInfoItem>();
+        Assert.Equal("Brannoc", enemy._heroName.text);
+        Assert.Equal("3000", enemy._heroPower.text);
+        Assert.Equal(CAccountData.Instance.NickName, TeamInfoWindow.Instance._friendItemList.GetChild(0).GetComponent<HeroInfoItem>()._heroName.text);
+        m_Scene.m_Player.Do("click UI_TeamerInfo/_breakBtn");
         m_Scene.m_Player.Do("click UI_Expedition/_closeBtn");
     }
 }
