@@ -178,6 +178,9 @@ public partial class CMsgFactory
 				Single<CAccountData>.Instance.m_ucTowerIndexInLevel = Msg.PopU8();
 				if (BossTowerWindow.Instance != null) BossTowerWindow.Instance.showBossTowerInfo();
 				break;
+			// expedition
+			case eServerPrivate.MSG_MBC_ACK_EXPEDITION_BONUS: OnExpeditionBonus(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ENTER_EXPEDITION_MENU: OnEnterExpeditionMenu(Msg); break;
 
 			// ---- 竞技与排行 ----
 			case eServerPrivate.MSG_SV2C_ACK_ENTER_ARENA: OnEnterArena(Msg); break;
