@@ -178,6 +178,9 @@ public partial class CMsgFactory
 				Single<CAccountData>.Instance.m_ucTowerIndexInLevel = Msg.PopU8();
 				if (BossTowerWindow.Instance != null) BossTowerWindow.Instance.showBossTowerInfo();
 				break;
+			case eServerPrivate.MSG_RMBC_ACK_BIGBOSS_INFO: OnBigBossInfo(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ENCOURAGE: OnEncourage(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_BUY_WORLDBOSS_CD: OnBuyWorldBossCD(Msg); break;
 
 			// ---- 竞技与排行 ----
 			case eServerPrivate.MSG_SV2C_ACK_ENTER_ARENA: OnEnterArena(Msg); break;

@@ -604,4 +604,83 @@ public class PveTests : IDisposable
         Assert.Equal((byte)eCampaignType.eCT_ARMAGEDDON, Single<CSceneManager>.Instance.m_SceneData.type);
         Assert.Equal(180u, Single<CSceneManager>.Instance.m_SceneData.uiFightTime);
     }
+
+    // The world boss (demon event) opens at level 34 (LevelLock.xml; the role is raised to it here and put back): the home's
+    // demon button opens its panel with WorldBoss.xml's intro and cheer price and WorldBossReward.xml's rewards; the info
+    // reply's case (OnBigBossInfo) shows the boss's level, HP share (Monster.txt 1 at level 1: 300 HP) and hurt rank; a cheer's
+    // reply (OnEncourage) counts it and sets the gems; the next cheer costs more gems than the role has and is refused with the
+    // code's message; during the attack cooldown the fight button buys it off and that reply's case (OnBuyWorldBossCD) ends it.
+    [Fact]
+    public void WorldBossShowsRankCheersRefusesAndBuysCooldown()
+    {
+        m_Scene.Home();
+        CAccountData account = CAccountData.Instance;
+        byte ucLevel = account.m_ucLevel;
+        account.m_ucLevel = 34;
+        account.m_TotalCountMap[(ushort)eActionCountType.eACT_WordBossAttFlag] = 0;
+        account.m_TotalCountMap[(ushort)eActionCountType.eACT_BigBossCourage] = 1;
+        account.m_TotalCountMap[(ushort)eActionCountType.eACT_BigBossChallenge] = (uint)(GameGlobal.Now.AddSeconds(60) - GameGlobal.ConvertDateTime(0)).TotalSeconds;
+        account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = 1000;
+        try
+        {
+            typeof(HomeWindow).GetMethod("SetDemonLevel", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(HomeWindow.Instance, new object[] { new object[0] });
+            Assert.True(HomeWindow.Instance.DemonButton.activeSelf);
+            using (ModeServer server = new ModeServer(m_Scene.m_Player))
+            {
+                UICamera.Click(HomeWindow.Instance.DemonButton);
+                CMsg info = server.Next();
+                Assert.Equal((ushort)eServerPrivate.MSG_CBMR_REQ_BIGBOSS_INFO, info.GetMsgType());
+                Assert.Equal(1u, info.PopU32());
+                Assert.Equal(3u, info.PopU32());
+                server.Reply(GrowthTests.ReplyOf("MSG_CBMR_REQ_BIGBOSS_INFO"));
+                string demon = "UI_LimitActivityWindow/_demonWindow/";
+                Assert.Equal("1 level", Label(demon + "_bossLevel").text);
+                Assert.Equal("60%", Label(demon + "_hpObj/_hpLaber").text);
+                Assert.Equal(Language.Get(1404) + "20", Label(demon + "_bufferBtn/_needGemLabel").text);
+                Transform rank = LimitActivityWindow.Instance._demonWindow._hurtGrid.transform;
+                Assert.Equal(3, rank.childCount);
+                Assert.Equal("Garrick", rank.GetChild(0).GetComponent<DemonHurtRankItem>()._nameLabel.text);
+                Assert.Equal("20%", rank.GetChild(0).GetComponent<DemonHurtRankItem>()._hurtLabel.text);
+                Assert.Equal("6.67%", Label(demon + "_hurtRankObj/_myHurtLabel").text);
+                Assert.Equal(1, LimitActivityWindow.Instance._demonWindow._demonAwardInfo._lastGrid.transform.childCount);
+
+                m_Scene.Do("click " + demon + "_bufferBtn");
+                m_Scene.Do("click UI_MessageWindow/OkButton");
+                CMsg cheer = server.Next();
+                Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_ENCOURAGE, cheer.GetMsgType());
+                Assert.Equal((byte)eCampaignType.eCT_BIGBOSS, cheer.GetMsgExtra());
+                Assert.Equal(12801, cheer.PopU16());
+                server.Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_ENCOURAGE"));
+                Assert.Equal(1u, account.m_TotalCountMap[(ushort)eActionCountType.eACT_WordBossAttFlag]);
+                Assert.Equal(960u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+                Assert.Equal(Language.Get(1404) + "5000", Label(demon + "_bufferBtn/_needGemLabel").text);
+                m_Scene.Do("click " + demon + "_bufferBtn");
+                Assert.Contains(Language.Get(1121), Popups());
+
+                // Opened again with the boss's HP known (the first opening closes the boss until its info comes, which
+                // stops the cooldown's timer), the attack cooldown runs and the fight button offers to buy it off.
+                m_Scene.Do("click UI_LimitActivityWindow/_closeBtn");
+                UICamera.Click(HomeWindow.Instance.DemonButton);
+                Assert.Equal((ushort)eServerPrivate.MSG_CBMR_REQ_BIGBOSS_INFO, server.Next().GetMsgType());
+                server.Reply(GrowthTests.ReplyOf("MSG_CBMR_REQ_BIGBOSS_INFO"));
+                m_Scene.m_Player.Wait(1.1f);
+                Assert.True(m_Scene.m_Player.Find(demon + "_levelCDBtnObj").activeSelf);
+                Assert.Equal(Language.Get(10820), Label(demon + "_startBtn/_startBtnLabel").text);
+                m_Scene.Do("click " + demon + "_startBtn");
+                m_Scene.Do("click UI_MessageWindow/OkButton");
+                CMsg cd = server.Next();
+                Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_BUY_WORLDBOSS_CD, cd.GetMsgType());
+                Assert.Equal(12801, cd.PopU16());
+                server.Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_BUY_WORLDBOSS_CD"));
+                Assert.Equal(950u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+                Assert.False(m_Scene.m_Player.Find(demon + "_levelCDBtnObj").activeSelf);
+                m_Scene.Do("click UI_LimitActivityWindow/_closeBtn");
+            }
+        }
+        finally
+        {
+            account.m_ucLevel = ucLevel;
+            if (LimitActivityWindow.Instance != null) LimitActivityWindow.Instance.gameObject.SetActive(false);
+        }
+    }
 }
