@@ -178,6 +178,10 @@ public partial class CMsgFactory
 				Single<CAccountData>.Instance.m_ucTowerIndexInLevel = Msg.PopU8();
 				if (BossTowerWindow.Instance != null) BossTowerWindow.Instance.showBossTowerInfo();
 				break;
+			// world boss
+			case eServerPrivate.MSG_RMBC_ACK_BIGBOSS_INFO: OnBigBossInfo(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ENCOURAGE: OnEncourage(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_BUY_WORLDBOSS_CD: OnBuyWorldBossCD(Msg); break;
 			// expedition
 			case eServerPrivate.MSG_MBC_ACK_EXPEDITION_BONUS: OnExpeditionBonus(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_ENTER_EXPEDITION_MENU: OnEnterExpeditionMenu(Msg); break;
