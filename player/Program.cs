@@ -87,6 +87,22 @@ public class Player
         return t;
     }
 
+    /// <summary>
+    /// Before a click or typing, as a user on a slow machine does: waits (up to 20 s) for its object to show.
+    /// </summary>
+    public void WaitShown(string line)
+    {
+        string[] words = line.Trim().Split(new char[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length < 2 || (words[0] != "click" && words[0] != "type")) return;
+        string path = words[0] == "click" ? line.Trim().Substring(words[0].Length).Trim() : words[1];
+        for (int i = 0; i < 600; i++)
+        {
+            GameObject go = Find(path);
+            if (go != null && go.activeInHierarchy) return;
+            Wait(FrameTime);
+        }
+    }
+
     public string Do(string line)
     {
         string[] words = line.Trim().Split(new char[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
@@ -194,6 +210,7 @@ public class Player
             string command;
             if (commands.TryTake(out command))
             {
+                player.WaitShown(command);
                 string answer = player.Do(command);
                 if (answer.Length > 0) Console.WriteLine(answer);
                 Console.Out.Flush();

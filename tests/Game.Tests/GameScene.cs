@@ -91,12 +91,7 @@ public class GameScene : IDisposable
     public string Do(string line)
     {
         if (line == "quit") return string.Empty;
-        string[] words = line.Split(' ');
-        for (int i = 0; i < 600 && words.Length > 1 && (words[0] == "click" || words[0] == "type")
-            && (m_Player.Find(words[1]) == null || !m_Player.Find(words[1]).activeInHierarchy); i++)
-        {
-            m_Player.Wait(Player.FrameTime);
-        }
+        m_Player.WaitShown(line);
         return m_Player.Do(line);
     }
 
