@@ -292,6 +292,16 @@ public partial class CMsgFactory
 	}
 
 	/// <summary>
+	/// 攻击 (进攻) 或夺回 (防守) 一个丹炉的结果, 由服务器定出 (extra 0 为胜): 进攻或防守冷却结束的时间点
+	/// (CAccountData.AtkFurnaceCD/DefFurnaceCD), 然后该公会的丹炉 (ReadFurnaces); 宣战界面随之刷新, 冷却中丹炉的按钮锁住.
+	/// </summary>
+	public void OnFurnaceFight(CMsg Msg, eActionCountType cdType)
+	{
+		Single<CAccountData>.Instance.SetTotalCountMap(cdType, Msg.PopU32());
+		ShowFurnaces(Msg);
+	}
+
+	/// <summary>
 	/// 公会战记录: 个数, 每条记录的文字; 宣战界面弹出记录.
 	/// </summary>
 	public void OnGuildWarReports(CMsg Msg)

@@ -295,6 +295,8 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_RMBC_ACK_DECLARE_GUILDWAR: OnDeclareGuildWar(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_HOSTILE_GUILD_INFO: ShowFurnaces(Msg); break;
 			case eServerPrivate.MSG_RMBC_ACK_SET_GUARD: OnSetGuard(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ATTACK_FURNACE: OnFurnaceFight(Msg, eActionCountType.eACT_AttFurnaceCD); break;
+			case eServerPrivate.MSG_MBC_ACK_RESEIZE_FURNACE: OnFurnaceFight(Msg, eActionCountType.eACT_DefFurnaceCD); break;
 			case eServerPrivate.MSG_RMBC_ACK_GUILDWAR_REPORTS: OnGuildWarReports(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_START_EXPLORE: LoadingCampaign(Msg); break;
 

@@ -492,6 +492,68 @@ public class GuildTests
         Close();
     }
 
+    // Furnaces: the founder attacks the enemy guild's gold furnace; the server's result hands it to his
+    // guild with him guarding and starts the attack cooldown, which locks the other furnaces' attack.
+    // On the defend tab he retakes his own gold furnace: it comes back free (set a guard), locked
+    // while the defend cooldown of the reply runs.
+    [Fact]
+    public void FounderAttacksAFurnaceAndRetakesOne()
+    {
+        CAccountData account = Single<CAccountData>.Instance;
+        Close();
+        SetGuild((byte)CGuildInfo.eJobTitle.eJT_Founder);
+        account.m_selfGuildInfo.ucGuildLevel = 3;
+        string row = WAR + "ScrollView/Stretch/Grid/TemplateDeclareWarItem(Clone)/";
+        string shown = "DeclareWar/ScrollView/Stretch/Grid/TemplateDeclareWarItem(Clone)/";
+        uint cd = (uint)(GameGlobal.Now - GameGlobal.ConvertDateTime(0)).TotalSeconds + 60;
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            OpenDeclareWar(server);
+            account.m_selfGuildInfo.uiGuildAtkID = 502;
+            Do("click " + WAR + "MainWidget/GuildBar/ATK");
+            Assert.Equal(502u, Next(server, eServerPrivate.MSG_CBM_REQ_HOSTILE_GUILD_INFO).PopU32());
+            CMsgPacket enemy = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_HOSTILE_GUILD_INFO);
+            PushFurnaces(enemy, 502, "Silver Dawn", 1, 502, 2201, "Gwen", 2, 502, 2202, "Kael");
+            server.Send(enemy, m_Scene.m_Player);
+            Assert.Contains(shown + "GuildInfoItem/Btn/Label: \"" + Language.Get("10864") + "\"", m_Scene.m_Player.Screen());
+
+            Do("click " + row + "GuildInfoItem/Btn");
+            Assert.Equal((byte)1, Next(server, eServerPrivate.MSG_CBM_REQ_ATTACK_FURNACE).PopU8());
+            CMsgPacket won = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_ATTACK_FURNACE);
+            won.PushU32(cd);
+            PushFurnaces(won, 502, "Silver Dawn", 1, 601, (int)account.m_uiCharID, "Ariel", 2, 502, 2202, "Kael");
+            server.Send(won, m_Scene.m_Player);
+            m_Scene.m_Player.Wait(0.1f);
+            Assert.True(account.IsAtkFurnaceCD());
+            string screen = m_Scene.m_Player.Screen();
+            Assert.Contains(shown + "GameObject/PlayerName: \"Ariel\"", screen);
+            Assert.Contains(shown + "GameObject/SpriteHas: [yzj]", screen);
+            TemplateDeclareWarItem[] items = TemplateDeclareWar.Instance.GetComponentsInChildren<TemplateDeclareWarItem>();
+            Assert.False(items[1].btnItem.GetComponentInChildren<BoxCollider>().enabled);
+
+            Do("click " + WAR + "MainWidget/GuildBar/DEF");
+            Assert.Equal(601u, Next(server, eServerPrivate.MSG_CBM_REQ_HOSTILE_GUILD_INFO).PopU32());
+            CMsgPacket own = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_HOSTILE_GUILD_INFO);
+            PushFurnaces(own, 601, "Starfall", 1, 502, 2201, "Gwen");
+            server.Send(own, m_Scene.m_Player);
+            Assert.Contains(shown + "GuildInfoItem/Btn/Label: \"" + Language.Get("10873") + "\"", m_Scene.m_Player.Screen());
+
+            Do("click " + row + "GuildInfoItem/Btn");
+            Assert.Equal((byte)1, Next(server, eServerPrivate.MSG_CBM_REQ_RESEIZE_FURNACE).PopU8());
+            CMsgPacket back = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_RESEIZE_FURNACE);
+            back.PushU32(cd);
+            PushFurnaces(back, 601, "Starfall", 1, 601, 0, "");
+            server.Send(back, m_Scene.m_Player);
+            m_Scene.m_Player.Wait(0.1f);
+            Assert.Contains(shown + "GuildInfoItem/Btn/Label: \"" + Language.Get("10871") + "\"", m_Scene.m_Player.Screen());
+            Assert.EndsWith("is not active", m_Scene.m_Player.Do("click " + row + "GuildInfoItem/Btn"));
+        }
+        account.SetTotalCountMap(eActionCountType.eACT_AttFurnaceCD, 0);
+        account.SetTotalCountMap(eActionCountType.eACT_DefFurnaceCD, 0);
+        Close();
+    }
+
     // Explore: the panel lists the stages of DiscoveryInfo.xml open at the guild's level with their
     // stars; choosing one sends its scene, and the enter reply prepares that scene as a guild
     // exploration (eCT_GUILDEXPLORE).
