@@ -135,7 +135,7 @@ public partial class CMsgFactory
 	}
 
 	/// <summary>
-	/// 查看其他玩家的回复 (RankingItem, FriendWindow, BoxMenuUI, Operation, RobRankItem, CityDataManage): 玩家的英雄, 等级, 名字,
+	/// 查看其他玩家的回复 (RankingItem, FriendWindow, BoxMenuUI, Operation, RobRankItem, CityDataManage; ChatWindow 的 CHATMEMBERINFO): 玩家的英雄, 等级, 名字,
 	/// 战斗力, 外观, 技能与装备 (SMsgArenaMemberInfo). 玩家模型界面显示名字, 等级与战斗力, 按其时装, 装备和神器加载外观.
 	/// </summary>
 	public void OnCheckRoleData(CMsg Msg)

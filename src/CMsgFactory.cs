@@ -280,6 +280,8 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MB_ACK_ADDFRIEND_RESULT: OnAddFriend(Msg); break;
 			case eServerPrivate.MSG_MB_ACK_CANCEL_FRIENDAPPLY: OnCancelFriendApply(Msg); break;
 			case eServerPrivate.MSG_MB_ACK_APPLY_FRIEND_RESULT: OnApplyFriend(Msg); break;
+			// 聊天中查看玩家 (ChatWindow 的查看按钮) 与查看其他玩家一样: 玩家模型界面
+			case eServerPrivate.MSG_MBC_ACK_CHATMEMBERINFO: OnCheckRoleData(Msg); break;
 
 			// ---- 公会 ----
 			case eServerPrivate.MSG_MBC_ACK_GUILDLIST: OnGuildList(Msg); break;

@@ -55,6 +55,67 @@ public class SocialTests
         m_Scene.m_Player.Do("click UI_ChatWindow/chatButton");
     }
 
+    // The horn: on its channel (the tab is hidden in this build, ChatWindow.OnEnable; chosen here as the tab does) a send
+    // with no horn in the bag asks to buy one; with one it goes out as a speaker request, and the server's horn broadcast
+    // of the role's own text takes the horn out of the bag and shows on the home's horn line and city lines (ChatInCity).
+    [Fact]
+    public void HornIsRefusedWithoutOneAndShownOnTheHomeWithOne()
+    {
+        m_Scene.Home();
+        CAccountData account = Single<CAccountData>.Instance;
+        m_Scene.m_Player.Do("click UI_Home/chatButton");
+        ChatWindow.Instance.tabSelectIndex = (byte)eChatFrom.eCF_horn;
+        ChatWindow.Instance.OnChangeTabEvent();
+        string input = "UI_ChatWindow/m_objChatWindow/InputItem(Clone)/";
+        m_Scene.m_Player.Do("type " + input + "UIInput Hear me");
+        m_Scene.m_Player.Do("click " + input + "btn_Send");
+        Assert.Equal(Language.Get("20059"), MessageWindow.Instance.LabelMessage.text);
+        m_Scene.m_Player.Do("click UI_MessageWindow/CancelButton");
+
+        account.AddItem(GameGlobal.HornItemID, 1, true, false);
+        m_Scene.m_Player.Do("click " + input + "btn_Send");
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.Equal(0, account.GetItemCount(GameGlobal.HornItemID));
+        string screen = m_Scene.m_Player.Screen();
+        Assert.Contains("sp_Horn/lb_HornNum: \"" + string.Format(Language.Get("20058"), 0) + "\"", screen);
+        Assert.Contains("ChatInCity/UIStretchX/lb_Horn: \"[49FFE5]<Ariel>[-]Ariel seeks a guild\"", screen);
+        Assert.Contains("ChatInCityItem(Clone)/lb_Type: \"" + Language.Get("20251") + "\"", screen);
+
+        ChatWindow.Instance.tabSelectIndex = (byte)eChatFrom.eCF_World;
+        ChatWindow.Instance.OnChangeTabEvent();
+        m_Scene.m_Player.Do("click UI_ChatWindow/chatButton");
+        Single<CChatManager>.Instance.Clear();
+    }
+
+    // A chat message's sender: the row's icon opens the player menu, whose look button asks for the sender's info
+    // (CHATMEMBERINFO: account and character id); the reply opens the player model window with the sender.
+    [Fact]
+    public void ChatMemberIsViewedFromTheirMessage()
+    {
+        m_Scene.Home();
+        m_Scene.m_Player.Do("click UI_Home/chatButton");
+        CMsgPacket chat = new CMsgPacket(eServerPrivate.MSG_SV2C_CHAT);
+        chat.SetMsgExtra((byte)eChatFrom.eCF_World);
+        chat.PushU32(10002);
+        chat.PushUtf8String("Bran");
+        chat.PushUtf8String("look at me");
+        chat.PushU32(2002);
+        chat.PushU16(100);
+        chat.PushU8(0);
+        Single<CNetwork>.Instance.DebugLocalMessage(new CMsg(chat.m_Buffer, (int)chat.GetLength(), 0));
+        m_Scene.m_Player.Wait(0.2f);
+
+        m_Scene.m_Player.Do("click UI_ChatWindow/ScaleObj/itemTable/MessageItemList0/iconSprite");
+        Assert.Equal(2002u, ChatWindow.Instance.uiCharID);
+        m_Scene.m_Player.Do("click UI_ChatWindow/showPlayerButton");
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.Equal("Bran", PlayerModelWindow.Instance.lbl_name.text);
+        Assert.Equal("12", PlayerModelWindow.Instance.lbl_level.text);
+        m_Scene.m_Player.Do("click UI_PlayerModel/btn_close");
+        m_Scene.m_Player.Do("click UI_ChatWindow/chatButton");
+        Single<CChatManager>.Instance.Clear();
+    }
+
     // Friends: the home's friend button opens the list from the server's friend-list reply (names,
     // levels, online state, the count); deleting the chosen friend takes the row and the count
     // down; a heart sent and a heart taken change the day's counts, the friend's heart state and
