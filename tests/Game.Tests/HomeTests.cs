@@ -316,4 +316,49 @@ public class HomeTests
         Assert.Equal("50150", HomeWindow.Instance.goldLabel.text);
         m_Scene.m_Player.Do("click UI_ShopWindow/Close_Button");
     }
+
+    // The first stage won with two stars (the wolves' bites took the hero below half its HP, so the HP star is lost:
+    // C2SV_MISSION_COMPLETE's extra 3) is the stand-in's answer that takes the role to level 10: the win window opens
+    // the level-up window with the level and the forge (LevelLock.xml's level 10 button) among the unlocked buttons;
+    // its close takes the role home (GuideLevel.txt 10), where the forge's button flies in to its place.
+    [Fact]
+    public void TwoStarWinToLevelTenFliesTheForgeIn()
+    {
+        m_Scene.Home();
+        CAccountData account = CAccountData.Instance;
+        byte level = account.m_ucLevel;
+        ushort hero = account.m_usRoleID;
+        uint exp = account.m_uiExp;
+        try
+        {
+            m_Scene.Do("click UI_Home/ButtonRoot/icon_zhanyi");
+            m_Scene.Do("click UI_MapWindow/_chapterObjList0/levelInfo/MapPointICon0");
+            m_Scene.Do("click UI_MapWindow/MapInfoGameObject/StartGameButton");
+            m_Scene.m_Player.Wait(3f);
+            CFighter player = Single<CFighterManager>.Instance.Player;
+            player.HP.Value = player.HP.Max / 3;
+            m_Scene.Do("click UI_GameWindow/SkillIcon1");
+            m_Scene.m_Player.Wait(3.5f);
+            string up = m_Scene.m_Player.Screen();
+            Assert.Contains("== UI_PlayerLevelUP", up);
+            up = up.Substring(up.IndexOf("== UI_PlayerLevelUP"));
+            Assert.Contains("curLevel: \"10\"", up);
+            Assert.Contains("btnItems0/lb_Name: \"Forge\"", up);
+            m_Scene.Do("click UI_PlayerLevelUP/btnClose");
+            m_Scene.m_Player.Wait(0.5f);
+            Assert.Equal("10", HomeWindow.Instance.playerLevelLabel.text);
+            Assert.Contains("homeShowObj/icon_duanzao: [icon_duanzao]", m_Scene.m_Player.Screen());
+            m_Scene.m_Player.Wait(2f);
+            Assert.DoesNotContain("homeShowObj/icon_duanzao", m_Scene.m_Player.Screen());
+            Assert.NotNull(m_Scene.m_Player.Find("UI_Home/ButtonRoot/icon_duanzao"));
+        }
+        finally
+        {
+            // the role's own values back; the next Home() logs in again and builds the home of level 1
+            account.m_ucLevel = level;
+            account.m_usRoleID = hero;
+            account.m_uiExp = exp;
+            MGUtility.CloseConnected();
+        }
+    }
 }
