@@ -334,7 +334,8 @@ public class HomeTests
             m_Scene.Do("click UI_Home/ButtonRoot/icon_zhanyi");
             m_Scene.Do("click UI_MapWindow/_chapterObjList0/levelInfo/MapPointICon0");
             m_Scene.Do("click UI_MapWindow/MapInfoGameObject/StartGameButton");
-            m_Scene.m_Player.Wait(3f);
+            m_Scene.Do("click UI_GameWindow/playerHpLabel");
+            m_Scene.m_Player.Wait(1f);
             CFighter player = Single<CFighterManager>.Instance.Player;
             player.HP.Value = player.HP.Max / 3;
             m_Scene.Do("click UI_GameWindow/SkillIcon1");
