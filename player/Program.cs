@@ -3,6 +3,9 @@
 // commands on standard input:
 //   click <path>         a tap on the object (its UIEventListener, UIButton, UIToggle, OnClick)
 //   press <path> <sec>   holds the object pressed for the seconds, then lets it go (OnPress)
+//   tap <path>           a touch on a 3D object of the scene: NGUI's camera on the world reports it
+//                        hovered, the engine's ray from the pointer hits its collider and mouse
+//                        button 0 is down for one frame
 //   type <path> <text>   sets the text of the object's UIInput
 //   screen               prints the active windows with their labels' text and sprites
 //   wait <seconds>       lets the game run
@@ -93,8 +96,8 @@ public class Player
     public void WaitShown(string line)
     {
         string[] words = line.Trim().Split(new char[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length < 2 || (words[0] != "click" && words[0] != "type")) return;
-        string path = words[0] == "click" ? line.Trim().Substring(words[0].Length).Trim() : words[1];
+        if (words.Length < 2 || (words[0] != "click" && words[0] != "type" && words[0] != "tap")) return;
+        string path = words[0] != "type" ? line.Trim().Substring(words[0].Length).Trim() : words[1];
         for (int i = 0; i < 600; i++)
         {
             GameObject go = Find(path);
@@ -118,6 +121,20 @@ public class Player
                     bool done = UICamera.Click(go);
                     Wait(FrameTime);
                     return done ? "clicked " + path : path + " is not active";
+                }
+            case "tap":
+                {
+                    string path = line.Trim().Substring(words[0].Length).Trim();
+                    GameObject go = path.Length > 0 ? Find(path) : null;
+                    if (go == null) return "no object " + path;
+                    Collider collider = go.GetComponent<Collider>();
+                    if (collider == null || !collider.enabled || !go.activeInHierarchy) return path + " takes no touch";
+                    UICamera.hoveredObject = go;
+                    Physics.Point(collider);
+                    Input.Touch();
+                    Wait(FrameTime);
+                    Physics.Point(null);
+                    return "tapped " + path;
                 }
             case "press":
                 {
@@ -156,7 +173,7 @@ public class Player
                 Application.Quit();
                 return string.Empty;
         }
-        return "commands: click <path>, type <path> <text>, send <object> <method> <text>, screen, wait <seconds>, quit";
+        return "commands: click <path>, tap <path>, type <path> <text>, send <object> <method> <text>, screen, wait <seconds>, quit";
     }
 
     /// <summary>The active windows, each with the text of its active labels and its sprites.</summary>

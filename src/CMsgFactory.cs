@@ -48,7 +48,7 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_SV2C_ACK_ENTER_BOSSTOWER: case eServerPrivate.MSG_SV2C_ACK_ENTER_SPIRITWORLD: case eServerPrivate.MSG_SV2C_ACK_ENTER_DARKDOOR:
 			case eServerPrivate.MSG_MBC_ACK_ENTER_FALLENNEST: case eServerPrivate.MSG_MBC_ACK_ENTER_GOLDENLAND: case eServerPrivate.MSG_MBC_ACK_ENTER_STORY:
 			case eServerPrivate.MSG_MBC_ACK_ENTER_ELEMENTDOOR: case eServerPrivate.MSG_MBC_ACK_ENTER_LIFEWELL: case eServerPrivate.MSG_MBC_ACK_ENTER_TRAP:
-			case eServerPrivate.MSG_MBC_ACK_ENTER_STORMEYE: case eServerPrivate.MSG_MBC_ACK_ENTER_LEVELBOSS: LoadingCampaign(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ENTER_STORMEYE: case eServerPrivate.MSG_MBC_ACK_ENTER_LEVELBOSS: case eServerPrivate.MSG_MBC_ACK_CITY_CHALLENGE: LoadingCampaign(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_START_BIGBOSS: if (Msg.GetMsgExtra() == (byte)eCampaignType.eCT_ARMAGEDDON) LoadingArmageddon(Msg); else OnBigBossFight(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_START_EXPEDITION: LoadingExpedition(Msg); break;
 			case eServerPrivate.MSG_SV2C_ACK_SMALL_GIFTBOX: case eServerPrivate.MSG_SV2C_ACK_FIRST_SMALLBOX: OnFirstSmallBox(Msg); break;
@@ -75,6 +75,11 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MB_ACK_USE_PETPILL: OnAddPetExp(Msg); break;
 			case eServerPrivate.MSG_SV2C_CHAT: Single<CChatManager>.Instance.Deserialize(Msg, Msg.GetMsgExtra()); break;
 			case eServerPrivate.MSG_ACK_TEST: Single<TestManager>.Instance.Get(Msg); break;
+			case eServerPrivate.MSG_RMBC_ACK_CITYMASTER_DATA: OnCityMasterData(Msg); break;
+			case eServerPrivate.MSG_RMBC_ACK_CITYMASTER_RANKINFO: OnCityMasterRankInfo(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_CITY_WORSHIP: case eServerPrivate.MSG_MBC_ACK_CITY_SALARY: OnCityWorship(Msg); break;
+			case eServerPrivate.MSG_RMBC_ACK_CITY_VOTE: OnCityVote(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_CITY_ROLL: OnCityRoll(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_RANKLIST:
 			{
 				// 自己的名次, 第一行的名次, 行数, 然后是各行; extra 为排行类型, 4 是限时抽奖积分榜.

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: Ray, RaycastHit, Physics (no physics here: a ray hits nothing) and
+// Stand-in for the Unity engine: Ray, RaycastHit, Physics (no physics here: a ray from the screen hits
+// only the collider the pointer is over, as the start's tap names it; other rays hit nothing) and
 // LayerMask with the named layers.
 using System;
 using System.Collections.Generic;
@@ -23,7 +24,20 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
+        static Collider s_pointed;
+
+        /// <summary>The collider the pointer is over (null: none), as a tap on a 3D object puts it.</summary>
+        public static void Point(Collider collider) { s_pointed = collider; }
+
+        /// <summary>A ray from the screen's pointer: it hits the pointed collider while that is on and shown.</summary>
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+        {
+            hitInfo = new RaycastHit();
+            if (s_pointed == null || !s_pointed.enabled || s_pointed.gameObject == null || !s_pointed.gameObject.activeInHierarchy) return false;
+            hitInfo.collider = s_pointed;
+            hitInfo.point = s_pointed.transform.position;
+            return true;
+        }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = new RaycastHit(); return false; }
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return new RaycastHit[0]; }
     }
@@ -35,7 +49,9 @@ namespace UnityEngine
 
         static readonly List<string> s_names = new List<string>
         {
-            "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI",
+            "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "", "", "", "", "",
+            // 13: the game's number for "Door", the city lord's model (GameMain.ClickModel, FriendWindow)
+            "Door",
         };
 
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
