@@ -62,7 +62,7 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MB_ACK_SWEEP_BOSSTOWER: OnSweepBossTower(Msg); break;
 			case eServerPrivate.MSG_SV2C_ACK_SPIRITWORLD_RESULT: case eServerPrivate.MSG_SV2C_ACK_DARKDOOR_RESULT: case eServerPrivate.MSG_MBC_ACK_FALLENNEST_RESULT:
 			case eServerPrivate.MSG_MBC_ACK_GOLDENLAND_RESULT: case eServerPrivate.MSG_MBC_ACK_ELEMENTDOOR_RESULT: case eServerPrivate.MSG_MBC_ACK_LIFEWELL_RESULT:
-			case eServerPrivate.MSG_MBC_ACK_TRAP_RESULT: case eServerPrivate.MSG_MBC_ACK_STORMEYE_RESULT: case eServerPrivate.MSG_MBC_ACK_LEVELBOSS_RESULT: OnFinishSpiritWorld(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_TRAP_RESULT: case eServerPrivate.MSG_MBC_ACK_STORMEYE_RESULT: case eServerPrivate.MSG_MBC_ACK_LEVELBOSS_RESULT: case eServerPrivate.MSG_MBC_ACK_CHALLENGE_RESULT: OnFinishSpiritWorld(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_SUPPRESS_RESULT: case eServerPrivate.MSG_MBC_ACK_EXPLORE_RESULT: OnFinishGuild(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_BIGBOSS_RESULT: OnFinishArmageddon(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_EXPEDITION_RESULT: OnFinishExpedition(Msg); break;

@@ -227,24 +227,25 @@ public class CityTests
         }
     }
 
-    // The challenge sends LordOfCityConfig's fight stage; its reply (eCT_CITYMASTER) prepares that stage.
+    // The challenge's reply (eCT_CITYMASTER) loads LordOfCityConfig's fight stage; the guard killed, the city's
+    // finish sends the result, whose reply opens the win window with its EXP; its return goes home.
     [Fact]
-    public void ChallengeEntersTheLordsFight()
+    public void ChallengeFightsTheGuardAndGoesHomeAfterTheWin()
     {
         CAccountData.Instance.m_TotalCountMap[110] = 0;
         try
         {
             OpenCity();
-            using (ModeServer server = new ModeServer(m_Scene.m_Player))
-            {
-                m_Scene.Do("click UI_City/_bossObj/_grid2/_bossBtns0");
-                CMsg challenge = server.Next();
-                Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_CITY_CHALLENGE, challenge.GetMsgType());
-                Assert.Equal((ushort)GameConfig.Instance.m_cityData.LordFightSceneId, challenge.PopU16());
-                server.Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_CITY_CHALLENGE"));
-            }
+            m_Scene.Do("click UI_City/_bossObj/_grid2/_bossBtns0");
+            m_Scene.m_Player.Wait(3f);
             Assert.Equal((ushort)GameConfig.Instance.m_cityData.LordFightSceneId, Single<CSceneManager>.Instance.m_SceneData.usID);
             Assert.Equal((byte)eCampaignType.eCT_CITYMASTER, Single<CSceneManager>.Instance.m_SceneData.type);
+            m_Scene.Do("click UI_GameWindow/SkillIcon1");
+            for (int i = 0; i < 60 && !(WinWindow.Instance != null && WinWindow.Instance.gameObject.activeInHierarchy); i++) m_Scene.m_Player.Wait(0.1f);
+            Assert.Equal("60", Label("UI_WinWindow/AwardInfoBar/expLabel"));
+            m_Scene.Do("click UI_WinWindow/ButtonNextObj");
+            m_Scene.m_Player.Wait(3f);
+            Assert.True(HomeWindow.Instance != null && HomeWindow.Instance.gameObject.activeInHierarchy, m_Scene.m_Player.Screen());
         }
         finally
         {
