@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 猛犸远征地图：按远征配置在路径点上放置关卡，滚动到当前关卡；远征商店入口
+/// 猛犸远征地图：按远征配置在路径点上放置关卡，滚动到当前关卡；远征商店入口；扫荡（扫荡结果 eUI_YZSweep 开在地图上，
+/// 回复后的 "Sweep" 通知按新进度更新各关卡）
 /// </summary>
 public class ExpeditionWindow : BaseWindow
 {
@@ -23,6 +24,7 @@ public class ExpeditionWindow : BaseWindow
     public GameObject _levelItemPrefab;
     public GameObject _closeBtn;
     public GameObject _shopBtn;
+    public GameObject _sweepBtn;
 
     private List<ExpeditionLevelItem> m_LevelItemList = new List<ExpeditionLevelItem>();
 
@@ -49,6 +51,13 @@ public class ExpeditionWindow : BaseWindow
                 StoreWindow.Instance.loadItemData(CAccountData.eCoinType.eCT_DreamStone, eBuyCountType.eBCT_Expedition, eShopType.eST_ExpeditionShop);
             }
         };
+        UIEventListener.Get(_sweepBtn).onClick = (go) =>
+        {
+            LevelMusicManager.instance.PlayMusic(0, false, MusicTag.button);
+            CMsgPacket msg = new CMsgPacket(eServerPrivate.MSG_CBM_REQ_SWEEP_EXPEDITION);
+            msg.SetMsgExtra(14);
+            msg.SendMsgToServer(true);
+        };
         foreach (KeyValuePair<ushort, ExpeditionData> pair in Single<GameConfig>.Instance.GetExpeditionData())
         {
             GameObject go = Instantiate(_levelItemPrefab) as GameObject;
@@ -62,6 +71,28 @@ public class ExpeditionWindow : BaseWindow
     {
         HomeWindow.Instance.InitMaskUI(-1);
         Refresh();
+        EventManage.Instance.EventHandler += NoftUI;
+    }
+
+    void OnDisable()
+    {
+        EventManage.Instance.EventHandler -= NoftUI;
+    }
+
+    /// <summary>
+    /// 扫荡回复 (CMsgFactory.OnSweepExpedition) 的通知: 各关卡按扫荡后的进度更新
+    /// </summary>
+    void NoftUI(params object[] args)
+    {
+        if (args[0].ToString() != "Sweep")
+        {
+            return;
+        }
+        int i = 0;
+        foreach (KeyValuePair<ushort, ExpeditionData> pair in Single<GameConfig>.Instance.GetExpeditionData())
+        {
+            m_LevelItemList[i++].SweepOpen(pair.Value);
+        }
     }
 
     void OnDestroy()

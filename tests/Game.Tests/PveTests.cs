@@ -676,6 +676,94 @@ public class PveTests : IDisposable
         m_Scene.m_Player.Do("click UI_Expedition/_closeBtn");
     }
 
+    // A lost fight's result reply (OnFinishExpedition, 0 stars) opens the lose window and counts a play of 13001; with the day's
+    // plays used (failCount 3 of 13000) the map refuses the stage with the code's message. With plays left the next stage's team
+    // window starts its fight: the start (SMsgC2SStartExpedition) sends the stage's scene and the friends invited (none), and the
+    // start reply's case (LoadingExpedition) prepares that scene as an expedition fight; a won fight's result shows its stars.
+    [Fact]
+    public void ExpeditionCountsLostFightRefusesWithNoPlaysStartsNextStageAndShowsWin()
+    {
+        m_Scene.Home();
+        Tables(13010);
+        if (GameConfig.Instance.GetExpeditionData().Count == 0) Load("LoadExptditionConfig", "EternalFantasyInfo.txt");
+        CAccountData account = CAccountData.Instance;
+        account.SetTotalCountMap(eActionCountType.eACT_Expedition, 2);
+        account.m_EctypeCountMap[13001] = 2;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Expedition;
+        m_Scene.m_Player.Wait(0.1f);
+        ExpeditionLevelItem second = ExpeditionWindow.Instance._scrollRoot.GetChild(1).GetComponent<ExpeditionLevelItem>();
+        GameConfig.Instance.m_showEnemyDic.Remove(13010);
+        using (ModeServer server = new ModeServer(m_Scene.m_Player))
+        {
+            server.Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_EXPEDITION_RESULT:0"));
+            Assert.Equal(3, account.GetEctypePlayCount(13001));
+            Assert.Equal(eUIState.eUI_AthleticsLose, Single<CUIManager>.Instance.UIState);
+            UICamera.Click(second._levelIcon.gameObject);
+            Assert.Contains(Language.Get("20345"), Popups());
+            Assert.False(TeamInfoWindow.Instance != null && TeamInfoWindow.Instance.gameObject.activeSelf);
+
+            account.m_EctypeCountMap[13001] = 0;
+            UICamera.Click(second._levelIcon.gameObject);
+            Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_ENTER_EXPEDITION_MENU, server.Next().GetMsgType());
+            server.Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_ENTER_EXPEDITION_MENU"));
+            m_Scene.m_Player.Do("click UI_TeamerInfo/_battleBtn");
+            CMsg start = server.Next();
+            Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_START_EXPEDITION, start.GetMsgType());
+            Assert.Equal(14, start.GetMsgExtra());
+            Assert.Equal(13010, start.PopU16());
+            Assert.Equal(0, start.PopU16());
+            server.Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_START_EXPEDITION"));
+            Assert.Equal(13010, Single<CSceneManager>.Instance.m_SceneData.usID);
+            Assert.Equal((byte)eCampaignType.eCT_EXPEDITION, Single<CSceneManager>.Instance.m_SceneData.type);
+            Assert.Equal(180u, Single<CSceneManager>.Instance.m_SceneData.uiFightTime);
+
+            server.Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_EXPEDITION_RESULT"));
+            Assert.True(WinWindow.Instance.gameObject.activeSelf);
+            Assert.Equal(7u, Single<CUIManager>.Instance.uiEvaluate);
+        }
+        // the fight's loading put the cached windows (the map, the team) away; the fight itself is the battle's
+        Assert.True(ExpeditionWindow.Instance == null);
+    }
+
+    // The map's sweep asks the server; its reply's case (OnSweepExpedition) opens the expedition's sweep window (eUI_YZSweep) over the
+    // map with the rounds, adds each round's gold to the role's, sets the stage bits and the plays, and the map, told of the sweep,
+    // marks the swept stage 2 cleared.
+    [Fact]
+    public void ExpeditionSweepShowsRoundsAddsGoldAndClearsSweptStage()
+    {
+        m_Scene.Home();
+        Tables(13010);
+        if (GameConfig.Instance.GetExpeditionData().Count == 0) Load("LoadExptditionConfig", "EternalFantasyInfo.txt");
+        CAccountData account = CAccountData.Instance;
+        account.SetTotalCountMap(eActionCountType.eACT_Expedition, 2);
+        account.SetTotalCountMap(eActionCountType.eACT_ExpeditionBonus, 2);
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Expedition;
+        m_Scene.m_Player.Wait(0.1f);
+        ExpeditionLevelItem second = ExpeditionWindow.Instance._scrollRoot.GetChild(1).GetComponent<ExpeditionLevelItem>();
+        Assert.True(second.LevelEffect.activeSelf);
+        Assert.False(second.OpenEnd.activeSelf);
+        uint gold = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        using (ModeServer server = new ModeServer(m_Scene.m_Player))
+        {
+            m_Scene.m_Player.Do("click UI_Expedition/_sweepBtn");
+            CMsg sweep = server.Next();
+            Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_SWEEP_EXPEDITION, sweep.GetMsgType());
+            Assert.Equal(14, sweep.GetMsgExtra());
+            server.Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_SWEEP_EXPEDITION"));
+        }
+        Assert.Equal(eUIState.eUI_YZSweep, Single<CUIManager>.Instance.UIState);
+        Assert.True(ExpeditionWindow.Instance.gameObject.activeSelf);
+        Assert.Equal(gold + 2500, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.Equal(6u, account.GetTotalCountMap(eActionCountType.eACT_Expedition));
+        Assert.Equal(0, account.GetEctypePlayCount(13001));
+        Assert.True(second.OpenEnd.activeSelf);
+        Assert.False(second.LevelEffect.activeSelf);
+        m_Scene.m_Player.Wait(1.6f);
+        Assert.Equal("2500", SweepingWindow.Instance.sweepTotal.awardList[0].AwardItemCount.text);
+        m_Scene.m_Player.Do("click UI_YZSweepingWindow/btn_exit");
+        m_Scene.m_Player.Do("click UI_Expedition/_closeBtn");
+    }
+
     // The world boss (demon event) opens at level 34 (LevelLock.xml; the role is raised to it here and put back): the home's
     // demon button opens its panel with WorldBoss.xml's intro and cheer price and WorldBossReward.xml's rewards; the info
     // reply's case (OnBigBossInfo) shows the boss's level, HP share (Monster.txt 1 at level 1: 300 HP) and hurt rank; a cheer's
