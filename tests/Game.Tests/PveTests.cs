@@ -677,43 +677,43 @@ public class PveTests : IDisposable
     }
 
     // A lost fight's result reply (OnFinishExpedition, 0 stars) opens the lose window and counts a play of 13001; with the day's
-    // plays used (failCount 3 of 13000) the map refuses the stage with the code's message. With plays left the next stage's team
+    // plays used (failCount 3 of 13000) the map refuses the stage with the code's message. With plays left the first stage's team
     // window starts its fight: the start (SMsgC2SStartExpedition) sends the stage's scene and the friends invited (none), and the
     // start reply's case (LoadingExpedition) prepares that scene as an expedition fight; a won fight's result shows its stars.
     [Fact]
     public void ExpeditionCountsLostFightRefusesWithNoPlaysStartsNextStageAndShowsWin()
     {
         m_Scene.Home();
-        Tables(13010);
+        Tables(13000);
         if (GameConfig.Instance.GetExpeditionData().Count == 0) Load("LoadExptditionConfig", "EternalFantasyInfo.txt");
         CAccountData account = CAccountData.Instance;
-        account.SetTotalCountMap(eActionCountType.eACT_Expedition, 2);
+        account.SetTotalCountMap(eActionCountType.eACT_Expedition, 0);
         account.m_EctypeCountMap[13001] = 2;
         Single<CUIManager>.Instance.UIState = eUIState.eUI_Expedition;
         m_Scene.m_Player.Wait(0.1f);
-        ExpeditionLevelItem second = ExpeditionWindow.Instance._scrollRoot.GetChild(1).GetComponent<ExpeditionLevelItem>();
-        GameConfig.Instance.m_showEnemyDic.Remove(13010);
+        ExpeditionLevelItem first = ExpeditionWindow.Instance._scrollRoot.GetChild(0).GetComponent<ExpeditionLevelItem>();
+        GameConfig.Instance.m_showEnemyDic.Remove(13000);
         using (ModeServer server = new ModeServer(m_Scene.m_Player))
         {
             server.Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_EXPEDITION_RESULT:0"));
             Assert.Equal(3, account.GetEctypePlayCount(13001));
             Assert.Equal(eUIState.eUI_AthleticsLose, Single<CUIManager>.Instance.UIState);
-            UICamera.Click(second._levelIcon.gameObject);
+            UICamera.Click(first._levelIcon.gameObject);
             Assert.Contains(Language.Get("20345"), Popups());
             Assert.False(TeamInfoWindow.Instance != null && TeamInfoWindow.Instance.gameObject.activeSelf);
 
             account.m_EctypeCountMap[13001] = 0;
-            UICamera.Click(second._levelIcon.gameObject);
+            UICamera.Click(first._levelIcon.gameObject);
             Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_ENTER_EXPEDITION_MENU, server.Next().GetMsgType());
             server.Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_ENTER_EXPEDITION_MENU"));
             m_Scene.m_Player.Do("click UI_TeamerInfo/_battleBtn");
             CMsg start = server.Next();
             Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_START_EXPEDITION, start.GetMsgType());
             Assert.Equal(14, start.GetMsgExtra());
-            Assert.Equal(13010, start.PopU16());
+            Assert.Equal(13000, start.PopU16());
             Assert.Equal(0, start.PopU16());
             server.Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_START_EXPEDITION"));
-            Assert.Equal(13010, Single<CSceneManager>.Instance.m_SceneData.usID);
+            Assert.Equal(13000, Single<CSceneManager>.Instance.m_SceneData.usID);
             Assert.Equal((byte)eCampaignType.eCT_EXPEDITION, Single<CSceneManager>.Instance.m_SceneData.type);
             Assert.Equal(180u, Single<CSceneManager>.Instance.m_SceneData.uiFightTime);
 
@@ -732,7 +732,7 @@ public class PveTests : IDisposable
     public void ExpeditionSweepShowsRoundsAddsGoldAndClearsSweptStage()
     {
         m_Scene.Home();
-        Tables(13010);
+        Tables(13000);
         if (GameConfig.Instance.GetExpeditionData().Count == 0) Load("LoadExptditionConfig", "EternalFantasyInfo.txt");
         CAccountData account = CAccountData.Instance;
         account.SetTotalCountMap(eActionCountType.eACT_Expedition, 2);
