@@ -329,6 +329,16 @@ public partial class CMsgFactory
 		}
 		Single<CSceneManager>.Instance.SetArmageddonFriendsInfo(dictionary);
 		Single<CSceneManager>.Instance.SetArenaFriendListInfo(dictionary2);
+		// The stage's enemy team, kept from its team window (ENTER_EXPEDITION_MENU), is the fight's opponents.
+		Dictionary<uint, CArenaMember> dictionary3 = new Dictionary<uint, CArenaMember>();
+		if (Single<GameConfig>.Instance.GetExpeditionTeamData(num) != null)
+		{
+			foreach (CArenaMember current in Single<GameConfig>.Instance.GetExpeditionTeamData(num))
+			{
+				dictionary3[current.uiPlayerID] = current;
+			}
+		}
+		Single<CSceneManager>.Instance.SetArenaOpponentInfo(dictionary3);
 		CSceneData sceneInfo = Single<GameConfig>.Instance.GetSceneInfo(num);
 		if (sceneInfo == null)
 		{
