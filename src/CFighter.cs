@@ -305,6 +305,10 @@ public class CFighter
     public void InitOpponent(CArenaMember member)
     {
         InitMember(member);
+        // 同场景里的好友一样, 玩家名放在 MonsterInfo 上: 远征的敌方血条读它的类型和名字 (GameWindow.LateUpdate)
+        MonsterInfo = new CMonsterInfo();
+        MonsterInfo.btType = (byte)eMonsterType.eMT_Normal;
+        MonsterInfo.Name = member.PlayerName;
         if (HeroInfo == null)
         {
             return;
