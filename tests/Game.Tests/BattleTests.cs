@@ -242,7 +242,7 @@ public class StoryTests
     }
 
     // A role whose story is unfinished (event flag bit 6 clear) gets the guide hero of GuideData.txt, its pets put aside,
-    // and asks for the story battle (START_CAMPAIGN extra 12, 12901); the enter reply loads scene 12901 as eCT_STORY; its
+    // and asks for the story battle (START_CAMPAIGN extra 12, 12901); the enter reply loads scene 12901 as eCT_STORY with three allies; its
     // story trigger plays Story.xml 1 in the story panel (the role's name, then each line); its end fires the finish
     // trigger: FINISH_STORY goes out, the role's own hero and pets come back and the city's reply opens the home screen.
     [Fact]
@@ -260,13 +260,24 @@ public class StoryTests
         Reply(GrowthTests.ReplyOf("MSG_C2SV_REQ_START_CAMPAIGN:12"));
         string screen = string.Empty;
         bool story = false;
+        string allies = string.Empty;
         for (int i = 0; i < 200 && !account.IsEventFinished(EventFlag.eEF_FinishStory); i++)
         {
             m_Scene.m_Player.Wait(0.25f);
             story |= Single<CSceneManager>.Instance.IsStory();
+            if (allies.Length == 0 && stroyInfo.Instance != null && stroyInfo.Instance.gameObject.activeInHierarchy)
+            {
+                foreach (CFighter ally in Single<CFighterManager>.Instance.AllianceList)
+                {
+                    if (ally.gameObject != null) allies += ally.HeroInfo.usHeroID + "@" + ally.Position.x + "," + ally.Position.z + " ";
+                }
+            }
             if (stroyInfo.Instance != null && stroyInfo.Instance.gameObject.activeInHierarchy) screen += m_Scene.m_Player.Screen() + "\n";
         }
         Assert.True(story);
+        // the story's three allies (CAccountData.GetTemplate: Hero.txt 1259, 1159, 1559 in their fashions) have their models at the
+        // area's FriendPos (the battle view keeps them hidden while a story scene plays: GameWindow.LateUpdate, HideAlliance)
+        Assert.Equal("1259@-1,2 1159@-1,-2 1559@-2,0 ", allies);
         Assert.Contains("lblRoot/lbl_name: \"Ariel\"", screen);
         Assert.Contains("lblRoot/lbl_Desc: \"Where am I? The last thing I remember is the fire.\"", screen);
         Assert.Contains("lblRoot/lbl_Desc: \"The stone ahead is glowing. I must reach it.\"", screen);
