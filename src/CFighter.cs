@@ -600,7 +600,7 @@ public class CFighter
     }
 
     /// <summary>
-    /// 怪物模型: 名字记波次, 未到波次先隐藏, 血条, AI, 目标为玩家
+    /// 怪物模型: 名字记波次, 未到波次或不开场显示(StartShow)先隐藏, 血条, AI, 目标为玩家
     /// </summary>
     private void InitMonsterModel(AsyncLoadGameCharacter loader)
     {
@@ -619,7 +619,7 @@ public class CFighter
             }
         }
         Target = Single<CFighterManager>.Instance.Player;
-        if (usWaveID > 0)
+        if (usWaveID > 0 || (loader != null && !loader.bActive))
         {
             gameObject.SetActive(false);
         }

@@ -202,8 +202,16 @@ public partial class CSceneManager : CTimerCallManager
                 // The wave ID is carried on the loader so the spawned character can be tied to its
                 // wave.
                 loader.usWaveID = WaveList[i].usWaveID;
+                loader.bActive = monster.StartShow;
                 loader.StartLoading();
                 usResourceTotal++;
+
+                // The wave's table and its model in the pool, from which OnNextWaveEvent spawns a
+                // wave that comes by its trigger.
+                if (!WaveDic.ContainsKey(usCurrentAreaIndex)) WaveDic[usCurrentAreaIndex] = new Dictionary<int, Dictionary<int, CMonster>>();
+                if (!WaveDic[usCurrentAreaIndex].ContainsKey(WaveList[i].usWaveID)) WaveDic[usCurrentAreaIndex][WaveList[i].usWaveID] = new Dictionary<int, CMonster>();
+                WaveDic[usCurrentAreaIndex][WaveList[i].usWaveID][j] = monster;
+                if (!ResourceList.Contains("C" + cfgData.usModelID)) ResourceList.Add("C" + cfgData.usModelID);
 
               
                 // Monster types 1 and 6 need the drops asset "D1". It is queued at most once

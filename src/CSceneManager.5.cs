@@ -127,7 +127,8 @@ public partial class CSceneManager : CTimerCallManager
                     Monster.MonsterInfo = new CMonsterInfo(MonsterInfo);
                     Monster.Init(MonsterInfo);
                     Monster.gameObject = GetModel(MonsterInfo.usModelID);
-                    
+                    // The pool's models are stored inactive; the wave's copy is switched on.
+                    Monster.gameObject.SetActive(true);
                     Monster.Controller = Monster.gameObject.GetComponent<CharacterController>();
                     Monster.Controller.enabled = true;
                     // Requires a SkinnedMeshRenderer somewhere under the model. Its original main

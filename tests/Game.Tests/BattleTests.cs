@@ -82,7 +82,8 @@ public class CampaignTests
         bool refused = false;
         foreach (string line in lines[Array.FindIndex(lines, l => l.Contains("icon_zhanyi"))..])
         {
-            if (line.StartsWith("quit")) break;
+            // the run's last stage (its two waves) is SecondWaveSpawnsAfterTheFirstDies'
+            if (line.StartsWith("quit") || (line.Contains("icon_zhanyi") && screen.Contains("clicked UI_LoseWindow/ButtonOk"))) break;
             screen += m_Scene.Do(line) + "\n";
             if (WinWindow.Instance != null) stars = Array.FindAll(WinWindow.Instance.StarArray, s => s.activeSelf).Length;
             if (line.EndsWith("combatO")) refused = GameScene.Popped("Sweeping five times needs VIP 2 and level 20.");
@@ -195,6 +196,47 @@ public class CampaignTests
         Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
         HomeWindow.Instance.RefreshPlayerInfo();
         m_Scene.m_Player.Wait(0.2f);
+    }
+
+    // Stage 10002's two waves come by their wave triggers (SceneCfg.xml, StartShow false): the stage's loading fills its wave table
+    // (CSceneManager.WaveDic) and pools the wolf's model, and OnNextWaveEvent spawns wave 0 from them; once the fireball kills that
+    // wolf, the next trigger spawns wave 1, and its death wins the stage.
+    [Fact]
+    public void SecondWaveSpawnsAfterTheFirstDies()
+    {
+        m_Scene.Home();
+        uint stars = Single<CAccountData>.Instance.GetChapterStarFlag(0);
+        Single<CCityManager>.Instance.Clear();
+        Single<CSceneManager>.Instance.PrepairEctypeData(Single<GameConfig>.Instance.GetSceneInfo(10002));
+        Single<CMsgFactory>.Instance.m_bIsChangingScene = true;
+        CMsgPacket packet = new CMsgPacket(eServerPrivate.MSG_GT2M_REQ_MAIN_TASK);
+        packet.PushU8(0);
+        packet.PushU8(1);
+        packet.PushU16(10002);
+        packet.PushU16(0);
+        packet.SendMsgToServer(true, 10f, null);
+        m_Scene.m_Player.Wait(3f);
+        Assert.Equal("0", Wolves());
+        m_Scene.Do("click UI_GameWindow/SkillIcon1");
+        m_Scene.m_Player.Wait(2f);
+        Assert.Equal("1", Wolves());
+        m_Scene.Do("click UI_GameWindow/SkillIcon1");
+        m_Scene.Do("click UI_WinWindow/ButtonNextObj");
+        m_Scene.m_Player.Wait(1f);
+        Assert.True(HomeWindow.Instance != null, m_Scene.m_Player.Screen());
+        // the chapter's stars as they were (the win's reply gives its own)
+        Single<CAccountData>.Instance.SetStarAndChestStatus(0, stars);
+    }
+
+    // the wave names of the stage's wolves that are shown and alive
+    static string Wolves()
+    {
+        string names = string.Empty;
+        foreach (CFighter monster in Single<CFighterManager>.Instance.MonsterList)
+        {
+            if (monster.gameObject != null && monster.gameObject.activeSelf && monster.HP.Value > 0) names += monster.gameObject.name;
+        }
+        return names;
     }
 }
 
