@@ -228,6 +228,55 @@ public class CampaignTests
         Single<CAccountData>.Instance.SetStarAndChestStatus(0, stars);
     }
 
+    // A role of level 7 (CSceneManager.OnMissionCompleteEvent reports kills from the level the task type names) on the
+    // story task 1 of PlotTask.txt (kill the wolf in the stage of chapter 0's first point, 10001): the won stage's finish
+    // sends C2SV_MISSION_COMPLETE, then MBC_REQ_SAVE_KILL_MONSTER_NUM with the wolves killed (a save sent without a wait;
+    // the client reads no reply to it).
+    [Fact]
+    public void WonStageOfAKillTaskSavesTheKillCount()
+    {
+        m_Scene.Home();
+        CAccountData account = Single<CAccountData>.Instance;
+        byte level = account.m_ucLevel;
+        uint stars = account.GetChapterStarFlag(0);
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            account.m_ucLevel = 7;
+            account.m_CurrentPlotTaskID = 1;
+            Single<CCityManager>.Instance.Clear();
+            Single<CSceneManager>.Instance.PrepairEctypeData(Single<GameConfig>.Instance.GetSceneInfo(10001));
+            Single<CMsgFactory>.Instance.m_bIsChangingScene = true;
+            Local(GrowthTests.ReplyOf("MSG_GT2M_REQ_MAIN_TASK"));
+            m_Scene.m_Player.Wait(3f);
+            m_Scene.Do("click UI_GameWindow/SkillIcon1");
+            CMsg msg = server.Read(m_Scene.m_Player);
+            while (msg != null && msg.GetMsgType() != (ushort)eServerPrivate.MSG_C2SV_MISSION_COMPLETE) msg = server.Read(m_Scene.m_Player);
+            Assert.NotNull(msg);
+            msg = server.Read(m_Scene.m_Player);
+            Assert.Equal((ushort)eServerPrivate.MSG_MBC_REQ_SAVE_KILL_MONSTER_NUM, msg.GetMsgType());
+            Assert.Equal(1, msg.PopU16());
+            MGUtility.CloseConnected();
+        }
+        // the rest as the story test ends: the won stage's reply and the city's, with the connection closed
+        Local(GrowthTests.ReplyOf("MSG_C2SV_MISSION_COMPLETE"));
+        m_Scene.Do("click UI_WinWindow/ButtonNextObj");
+        m_Scene.m_Player.Wait(2f);
+        Local(GrowthTests.ReplyOf("MSG_GT2M_ENTER_CITY"));
+        account.m_ucLevel = level;
+        account.m_CurrentPlotTaskID = 0;
+        account.SetStarAndChestStatus(0, stars);
+        m_Scene.m_Player.Wait(1f);
+        Assert.True(HomeWindow.Instance != null, m_Scene.m_Player.Screen());
+    }
+
+    // a reply through the client's local-message hook
+    void Local(CMsgPacket reply)
+    {
+        Single<CNetwork>.Instance.DebugLocalMessage(new CMsg(reply.m_Buffer, (int)reply.GetLength(), 0));
+        m_Scene.m_Player.Wait(0.2f);
+    }
+
     // the wave names of the stage's wolves that are shown and alive
     static string Wolves()
     {
