@@ -82,7 +82,8 @@ public class CampaignTests
         bool refused = false;
         foreach (string line in lines[Array.FindIndex(lines, l => l.Contains("icon_zhanyi"))..])
         {
-            if (line.StartsWith("quit")) break;
+            // the run's last stage (its two waves) is SecondWaveSpawnsAfterTheFirstDies'
+            if (line.StartsWith("quit") || (line.Contains("icon_zhanyi") && screen.Contains("clicked UI_LoseWindow/ButtonOk"))) break;
             screen += m_Scene.Do(line) + "\n";
             if (WinWindow.Instance != null) stars = Array.FindAll(WinWindow.Instance.StarArray, s => s.activeSelf).Length;
             if (line.EndsWith("combatO")) refused = GameScene.Popped("Sweeping five times needs VIP 2 and level 20.");
@@ -196,6 +197,96 @@ public class CampaignTests
         HomeWindow.Instance.RefreshPlayerInfo();
         m_Scene.m_Player.Wait(0.2f);
     }
+
+    // Stage 10002's two waves come by their wave triggers (SceneCfg.xml, StartShow false): the stage's loading fills its wave table
+    // (CSceneManager.WaveDic) and pools the wolf's model, and OnNextWaveEvent spawns wave 0 from them; once the fireball kills that
+    // wolf, the next trigger spawns wave 1, and its death wins the stage.
+    [Fact]
+    public void SecondWaveSpawnsAfterTheFirstDies()
+    {
+        m_Scene.Home();
+        uint stars = Single<CAccountData>.Instance.GetChapterStarFlag(0);
+        Single<CCityManager>.Instance.Clear();
+        Single<CSceneManager>.Instance.PrepairEctypeData(Single<GameConfig>.Instance.GetSceneInfo(10002));
+        Single<CMsgFactory>.Instance.m_bIsChangingScene = true;
+        CMsgPacket packet = new CMsgPacket(eServerPrivate.MSG_GT2M_REQ_MAIN_TASK);
+        packet.PushU8(0);
+        packet.PushU8(1);
+        packet.PushU16(10002);
+        packet.PushU16(0);
+        packet.SendMsgToServer(true, 10f, null);
+        m_Scene.m_Player.Wait(3f);
+        Assert.Equal("0", Wolves());
+        m_Scene.Do("click UI_GameWindow/SkillIcon1");
+        m_Scene.m_Player.Wait(2f);
+        Assert.Equal("1", Wolves());
+        m_Scene.Do("click UI_GameWindow/SkillIcon1");
+        m_Scene.Do("click UI_WinWindow/ButtonNextObj");
+        m_Scene.m_Player.Wait(1f);
+        Assert.True(HomeWindow.Instance != null, m_Scene.m_Player.Screen());
+        // the chapter's stars as they were (the win's reply gives its own)
+        Single<CAccountData>.Instance.SetStarAndChestStatus(0, stars);
+    }
+
+    // A role of level 7 (CSceneManager.OnMissionCompleteEvent reports kills from the level the task type names) on the
+    // story task 1 of PlotTask.txt (kill the wolf in the stage of chapter 0's first point, 10001): the won stage's finish
+    // sends C2SV_MISSION_COMPLETE, then MBC_REQ_SAVE_KILL_MONSTER_NUM with the wolves killed (a save sent without a wait;
+    // the client reads no reply to it).
+    [Fact]
+    public void WonStageOfAKillTaskSavesTheKillCount()
+    {
+        m_Scene.Home();
+        CAccountData account = Single<CAccountData>.Instance;
+        byte level = account.m_ucLevel;
+        uint stars = account.GetChapterStarFlag(0);
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            account.m_ucLevel = 7;
+            account.m_CurrentPlotTaskID = 1;
+            Single<CCityManager>.Instance.Clear();
+            Single<CSceneManager>.Instance.PrepairEctypeData(Single<GameConfig>.Instance.GetSceneInfo(10001));
+            Single<CMsgFactory>.Instance.m_bIsChangingScene = true;
+            Local(GrowthTests.ReplyOf("MSG_GT2M_REQ_MAIN_TASK"));
+            m_Scene.m_Player.Wait(3f);
+            m_Scene.Do("click UI_GameWindow/SkillIcon1");
+            CMsg msg = server.Read(m_Scene.m_Player);
+            while (msg != null && msg.GetMsgType() != (ushort)eServerPrivate.MSG_C2SV_MISSION_COMPLETE) msg = server.Read(m_Scene.m_Player);
+            Assert.NotNull(msg);
+            msg = server.Read(m_Scene.m_Player);
+            Assert.Equal((ushort)eServerPrivate.MSG_MBC_REQ_SAVE_KILL_MONSTER_NUM, msg.GetMsgType());
+            Assert.Equal(1, msg.PopU16());
+            MGUtility.CloseConnected();
+        }
+        // the rest as the story test ends: the won stage's reply and the city's, with the connection closed
+        Local(GrowthTests.ReplyOf("MSG_C2SV_MISSION_COMPLETE"));
+        m_Scene.Do("click UI_WinWindow/ButtonNextObj");
+        m_Scene.m_Player.Wait(2f);
+        Local(GrowthTests.ReplyOf("MSG_GT2M_ENTER_CITY"));
+        account.m_ucLevel = level;
+        account.m_CurrentPlotTaskID = 0;
+        account.SetStarAndChestStatus(0, stars);
+        m_Scene.m_Player.Wait(1f);
+        Assert.True(HomeWindow.Instance != null, m_Scene.m_Player.Screen());
+    }
+
+    // a reply through the client's local-message hook
+    void Local(CMsgPacket reply)
+    {
+        Single<CNetwork>.Instance.DebugLocalMessage(new CMsg(reply.m_Buffer, (int)reply.GetLength(), 0));
+        m_Scene.m_Player.Wait(0.2f);
+    }
+
+    // the wave names of the stage's wolves that are shown and alive
+    static string Wolves()
+    {
+        string names = string.Empty;
+        foreach (CFighter monster in Single<CFighterManager>.Instance.MonsterList)
+        {
+            if (monster.gameObject != null && monster.gameObject.activeSelf && monster.HP.Value > 0) names += monster.gameObject.name;
+        }
+        return names;
+    }
 }
 
 [Collection("scene")]
@@ -242,7 +333,7 @@ public class StoryTests
     }
 
     // A role whose story is unfinished (event flag bit 6 clear) gets the guide hero of GuideData.txt, its pets put aside,
-    // and asks for the story battle (START_CAMPAIGN extra 12, 12901); the enter reply loads scene 12901 as eCT_STORY; its
+    // and asks for the story battle (START_CAMPAIGN extra 12, 12901); the enter reply loads scene 12901 as eCT_STORY with three allies; its
     // story trigger plays Story.xml 1 in the story panel (the role's name, then each line); its end fires the finish
     // trigger: FINISH_STORY goes out, the role's own hero and pets come back and the city's reply opens the home screen.
     [Fact]
@@ -260,13 +351,24 @@ public class StoryTests
         Reply(GrowthTests.ReplyOf("MSG_C2SV_REQ_START_CAMPAIGN:12"));
         string screen = string.Empty;
         bool story = false;
+        string allies = string.Empty;
         for (int i = 0; i < 200 && !account.IsEventFinished(EventFlag.eEF_FinishStory); i++)
         {
             m_Scene.m_Player.Wait(0.25f);
             story |= Single<CSceneManager>.Instance.IsStory();
+            if (allies.Length == 0 && stroyInfo.Instance != null && stroyInfo.Instance.gameObject.activeInHierarchy)
+            {
+                foreach (CFighter ally in Single<CFighterManager>.Instance.AllianceList)
+                {
+                    if (ally.gameObject != null) allies += ally.HeroInfo.usHeroID + "@" + ally.Position.x + "," + ally.Position.z + " ";
+                }
+            }
             if (stroyInfo.Instance != null && stroyInfo.Instance.gameObject.activeInHierarchy) screen += m_Scene.m_Player.Screen() + "\n";
         }
         Assert.True(story);
+        // the story's three allies (CAccountData.GetTemplate: Hero.txt 1259, 1159, 1559 in their fashions) have their models at the
+        // area's FriendPos (the battle view keeps them hidden while a story scene plays: GameWindow.LateUpdate, HideAlliance)
+        Assert.Equal("1259@-1,2 1159@-1,-2 1559@-2,0 ", allies);
         Assert.Contains("lblRoot/lbl_name: \"Ariel\"", screen);
         Assert.Contains("lblRoot/lbl_Desc: \"Where am I? The last thing I remember is the fire.\"", screen);
         Assert.Contains("lblRoot/lbl_Desc: \"The stone ahead is glowing. I must reach it.\"", screen);
