@@ -270,6 +270,58 @@ public class CampaignTests
         Assert.True(HomeWindow.Instance != null, m_Scene.m_Player.Screen());
     }
 
+    // The anti-cheat report (CSceneManager.Update in a fight, on a role whose event flag has bit 64): the fireball's hit on
+    // the wolf of stage 10001 is counted (CSkillConfig), and with the battle value lowered to 1 its damage per hit passes
+    // the limit of 4 within the first 10 hits, so CBM_REQ_BAN_PLAYER goes out once, with extra 0, the average damage, the
+    // attack and the hits; it waits for a reply, which the test's server gives.
+    [Fact]
+    public void HitsPastTheLimitSendTheBanReport()
+    {
+        m_Scene.Home();
+        CAccountData account = Single<CAccountData>.Instance;
+        CSceneManager scene = Single<CSceneManager>.Instance;
+        uint flag = account.m_uiEventFlag, battle = account.m_uiBattleValue, stars = account.GetChapterStarFlag(0);
+        System.Reflection.FieldInfo ban = typeof(CSceneManager).GetField("ucBan", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        object banned = ban.GetValue(scene);
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            account.m_uiEventFlag |= 64;
+            account.m_uiBattleValue = 1;
+            Single<CCityManager>.Instance.Clear();
+            scene.PrepairEctypeData(Single<GameConfig>.Instance.GetSceneInfo(10001));
+            Single<CMsgFactory>.Instance.m_bIsChangingScene = true;
+            Local(GrowthTests.ReplyOf("MSG_GT2M_REQ_MAIN_TASK"));
+            m_Scene.m_Player.Wait(3f);
+            m_Scene.Do("click UI_GameWindow/SkillIcon1");
+            int reports = 0;
+            for (CMsg msg = server.Read(m_Scene.m_Player); msg != null && msg.GetMsgType() != (ushort)eServerPrivate.MSG_C2SV_MISSION_COMPLETE; msg = server.Read(m_Scene.m_Player))
+            {
+                if (msg.GetMsgType() != (ushort)eServerPrivate.MSG_CBM_REQ_BAN_PLAYER) continue;
+                reports++;
+                Assert.Equal(0, msg.GetMsgExtra());
+                Assert.True(scene.usTotalHits > 0 && scene.uiTotalDamage / scene.usTotalHits >= 4);
+                Assert.Equal(scene.uiTotalDamage / scene.usTotalHits, msg.PopU32());
+                Assert.Equal(account.GetTotalAtrribute(eAttribute.eAT_Attack), msg.PopFloat());
+                Assert.Equal(scene.usTotalHits, msg.PopU16());
+                server.Send(new CMsgPacket(eServerPrivate.MSG_CBM_REQ_BAN_PLAYER), m_Scene.m_Player);
+            }
+            Assert.Equal(1, reports);
+            MGUtility.CloseConnected();
+        }
+        // the won stage's reply and the city's, as the kill task's test ends; then the role's values back
+        Local(GrowthTests.ReplyOf("MSG_C2SV_MISSION_COMPLETE"));
+        m_Scene.Do("click UI_WinWindow/ButtonNextObj");
+        m_Scene.m_Player.Wait(2f);
+        Local(GrowthTests.ReplyOf("MSG_GT2M_ENTER_CITY"));
+        account.m_uiEventFlag = flag;
+        account.m_uiBattleValue = battle;
+        account.SetStarAndChestStatus(0, stars);
+        ban.SetValue(scene, banned);
+        m_Scene.m_Player.Wait(1f);
+        Assert.True(HomeWindow.Instance != null, m_Scene.m_Player.Screen());
+    }
+
     // a reply through the client's local-message hook
     void Local(CMsgPacket reply)
     {
