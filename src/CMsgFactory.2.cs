@@ -331,9 +331,10 @@ public partial class CMsgFactory
 		Single<CSceneManager>.Instance.SetArenaFriendListInfo(dictionary2);
 		// The stage's enemy team, kept from its team window (ENTER_EXPEDITION_MENU), is the fight's opponents.
 		Dictionary<uint, CArenaMember> dictionary3 = new Dictionary<uint, CArenaMember>();
-		if (Single<GameConfig>.Instance.GetExpeditionTeamData(num) != null)
+		List<CArenaMember> teamData = Single<GameConfig>.Instance.GetExpeditionTeamData(num);
+		if (teamData != null)
 		{
-			foreach (CArenaMember current in Single<GameConfig>.Instance.GetExpeditionTeamData(num))
+			foreach (CArenaMember current in teamData)
 			{
 				dictionary3[current.uiPlayerID] = current;
 			}
