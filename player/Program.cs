@@ -13,7 +13,8 @@
 //                        the host's UnitySendMessage: SendMessage on that object (the SDK's callbacks)
 //   quit
 // A path is below the popup parent that holds the windows (e.g. UI_Login/btn_register), or from a
-// root object. Nothing here does the game's work.
+// root object. Where children share a name, the shown one is taken; "name#n" takes the n-th shown
+// of them (e.g. UI_AreaWindow/leftGrid/AreaItem(Clone)#2). Nothing here does the game's work.
 //   dotnet run --project player -- <web port>
 using System;
 using System.Collections.Concurrent;
@@ -73,16 +74,28 @@ public class Player
         return GameObject.Find(path);
     }
 
-    /// <summary>The object at a path below t; where children share a name, the one that is shown.</summary>
+    /// <summary>
+    /// The object at a path below t; where children share a name, the one that is shown, or with
+    /// "name#n" the n-th shown of them (from 1).
+    /// </summary>
     static Transform FindShown(Transform t, string path)
     {
         foreach (string part in path.Split('/'))
         {
             if (part.Length == 0) continue;
             Transform found = null;
+            string name = part;
+            int nth = 0;
+            int mark = part.LastIndexOf('#');
+            if (mark > 0 && int.TryParse(part.Substring(mark + 1), out nth)) name = part.Substring(0, mark);
             foreach (Transform child in t)
             {
-                if (child.name == part && (found == null || (!found.gameObject.activeSelf && child.gameObject.activeSelf))) found = child;
+                if (child.name != name) continue;
+                if (nth > 0)
+                {
+                    if (child.gameObject.activeSelf && --nth == 0) { found = child; break; }
+                }
+                else if (found == null || (!found.gameObject.activeSelf && child.gameObject.activeSelf)) found = child;
             }
             if (found == null) return null;
             t = found;

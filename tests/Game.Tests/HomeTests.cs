@@ -201,7 +201,7 @@ public class HomeTests
     }
 
     // The login's server list window lists every area of ServerList.txt with its state icon (new, full, maintenance);
-    // picking one makes it the area that the login connects to.
+    // picking one (the third row, by the player's name#n) makes it the area that the login connects to.
     [Fact]
     public void AreaListShowsTheAreasAndPickingOneSelectsIt()
     {
@@ -214,9 +214,9 @@ public class HomeTests
         AreaItem[] items = AreaWindow.Instance.rightGrid.GetComponentsInChildren<AreaItem>();
         Assert.Equal(new[] { "Local", "North", "Crowded", "Repair" }, items.Select(i => i.lbl_areaName.text));
         Assert.Equal("xuanqu_wh", items[3]._areaStateIcon.spriteName);
-        m_Scene.m_Player.Do("click UI_Login/AreaRoot/rightGrid/AreaItem(Clone)");
-        Assert.Equal("Local", LoginWindow.Instance.m_selectArea.name);
-        Assert.Equal("Local", LoginWindow.Instance.lbl_areaName.text);
+        m_Scene.m_Player.Do("click UI_Login/AreaRoot/rightGrid/AreaItem(Clone)#3");
+        Assert.Equal("Crowded", LoginWindow.Instance.m_selectArea.name);
+        Assert.Equal("Crowded", LoginWindow.Instance.lbl_areaName.text);
     }
 
     // Home asks for the VIP gifts; the reply fills the gift list and lights the VIP button's red dot while a gift the
