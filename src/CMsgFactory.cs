@@ -250,7 +250,7 @@ public partial class CMsgFactory
 			// ---- 宠物 ----
 			case eServerPrivate.MSG_SV2C_ACK_ADD_PET: OnAddPet(Msg); break;
 			case eServerPrivate.MSG_SV2C_ACK_PET_STARUP: OnPetStarUp(Msg); break;
-			case eServerPrivate.MSG_MBC_ACK_PET_PROMOTE: case eServerPrivate.MSG_MBC_ACK_PET_TALENT_UP: OnUpdatePetData(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_PET_PROMOTE: case eServerPrivate.MSG_MBC_ACK_PET_TALENT_UP: case eServerPrivate.MSG_SV2C_ACK_PET_CHANGESKILL: OnUpdatePetData(Msg); break;
 			case eServerPrivate.MSG_SV2C_ACK_CHANGE_PET: OnChangePet(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_CHANGE_PET_PASSIVE_SKILL: case eServerPrivate.MSG_MBC_ACK_LOCK_PET_PASSIVE_SKILL: OnUpdatePetData(Msg); break;
 

@@ -183,7 +183,7 @@ public class PetSkillSub : MonoBehaviour
         {
             return;
         }
-        CMsgPacket msg = new CMsgPacket(eServerPrivate.MSG_CBM_REQ_PET_TALENT_UP);
+        CMsgPacket msg = new CMsgPacket(eServerPrivate.MSG_C2SV_REQ_PET_CHANGESKILL);
         msg.PushU16(PetWindow.Instance.m_Info.usPetID);
         msg.SendMsgToServer();
         gameObject.SetActive(false);

@@ -307,9 +307,9 @@ public class Session
         ushort type = BitConverter.ToUInt16(msg, 6);
         string name = Enum.IsDefined(typeof(eServerPrivate), (int)type) ? ((eServerPrivate)type).ToString() : type.ToString();
         Console.WriteLine("tcp request " + name + " extra " + msg[5] + " body " + (msg.Length - 12) + " bytes");
-        // A request whose first u32 picks its reply (REQUEST@N in replies.txt: the role selected), then one whose extra byte
-        // picks it (REQUEST:extra), before the request's own entry.
-        List<Reply> replies = msg.Length >= 16 ? m_Replies.For(name + "@" + BitConverter.ToUInt32(msg, 12)) : new List<Reply>();
+        // A request whose first u32 (a u16 where the body is shorter) picks its reply (REQUEST@N in replies.txt: the role
+        // selected, the pet asked for), then one whose extra byte picks it (REQUEST:extra), before the request's own entry.
+        List<Reply> replies = msg.Length >= 14 ? m_Replies.For(name + "@" + (msg.Length >= 16 ? BitConverter.ToUInt32(msg, 12) : BitConverter.ToUInt16(msg, 12))) : new List<Reply>();
         if (replies.Count == 0) replies = m_Replies.For(name + ":" + msg[5]);
         foreach (Reply reply in replies.Count > 0 ? replies : m_Replies.For(name))
         {

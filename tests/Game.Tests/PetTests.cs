@@ -204,7 +204,7 @@ public class PetTests : IDisposable
         m_Scene.m_Player.Do("click UI_PetWindow/m_rootAptitude/m_btnDevelop");
         Answered();
         Assert.Equal(30000u, Single<CAccountData>.Instance.m_CoinArray[0]);
-        Assert.Equal(0, Single<CAccountData>.Instance.GetItemCount(3401));
+        Assert.Equal(1, Single<CAccountData>.Instance.GetItemCount(3401));
         Assert.Contains("150/150", m_Scene.m_Player.Screen());
         m_Scene.m_Player.Do("click UI_PetWindow/m_rootAptitude/m_btnDevelop");
         Assert.Contains("Not enough materials.", m_Scene.m_Player.Screen());
