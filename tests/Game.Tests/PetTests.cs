@@ -257,22 +257,67 @@ public class PetTests : IDisposable
         Assert.True(PetSkillRoot.Instance.m_PetSkillList[0].m_goLock.activeSelf);
     }
 
-    // Battle pets: from the pet window's battle button a pet row is put into battle; the reply puts
-    // it in the first slot and on the home screen (the Fox at star 2, as the star-up reply leaves it).
+    // Battle pets: from the pet window's battle button the Fox (at star 2, as the star-up reply leaves
+    // it) and the Owl go into the two slots, each by its own reply; the Wolf (the gem box's pet) is
+    // refused a third; the Fox's row again takes it out, and the extra 0 reply empties its slot.
     [Fact]
-    public void PetRowGoesIntoBattleSlot()
+    public void TwoPetsGoIntoBattleThirdIsRefusedOneComesOut()
     {
         OpenPets();
         Reply("MSG_C2SV_REQ_PET_STARUP");
+        Reply("MSG_C2SV_REQ_ADD_PET");
+        Reply("MSG_C2SV_REQ_BIG_GIFTBOX");
+        m_Scene.m_Player.Do("click UI_PetSummonWindow/okButton");
         m_Scene.m_Player.Do("click UI_PetWindow/m_btnGoBattle");
-        Assert.Equal("black", PetGoBattle.Instance.m_PetGoObj[0].GetComponent<PetCailiaoItem>().m_icon.spriteName);
-        m_Scene.m_Player.Do("click PetGoBattle/m_gridPet/m_petLvItem(Clone)/OnclickObj");
-        Assert.True(GameMain.Instance.loadData.activeSelf);
+        m_Scene.m_Player.Do("click PetGoBattle/m_gridPet/m_petLvItem(Clone)#1/OnclickObj");
         Answered();
-        Assert.Equal(new ushort[] { 3002 }, Single<CAccountData>.Instance.currentPetID.ToArray());
-        Assert.Equal("pet_3001", PetGoBattle.Instance.m_PetGoObj[0].GetComponent<PetCailiaoItem>().m_icon.spriteName);
+        m_Scene.m_Player.Do("click PetGoBattle/m_gridPet/m_petLvItem(Clone)#2/OnclickObj");
+        Answered();
+        Assert.Equal(new ushort[] { 3002, 3011 }, Single<CAccountData>.Instance.currentPetID.ToArray());
+        Assert.Equal("pet_3011", PetGoBattle.Instance.m_PetGoObj[1].GetComponent<PetCailiaoItem>().m_icon.spriteName);
+        m_Scene.m_Player.Do("click PetGoBattle/m_gridPet/m_petLvItem(Clone)#3/OnclickObj");
+        Assert.True(GameScene.Popped("Two pets are in battle already."));
+        Assert.False(GameMain.Instance.loadData.activeSelf);
+
+        m_Scene.m_Player.Do("click PetGoBattle/m_gridPet/m_petLvItem(Clone)#1/OnclickObj");
+        Answered();
+        Assert.Equal(new ushort[] { 3011 }, Single<CAccountData>.Instance.currentPetID.ToArray());
+        Assert.Equal("pet_3011", PetGoBattle.Instance.m_PetGoObj[0].GetComponent<PetCailiaoItem>().m_icon.spriteName);
         Assert.Equal("black", PetGoBattle.Instance.m_PetGoObj[1].GetComponent<PetCailiaoItem>().m_icon.spriteName);
-        Assert.Equal("Fox", HomeWindow.Instance.petName.text);
+        Assert.Equal("Owl", HomeWindow.Instance.petName.text);
+    }
+
+    // Active skill: below level 5 the Fox's level-up sends nothing; a Big Pet Pill's own reply takes
+    // it to level 5 (the Small Pet Pills stay), and the skill level-up's reply puts Bite's next level
+    // in its slot for the gold and a talent fruit.
+    [Fact]
+    public void BigPillLevelsFoxSoItsActiveSkillRises()
+    {
+        OpenPets();
+        Single<CAccountData>.Instance.m_ucLevel = 10;
+        Reply("MSG_C2SV_REQ_PET_STARUP");
+        m_Scene.m_Player.Do("click UI_PetWindow/m_gridPet/1003002");
+        m_Scene.m_Player.Do("click UI_PetWindow/m_rootSkill/m_ActiveSkill/m_btnLvUp");
+        m_Scene.m_Player.Do("click UI_PetWindow/m_rootSubSkill/m_rootActive/m_btnLvUp");
+        Assert.False(GameMain.Instance.loadData.activeSelf);
+
+        m_Scene.m_Player.Do("click UI_PetWindow/m_rootAttribute/m_btnLevelUp");
+        m_Scene.m_Player.Do("click PetLvUp/m_gridPet/m_petLvItem(Clone)/OnclickObj");
+        m_Scene.m_Player.Do("press PetLvUp/m_gridCL/m_cailiaoObj2 0.5");
+        Answered();
+        Assert.Equal(5, Single<CAccountData>.Instance.GetPetData(3002).btLevel);
+        Assert.Equal(1, Single<CAccountData>.Instance.GetItemCount(3203));
+        Assert.Equal(10, Single<CAccountData>.Instance.GetItemCount(3201));
+        m_Scene.m_Player.Do("click PetLvUp/m_closeBtn");
+
+        m_Scene.m_Player.Do("click UI_PetWindow/m_rootSkill/m_ActiveSkill/m_btnLvUp");
+        Assert.Equal("2", PetSkillSub.Instance.m_NextSkill.m_lbLevel.text);
+        m_Scene.m_Player.Do("click UI_PetWindow/m_rootSubSkill/m_rootActive/m_btnLvUp");
+        Answered();
+        Assert.Equal(5002, Single<CAccountData>.Instance.GetPetData(3002).usSkillArray[0]);
+        Assert.Equal("2", PetSkillRoot.Instance.m_ActiveSkill.m_lbLevel.text);
+        Assert.Equal(25000u, Single<CAccountData>.Instance.m_CoinArray[0]);
+        Assert.Equal(5, Single<CAccountData>.Instance.GetItemCount(3401));
     }
 
     // The pet exp window, as a pet exp item of the bag opens it (SelectEquipWindow): one row per
