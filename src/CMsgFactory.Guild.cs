@@ -176,6 +176,51 @@ public partial class CMsgFactory
 	}
 
 	/// <summary>
+	/// 捐献 (extra 0 为成功): 变了的公会计数 (u16 个数, 键, 新值), 货币变化, 公会的新经验; 冶炼界面和公会界面随之刷新.
+	/// </summary>
+	public void OnDonate(CMsg Msg)
+	{
+		CAccountData account = Single<CAccountData>.Instance;
+		if (Msg.GetMsgExtra() != 0 || account.m_selfGuildInfo == null)
+		{
+			return;
+		}
+		ushort usCount = Msg.PopU16();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			ushort usKey = Msg.PopU16();
+			account.m_GuildCountMap[usKey] = Msg.PopU32();
+		}
+		new SMsgGetCoin(Msg);
+		account.m_selfGuildInfo.uiGuildExp = Msg.PopU32();
+		if (TemplateMetallurgy.Instance != null)
+		{
+			TemplateMetallurgy.Instance.Refresh();
+		}
+		if (UI_GuildWindow.Instance != null && UI_GuildWindow.Instance.gameObject.activeSelf)
+		{
+			UI_GuildWindow.Instance.UpdateGuild();
+		}
+	}
+
+	/// <summary>
+	/// 进入降魔: 各降魔副本今日的次数 (u16 个数, 场景ID, 次数); 降魔界面随之显示.
+	/// </summary>
+	public void OnEnterSuppress(CMsg Msg)
+	{
+		ushort usCount = Msg.PopU16();
+		for (ushort i = 0; i < usCount; i++)
+		{
+			ushort usSceneID = Msg.PopU16();
+			Single<CAccountData>.Instance.m_EctypeCountMap[usSceneID] = Msg.PopU8();
+		}
+		if (TemplateSuppress.Instance != null)
+		{
+			TemplateSuppress.Instance.Refresh();
+		}
+	}
+
+	/// <summary>
 	/// 公会技能升级: 换下的技能ID, 换上的技能ID (SMsgS2CGuildSkill); 角色的技能列表随之更换, 技能界面显示新等级.
 	/// </summary>
 	public void OnGuildSkill(CMsg Msg)

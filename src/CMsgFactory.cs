@@ -306,6 +306,9 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_RESEIZE_FURNACE: OnFurnaceFight(Msg, eActionCountType.eACT_DefFurnaceCD); break;
 			case eServerPrivate.MSG_RMBC_ACK_GUILDWAR_REPORTS: OnGuildWarReports(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_START_EXPLORE: LoadingCampaign(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_DONATE: OnDonate(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_ENTER_SUPPRESS: OnEnterSuppress(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_START_SUPPRESS: LoadingCampaign(Msg); break;
 
 			// ---- SDK 回调 ----
 			case eServerPrivate.MSG_CBMH_IOS_CHECK_PAY: if (IOSIAPCallback.Instance != null) IOSIAPCallback.Instance.RemoveOrder(); break;

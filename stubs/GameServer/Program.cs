@@ -143,15 +143,25 @@ public class Reply
     public byte m_btExtra;
     public uint m_uiId;
     public byte[] m_Body;
+    public int m_iReqAt = -1;
 
-    public byte[] ToBytes()
+    public byte[] ToBytes(byte[] request)
     {
-        byte[] msg = new byte[12 + m_Body.Length];
+        // "req" in replies.txt: the request's body in its place (what the client sent, as a server saves and sends it back)
+        byte[] body = m_Body;
+        if (m_iReqAt >= 0)
+        {
+            body = new byte[m_Body.Length + request.Length - 12];
+            Array.Copy(m_Body, body, m_iReqAt);
+            Array.Copy(request, 12, body, m_iReqAt, request.Length - 12);
+            Array.Copy(m_Body, m_iReqAt, body, m_iReqAt + request.Length - 12, m_Body.Length - m_iReqAt);
+        }
+        byte[] msg = new byte[12 + body.Length];
         BitConverter.GetBytes((uint)msg.Length).CopyTo(msg, 0);
         msg[5] = m_btExtra;
         BitConverter.GetBytes(m_usType).CopyTo(msg, 6);
         BitConverter.GetBytes(m_uiId).CopyTo(msg, 8);
-        m_Body.CopyTo(msg, 12);
+        body.CopyTo(msg, 12);
         return msg;
     }
 }
@@ -159,7 +169,7 @@ public class Reply
 /// <summary>
 /// replies.txt: `REQUEST_NAME -> REPLY_NAME [extra] [id:N] values…`, a line starting with white space
 /// goes on with the entry above, `#` starts a comment. Values: u8: i8: u16: i16: u32: i32: u64: i64:
-/// f32: f64: and str:"text" (u16 length and UTF-8, as CMsg reads strings).
+/// f32: f64: and str:"text" (u16 length and UTF-8, as CMsg reads strings); req: the request's body.
 /// </summary>
 public class Replies
 {
@@ -193,6 +203,7 @@ public class Replies
             for (int i = 3; i < tokens.Count; i++)
             {
                 string t = tokens[i];
+                if (t == "req") { reply.m_iReqAt = (int)body.Length; continue; }
                 int colon = t.IndexOf(':');
                 if (colon < 0) { reply.m_btExtra = byte.Parse(t); continue; }
                 string kind = t.Substring(0, colon), v = t.Substring(colon + 1);
@@ -313,7 +324,7 @@ public class Session
         if (replies.Count == 0) replies = m_Replies.For(name + ":" + msg[5]);
         foreach (Reply reply in replies.Count > 0 ? replies : m_Replies.For(name))
         {
-            byte[] plain = reply.ToBytes();
+            byte[] plain = reply.ToBytes(msg);
             byte[] coded = new byte[plain.Length];
             for (int i = 0; i < plain.Length; i++)
             {
