@@ -556,10 +556,12 @@ public class GuildTests
 
     // Explore: the panel lists the stages of DiscoveryInfo.xml open at the guild's level with their
     // stars; choosing one sends its scene, and the enter reply prepares that scene as a guild
-    // exploration (eCT_GUILDEXPLORE).
+    // exploration (eCT_GUILDEXPLORE); the fireball kills the wolf, trigger 20000 sends the result
+    // with the star bits, and its reply counts the play and opens the win window with the coins got.
     [Fact]
-    public void ExploreListsTheOpenStagesAndEntersOne()
+    public void ExploreListsTheOpenStagesAndFightsOneToTheResult()
     {
+        CAccountData account = Single<CAccountData>.Instance;
         Close();
         SetGuild((byte)CGuildInfo.eJobTitle.eJT_Member);
         string explore = "UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Main(Clone)/TemplateChildUIBase(Clone)/m_rootChild/Exploration/m_grid/ExplorationItem(Clone)/";
@@ -584,8 +586,122 @@ public class GuildTests
             server.Send(enter, m_Scene.m_Player);
             Assert.Equal((ushort)12601, Single<CSceneManager>.Instance.m_SceneData.usID);
             Assert.Equal((byte)eCampaignType.eCT_GUILDEXPLORE, Single<CSceneManager>.Instance.m_SceneData.type);
+
+            m_Scene.m_Player.Wait(3f);
+            Do("click UI_GameWindow/SkillIcon1");
+            m_Scene.m_Player.Wait(3f);
+            request = Next(server, eServerPrivate.MSG_CBM_REQ_EXPLORE_RESULT);
+            Assert.NotEqual(0, request.GetMsgExtra());
+            uint uiCoins = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_GuildActivity];
+            CMsgPacket result = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_EXPLORE_RESULT);
+            result.SetMsgExtra(7);
+            result.PushU8(1);
+            result.PushU16(1);
+            result.PushU8((byte)CAccountData.eCoinType.eCT_GuildActivity);
+            result.PushU32(uiCoins + 60);
+            server.Send(result, m_Scene.m_Player);
+            Assert.Equal((byte)1, account.m_EctypeCountMap[12601]);
+            Assert.Contains("courage/m_labCourageNum: \"60\"", m_Scene.m_Player.Screen());
+            account.m_EctypeCountMap[12601] = 0;
         }
         // back from the stage to the scene's home
+        m_Scene.Home();
+        Close();
+    }
+
+    // Metallurgy: the panel lists the donations of Donate.txt with their cost, rewards and counts; a
+    // donation sends its type and the reply sets the counts, the coins and the guild's experience;
+    // the same donation again is refused past its count, another one short of gems.
+    [Fact]
+    public void DonationsAreMadeThenRefusedPastTheCountOrShortOfGems()
+    {
+        CAccountData account = Single<CAccountData>.Instance;
+        Close();
+        SetGuild((byte)CGuildInfo.eJobTitle.eJT_Member);
+        string rows = "UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Main(Clone)/TemplateChildUIBase(Clone)/m_rootChild/Metallurgy/m_grid/DonateItem(Clone)";
+        uint uiGems = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem];
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            Home();
+            Do("click UI_Home/ButtonRoot/icon_juntuan");
+            m_Scene.m_Player.Wait(0.1f);
+            Do("click UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Main(Clone)/ScrollView/Stretch/Grid/Metallurgy/Btn");
+            string screen = m_Scene.m_Player.Screen();
+            Assert.Contains("DonateItem(Clone)/LabelName: \"Silver donation\"", screen);
+            Assert.Contains("DonateItem(Clone)/LabelCost: \"700\"", screen);
+
+            Do("click " + rows + "#1/btnDonate");
+            CMsg request = Next(server, eServerPrivate.MSG_CBM_REQ_DONATE);
+            Assert.Equal((byte)eDonateType.Primary, request.GetMsgExtra());
+            CMsgPacket reply = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_DONATE);
+            reply.PushU16(2);
+            reply.PushU16((ushort)eDonateType.Primary);
+            reply.PushU32(1);
+            reply.PushU16(95);
+            reply.PushU32(20);
+            reply.PushU16(0);
+            reply.PushU32(100);
+            server.Send(reply, m_Scene.m_Player);
+            Assert.Equal(20u, account.m_GuildCountMap[95]);
+            Assert.Equal(100u, account.m_selfGuildInfo.uiGuildExp);
+            Assert.Contains("DonateItem(Clone)/LabelCount: \"1/1\"", m_Scene.m_Player.Screen());
+
+            Do("click " + rows + "#1/btnDonate");
+            Assert.True(GameScene.Popped(Language.Get("1660")));
+            account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = 100;
+            Do("click " + rows + "#2/btnDonate");
+            Assert.True(GameScene.Popped(Language.Get("20163")));
+        }
+        account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = uiGems;
+        account.m_GuildCountMap.Remove((ushort)eDonateType.Primary);
+        account.m_GuildCountMap.Remove(95);
+        Close();
+    }
+
+    // Suppress: refused below the contribution of GuildBOSSInfo.xml; with it the panel asks for the
+    // day's plays and lists the stages open at the guild's level; choosing one starts it, and the
+    // start reply prepares the scene as the guild's suppress (eCT_GUILDBOSS) with the monster's HP.
+    [Fact]
+    public void SuppressIsGatedByContributionThenStarts()
+    {
+        CAccountData account = Single<CAccountData>.Instance;
+        Close();
+        SetGuild((byte)CGuildInfo.eJobTitle.eJT_Member);
+        string button = "click UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Main(Clone)/ScrollView/Stretch/Grid/Suppress/Btn";
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            Home();
+            Do("click UI_Home/ButtonRoot/icon_juntuan");
+            m_Scene.m_Player.Wait(0.1f);
+            account.m_GuildCountMap[95] = 99;
+            Do(button);
+            Assert.True(GameScene.Popped(string.Format(Language.Get("10828"), 100)));
+
+            account.m_GuildCountMap[95] = 100;
+            Do(button);
+            Assert.NotNull(Next(server, eServerPrivate.MSG_CBM_REQ_ENTER_SUPPRESS));
+            CMsgPacket enter = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_ENTER_SUPPRESS);
+            enter.PushU16(1);
+            enter.PushU16(12501);
+            enter.PushU8(0);
+            server.Send(enter, m_Scene.m_Player);
+            Assert.Contains("SuppressItem(Clone)/LabelCount: \"0/1\"", m_Scene.m_Player.Screen());
+
+            Do("click UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Main(Clone)/TemplateChildUIBase(Clone)/m_rootChild/Suppress/m_grid/SuppressItem(Clone)/_Bg");
+            CMsg request = Next(server, eServerPrivate.MSG_CBM_REQ_START_SUPPRESS);
+            Assert.Equal((ushort)12501, request.PopU16());
+            CMsgPacket start = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_START_SUPPRESS);
+            start.SetMsgExtra((byte)eCampaignType.eCT_GUILDBOSS);
+            start.PushU16(12501);
+            start.PushU32(250);
+            start.PushU32(180);
+            server.Send(start, m_Scene.m_Player);
+            Assert.Equal((byte)eCampaignType.eCT_GUILDBOSS, Single<CSceneManager>.Instance.m_SceneData.type);
+            Assert.Equal(250, Single<CSceneManager>.Instance.curHP);
+        }
+        account.m_GuildCountMap.Remove(95);
         m_Scene.Home();
         Close();
     }

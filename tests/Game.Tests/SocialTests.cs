@@ -228,4 +228,106 @@ public class SocialTests
         Single<CCityManager>.Instance.CityDictionary[10006].clear();
         Single<CCityManager>.Instance.CityDictionary.Remove(10006);
     }
+
+    // A private line to Bran goes out with his account and character id; the line back to its sender carries Bran's
+    // state: offline shows 20061 and keeps nothing, online lists it as said to Bran, and his answer as said to the role.
+    [Fact]
+    public void PrivateLineComesBackWithTheFriendsStateAndTheAnswer()
+    {
+        m_Scene.Home();
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            m_Scene.m_Player.Do("click UI_Home/chatButton");
+            ChatWindow.Instance.PrivateChat(2002, 10002, "Bran");
+            string input = "UI_ChatWindow/m_objChatWindow/InputItem(Clone)/";
+            m_Scene.m_Player.Do("type " + input + "UIInput Hi Bran");
+            m_Scene.m_Player.Do("click " + input + "btn_Send");
+            CMsg request = server.Read(m_Scene.m_Player);
+            Assert.Equal((byte)eChatFrom.eCF_Player, request.GetMsgExtra());
+            Assert.Equal(10002u, request.PopU32());
+            request.PopUtf8String();
+            Assert.Equal("Hi Bran", request.PopUtf8String());
+            Assert.Equal(2002u, request.PopU32());
+
+            for (byte state = 0; state < 2; state++)
+            {
+                CMsgPacket back = new CMsgPacket(eServerPrivate.MSG_SV2C_CHAT);
+                back.SetMsgExtra((byte)eChatFrom.eCF_Player);
+                back.PushU32(10002);
+                back.PushUtf8String("Ariel");
+                back.PushUtf8String("Hi Bran");
+                back.PushU32(Single<CAccountData>.Instance.m_uiCharID);
+                back.PushU16(200);
+                back.PushU8(0);
+                back.PushU8(state);
+                server.Send(back, m_Scene.m_Player);
+                if (state == 0)
+                {
+                    Assert.True(GameScene.Popped(Language.Get("20061")));
+                    System.Collections.Generic.List<CChatInfo> kept = Single<CChatManager>.Instance.GetChatInfo(eChatFrom.eCF_Player);
+                    Assert.True(kept == null || kept.Count == 0);
+                }
+            }
+            CMsgPacket answer = new CMsgPacket(eServerPrivate.MSG_SV2C_CHAT);
+            answer.SetMsgExtra((byte)eChatFrom.eCF_Player);
+            answer.PushU32(10002);
+            answer.PushUtf8String("Bran");
+            answer.PushUtf8String("Hi Ariel");
+            answer.PushU32(2002);
+            answer.PushU16(100);
+            answer.PushU8(0);
+            server.Send(answer, m_Scene.m_Player);
+            string screen = m_Scene.m_Player.Screen();
+            Assert.Contains("MessageItemList0/nameLabel: \"" + string.Format(Language.Get("1440"), "[ffffff]Bran") + "\"", screen);
+            Assert.Contains("MessageItemList1/nameLabel: \"" + string.Format(Language.Get("1441"), "[ffffff]Bran") + "\"", screen);
+            Assert.Contains("MessageItemList1/iconSprite/messageLabel: \"Hi Ariel\"", screen);
+        }
+        ChatWindow.Instance.tabSelectIndex = (byte)eChatFrom.eCF_World;
+        ChatWindow.Instance.OnChangeTabEvent();
+        m_Scene.m_Player.Do("click UI_ChatWindow/chatButton");
+        Single<CChatManager>.Instance.Clear();
+    }
+
+    // The guild tab (shown in a guild) sends on channel 3; of the guild broadcasts only the own guild's line is listed.
+    [Fact]
+    public void GuildLineOfTheOwnGuildIsListed()
+    {
+        m_Scene.Home();
+        CAccountData account = Single<CAccountData>.Instance;
+        account.m_uiGuildID = 501;
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            m_Scene.m_Player.Do("click UI_Home/chatButton");
+            m_Scene.m_Player.Do("click UI_ChatWindow/UIStretch/ContainerView/TabControl/Tab3");
+            string input = "UI_ChatWindow/m_objChatWindow/InputItem(Clone)/";
+            m_Scene.m_Player.Do("type " + input + "UIInput Who comes?");
+            m_Scene.m_Player.Do("click " + input + "btn_Send");
+            CMsg request = server.Read(m_Scene.m_Player);
+            Assert.Equal((byte)eChatFrom.eCF_Guild, request.GetMsgExtra());
+
+            foreach (uint uiGuildID in new uint[] { 502, 501 })
+            {
+                CMsgPacket line = new CMsgPacket(eServerPrivate.MSG_SV2C_CHAT);
+                line.SetMsgExtra((byte)eChatFrom.eCF_Guild);
+                line.PushU32(uiGuildID);
+                line.PushU32(10002);
+                line.PushUtf8String("Bran");
+                line.PushUtf8String("From guild " + uiGuildID);
+                line.PushU32(2002);
+                line.PushU16(100);
+                line.PushU8(0);
+                server.Send(line, m_Scene.m_Player);
+            }
+            string screen = m_Scene.m_Player.Screen();
+            Assert.Contains("MessageItemList0/iconSprite/messageLabel: \"From guild 501\"", screen);
+            Assert.DoesNotContain("From guild 502", screen);
+        }
+        ChatWindow.Instance.tabSelectIndex = (byte)eChatFrom.eCF_World;
+        ChatWindow.Instance.OnChangeTabEvent();
+        m_Scene.m_Player.Do("click UI_ChatWindow/chatButton");
+        account.m_uiGuildID = 0;
+        Single<CChatManager>.Instance.Clear();
+    }
 }
