@@ -310,6 +310,9 @@ public class Session
         // A request whose first u32 picks its reply (REQUEST@N in replies.txt: the role selected), then one whose extra byte
         // picks it (REQUEST:extra), before the request's own entry.
         List<Reply> replies = msg.Length >= 16 ? m_Replies.For(name + "@" + BitConverter.ToUInt32(msg, 12)) : new List<Reply>();
+        // REQUEST:extra@N: both pick it (a shop's refresh: extra 1, the shop and its package), before all the others.
+        if (msg.Length >= 16 && m_Replies.For(name + ":" + msg[5] + "@" + BitConverter.ToUInt32(msg, 12)).Count > 0)
+            replies = m_Replies.For(name + ":" + msg[5] + "@" + BitConverter.ToUInt32(msg, 12));
         if (replies.Count == 0) replies = m_Replies.For(name + ":" + msg[5]);
         foreach (Reply reply in replies.Count > 0 ? replies : m_Replies.For(name))
         {

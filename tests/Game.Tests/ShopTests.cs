@@ -60,6 +60,36 @@ public class ShopTests
         Assert.Equal(1u, account.m_ShopBuyStateDic[8]);
     }
 
+    // The gold shop's refresh costs its buy type's price (BuyCount.xml type 10: 20 gems, then 2000): OK sends the shop's
+    // refresh (extra 1), whose buy-count reply takes the gems; the next one, dearer than the gems left, is refused.
+    [Fact]
+    public void ShopRefreshTakesItsPriceThenIsRefusedWhenGemsAreShort()
+    {
+        if (HomeWindow.Instance == null) m_Scene.Home();
+        CAccountData account = Single<CAccountData>.Instance;
+        account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = 1000;
+        account.m_BuyCountMap[(byte)eBuyCountType.eBCT_GoldShopRefresh] = 0;
+        account.m_ShopInfoArray[(int)eShopType.eST_GoldShop] = new CShopInfo { usCurPackageID = 1 };
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_jbsd");
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.m_Player.Do("click UI_ShopWindow/refreshButton");
+        m_Scene.m_Player.Wait(0.3f);
+        m_Scene.m_Player.Do("click UI_TopupWindow/root/btnOk");
+        m_Scene.m_Player.Wait(1f);
+        Assert.Equal(980u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        Assert.Equal(1, account.m_BuyCountMap[(byte)eBuyCountType.eBCT_GoldShopRefresh]);
+
+        m_Scene.m_Player.Do("click UI_ShopWindow/refreshButton");
+        m_Scene.m_Player.Wait(0.3f);
+        m_Scene.m_Player.Do("click UI_TopupWindow/root/btnOk");
+        m_Scene.m_Player.Wait(0.3f);
+        Assert.True(TopupWindow.Instance.childRoot.activeSelf);
+        Assert.Equal("Not enough gems.", TopupWindow.Instance.lblHint.text);
+        Assert.Equal(980u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        m_Scene.m_Player.Do("click UI_TopupWindow/childRoot/btnChildCancel");
+        m_Scene.m_Player.Do("click UI_ShopWindow/Close_Button");
+    }
+
     // A guild explore shop purchase spends guild activity and fills the bag.
     [Fact]
     public void ExploreShopPurchaseSpendsGuildActivity()
