@@ -142,7 +142,8 @@ public class ActivityTests : IDisposable
         eRewardActivityType.eRAT_LimitPurchase, eRewardActivityType.eBET_BattleValueBonus, eRewardActivityType.eBET_HeartBonus,
         eRewardActivityType.eBET_WitchTest, eRewardActivityType.eBET_MonthCardLottery, eRewardActivityType.eBET_Bless,
         eRewardActivityType.eBET_VipWelfare, eRewardActivityType.eBET_RMBGift, eRewardActivityType.eBET_TimedRate,
-        eRewardActivityType.eRAT_SevenDaySign, eRewardActivityType.eRAT_TimedSign, eRewardActivityType.eBET_TodayRecharge };
+        eRewardActivityType.eRAT_SevenDaySign, eRewardActivityType.eRAT_TimedSign, eRewardActivityType.eBET_TodayRecharge,
+        eRewardActivityType.eRAT_Physical };
 
     // The hub as the user opens it from home, after its back button if it is still open.
     void OpenHub()
@@ -161,7 +162,7 @@ public class ActivityTests : IDisposable
         OpenEvents(Hub);
         OpenHub();
         Assert.Equal("Level Gift", RewardActivityWindow.Instance.lblTital.text);
-        Assert.Equal(18, RewardActivityWindow.Instance.m_BtnDic.Count);
+        Assert.Equal(19, RewardActivityWindow.Instance.m_BtnDic.Count);
 
         CMsgPacket rows = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_7DAY_LEVEL_EVENT);
         rows.PushU16(2);
@@ -249,6 +250,51 @@ public class ActivityTests : IDisposable
         Reply(claim);
         Assert.Equal(gold + 800, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
         Assert.True(m_Scene.m_Player.Find(grid + "91/sp_AlreadyGet").activeSelf);
+
+        m_Scene.m_Player.Do("click " + grid + "5/Btn_GoTo");
+        Assert.True(RoleWindow.Instance.gameObject.activeInHierarchy);
+        m_Scene.m_Player.Do("click UI_RoleWindow/close");
+    }
+
+    // The stamina gift at lunch (the role data's time read at 13:00): the home's meal button opens the hub on its panel,
+    // the lunch's claim sends its request, and the reply's stamina and taken meal show; the same stamina again (a meal
+    // already taken) is refused, and the reply's state is not read.
+    [Fact]
+    public void StaminaGiftClaimsLunchThenRefusesItTaken()
+    {
+        EnterHome();
+        CAccountData account = CAccountData.Instance;
+        DateTime login = account.LoginDateTime;
+        float loginTime = account.m_LoginTime;
+        try
+        {
+            account.LoginDateTime = login.Date.AddHours(13);
+            account.m_LoginTime = UnityEngine.Time.realtimeSinceStartup;
+            account.m_usActivityValue = 60;
+            OpenEvents(Hub);
+            if (RewardActivityWindow.Instance != null) m_Scene.m_Player.Do("click UI_RewardActivity/btnBack");
+            HomeWindow.Instance.NutritionBtn.SetActive(true);
+            m_Scene.m_Player.Do("click UI_Home/NutritionBtn");
+            string meal = "UI_RewardActivity/Mainwidget/right/rightRoot/physicalRoot(Clone)/physicalItemArray0/";
+            m_Scene.m_Player.Do("click " + meal + "btnGet");
+            Sent(eServerPrivate.MSG_CBM_REQ_ACTIVITY_EVENT_BONUS);
+            foreach (uint state in new uint[] { 1, 3 })
+            {
+                CMsgPacket bonus = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_ACTIVITY_EVENT_BONUS);
+                bonus.PushU16(120);
+                bonus.PushU32(state);
+                Reply(bonus);
+            }
+            Assert.Equal(120, account.m_usActivityValue);
+            Assert.Equal(1u, account.m_BonusDic[(uint)eRewardActivityType.eRAT_Physical]);
+            Assert.True(m_Scene.m_Player.Find(meal + "sptFinish").activeSelf);
+            Assert.False(m_Scene.m_Player.Find(meal + "btnGet").activeSelf);
+        }
+        finally
+        {
+            account.LoginDateTime = login;
+            account.m_LoginTime = loginTime;
+        }
     }
 
     // The month card wheel tab puts the rewards of its reply round the wheel; with a month card running the day's draw
