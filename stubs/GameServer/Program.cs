@@ -320,7 +320,11 @@ public class Session
         Console.WriteLine("tcp request " + name + " extra " + msg[5] + " body " + (msg.Length - 12) + " bytes");
         // A request whose first u32 (a u16 where the body is shorter) picks its reply (REQUEST@N in replies.txt: the role
         // selected, the pet asked for), then one whose extra byte picks it (REQUEST:extra), before the request's own entry.
-        List<Reply> replies = msg.Length >= 14 ? m_Replies.For(name + "@" + (msg.Length >= 16 ? BitConverter.ToUInt32(msg, 12) : BitConverter.ToUInt16(msg, 12))) : new List<Reply>();
+        string key = msg.Length >= 14 ? "@" + (msg.Length >= 16 ? BitConverter.ToUInt32(msg, 12) : BitConverter.ToUInt16(msg, 12)) : null;
+        List<Reply> replies = key != null ? m_Replies.For(name + key) : new List<Reply>();
+        // REQUEST:extra@N: both pick it (a shop's refresh: extra 1, the shop and its package), before all the others.
+        if (key != null && m_Replies.For(name + ":" + msg[5] + key).Count > 0)
+            replies = m_Replies.For(name + ":" + msg[5] + key);
         if (replies.Count == 0) replies = m_Replies.For(name + ":" + msg[5]);
         foreach (Reply reply in replies.Count > 0 ? replies : m_Replies.For(name))
         {
