@@ -237,7 +237,7 @@ public partial class CMsgFactory
 
 			// ---- 装备锻造与宝石 ----
 			case eServerPrivate.MSG_MBC_ACK_EQUIP_PUT_ON: OnEquipPutOn(Msg); break;
-			case eServerPrivate.MSG_MBC_ACK_EQUIP_LEVELUP: case eServerPrivate.MSG_MBC_ACK_ONEKEY_EQUIP_UP: case eServerPrivate.MSG_MBC_ACK_EQUIP_PROMOTE: OnEquipLevelUp(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_EQUIP_LEVELUP: case eServerPrivate.MSG_MBC_ACK_ONEKEY_EQUIP_UP: case eServerPrivate.MSG_MBC_ACK_EQUIP_PROMOTE: case eServerPrivate.MSG_SV2C_ACK_EQUIP_PROMOTE: OnEquipLevelUp(Msg); break;
 			case eServerPrivate.MSG_SV2C_ACK_INLAY_GEMS: OnEquipGem(Msg, true); break;
 			case eServerPrivate.MSG_SV2C_ACK_REMOVE_GEMS: OnEquipGem(Msg, false); break;
 			case eServerPrivate.MSG_MBC_ACK_EQUIP_DEVOUR: OnEquipDevour(Msg); break;

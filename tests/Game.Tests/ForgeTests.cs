@@ -280,6 +280,28 @@ public class ForgeTests
         }
     }
 
+    // The stage-up's reply (MSG_SV2C_ACK_EQUIP_PROMOTE, to LevelStageEquip's request) turns the worn Iron Sword into the
+    // Steel Sword and takes its 2000 gold, as the advance does.
+    [Fact]
+    public void StageUpReplyTurnsTheWornSword()
+    {
+        OpenForge();
+        CAccountData account = CAccountData.Instance;
+        try
+        {
+            PutOnIronSword();
+            uint uiGold = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+            Reply(GrowthTests.ReplyOf("MSG_C2SV_REQ_EQUIP_PROMOTE"));
+            Assert.Equal(7103, account.m_EquipArray[(int)eEquip.eEquip_Weapon].usEquipID);
+            Assert.Equal(uiGold - 2000, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+            Assert.Contains("m_rootEquips/m_EquipSlotArray7/Icon: [item_7103]", m_Scene.m_Player.Screen());
+        }
+        finally
+        {
+            CloseForge();
+        }
+    }
+
     // The refine button of the worn Iron Sword (random health 25 and attack 10; the test gives a Refine Stone and a Seal
     // Stone) lists its attributes; one is locked, a second lock is refused; the refine waits for the server, whose reply
     // takes the gold and stones and shows the new rolls beside the old; saving keeps them.
