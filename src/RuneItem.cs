@@ -138,6 +138,7 @@ public class RuneItem : MonoBehaviour
                 RuneGrooveWindow.Instance.SelectEquipView.selectEnchantBeadIndex = m_index;
                 RuneGrooveWindow.Instance.SelectEquipView.selectEnchantBeadId = EnchantGemId;
                 RuneGrooveWindow.Instance.SelectEquipView.EquipType = eEquip.eEquip_Rune;
+                Single<CUIManager>.Instance.m_SelectItemId = EnchantGemId;
                 var itemInfo = Single<GameConfig>.Instance.GetItemInfo(EnchantGemId);
                 if (itemInfo == null)
                 {

@@ -368,6 +368,32 @@ public class GrowthTests
         m_Scene.m_Player.Do("click UI_RuneGrooveWindow/MainWidget/Close");
     }
 
+    // A fitted rune's groove opens its take-off view (SelectEquipView); its button's reply puts the rune back in the bag and
+    // clears the groove, its fire bonus and the view.
+    [Fact]
+    public void FittedRuneIsTakenOff()
+    {
+        OpenHome();
+        CAccountData.Instance.AddItem(8001, 1, false, false);
+        m_Scene.m_Player.Do("click UI_Home/RuneGrooveButton");
+        Transform grooves = RuneGrooveWindow.Instance.m_RuneList.transform;
+        m_Scene.m_Player.Wait(0.1f);
+        Reply(ReplyOf("MSG_CBM_REQ_ELEMENT_OPER"));
+        int iCount = CAccountData.Instance.GetItemCount(8001);
+
+        UICamera.Click(grooves.GetChild(0).gameObject);
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Contains("SelectEquipView/SelectEquipItemLabel: \"Fire Rune\"", m_Scene.m_Player.Screen());
+        m_Scene.m_Player.Do("click UI_RuneGrooveWindow/SelectEquipView/CompoundButton");
+        Reply(ReplyOf("MSG_C2SV_REQ_REMOVE_GEMS@524358656"));
+        Assert.Equal(iCount + 1, CAccountData.Instance.GetItemCount(8001));
+        Assert.Equal("0", RuneGrooveWindow.Instance.m_fireReinforce.text);
+        Assert.Equal(0, grooves.GetChild(0).GetComponent<RuneItem>().EnchantGemId);
+        Assert.False(RuneGrooveWindow.Instance.SelectEquipView.gameObject.activeSelf);
+        CAccountData.Instance.SubItem(8001, 1);
+        m_Scene.m_Player.Do("click UI_RuneGrooveWindow/MainWidget/Close");
+    }
+
     // Costumes open at level 15 (the hub's costume tab refuses the role at level 1, see the run); opened as the home's
     // costume button opens it, the window shows the Crimson costume of Fashion.txt; the buy reply gives its first skin for
     // gold, the put-on reply wears it, the exchange reply gives the second skin for its dyes, the third skin's price is
