@@ -302,6 +302,30 @@ public class ForgeTests
         }
     }
 
+    // The attribute button hides the worn slots and opens the role's attributes (the hero's attack of Hero.txt); its close
+    // button shows the slots again.
+    [Fact]
+    public void AttributePanelOpensAndCloses()
+    {
+        OpenForge();
+        try
+        {
+            m_Scene.m_Player.Do("click UI_Back/m_btnAttr");
+            string screen = m_Scene.m_Player.Screen();
+            string strAttack = MGUtility.GetAttributeStr(CAccountData.Instance.GetTotalAtrribute(eAttribute.eAT_Attack), eAttribute.eAT_Attack);
+            Assert.Contains("m_PlayerInfo/AttackLabel: \"" + strAttack + "\"", screen);
+            Assert.DoesNotContain("m_rootEquips/", screen);
+            m_Scene.m_Player.Do("click UI_Back/m_PlayerInfo/btnClose");
+            screen = m_Scene.m_Player.Screen();
+            Assert.DoesNotContain("m_PlayerInfo/", screen);
+            Assert.Contains("m_rootEquips/m_EquipSlotArray0/Bg: [toukui]", screen);
+        }
+        finally
+        {
+            CloseForge();
+        }
+    }
+
     // The refine button of the worn Iron Sword (random health 25 and attack 10; the test gives a Refine Stone and a Seal
     // Stone) lists its attributes; one is locked, a second lock is refused; the refine waits for the server, whose reply
     // takes the gold and stones and shows the new rolls beside the old; saving keeps them.
