@@ -74,7 +74,6 @@ public class FashionWindow : BaseWindow
         CreateFashionQualityItem();
         curId = Single<CAccountData>.Instance.m_usFashionSuitID;
         curSkin = Single<CAccountData>.Instance.m_btSkinID;
-        btnClose.gameObject.SetActive(false);
     }
 
     void InitUI()

@@ -242,6 +242,21 @@ public class GrowthTests
         UI_TendonAndVessel.Instance.gameObject.SetActive(false);
     }
 
+    // The meridian window's second and third tabs show the Demon and Gods paths' points of Blood.txt.
+    [Fact]
+    public void MeridianPathsTwoAndThreeShowTheirPoints()
+    {
+        OpenHome();
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Blood;
+        m_Scene.m_Player.Do("click UI_TendonAndVessel/UIStretch/btn2");
+        string screen = m_Scene.m_Player.Screen();
+        Assert.Contains("HeroTendonItem(Clone)/lblName: \"Abyss Vein\"", screen);
+        Assert.Contains("UIStretch/btn2: [Tab01]", screen);
+        m_Scene.m_Player.Do("click UI_TendonAndVessel/UIStretch/btn3");
+        Assert.Contains("HeroTendonItem(Clone)/lblName: \"Sun Vein\"", m_Scene.m_Player.Screen());
+        UI_TendonAndVessel.Instance.gameObject.SetActive(false);
+    }
+
     // The wing window (opened as the character hub's wing tab opens it) lists the wings of Wing.txt;
     // the exchange, equip, refine and buy replies give, put on, refine and sell the wings for their
     // feathers and gold, and the refined wings at their top level refuse another refine.
@@ -454,6 +469,20 @@ public class GrowthTests
         Assert.Equal(1, CAccountData.Instance.m_usFashionSuitID);
         Assert.Contains("btn_Activate/lb_BtnState: \"Put on\"", m_Scene.m_Player.Screen());
         FashionWindow.Instance.gameObject.SetActive(false);
+    }
+
+    // The home's costume button opens the window with its return button, which closes it and lets the home's buttons
+    // (blocked while it is open) work again.
+    [Fact]
+    public void CostumeWindowReturnsHome()
+    {
+        OpenHome();
+        HomeWindow.Instance.OnFashionShopButtonEvent(null);
+        Assert.False(HomeWindow.Instance.isOpenBtn);
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.m_Player.Do("click UI_FashionWindow/UIMenuStateBar/returnMenu");
+        Assert.False(FashionWindow.Instance.gameObject.activeSelf);
+        Assert.True(HomeWindow.Instance.isOpenBtn);
     }
 
     // Cards open at level 32 (no home button at level 1); opened as the home's card button opens it, the window lists the
