@@ -242,6 +242,21 @@ public class GrowthTests
         UI_TendonAndVessel.Instance.gameObject.SetActive(false);
     }
 
+    // The meridian window's second and third tabs show the Demon and Gods paths' points of Blood.txt.
+    [Fact]
+    public void MeridianPathsTwoAndThreeShowTheirPoints()
+    {
+        OpenHome();
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Blood;
+        m_Scene.m_Player.Do("click UI_TendonAndVessel/UIStretch/btn2");
+        string screen = m_Scene.m_Player.Screen();
+        Assert.Contains("HeroTendonItem(Clone)/lblName: \"Abyss Vein\"", screen);
+        Assert.Contains("UIStretch/btn2: [Tab01]", screen);
+        m_Scene.m_Player.Do("click UI_TendonAndVessel/UIStretch/btn3");
+        Assert.Contains("HeroTendonItem(Clone)/lblName: \"Sun Vein\"", m_Scene.m_Player.Screen());
+        UI_TendonAndVessel.Instance.gameObject.SetActive(false);
+    }
+
     // The wing window (opened as the character hub's wing tab opens it) lists the wings of Wing.txt;
     // the exchange, equip, refine and buy replies give, put on, refine and sell the wings for their
     // feathers and gold, and the refined wings at their top level refuse another refine.
@@ -368,6 +383,32 @@ public class GrowthTests
         m_Scene.m_Player.Do("click UI_RuneGrooveWindow/MainWidget/Close");
     }
 
+    // A fitted rune's groove opens its take-off view (SelectEquipView); its button's reply puts the rune back in the bag and
+    // clears the groove, its fire bonus and the view.
+    [Fact]
+    public void FittedRuneIsTakenOff()
+    {
+        OpenHome();
+        CAccountData.Instance.AddItem(8001, 1, false, false);
+        m_Scene.m_Player.Do("click UI_Home/RuneGrooveButton");
+        Transform grooves = RuneGrooveWindow.Instance.m_RuneList.transform;
+        m_Scene.m_Player.Wait(0.1f);
+        Reply(ReplyOf("MSG_CBM_REQ_ELEMENT_OPER"));
+        int iCount = CAccountData.Instance.GetItemCount(8001);
+
+        UICamera.Click(grooves.GetChild(0).gameObject);
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Contains("SelectEquipView/SelectEquipItemLabel: \"Fire Rune\"", m_Scene.m_Player.Screen());
+        m_Scene.m_Player.Do("click UI_RuneGrooveWindow/SelectEquipView/CompoundButton");
+        Reply(ReplyOf("MSG_C2SV_REQ_REMOVE_GEMS@524358656"));
+        Assert.Equal(iCount + 1, CAccountData.Instance.GetItemCount(8001));
+        Assert.Equal("0", RuneGrooveWindow.Instance.m_fireReinforce.text);
+        Assert.Equal(0, grooves.GetChild(0).GetComponent<RuneItem>().EnchantGemId);
+        Assert.False(RuneGrooveWindow.Instance.SelectEquipView.gameObject.activeSelf);
+        CAccountData.Instance.SubItem(8001, 1);
+        m_Scene.m_Player.Do("click UI_RuneGrooveWindow/MainWidget/Close");
+    }
+
     // Costumes open at level 15 (the hub's costume tab refuses the role at level 1, see the run); opened as the home's
     // costume button opens it, the window shows the Crimson costume of Fashion.txt; the buy reply gives its first skin for
     // gold, the put-on reply wears it, the exchange reply gives the second skin for its dyes, the third skin's price is
@@ -428,6 +469,20 @@ public class GrowthTests
         Assert.Equal(1, CAccountData.Instance.m_usFashionSuitID);
         Assert.Contains("btn_Activate/lb_BtnState: \"Put on\"", m_Scene.m_Player.Screen());
         FashionWindow.Instance.gameObject.SetActive(false);
+    }
+
+    // The home's costume button opens the window with its return button, which closes it and lets the home's buttons
+    // (blocked while it is open) work again.
+    [Fact]
+    public void CostumeWindowReturnsHome()
+    {
+        OpenHome();
+        HomeWindow.Instance.OnFashionShopButtonEvent(null);
+        Assert.False(HomeWindow.Instance.isOpenBtn);
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.m_Player.Do("click UI_FashionWindow/UIMenuStateBar/returnMenu");
+        Assert.False(FashionWindow.Instance.gameObject.activeSelf);
+        Assert.True(HomeWindow.Instance.isOpenBtn);
     }
 
     // Cards open at level 32 (no home button at level 1); opened as the home's card button opens it, the window lists the
