@@ -84,6 +84,13 @@ public partial class CMsgFactory
 		account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] = uiGold;
 		account.m_usActivityValue = Msg.PopU16();
 		Single<CUIManager>.Instance.RefreshCount();
+		// 买到的挑战次数: 该副本窗口的剩余次数加一
+		switch ((eBuyCountType)Msg.GetMsgExtra())
+		{
+		case eBuyCountType.eBCT_FallenNest: if (FallenNestInfoWindow.Instance != null) FallenNestInfoWindow.Instance.AddScenePlayerCount(); break;
+		case eBuyCountType.eBCT_DarkDoor: if (DarkPortalWindow.Instance != null) DarkPortalWindow.Instance.AddScenePlayerCount(); break;
+		case eBuyCountType.eBCT_ProtectBase: if (GoldNationWindow.Instance != null) GoldNationWindow.Instance.AddScenePlayerCount(); break;
+		}
 		if (MapEnergy.Instance != null && MapEnergy.Instance.gameObject.activeSelf)
 		{
 			MapEnergy.Instance.SetUI();

@@ -255,6 +255,7 @@ public class DarkPortalWindow : BaseWindow
     private void RefreshAni(params object[] obj)
     {
         PortalInfoGameObject.SetActive(true);
+        OnOpenPortalViewEffect();
         CTimeDelayerManager.Instance.SetTimeDelayer(0.1f, (TimeDelayer.TimeDelayerCallBack)this.ShowScrollView, 1, false);
 
     }

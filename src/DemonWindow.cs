@@ -620,6 +620,33 @@ public class DemonWindow : MonoBehaviour
 
     void CreatorAwardRank()
     {
+        GameObject prefab = Resources.Load("DemonAwardRankItem") as GameObject;
+        if (prefab == null)
+        {
+            Debug.LogError("prefab = NULL ");
+            return;
+        }
+        // The boss level's reward tier, picked as DemonAwardInfo.SetInit picks it; one row per rank range.
+        List<CWorldBossReward> rewardList = Single<GameConfig>.Instance.m_worldBossRewardList;
+        int current = 0;
+        for (int i = 0; i < rewardList.Count; i++)
+        {
+            if (LimitActivityManage.Instance.DemonLevel <= rewardList[i].m_usLevelLower)
+            {
+                current = i;
+                break;
+            }
+        }
+        for (int i = 0; i < rewardList[current].m_worldBossRewardDataList.Count; i++)
+        {
+            GameObject go = Instantiate(prefab) as GameObject;
+            go.transform.parent = _awardGrid.transform;
+            go.transform.localScale = Vector3.one;
+            go.transform.localPosition = Vector3.zero;
+            go.GetComponent<DemonAwardRankItem>().SetInfo(rewardList[current].m_worldBossRewardDataList[i]);
+        }
+        _awardGrid.repositionNow = true;
+        _awardGrid.Reposition();
     }
 
     /// <summary>

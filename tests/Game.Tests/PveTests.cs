@@ -809,7 +809,7 @@ public class PveTests : IDisposable
                 CMsg cheer = server.Next();
                 Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_ENCOURAGE, cheer.GetMsgType());
                 Assert.Equal((byte)eCampaignType.eCT_BIGBOSS, cheer.GetMsgExtra());
-                Assert.Equal(12801, cheer.PopU16());
+                Assert.Equal(15501, cheer.PopU16());
                 server.Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_ENCOURAGE"));
                 Assert.Equal(1u, account.m_TotalCountMap[(ushort)eActionCountType.eACT_WordBossAttFlag]);
                 Assert.Equal(960u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
@@ -830,7 +830,7 @@ public class PveTests : IDisposable
                 m_Scene.Do("click UI_MessageWindow/OkButton");
                 CMsg cd = server.Next();
                 Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_BUY_WORLDBOSS_CD, cd.GetMsgType());
-                Assert.Equal(12801, cd.PopU16());
+                Assert.Equal(15501, cd.PopU16());
                 server.Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_BUY_WORLDBOSS_CD"));
                 Assert.Equal(950u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
                 Assert.False(m_Scene.m_Player.Find(demon + "_levelCDBtnObj").activeSelf);
@@ -842,5 +842,58 @@ public class PveTests : IDisposable
             account.m_ucLevel = ucLevel;
             if (LimitActivityWindow.Instance != null) LimitActivityWindow.Instance.gameObject.SetActive(false);
         }
+    }
+
+    /// <summary>A stage's fight from its start in the window: its wolf killed with two fireballs.</summary>
+    void Fight(string window, string start)
+    {
+        m_Scene.Do("click UI_Home/ButtonRoot/" + window);
+        m_Scene.Do("click " + start);
+        m_Scene.m_Player.Wait(3f);
+        m_Scene.Do("click UI_GameWindow/SkillIcon1");
+        m_Scene.m_Player.Wait(1f);
+        m_Scene.Do("click UI_GameWindow/SkillIcon1");
+        m_Scene.m_Player.Wait(3f);
+    }
+
+    // The gold stage's wolf dies (SceneCfg.xml 11600: its finish trigger 7000): GOLDENLAND_RESULT goes to the stand-in, and
+    // its reply's case (OnFinishSpiritWorld) counts the play under 11600 and opens the win window; its button goes home.
+    [Fact]
+    public void GoldStageFightEndsWithItsWinWindow()
+    {
+        m_Scene.Home();
+        CAccountData.Instance.m_EctypeCountMap[11600] = 0;
+        Fight("icon_hjgd", "UI_GoldWindow/_startBtn");
+        Assert.True(WinWindow.Instance != null && WinWindow.Instance.gameObject.activeSelf, m_Scene.m_Player.Screen());
+        Assert.Equal(1, CAccountData.Instance.m_EctypeCountMap[11600]);
+        m_Scene.Do("click UI_WinWindow/ButtonNextObj");
+        m_Scene.m_Player.Wait(2f);
+        Assert.True(HomeWindow.Instance != null, m_Scene.m_Player.Screen());
+    }
+
+    // Floor 1's boss won (13103: BOSSTOWER_RESULT's reply puts the role on its third stage of three), the tower opened
+    // again asks for the next floor (GOTO_NEXT_TOWERLEVEL), whose reply puts the role on floor 2.
+    [Fact]
+    public void BossTowerWinOpensTheNextFloor()
+    {
+        m_Scene.Home();
+        byte ucLevel = CAccountData.Instance.m_ucLevel;
+        ushort usRoleID = CAccountData.Instance.m_usRoleID;
+        CAccountData.Instance.m_ucTowerLevel = 1;
+        CAccountData.Instance.m_ucTowerIndexInLevel = 2;
+        CAccountData.Instance.m_EctypeCountMap[13103] = 0;
+        Fight("icon_bosstower", "UI_BossTowerWindow/BattleButton");
+        Assert.Equal(3, CAccountData.Instance.m_ucTowerIndexInLevel);
+        m_Scene.Do("click UI_WinWindow/ButtonNextObj");
+        m_Scene.m_Player.Wait(2f);
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_bosstower");
+        m_Scene.m_Player.Wait(1f);
+        Assert.Equal(2, CAccountData.Instance.m_ucTowerLevel);
+        Assert.Equal(0, CAccountData.Instance.m_ucTowerIndexInLevel);
+        m_Scene.Do("click UI_BossTowerWindow/CloseButton");
+        // the role as it was (the result's reply is the Warrior's of player/pve-high.txt)
+        CAccountData.Instance.m_ucTowerLevel = 1;
+        CAccountData.Instance.m_ucLevel = ucLevel;
+        CAccountData.Instance.m_usRoleID = usRoleID;
     }
 }
