@@ -71,6 +71,16 @@ public partial class CMsgFactory
 	}
 
 	/// <summary>
+	/// 新手信息 (GuideManager.StartGuide 的请求, 剧情结束后的下一个新手事件): 引导组合和事件序号, 再由 GuideManager.Get 播放 (65535 为无引导).
+	/// </summary>
+	public void OnNewbieInfo(CMsg Msg)
+	{
+		Single<CAccountData>.Instance.usAssembleIdx = Msg.PopU16();
+		Single<CAccountData>.Instance.usEventIdx = Msg.PopU16();
+		GuideManager.Instance.Get();
+	}
+
+	/// <summary>
 	/// 任务列表更新: 进行中, 可领奖, 已领奖的任务 (任务类型到任务ID表, 与角色数据中的顺序相同), 再刷新任务红点和任务窗口.
 	/// </summary>
 	public void OnTaskList(CMsg Msg)

@@ -268,6 +268,7 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_DMBC_ACK_EMAIL_ITEM: OnEmailItem(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_ALL_BONUSEVENT_INFO: OnAllBonusEvent(Msg); break;
 			case eServerPrivate.MSG_M2GT_ACK_TASKLIST_UPDATE: OnTaskList(Msg); break;
+			case eServerPrivate.MSG_MBC_ACK_NEWBIEINFO: OnNewbieInfo(Msg); break;
 			case eServerPrivate.MSG_SV2C_ACK_APPLY_AWARD: OnApplyAward(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_RANDTASK_BONUS: OnRandTaskBonus(Msg); break;
 			case eServerPrivate.MSG_MBC_ACK_ENTER_SIGN: OnEnterSign(Msg); break;
