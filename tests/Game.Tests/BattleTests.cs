@@ -228,6 +228,67 @@ public class CampaignTests
         Single<CAccountData>.Instance.SetStarAndChestStatus(0, stars);
     }
 
+    // Auto-combat from level 7 (GameWindow.OnAutoCombatButtonEvent): ActivityAI.txt gives the campaign's hero AI 3 (AI.xml), which finds
+    // the nearest enemy, turns to it and casts the skill of button 1: stage 10002's two waves die with no skill tapped.
+    [Fact]
+    public void AutoCombatKillsTheStagesWolvesOnItsOwn()
+    {
+        m_Scene.Home();
+        CAccountData account = Single<CAccountData>.Instance;
+        byte level = account.m_ucLevel;
+        uint stars = account.GetChapterStarFlag(0);
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            account.m_ucLevel = 7;
+            Single<CCityManager>.Instance.Clear();
+            Single<CSceneManager>.Instance.PrepairEctypeData(Single<GameConfig>.Instance.GetSceneInfo(10002));
+            Single<CMsgFactory>.Instance.m_bIsChangingScene = true;
+            Local(GrowthTests.ReplyOf("MSG_GT2M_REQ_MAIN_TASK"));
+            m_Scene.m_Player.Wait(3f);
+            m_Scene.Do("click UI_GameWindow/m_btnAutoCombat0");
+            Assert.Contains("m_AutoLabel2: \"Auto-combat: the hero fights on its own.\"", m_Scene.m_Player.Screen());
+            CMsg msg = server.Read(m_Scene.m_Player);
+            while (msg != null && msg.GetMsgType() != (ushort)eServerPrivate.MSG_C2SV_MISSION_COMPLETE) msg = server.Read(m_Scene.m_Player);
+            Assert.NotNull(msg);
+            Assert.Equal(string.Empty, Wolves());
+            account.autoState = eAuto.None;
+            MGUtility.CloseConnected();
+        }
+        // the rest as the kill task's test ends, at the answer's level 1 (no level-up window)
+        account.m_ucLevel = 1;
+        Local(GrowthTests.ReplyOf("MSG_C2SV_MISSION_COMPLETE"));
+        m_Scene.Do("click UI_WinWindow/ButtonNextObj");
+        m_Scene.m_Player.Wait(2f);
+        Local(GrowthTests.ReplyOf("MSG_GT2M_ENTER_CITY"));
+        account.m_ucLevel = level;
+        account.SetStarAndChestStatus(0, stars);
+        m_Scene.m_Player.Wait(1f);
+        Assert.True(HomeWindow.Instance != null, m_Scene.m_Player.Screen());
+    }
+
+    // A point of one or two stars (chapter flag 3: point 0 has two) below VIP 5: its sweep opens the chooser view
+    // UI/Template/TemplatSweepChose over the map on its VIP tip; its cancel closes it.
+    [Fact]
+    public void TwoStarSweepOpensTheChooserOnItsVipTip()
+    {
+        m_Scene.Home();
+        CAccountData account = Single<CAccountData>.Instance;
+        uint stars = account.GetChapterStarFlag(0);
+        account.SetStarAndChestStatus(0, 3);
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_zhanyi");
+        m_Scene.Do("click UI_MapWindow/_chapterObjList0/levelInfo/MapPointICon0");
+        m_Scene.Do("click UI_MapWindow/GameObject/MapViewRoot/UIStretch/Sprite1/combatF");
+        Assert.True(TemplateSweepChose.Instance != null, m_Scene.m_Player.Screen());
+        Assert.True(TemplateSweepChose.Instance.transform.Find("Backdrop/UIStretch/root_Tip").gameObject.activeSelf);
+        m_Scene.Do("click UI_MapWindow/TemplatSweepChose(Clone)/Backdrop/UIStretch/root_Tip/btn_Cancel");
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.True(TemplateSweepChose.Instance == null);
+        account.SetStarAndChestStatus(0, stars);
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
+        m_Scene.m_Player.Wait(0.2f);
+    }
+
     // A role of level 7 (CSceneManager.OnMissionCompleteEvent reports kills from the level the task type names) on the
     // story task 1 of PlotTask.txt (kill the wolf in the stage of chapter 0's first point, 10001): the won stage's finish
     // sends C2SV_MISSION_COMPLETE, then MBC_REQ_SAVE_KILL_MONSTER_NUM with the wolves killed (a save sent without a wait;
@@ -351,32 +412,6 @@ public class StoryTests
         m_Scene = scene;
     }
 
-    // The run's role data (the SELECTROLE reply of stubs/GameServer/replies.txt) with other event flags: the test's own
-    // reply for a role whose story is unfinished.
-    static CMsgPacket RoleDataWithEventFlag(uint flag)
-    {
-        string build;
-        string[] lines = File.ReadAllLines(Path.Combine(GameScene.Root(out build), "stubs", "GameServer", "replies.txt"));
-        int i = Array.FindIndex(lines, l => l.StartsWith("MSG_CBMD_REQ_SELECTROLE -> "));
-        CMsgPacket reply = new CMsgPacket(eServerPrivate.MSG_DMBC_ACK_ROLE_DATA);
-        reply.SetID(10001);
-        for (i++; i < lines.Length && lines[i].Length > 0 && char.IsWhiteSpace(lines[i][0]); i++)
-        {
-            string line = lines[i].Contains("# m_uiEventFlag") ? "u32:" + flag : lines[i];
-            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(line, "(\\w+):(\"[^\"]*\"|\\S+)|#.*"))
-            {
-                string type = m.Groups[1].Value, value = m.Groups[2].Value;
-                if (type == "u8") reply.PushU8(byte.Parse(value));
-                else if (type == "u16") reply.PushU16(ushort.Parse(value));
-                else if (type == "u32") reply.PushU32(uint.Parse(value));
-                else if (type == "u64") reply.PushU64(ulong.Parse(value));
-                else if (type == "f32") reply.PushFloat(float.Parse(value, System.Globalization.CultureInfo.InvariantCulture));
-                else if (type == "str") reply.PushUtf8String(value.Trim('"'));
-            }
-        }
-        return reply;
-    }
-
     // A reply as the server sends it, through the dispatcher.
     void Reply(CMsgPacket reply)
     {
@@ -384,10 +419,11 @@ public class StoryTests
         m_Scene.m_Player.Wait(0.2f);
     }
 
-    // A role whose story is unfinished (event flag bit 6 clear) gets the guide hero of GuideData.txt, its pets put aside,
-    // and asks for the story battle (START_CAMPAIGN extra 12, 12901); the enter reply loads scene 12901 as eCT_STORY with three allies; its
-    // story trigger plays Story.xml 1 in the story panel (the role's name, then each line); its end fires the finish
-    // trigger: FINISH_STORY goes out, the role's own hero and pets come back and the city's reply opens the home screen.
+    // The new Warrior of player/story.txt (SELECTROLE@1004: event flag bit 6 clear) gets the guide hero of GuideData.txt, its pets put
+    // aside, and asks for the story battle (START_CAMPAIGN extra 12, 12901); the enter reply loads scene 12901 as eCT_STORY with three
+    // allies; its story trigger plays Story.xml 1 in the story panel (the role's name, then each line); its end fires the finish
+    // trigger: FINISH_STORY goes out, the role's own hero and pets come back; the answers to FINISH_STORY (the quest list) and
+    // GOTO_NEXT_NEWBIE_EVENT (the newbie info) are read, and the city's reply opens the home screen.
     [Fact]
     public void UnfinishedStoryPlaysTheStoryBattleThenGoesHome()
     {
@@ -395,7 +431,7 @@ public class StoryTests
         CAccountData account = Single<CAccountData>.Instance;
         // no connection: the replies come in through the client's local-message hook
         MGUtility.CloseConnected();
-        Reply(RoleDataWithEventFlag(0));
+        Reply(GrowthTests.ReplyOf("MSG_CBMD_REQ_SELECTROLE@1004"));
         Assert.Equal(12901, account.m_PointIndex);
         Assert.Equal(new ushort[] { 20101, 20201, account.m_usDodgeSkillID, 20501 }, account.m_SkillArray.ToArray());
         Assert.Empty(account.m_PetDataDic);
@@ -421,14 +457,19 @@ public class StoryTests
         // the story's three allies (CAccountData.GetTemplate: Hero.txt 1259, 1159, 1559 in their fashions) have their models at the
         // area's FriendPos (the battle view keeps them hidden while a story scene plays: GameWindow.LateUpdate, HideAlliance)
         Assert.Equal("1259@-1,2 1159@-1,-2 1559@-2,0 ", allies);
-        Assert.Contains("lblRoot/lbl_name: \"Ariel\"", screen);
+        Assert.Contains("lblRoot/lbl_name: \"Rowan\"", screen);
         Assert.Contains("lblRoot/lbl_Desc: \"Where am I? The last thing I remember is the fire.\"", screen);
         Assert.Contains("lblRoot/lbl_Desc: \"The stone ahead is glowing. I must reach it.\"", screen);
         Assert.True(account.IsEventFinished(EventFlag.eEF_FinishStory));
-        Assert.Equal(200, account.m_usRoleID);
+        Assert.Equal(100, account.m_usRoleID);
         Assert.Equal(20101, account.m_SkillArray[0]);
         Assert.True(account.m_PetDataDic.ContainsKey(3001));
         Assert.Equal(0, account.m_PointIndex);
+        account.usAssembleIdx = 0;
+        Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_FINISH_STORY"));
+        Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_GOTO_NEXT_NEWBIE_EVENT"));
+        Assert.Equal(new ushort[] { 202 }, account.m_TaskInHand[2].ToArray());
+        Assert.Equal(ushort.MaxValue, account.usAssembleIdx);
 
         m_Scene.m_Player.Wait(2f);
         Reply(GrowthTests.ReplyOf("MSG_GT2M_ENTER_CITY"));
