@@ -149,6 +149,14 @@ public partial class CMsgFactory
 		data.EquipArray = member.m_EquipArray;
 		data.PlayerName = member.PlayerName;
 		data.usGodID = member.usGodID;
+		// 掠夺关卡里点了对手头像 (FightLevelItem 已设 _index): 打开攻击确认框 EnemyBox
+		if (TacticWindow.Instance != null && TacticWindow.Instance._fightLevel.activeInHierarchy)
+		{
+			TacticWindow.Instance._enemyBox._page = TacticWindow.Instance._fight.Page;
+			TacticWindow.Instance._enemyBox._levelID = PlunderDataManage.Instance._levelID;
+			TacticWindow.Instance._enemyBox.gameObject.SetActive(true);
+			return;
+		}
 		Single<CUIManager>.Instance.UIState = eUIState.eUI_PlayerModel;
 		if (PlayerModelWindow.Instance != null)
 		{

@@ -82,6 +82,29 @@ public partial class CMsgFactory
 	}
 
 	/// <summary>
+	/// 掠夺或复仇的结果: 结果 (eRobResultType), 今天的掠夺次数 (m_RobCountMap), 神器能量; 胜了打开胜利界面, 输了是失败界面.
+	/// </summary>
+	public void OnRobBattleResult(CMsg Msg)
+	{
+		Single<CSceneManager>.Instance.StopBackgroundSound();
+		byte ucResult = Msg.PopU8();
+		Msg.Deserialize(ref Single<CAccountData>.Instance.m_RobCountMap);
+		Single<CAccountData>.Instance.SetArtifactEnergy(Msg.PopU32());
+		if (ucResult == (byte)eRobResultType.eRRT_RobSuccess || ucResult == (byte)eRobResultType.eRRT_RevengeSuccess)
+		{
+			Single<CUIManager>.Instance.UIState = eUIState.eUI_TaskWin;
+			if (WinWindow.Instance != null)
+			{
+				WinWindow.Instance.InitUI(3);
+			}
+		}
+		else
+		{
+			Single<CUIManager>.Instance.UIState = eUIState.eUI_TaskLose;
+		}
+	}
+
+	/// <summary>
 	/// 进入掠夺 (刷新对手): 对手数, 然后每个对手的玩家信息和神力; 掠夺关卡界面随之显示对手.
 	/// </summary>
 	public void OnEnterRob(CMsg Msg)

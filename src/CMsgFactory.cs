@@ -199,6 +199,7 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_RMBC_ACK_PVPREPORT: OnPvpReports(Msg); break;
 			case eServerPrivate.MSG_RMBC_ACK_ENTER_ROB: OnEnterRob(Msg); break;
 			case eServerPrivate.MSG_RMBC_ACK_START_ROB_BATTLE: OnStartArenaBattle(Msg, eCampaignType.eCT_ROB); break;
+			case eServerPrivate.MSG_RMBC_ACK_ROB_BATTLE_RESULT: case eServerPrivate.MSG_RMBC_ACK_REVENGE_BATTLE_RESULT: OnRobBattleResult(Msg); break;
 			case eServerPrivate.MSG_RMBC_ACK_ROB_REPORTS: OnRobReports(Msg); break;
 			case eServerPrivate.MSG_RMBC_ACK_ROB_DEFEND_REWARD: OnRobDefendReward(Msg); break;
 			case eServerPrivate.MSG_RMBC_ACK_ROB_RANKLIST: OnRobRankList(Msg); break;

@@ -49,10 +49,17 @@ public class PlunderDataManage
             return 0;
         }
         byte vip = Single<CAccountData>.Instance.m_ucVIPLevel;
+        // 今天已掠夺的次数; isAll 取每天的总次数 (ArtifactLooting.txt PlunderNumber), 否则取剩余次数
+        uint usedCount = 0;
         foreach( var kv in Single<CAccountData>.Instance.m_RobCountMap)
 	{
+            usedCount += kv.Value;
 	}
-        return 0;
+        if (isAll)
+        {
+            return (ushort)levelData.PlunderNumber;
+        }
+        return (ushort)(usedCount < levelData.PlunderNumber ? levelData.PlunderNumber - usedCount : 0);
     }
 
     public void OpenRobPlane( bool level, bool zhanbao ) {
