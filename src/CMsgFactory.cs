@@ -96,6 +96,7 @@ public partial class CMsgFactory
 				}
 				else if (RankingWindow.Instance != null)
 				{
+					RankingWindow.Instance.UpdatePlayer(uiSelfRank, (eRankType)Msg.GetMsgExtra());
 					RankingWindow.Instance.RefreshRank(usCount, Msg, uiIndex);
 				}
 				break;

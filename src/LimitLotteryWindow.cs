@@ -229,9 +229,6 @@ public class LimitLotteryWindow : BaseWindow
         m_panelAward.gameObject.SetActive(false);
         SetUIActive(true);
         MGUtility.SetCountdown(Single<CAccountData>.Instance.m_LimitLotteryInfo.uiStartTime, Single<CAccountData>.Instance.m_LimitLotteryInfo.btLastDay, ref m_cdRemainTime);
-        m_lbCurrentScore.text = string.Empty;
-        m_lbCurrentRank.text = string.Empty;
-
         HideCell(m_AwardDic);
         CreateAwardCell();
 
