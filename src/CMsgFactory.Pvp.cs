@@ -88,6 +88,7 @@ public partial class CMsgFactory
 	{
 		Single<CSceneManager>.Instance.StopBackgroundSound();
 		byte ucResult = Msg.PopU8();
+		Single<CAccountData>.Instance.m_RobCountMap.Clear();
 		Msg.Deserialize(ref Single<CAccountData>.Instance.m_RobCountMap);
 		Single<CAccountData>.Instance.SetArtifactEnergy(Msg.PopU32());
 		if (ucResult == (byte)eRobResultType.eRRT_RobSuccess || ucResult == (byte)eRobResultType.eRRT_RevengeSuccess)

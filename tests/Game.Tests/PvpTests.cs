@@ -62,6 +62,8 @@ public class PvpTests
         Assert.Equal("1", third.tmpLabel.text);
         Assert.Equal("paihang_3", third.rankingIconSprite.spriteName);
         Assert.Equal(1002u, third.uiCharID);
+        // the reply's own place (2, from 0) fills the own row
+        Assert.Equal("paihang_3", window.MyRank.rankingIconSprite.spriteName);
         window.gameObject.SetActive(false);
         if (icons != null) Object.DestroyImmediate(icons);
     }
@@ -498,6 +500,60 @@ public class PvpTests
         m_Scene.m_Player.Wait(0.1f);
         Assert.False(GameMain.Instance.loadData.activeSelf);
         TacticWindow.Instance.gameObject.SetActive(false);
+        if (icons != null) Object.DestroyImmediate(icons);
+    }
+
+    // The arena fight's end: a win keeps the better place and counts the points won; a loss opens the lose window.
+    [Fact]
+    public void ArenaResultWinKeepsBestPlaceAndLossOpensLoseWindow()
+    {
+        m_Scene.Home();
+        CAccountData account = Single<CAccountData>.Instance;
+        account.m_TotalCountMap[14] = 0;
+        Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_ARENA_RESULT:1"));
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal(eUIState.eUI_AthleticsWin, Single<CUIManager>.Instance.UIState);
+        Assert.Equal(2, account.m_btArenaPlayCount);
+        Assert.Equal(120u, account.m_TotalCountMap[14]);
+        Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_ARENA_RESULT:0"));
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal(eUIState.eUI_AthleticsLose, Single<CUIManager>.Instance.UIState);
+        Assert.Equal(1, account.m_btArenaPlayCount);
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
+    }
+
+    // The plunder map's level shows the plunders left of ArtifactLooting.txt's 5 (none below 0) and opens its level, where an
+    // opponent's look answer opens the attack box; the rob fight's result counts the plunder and opens the win window.
+    [Fact]
+    public void PlunderMapLevelOpensEnemyBoxAndRobResultCountsThePlunder()
+    {
+        m_Scene.Home();
+        GameObject icons = IconManager();
+        CAccountData account = Single<CAccountData>.Instance;
+        FightChapterData data = Single<GameConfig>.Instance.GetArtifactLootingData(1, 1);
+        account.m_RobCountMap.Clear();
+        account.m_RobCountMap[1] = 7;
+        Assert.Equal(0, PlunderDataManage.Instance.GetRobCount(data, false));
+        account.m_RobCountMap[1] = 2;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_GodLocality;
+        m_Scene.m_Player.Do("click UI_GodLocality/_rightBtn");
+        GodFightItem item = TacticWindow.Instance._fight.GetComponentInChildren<GodFightItem>();
+        Assert.Equal("Lv.1", item._name.text);
+        Assert.EndsWith("3/5", item._tips.text);
+        UICamera.Click(item._icon.gameObject);
+        Assert.True(TacticWindow.Instance._fightLevel.activeInHierarchy);
+        Reply(GrowthTests.ReplyOf("MSG_CBMR_REQ_CHECK_ROLEDATA"));
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.True(TacticWindow.Instance._enemyBox.gameObject.activeSelf);
+        Assert.Equal(1, TacticWindow.Instance._enemyBox._levelID);
+
+        Reply(GrowthTests.ReplyOf("MSG_CBMR_REQ_ROB_BATTLE_RESULT"));
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal(1, account.m_RobCountMap[1]);
+        Assert.Equal(eUIState.eUI_TaskWin, Single<CUIManager>.Instance.UIState);
+        account.m_RobCountMap.Clear();
+        TacticWindow.Instance.gameObject.SetActive(false);
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
         if (icons != null) Object.DestroyImmediate(icons);
     }
 }
