@@ -82,6 +82,15 @@ public partial class CMsgFactory
 	}
 
 	/// <summary>
+	/// 1v1 匹配成功, 房间已建: 房间ID (之后的房间消息都带它), 然后同开始竞技场战斗的字段; 场景按 PVP 载入.
+	/// </summary>
+	public void OnCreateBattleRoom(CMsg Msg)
+	{
+		GameGlobal.BattleRoomID = Msg.PopU16();
+		OnStartArenaBattle(Msg, eCampaignType.eCT_PVP);
+	}
+
+	/// <summary>
 	/// 掠夺或复仇的结果: 结果 (eRobResultType), 今天的掠夺次数 (m_RobCountMap), 神器能量; 胜了打开胜利界面, 输了是失败界面.
 	/// </summary>
 	public void OnRobBattleResult(CMsg Msg)

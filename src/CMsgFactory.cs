@@ -56,6 +56,7 @@ public partial class CMsgFactory
 			case eServerPrivate.MSG_MBC_ACK_TIMED_LOTTERY_BOX: OnTimedLottery(Msg); break;
 			case eServerPrivate.MSG_M2GT_FINISH_ECTYPE: case eServerPrivate.MSG_MBC_ACK_FINISH_PROTECT_BASE: case eServerPrivate.MSG_MBC_ACK_FINISH_SENIOR_ECTYPE: OnFinishEctype(Msg); break;
 			case eServerPrivate.MSG_M2GT_FINISH_ARENA: OnFinishArena(Msg); break;
+			case eServerPrivate.MSG_MGBC_REQ_CREATE_BATTLE_ROOM_1V1: OnCreateBattleRoom(Msg); break;
 			case eServerPrivate.MSG_GM_ACK_BATTLE_RESULT_1V1: OnFinishPVP(Msg); break;
 			case eServerPrivate.MSG_MB_ACK_ARENA_REPORT: OnGetArenaReports(Msg); break;
 			case eServerPrivate.MSG_SV2C_ACK_BOSSTOWER_RESULT: OnFinishBossTower(Msg); break;
