@@ -556,4 +556,29 @@ public class PvpTests
         Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
         if (icons != null) Object.DestroyImmediate(icons);
     }
+
+    // The 1v1 match's room answer keeps the room id and loads the fight as PvP; the battle server's result (a win) opens the win
+    // window, counts the abattoir's fight and ends the PvP mode.
+    [Fact]
+    public void AbattoirRoomLoadsThePvpFightAndItsResultOpensTheWinWindow()
+    {
+        m_Scene.Home();
+        CAccountData account = Single<CAccountData>.Instance;
+        account.m_EctypeCountMap[15900] = 0;
+        Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_BATTLE_1V1"));
+        m_Scene.m_Player.Wait(3f);
+        Assert.Equal(7, GameGlobal.BattleRoomID);
+        Assert.True(Single<CSceneManager>.Instance.IsPvP());
+        Assert.True(GameGlobal.IsRealFighter);
+        Reply(GrowthTests.ReplyOf("MSG_GBC_ACK_BATTLE_SKILL_1V1"));
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.Equal(eUIState.eUI_AthleticsWin, Single<CUIManager>.Instance.UIState);
+        Assert.Equal(1, account.m_EctypeCountMap[15900]);
+        Assert.False(GameGlobal.IsRealFighter);
+        m_Scene.Do("click UI_WinWindow/ButtonNextObj");
+        m_Scene.m_Player.Wait(2f);
+        Reply(GrowthTests.ReplyOf("MSG_GT2M_ENTER_CITY"));
+        m_Scene.m_Player.Wait(1f);
+        Assert.True(HomeWindow.Instance != null, m_Scene.m_Player.Screen());
+    }
 }
