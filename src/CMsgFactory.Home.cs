@@ -90,6 +90,7 @@ public partial class CMsgFactory
 		case eBuyCountType.eBCT_FallenNest: if (FallenNestInfoWindow.Instance != null) FallenNestInfoWindow.Instance.AddScenePlayerCount(); break;
 		case eBuyCountType.eBCT_DarkDoor: if (DarkPortalWindow.Instance != null) DarkPortalWindow.Instance.AddScenePlayerCount(); break;
 		case eBuyCountType.eBCT_ProtectBase: if (GoldNationWindow.Instance != null) GoldNationWindow.Instance.AddScenePlayerCount(); break;
+		case eBuyCountType.eBCT_Armageddon: if (LayoutLastDayBattle.Instance != null) LayoutLastDayBattle.Instance.UpdataBuyLastDayCount(); break;
 		}
 		if (MapEnergy.Instance != null && MapEnergy.Instance.gameObject.activeSelf)
 		{

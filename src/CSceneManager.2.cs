@@ -206,12 +206,7 @@ public partial class CSceneManager : CTimerCallManager
                 loader.StartLoading();
                 usResourceTotal++;
 
-                // The wave's table and its model in the pool, from which OnNextWaveEvent spawns a
-                // wave that comes by its trigger.
-                if (!WaveDic.ContainsKey(usCurrentAreaIndex)) WaveDic[usCurrentAreaIndex] = new Dictionary<int, Dictionary<int, CMonster>>();
-                if (!WaveDic[usCurrentAreaIndex].ContainsKey(WaveList[i].usWaveID)) WaveDic[usCurrentAreaIndex][WaveList[i].usWaveID] = new Dictionary<int, CMonster>();
-                WaveDic[usCurrentAreaIndex][WaveList[i].usWaveID][j] = monster;
-                if (!ResourceList.Contains("C" + cfgData.usModelID)) ResourceList.Add("C" + cfgData.usModelID);
+                PushWaveMonster(WaveList[i].usWaveID, j, monster, cfgData, ResourceList);
 
               
                 // Monster types 1 and 6 need the drops asset "D1". It is queued at most once
@@ -606,7 +601,7 @@ public partial class CSceneManager : CTimerCallManager
         LoadResourceForAlliance(ref ResourceList);
 
         // Armageddon spawns its enemy from scene config. The other listed modes take enemies from
-        // templates, and any other mode gets no enemies here.
+        // templates, and any other mode (the doomsday battle) from its scene's waves.
         if(IsArmageddon())
         {
             LoadResourceForEnemyFromConfig(ref ResourceList);
@@ -614,6 +609,10 @@ public partial class CSceneManager : CTimerCallManager
         else if(IsExpedition() || IsArena() || IsRob() || IsCityK() ||  IsPvP())
         {
             LoadResourceForEnemyFromTemplet(ref ResourceList);
+        }
+        else
+        {
+            LoadResourceForEnemyFromWave(ref ResourceList);
         }
 
        
@@ -977,6 +976,47 @@ public partial class CSceneManager : CTimerCallManager
     /// Armageddon uses only the first monster of the first wave in area 0. Its level and current HP
     /// come from LimitActivityManage, not from the config.
     /// </summary>
+    /// <summary>
+    /// 波次怪: 只入波次表, 模型和技能特效入池, 由OnNextWaveEvent按波次触发刷出
+    /// </summary>
+    void LoadResourceForEnemyFromWave(ref List<string> ResourceList)
+    {
+        List<CWave> WaveList = m_SceneData.AreaList[usCurrentAreaIndex].WaveList;
+        for (int i = 0; i < WaveList.Count; i++)
+        {
+            for (int j = 0; j < WaveList[i].MonsterList.Count; j++)
+            {
+                CMonsterInfo cfgData = Single<GameConfig>.Instance.GetMonsterInfo(WaveList[i].MonsterList[j].ID);
+                if (cfgData == null)
+                {
+                    Debug.LogError("LoadResource Not find Monster.ID : " + WaveList[i].MonsterList[j].ID);
+                    continue;
+                }
+                PushWaveMonster(WaveList[i].usWaveID, j, WaveList[i].MonsterList[j], cfgData, ResourceList);
+                for (int k = 0; k < cfgData.skillList.Count; k++)
+                {
+                    CSkillConfig skillcfg = Single<CSkillManager>.Instance.GetConfig(cfgData.skillList[k]);
+                    if (skillcfg != null)
+                    {
+                        skillcfg.GetParticleIDList(ResourceList);
+                    }
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// The wave's table and its model in the pool, from which OnNextWaveEvent spawns a wave that
+    /// comes by its trigger.
+    /// </summary>
+    void PushWaveMonster(ushort usWaveID, int index, CMonster monster, CMonsterInfo cfgData, List<string> ResourceList)
+    {
+        if (!WaveDic.ContainsKey(usCurrentAreaIndex)) WaveDic[usCurrentAreaIndex] = new Dictionary<int, Dictionary<int, CMonster>>();
+        if (!WaveDic[usCurrentAreaIndex].ContainsKey(usWaveID)) WaveDic[usCurrentAreaIndex][usWaveID] = new Dictionary<int, CMonster>();
+        WaveDic[usCurrentAreaIndex][usWaveID][index] = monster;
+        if (!ResourceList.Contains("C" + cfgData.usModelID)) ResourceList.Add("C" + cfgData.usModelID);
+    }
+
     void LoadResourceForEnemyFromConfig(ref List<string> ResourceList)
     {
         #region 特殊怪物

@@ -561,7 +561,8 @@ public class PveTests : IDisposable
         Assert.Equal("[83F400]2/2", Label("LayoutLastDayBattle/MainWidget/FriendWidget/VipCount").text);
         Assert.Equal(CAccountData.Instance.m_ucLevel.ToString(), Label("LayoutLastDayBattle/FriendScrollView/Widget/Grid/TemplateAddFriend(Clone)/MainWidget/LevelBg/Lv").text);
         // Its buy-plays goes through the buy window (BuyCount.xml: one a day at VIP 0): the reply's case (OnBuyCounts)
-        // counts the purchase and sets the gems; a second purchase is refused with the code's message.
+        // counts the purchase and sets the gems, and the window hides its buy button (UpdataBuyLastDayCount); a second
+        // purchase is refused with the code's message.
         CAccountData.Instance.m_BuyCountMap[(byte)eBuyCountType.eBCT_Armageddon] = 0;
         m_Scene.Do("click LayoutLastDayBattle/MainWidget/ResetBtn");
         Assert.Equal(Single<CUIManager>.Instance.localText(1950, 1, 1), Label("UI_TopupWindow/root/lblCount").text);
@@ -569,7 +570,7 @@ public class PveTests : IDisposable
         m_Scene.m_Player.Wait(1f);
         Assert.Equal(1, CAccountData.Instance.m_BuyCountMap[(byte)eBuyCountType.eBCT_Armageddon]);
         Assert.Equal(980u, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
-        m_Scene.Do("click LayoutLastDayBattle/MainWidget/ResetBtn");
+        Assert.False(m_Scene.m_Player.Find("LayoutLastDayBattle/MainWidget/ResetBtn").activeSelf);
         m_Scene.Do("click UI_TopupWindow/root/btnOk");
         Assert.Equal(Single<CUIManager>.Instance.localText(1943), Label("UI_TopupWindow/childRoot/lblHint").text);
         m_Scene.Do("click UI_TopupWindow/childRoot/btnChildCancel");
@@ -599,10 +600,23 @@ public class PveTests : IDisposable
             fight.PushU32(1);
             fight.PushU32(180);
             server.Reply(fight);
+            Assert.Equal(12801, Single<CSceneManager>.Instance.m_SceneData.usID);
+            Assert.Equal((byte)eCampaignType.eCT_ARMAGEDDON, Single<CSceneManager>.Instance.m_SceneData.type);
+            Assert.Equal(180u, Single<CSceneManager>.Instance.m_SceneData.uiFightTime);
+            // Its boss comes by the scene's wave (SceneCfg.xml 12801) under the boss bar's name; its death sends
+            // BIGBOSS_RESULT, whose reply's case (OnFinishArmageddon) opens the win window.
+            m_Scene.m_Player.Wait(3f);
+            Assert.Equal("Wolf", Label("UI_GameWindow/m_labName").text);
+            m_Scene.Do("click UI_GameWindow/SkillIcon1");
+            m_Scene.m_Player.Wait(1f);
+            m_Scene.Do("click UI_GameWindow/SkillIcon1");
+            m_Scene.m_Player.Wait(2f);
+            Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_BIGBOSS_RESULT, server.Next().GetMsgType());
+            server.Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_BIGBOSS_RESULT"));
         }
-        Assert.Equal(12801, Single<CSceneManager>.Instance.m_SceneData.usID);
-        Assert.Equal((byte)eCampaignType.eCT_ARMAGEDDON, Single<CSceneManager>.Instance.m_SceneData.type);
-        Assert.Equal(180u, Single<CSceneManager>.Instance.m_SceneData.uiFightTime);
+        Assert.True(WinWindow.Instance != null && WinWindow.Instance.gameObject.activeSelf, m_Scene.m_Player.Screen());
+        m_Scene.Do("click UI_WinWindow/ButtonNextObj");
+        m_Scene.m_Player.Wait(2f);
     }
 
     // The expedition map puts its stages from EternalFantasyInfo.txt on its path; with stage 1 cleared its chest can be
