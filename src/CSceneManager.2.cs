@@ -973,10 +973,6 @@ public partial class CSceneManager : CTimerCallManager
         }
     }
     /// <summary>
-    /// Armageddon uses only the first monster of the first wave in area 0. Its level and current HP
-    /// come from LimitActivityManage, not from the config.
-    /// </summary>
-    /// <summary>
     /// 波次怪: 只入波次表, 模型和技能特效入池, 由OnNextWaveEvent按波次触发刷出
     /// </summary>
     void LoadResourceForEnemyFromWave(ref List<string> ResourceList)
@@ -1017,6 +1013,10 @@ public partial class CSceneManager : CTimerCallManager
         if (!ResourceList.Contains("C" + cfgData.usModelID)) ResourceList.Add("C" + cfgData.usModelID);
     }
 
+    /// <summary>
+    /// Armageddon uses only the first monster of the first wave in area 0. Its level and current HP
+    /// come from LimitActivityManage, not from the config.
+    /// </summary>
     void LoadResourceForEnemyFromConfig(ref List<string> ResourceList)
     {
         #region 特殊怪物
