@@ -143,19 +143,24 @@ public class Reply
     public byte m_btExtra;
     public uint m_uiId;
     public byte[] m_Body;
-    public int m_iReqAt = -1;
+    // values written when the reply is sent, where the body has them: (offset in m_Body, token): "req", the request's
+    // body (what the client sent, as a server saves and sends it back), or a value kept for the role (class Kept)
+    public List<KeyValuePair<int, string>> m_SentAt = new List<KeyValuePair<int, string>>();
 
     public byte[] ToBytes(byte[] request)
     {
-        // "req" in replies.txt: the request's body in its place (what the client sent, as a server saves and sends it back)
-        byte[] body = m_Body;
-        if (m_iReqAt >= 0)
+        MemoryStream stream = new MemoryStream();
+        BinaryWriter w = new BinaryWriter(stream);
+        int at = 0;
+        foreach (KeyValuePair<int, string> sent in m_SentAt)
         {
-            body = new byte[m_Body.Length + request.Length - 12];
-            Array.Copy(m_Body, body, m_iReqAt);
-            Array.Copy(request, 12, body, m_iReqAt, request.Length - 12);
-            Array.Copy(m_Body, m_iReqAt, body, m_iReqAt + request.Length - 12, m_Body.Length - m_iReqAt);
+            w.Write(m_Body, at, sent.Key - at);
+            if (sent.Value == "req") w.Write(request, 12, request.Length - 12);
+            else Kept.Write(w, sent.Value, request);
+            at = sent.Key;
         }
+        w.Write(m_Body, at, m_Body.Length - at);
+        byte[] body = stream.ToArray();
         byte[] msg = new byte[12 + body.Length];
         BitConverter.GetBytes((uint)msg.Length).CopyTo(msg, 0);
         msg[5] = m_btExtra;
@@ -167,9 +172,66 @@ public class Reply
 }
 
 /// <summary>
+/// What the stand-in keeps for the role between replies (no game rules: the amounts are replies.txt's): the coin totals
+/// that it has sent (eCoinType: gold, gems, arena, guild, courage, dream, lottery, crystal, feather) and the name of
+/// the role created. `gold=50000` sets a total and writes it (u32), `gold+300` and `gems-20` add to or take from the
+/// last one sent and write the new total, `gold` writes it as it is, and `(gems-20)` changes it and writes nothing (a
+/// reply that carries the price, not the total). `name=req@4` keeps the string of the request's body at that offset
+/// (the name typed for a new role) and writes it, `name` writes the name kept.
+/// </summary>
+public static class Kept
+{
+    static Dictionary<string, long> s_dicCoins = new Dictionary<string, long>();
+    static string s_strName = "";
+
+    public static bool IsKept(string token)
+    {
+        string name = token.Trim('(', ')');
+        int end = name.IndexOfAny(new char[] { '=', '+', '-' });
+        name = end < 0 ? name : name.Substring(0, end);
+        return name == "name" || Array.IndexOf(Coins, name) >= 0;
+    }
+
+    public static readonly string[] Coins = { "gold", "gems", "arena", "guild", "courage", "dream", "lottery", "crystal", "feather" };
+
+    public static void Write(BinaryWriter w, string token, byte[] request)
+    {
+        lock (s_dicCoins)
+        {
+            if (token.StartsWith("name"))
+            {
+                if (token.StartsWith("name=req@"))
+                {
+                    int at = 12 + int.Parse(token.Substring("name=req@".Length));
+                    s_strName = Encoding.UTF8.GetString(request, at + 2, BitConverter.ToUInt16(request, at));
+                }
+                byte[] b = Encoding.UTF8.GetBytes(s_strName);
+                w.Write((ushort)b.Length);
+                w.Write(b);
+                return;
+            }
+            bool write = !token.StartsWith("(");
+            string t = token.Trim('(', ')');
+            int end = t.IndexOfAny(new char[] { '=', '+', '-' });
+            string coin = end < 0 ? t : t.Substring(0, end);
+            long total;
+            s_dicCoins.TryGetValue(coin, out total);
+            if (end >= 0)
+            {
+                long amount = long.Parse(t.Substring(end + 1));
+                total = t[end] == '=' ? amount : t[end] == '+' ? total + amount : total - amount;
+            }
+            s_dicCoins[coin] = total;
+            if (write) w.Write((uint)total);
+        }
+    }
+}
+
+/// <summary>
 /// replies.txt: `REQUEST_NAME -> REPLY_NAME [extra] [id:N] values…`, a line starting with white space
 /// goes on with the entry above, `#` starts a comment. Values: u8: i8: u16: i16: u32: i32: u64: i64:
-/// f32: f64: and str:"text" (u16 length and UTF-8, as CMsg reads strings); req: the request's body.
+/// f32: f64: and str:"text" (u16 length and UTF-8, as CMsg reads strings); req: the request's body; a kept value
+/// (class Kept: gold=50000, gold+300, gems-20, (gems-20), name).
 /// </summary>
 public class Replies
 {
@@ -203,7 +265,7 @@ public class Replies
             for (int i = 3; i < tokens.Count; i++)
             {
                 string t = tokens[i];
-                if (t == "req") { reply.m_iReqAt = (int)body.Length; continue; }
+                if (t == "req" || Kept.IsKept(t)) { reply.m_SentAt.Add(new KeyValuePair<int, string>((int)body.Length, t)); continue; }
                 int colon = t.IndexOf(':');
                 if (colon < 0) { reply.m_btExtra = byte.Parse(t); continue; }
                 string kind = t.Substring(0, colon), v = t.Substring(colon + 1);
