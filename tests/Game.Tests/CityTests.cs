@@ -101,12 +101,13 @@ public class CityTests
             ushort usMax = GameConfig.Instance.m_cityData.MaxCultCount;
             Assert.Equal(Language.Get(10801), Label("UI_City/_name"));
             Assert.Equal("(" + usMax + "/" + usMax + ")", Label("UI_City/_playerObj/_playerLabel0"));
+            uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
             m_Scene.Do("click UI_City/_playerObj/_grid0/_playerBtns0");
             m_Scene.m_Player.Wait(4f);
             CMsg reply = new CMsg(GrowthTests.ReplyOf("MSG_CBM_REQ_CITY_WORSHIP").m_Buffer);
             reply.SetOffset(12);
             Assert.Equal(reply.PopU32(), CAccountData.Instance.m_TotalCountMap[112]);
-            Assert.Equal(reply.PopU32(), CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+            Assert.Equal(gold + GameConfig.Instance.m_cityData.CultGoldCount, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
             Assert.True(GameScene.Popped("膜拜成功，获得: " + GameConfig.Instance.m_cityData.CultGoldCount * CAccountData.Instance.m_ucLevel));
             Assert.Equal("(" + (usMax - 1) + "/" + usMax + ")", Label("UI_City/_playerObj/_playerLabel0"));
 
@@ -130,13 +131,15 @@ public class CityTests
         {
             OpenCity(true, true);
             Assert.True(CityWindow.Instance._cityObj.activeSelf);
+            uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+            uint gems = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem];
             m_Scene.Do("click UI_City/_cityObj/_grid1/_cityBtns1");
             m_Scene.m_Player.Wait(0.5f);
             CMsg reply = new CMsg(GrowthTests.ReplyOf("MSG_CBM_REQ_CITY_SALARY").m_Buffer);
             reply.SetOffset(12);
             Assert.Equal(reply.PopU32(), CAccountData.Instance.m_TotalCountMap[114]);
-            Assert.Equal(reply.PopU32(), CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
-            Assert.Equal(reply.PopU32(), CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+            Assert.Equal(gold + GameConfig.Instance.m_cityData.LoadGoldCount, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+            Assert.Equal(gems + GameConfig.Instance.m_cityData.LoadDiamondCount, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
             Assert.True(CityDataManage.Instance.IsGetGold);
 
             m_Scene.Do("click UI_City/_cityObj/_grid1/_cityBtns1");
@@ -163,12 +166,13 @@ public class CityTests
             Assert.Equal(2, rows.Length);
             Assert.Equal("Garrick", rows[0]._nameLabel.text);
             Assert.Equal("12", rows[0]._voteLabel.text);
+            uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
             m_Scene.Do("click UI_City/_voteObj/_voteScrollView/_grid/VoteItem(Clone)/_voteBtn");
             m_Scene.m_Player.Wait(0.5f);
             CMsg reply = new CMsg(GrowthTests.ReplyOf("MSG_CBMR_REQ_CITY_VOTE").m_Buffer);
             reply.SetOffset(12);
             Assert.Equal(reply.PopU32(), CAccountData.Instance.m_TotalCountMap[111]);
-            Assert.Equal(reply.PopU32(), CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+            Assert.Equal(gold + GameConfig.Instance.m_cityData.VoteGoldCount, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
             Assert.True(CityDataManage.Instance.VoteTimes);
             Assert.All(rows, r => Assert.False(r._voteBtn.activeSelf));
             Assert.True(GameScene.Popped("投票成功，获得: " + GameConfig.Instance.m_cityData.VoteGoldCount));

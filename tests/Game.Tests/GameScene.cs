@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -56,10 +58,17 @@ public class GameScene : IDisposable
 
     /// <summary>
     /// Back to the home screen, connected to the servers' stand-in: after a test that logged out or
-    /// talked to a server of its own, logs in again from a new login window as the start does.
+    /// talked to a server of its own, logs in again from a new login window as the start does; afresh: logs in
+    /// again in any case, so the role data sets the role and the stand-in's totals anew.
     /// </summary>
-    public void Home()
+    public void Home(bool bAfresh = false)
     {
+        if (s_bLocalTotals || bAfresh)
+        {
+            // a test's own reply moved the role's totals past the stand-in's: its role data sets both again
+            s_bLocalTotals = false;
+            Login();
+        }
         // a loaded machine once lost a login here (no role window came within the waits): one more then
         for (int i = 0; i < 2 && !(HomeWindow.Instance != null && GameMain.Instance.IsConnected && GameGlobal.ServerIP == m_strServerIP); i++)
         {
@@ -82,6 +91,42 @@ public class GameScene : IDisposable
         {
             Do(line);
         }
+    }
+
+    static bool s_bLocalTotals;
+
+    static System.Collections.Generic.Dictionary<int, uint[]> s_dicSet = new System.Collections.Generic.Dictionary<int, uint[]>();
+
+    /// <summary>
+    /// A value that the servers' stand-in keeps for the role (replies.txt: gold=50000, gold+300, gems-20, (gems-20), gold,
+    /// name), as it sends it, for a reply of replies.txt that a test hands to the client itself: the stand-in's totals are
+    /// the client's. Such a reply moves the client's totals past the stand-in's, so the next Home() logs in again.
+    /// Null for any other value.
+    /// </summary>
+    public static byte[] Kept(string token)
+    {
+        Match m = Regex.Match(token, "^\\(?(gold|gems|arena|guild|courage|dream|lottery|crystal|feather|name)([=+-].*?)?\\)?$");
+        if (!m.Success) return null;
+        CAccountData account = Single<CAccountData>.Instance;
+        if (m.Groups[1].Value == "name")
+        {
+            byte[] name = System.Text.Encoding.UTF8.GetBytes(account.m_stNickName ?? string.Empty);
+            return BitConverter.GetBytes((ushort)name.Length).Concat(name).ToArray();
+        }
+        int coin = Array.IndexOf(new string[] { "gold", "gems", "arena", "guild", "courage", "dream", "lottery", "crystal", "feather" }, m.Groups[1].Value);
+        long total = account.m_CoinArray[coin];
+        // a total set earlier in the same reply (role data: guild=500, then guild), while the client still holds its own
+        uint[] set;
+        if (s_dicSet.TryGetValue(coin, out set) && set[1] == total) total = set[0];
+        string change = m.Groups[2].Value;
+        if (change.Length > 0)
+        {
+            s_bLocalTotals = true;
+            long amount = long.Parse(change.Substring(1));
+            total = change[0] == '=' ? amount : change[0] == '+' ? total + amount : total - amount;
+            s_dicSet[coin] = new uint[] { (uint)total, account.m_CoinArray[coin] };
+        }
+        return token.StartsWith("(") ? new byte[0] : BitConverter.GetBytes((uint)total);
     }
 
     /// <summary>

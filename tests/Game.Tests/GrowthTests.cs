@@ -36,10 +36,12 @@ public class GrowthTests
         }
         for (i++; i < lines.Length && lines[i].Length > 0 && char.IsWhiteSpace(lines[i][0]); i++)
         {
-            foreach (Match m in Regex.Matches(lines[i], "(\\w+):(\"[^\"]*\"|\\S+)|#.*"))
+            foreach (Match m in Regex.Matches(lines[i], "(\\w+):(\"[^\"]*\"|\\S+)|#.*|\\S+"))
             {
                 string type = m.Groups[1].Value, value = m.Groups[2].Value;
-                if (type == "u8") reply.PushU8(byte.Parse(value));
+                byte[] kept = type.Length == 0 ? GameScene.Kept(m.Value) : null;
+                if (kept != null) foreach (byte b in kept) reply.PushU8(b);
+                else if (type == "u8") reply.PushU8(byte.Parse(value));
                 else if (type == "u16") reply.PushU16(ushort.Parse(value));
                 else if (type == "u32") reply.PushU32(uint.Parse(value));
                 else if (type == "i32") reply.PushI32(int.Parse(value));

@@ -51,7 +51,9 @@ public class HomeTests
             for (int i = 3; i < tokens.Count; i++)
             {
                 string[] t = tokens[i].Value.Split(':', 2);
-                if (t.Length == 1) msg.SetMsgExtra(byte.Parse(t[0]));
+                byte[] kept = GameScene.Kept(tokens[i].Value);
+                if (kept != null) foreach (byte b in kept) msg.PushU8(b);
+                else if (t.Length == 1) msg.SetMsgExtra(byte.Parse(t[0]));
                 else if (t[0] == "id") msg.SetID(uint.Parse(t[1]));
                 else if (t[0] == "u8") msg.PushU8(byte.Parse(t[1]));
                 else if (t[0] == "u16") msg.PushU16(ushort.Parse(t[1]));
@@ -67,14 +69,11 @@ public class HomeTests
         m_Scene.m_Player.Wait(0.2f);
     }
 
-    // The home screen of the scene (every table loaded as the run loads them), then the role data and the
-    // enter-city replies of the run again, which set the role's values afresh.
+    // The home screen of the scene (every table loaded as the run loads them), logged in again: the role data and the
+    // enter-city replies of the run set the role's values and the stand-in's totals afresh.
     void EnterHome()
     {
-        m_Scene.Home();
-        Reply("MSG_CBMD_REQ_SELECTROLE");
-        m_Scene.m_Player.Wait(1f);
-        Reply("MSG_GT2M_ENTER_CITY");
+        m_Scene.Home(true);
     }
 
     // The bag button opens the bag over the character hub with the role's items; selling the chosen stack sends
@@ -112,7 +111,7 @@ public class HomeTests
         Assert.Equal("Spend 10 gems for 2000 gold?", TopupWindow.Instance.lblValue.text);
         m_Scene.m_Player.Do("click UI_TopupWindow/root/btnOk");
         m_Scene.m_Player.Wait(0.5f);
-        Assert.Equal("52150", HomeWindow.Instance.goldLabel.text);
+        Assert.Equal("52000", HomeWindow.Instance.goldLabel.text);
         Assert.Equal("990", HomeWindow.Instance.gemLabel.text);
         Assert.Equal("Left today: 1/2", TopupWindow.Instance.lblCount.text);
 

@@ -63,6 +63,8 @@ public class PetTests : IDisposable
         for (int i = 3; i < tokens.Length; i++)
         {
             string[] kv = tokens[i].Split(':');
+            byte[] kept = GameScene.Kept(tokens[i]);
+            if (kept != null) { w.Write(kept); continue; }
             if (kv.Length == 1) { extra = byte.Parse(kv[0]); continue; }
             switch (kv[0])
             {
@@ -110,7 +112,7 @@ public class PetTests : IDisposable
     // and talent fruit in the bag), the home screen, and the pet window opened from its home button.
     void OpenPets()
     {
-        m_Scene.Home();
+        m_Scene.Home(true);
         GameConfig config = Single<GameConfig>.Instance;
         Language.DoSwitch(LanguageCode.EN, Data("HintEN.txt"));
         config.m_CItemDic.Clear();
@@ -316,7 +318,7 @@ public class PetTests : IDisposable
         Answered();
         Assert.Equal(5002, Single<CAccountData>.Instance.GetPetData(3002).usSkillArray[0]);
         Assert.Equal("2", PetSkillRoot.Instance.m_ActiveSkill.m_lbLevel.text);
-        Assert.Equal(25000u, Single<CAccountData>.Instance.m_CoinArray[0]);
+        Assert.Equal(45000u, Single<CAccountData>.Instance.m_CoinArray[0]);
         Assert.Equal(5, Single<CAccountData>.Instance.GetItemCount(3401));
     }
 
