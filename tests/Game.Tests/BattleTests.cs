@@ -457,7 +457,7 @@ public class StoryTests
         // the story's three allies (CAccountData.GetTemplate: Hero.txt 1259, 1159, 1559 in their fashions) have their models at the
         // area's FriendPos (the battle view keeps them hidden while a story scene plays: GameWindow.LateUpdate, HideAlliance)
         Assert.Equal("1259@-1,2 1159@-1,-2 1559@-2,0 ", allies);
-        Assert.Contains("lblRoot/lbl_name: \"Rowan\"", screen);
+        Assert.Contains("lblRoot/lbl_name: \"" + account.m_stNickName + "\"", screen);
         Assert.Contains("lblRoot/lbl_Desc: \"Where am I? The last thing I remember is the fire.\"", screen);
         Assert.Contains("lblRoot/lbl_Desc: \"The stone ahead is glowing. I must reach it.\"", screen);
         Assert.True(account.IsEventFinished(EventFlag.eEF_FinishStory));

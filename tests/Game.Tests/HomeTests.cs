@@ -119,6 +119,14 @@ public class HomeTests
         Assert.True(TopupWindow.Instance.childRoot.activeSelf);
         Assert.Equal("Not enough gems.", TopupWindow.Instance.lblHint.text);
         m_Scene.m_Player.Do("click UI_TopupWindow/childRoot/btnChildCancel");
+
+        // the stand-in's next total follows the last one sent: the rubbish sold after the purchase adds its 150 gold to it
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_jbsd");
+        m_Scene.m_Player.Do("click UI_ShopWindow/autoSellItem/OKBtn");
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.Equal("52150", HomeWindow.Instance.goldLabel.text);
+        Assert.Equal("990", HomeWindow.Instance.gemLabel.text);
+        m_Scene.m_Player.Do("click UI_ShopWindow/Close_Button");
     }
 
     // The stamina window lists the buy row and the potions 121-123 with the counts owned; using a potion and buying

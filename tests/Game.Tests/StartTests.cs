@@ -36,7 +36,8 @@ public class StartTests
         {
             Assert.StartsWith("http on", server.StandardOutput.ReadLine());
             Process player = Run(Path.Combine(root, "player", build, "player.dll"), "8180", persistent);
-            player.StandardInput.Write(File.ReadAllText(Path.Combine(root, "player", "start-to-home.txt")));
+            // a name of its own for the new role: the stand-in keeps the name typed and sends it in the role list and data
+            player.StandardInput.Write(File.ReadAllText(Path.Combine(root, "player", "start-to-home.txt")).Replace("ip_Name Ariel", "ip_Name Talvikki"));
             player.StandardInput.Close();
             string screen = player.StandardOutput.ReadToEnd();
             Assert.True(player.WaitForExit(60000));
@@ -44,7 +45,7 @@ public class StartTests
             Assert.Contains("== UI_Login", screen);
             Assert.Contains("The name must not be empty or contain spaces.", screen);
             string home = screen.Substring(screen.LastIndexOf("== UI_Home"));
-            Assert.Contains("playerName: \"[ffffff]Ariel\"", home);
+            Assert.Contains("playerName: \"[ffffff]Talvikki\"", home);
             Assert.Contains("playerLevelLabel: \"1\"", home);
             Assert.Contains("goldBar/goldLabel: \"50000\"", home);
             Assert.Contains("gemBar/gemLabel: \"1000\"", home);
