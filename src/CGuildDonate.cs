@@ -71,8 +71,8 @@ public abstract class CGuildDonate
             return true;
         }
 
-        // The balance check always uses the Diamond balance, whatever coin type m_consume holds.
-        if(Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] < m_consume.m_uiCoinNumber)
+        // The balance check uses the balance of the coin type that m_consume holds.
+        if(Single<CAccountData>.Instance.m_CoinArray[(int)m_consume.m_eCoinType] < m_consume.m_uiCoinNumber)
         {
             // The UI state is switched before the popup is shown, even when MessageWindow.Instance
             // is null.

@@ -144,7 +144,8 @@ public class Reply
     public uint m_uiId;
     public byte[] m_Body;
     // values written when the reply is sent, where the body has them: (offset in m_Body, token): "req", the request's
-    // body (what the client sent, as a server saves and sends it back), or a value kept for the role (class Kept)
+    // body (what the client sent, as a server saves and sends it back), "req@4+s", the request's string at that offset
+    // (Kept.TextAt), or a value kept for the role (class Kept)
     public List<KeyValuePair<int, string>> m_SentAt = new List<KeyValuePair<int, string>>();
 
     public byte[] ToBytes(byte[] request)
@@ -156,6 +157,7 @@ public class Reply
         {
             w.Write(m_Body, at, sent.Key - at);
             if (sent.Value == "req") w.Write(request, 12, request.Length - 12);
+            else if (sent.Value.StartsWith("req@")) Kept.WriteText(w, Kept.TextAt(request, sent.Value.Substring(4)));
             else Kept.Write(w, sent.Value, request);
             at = sent.Key;
         }
@@ -177,19 +179,21 @@ public class Reply
 /// the role created. `gold=50000` sets a total and writes it (u32), `gold+300` and `gems-20` add to or take from the
 /// last one sent and write the new total, `gold` writes it as it is, and `(gems-20)` changes it and writes nothing (a
 /// reply that carries the price, not the total). `name=req@4` keeps the string of the request's body at that offset
-/// (the name typed for a new role) and writes it, `name` writes the name kept.
+/// (the name typed for a new role) and writes it, `name` writes the name kept; `name.guild=req@0` and `name.guild` do
+/// the same for another name (a guild's), kept under its own key; `count.exp=1200`, `count.exp+100`, `count.exp` keep
+/// another u32 total as the coins are kept (a guild's experience, a member's contribution).
 /// </summary>
 public static class Kept
 {
     static Dictionary<string, long> s_dicCoins = new Dictionary<string, long>();
-    static string s_strName = "";
+    static Dictionary<string, string> s_dicNames = new Dictionary<string, string>();
 
     public static bool IsKept(string token)
     {
         string name = token.Trim('(', ')');
         int end = name.IndexOfAny(new char[] { '=', '+', '-' });
         name = end < 0 ? name : name.Substring(0, end);
-        return name == "name" || Array.IndexOf(Coins, name) >= 0;
+        return name == "name" || name.StartsWith("name.") || name.StartsWith("count.") || Array.IndexOf(Coins, name) >= 0;
     }
 
     public static readonly string[] Coins = { "gold", "gems", "arena", "guild", "courage", "dream", "lottery", "crystal", "feather" };
@@ -200,14 +204,11 @@ public static class Kept
         {
             if (token.StartsWith("name"))
             {
-                if (token.StartsWith("name=req@"))
-                {
-                    int at = 12 + int.Parse(token.Substring("name=req@".Length));
-                    s_strName = Encoding.UTF8.GetString(request, at + 2, BitConverter.ToUInt16(request, at));
-                }
-                byte[] b = Encoding.UTF8.GetBytes(s_strName);
-                w.Write((ushort)b.Length);
-                w.Write(b);
+                int eq = token.IndexOf("=req@");
+                string key = eq < 0 ? token : token.Substring(0, eq);
+                if (eq >= 0) s_dicNames[key] = TextAt(request, token.Substring(eq + "=req@".Length));
+                string text;
+                WriteText(w, s_dicNames.TryGetValue(key, out text) ? text : "");
                 return;
             }
             bool write = !token.StartsWith("(");
@@ -225,12 +226,32 @@ public static class Kept
             if (write) w.Write((uint)total);
         }
     }
+
+    /// <summary>The string (u16 length and UTF-8) of the request's body at an offset: bytes, and "+s" for each string
+    /// passed over (4+s: after a u32 and a string).</summary>
+    public static string TextAt(byte[] request, string offset)
+    {
+        int at = 12;
+        foreach (string part in offset.Split('+'))
+        {
+            at += part == "s" ? 2 + BitConverter.ToUInt16(request, at) : int.Parse(part);
+        }
+        return Encoding.UTF8.GetString(request, at + 2, BitConverter.ToUInt16(request, at));
+    }
+
+    public static void WriteText(BinaryWriter w, string text)
+    {
+        byte[] b = Encoding.UTF8.GetBytes(text);
+        w.Write((ushort)b.Length);
+        w.Write(b);
+    }
 }
 
 /// <summary>
 /// replies.txt: `REQUEST_NAME -> REPLY_NAME [extra] [id:N] values…`, a line starting with white space
 /// goes on with the entry above, `#` starts a comment. Values: u8: i8: u16: i16: u32: i32: u64: i64:
-/// f32: f64: and str:"text" (u16 length and UTF-8, as CMsg reads strings); req: the request's body; a kept value
+/// f32: f64: and str:"text" (u16 length and UTF-8, as CMsg reads strings); req: the request's body; req@4+s: the
+/// request's string at that offset; a kept value
 /// (class Kept: gold=50000, gold+300, gems-20, (gems-20), name).
 /// </summary>
 public class Replies
@@ -265,7 +286,7 @@ public class Replies
             for (int i = 3; i < tokens.Count; i++)
             {
                 string t = tokens[i];
-                if (t == "req" || Kept.IsKept(t)) { reply.m_SentAt.Add(new KeyValuePair<int, string>((int)body.Length, t)); continue; }
+                if (t == "req" || t.StartsWith("req@") || Kept.IsKept(t)) { reply.m_SentAt.Add(new KeyValuePair<int, string>((int)body.Length, t)); continue; }
                 int colon = t.IndexOf(':');
                 if (colon < 0) { reply.m_btExtra = byte.Parse(t); continue; }
                 string kind = t.Substring(0, colon), v = t.Substring(colon + 1);
@@ -380,9 +401,10 @@ public class Session
         ushort type = BitConverter.ToUInt16(msg, 6);
         string name = Enum.IsDefined(typeof(eServerPrivate), (int)type) ? ((eServerPrivate)type).ToString() : type.ToString();
         Console.WriteLine("tcp request " + name + " extra " + msg[5] + " body " + (msg.Length - 12) + " bytes");
-        // A request whose first u32 (a u16 where the body is shorter) picks its reply (REQUEST@N in replies.txt: the role
-        // selected, the pet asked for), then one whose extra byte picks it (REQUEST:extra), before the request's own entry.
-        string key = msg.Length >= 14 ? "@" + (msg.Length >= 16 ? BitConverter.ToUInt32(msg, 12) : BitConverter.ToUInt16(msg, 12)) : null;
+        // A request whose first u32 (a u16 where the body is shorter, the u8 of a one-byte body) picks its reply (REQUEST@N
+        // in replies.txt: the role selected, the pet asked for, the furnace attacked), then one whose extra byte picks it
+        // (REQUEST:extra), before the request's own entry.
+        string key = msg.Length >= 13 ? "@" + (msg.Length >= 16 ? BitConverter.ToUInt32(msg, 12) : msg.Length >= 14 ? BitConverter.ToUInt16(msg, 12) : msg[12]) : null;
         List<Reply> replies = key != null ? m_Replies.For(name + key) : new List<Reply>();
         // REQUEST:extra@N: both pick it (a shop's refresh: extra 1, the shop and its package), before all the others.
         if (key != null && m_Replies.For(name + ":" + msg[5] + key).Count > 0)
