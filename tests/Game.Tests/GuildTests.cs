@@ -610,8 +610,9 @@ public class GuildTests
     }
 
     // Metallurgy: the panel lists the donations of Donate.txt with their cost, rewards and counts; a
-    // donation sends its type and the reply sets the counts, the coins and the guild's experience;
-    // the same donation again is refused past its count, another one short of gems.
+    // donation sends its type and the reply sets the counts, the coins and the guild's experience
+    // (the copper one costs gold, so it goes out while the gems are short); the same donation again
+    // is refused past its count, another one short of gems.
     [Fact]
     public void DonationsAreMadeThenRefusedPastTheCountOrShortOfGems()
     {
@@ -631,6 +632,7 @@ public class GuildTests
             Assert.Contains("DonateItem(Clone)/LabelName: \"Silver donation\"", screen);
             Assert.Contains("DonateItem(Clone)/LabelCost: \"700\"", screen);
 
+            account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = 100;
             Do("click " + rows + "#1/btnDonate");
             CMsg request = Next(server, eServerPrivate.MSG_CBM_REQ_DONATE);
             Assert.Equal((byte)eDonateType.Primary, request.GetMsgExtra());
@@ -649,7 +651,6 @@ public class GuildTests
 
             Do("click " + rows + "#1/btnDonate");
             Assert.True(GameScene.Popped(Language.Get("1660")));
-            account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = 100;
             Do("click " + rows + "#2/btnDonate");
             Assert.True(GameScene.Popped(Language.Get("20163")));
         }
@@ -703,6 +704,60 @@ public class GuildTests
         }
         account.m_GuildCountMap.Remove(95);
         m_Scene.Home();
+        Close();
+    }
+
+    // Through the servers' stand-in (replies.txt): the guild founded shows the name typed and the founder, who dissolves
+    // it; a guild joined from the list shows the player as a member.
+    [Fact]
+    public void FoundedGuildShowsItsTypedNameAndAJoinedOneTheMember()
+    {
+        m_Scene.Home();
+        Close();
+        string create = "UI_GuildWindow/CreateGuildWindow(Clone)/Create/Stretch/";
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_juntuan");
+        m_Scene.Do("click UI_GuildWindow/CreateGuildWindow(Clone)/CreateItem/Btn");
+        m_Scene.Do("type " + create + "InputGuildName Duskfall");
+        m_Scene.Do("click " + create + "BtnCreate");
+        m_Scene.m_Player.Wait(0.5f);
+        string screen = m_Scene.m_Player.Screen();
+        Assert.Contains("LabelPlayerName: \"Duskfall\"", screen);
+        Assert.Contains("LabelJob: \"" + Language.Get("eJT_Founder") + "\"", screen);
+
+        m_Scene.Do("click UI_GuildWindow/MyGuildWindow(Clone)/ScrollView/Stretch/Grid/Leave/Btn");
+        m_Scene.Do("click UI_MessageWindow/OkButton");
+        m_Scene.Do("click UI_GuildWindow/CreateGuildWindow(Clone)/Join/JoinScrollView/Stretch/Grid/TemplateGuildItem(Clone)/m_btnApply");
+        m_Scene.m_Player.Wait(0.5f);
+        screen = m_Scene.m_Player.Screen();
+        Assert.Contains("LabelPlayerName: \"Iron Wolves\"", screen);
+        Assert.Contains("LabelJob: \"" + Language.Get("eJT_Member") + "\"", screen);
+        Close();
+    }
+
+    // Through the servers' stand-in: a member of Iron Wolves, at war with Silver Dawn, attacks its gold furnace, then its
+    // gem furnace; each reply (picked by the furnace's type) shows that furnace taken, and the second one's cooldown locks
+    // the furnaces left.
+    [Fact]
+    public void MemberAttacksTwoFurnacesOfTheGuildAtWar()
+    {
+        CAccountData account = Single<CAccountData>.Instance;
+        m_Scene.Home();
+        Close();
+        SetGuild((byte)CGuildInfo.eJobTitle.eJT_Member);
+        account.m_selfGuildInfo.ucGuildLevel = 3;
+        string row = "click " + WAR + "ScrollView/Stretch/Grid/TemplateDeclareWarItem(Clone)";
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_juntuan");
+        m_Scene.m_Player.Wait(0.1f);
+        m_Scene.Do("click UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Main(Clone)/ScrollView/Stretch/Grid/DeclareWar/Btn");
+        m_Scene.Do(row + "/GuildInfoItem/Btn");
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.Do(row + "#2/GuildInfoItem/Btn");
+        m_Scene.m_Player.Wait(0.5f);
+        string screen = m_Scene.m_Player.Screen();
+        Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(screen, "GameObject/SpriteHas: \\[yzj\\]").Count);
+        TemplateDeclareWarItem[] items = TemplateDeclareWar.Instance.GetComponentsInChildren<TemplateDeclareWarItem>();
+        Assert.False(items[2].btnItem.GetComponentInChildren<BoxCollider>().enabled);
+        account.SetTotalCountMap(eActionCountType.eACT_AttFurnaceCD, 0);
         Close();
     }
 }

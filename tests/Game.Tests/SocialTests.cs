@@ -330,4 +330,37 @@ public class SocialTests
         account.m_uiGuildID = 0;
         Single<CChatManager>.Instance.Clear();
     }
+
+    // Through the servers' stand-in (replies.txt): the typed world line comes back as the role's own row, and the typed
+    // private line to Bran as said to him (once the world channel's countdown of an earlier send is over).
+    [Fact]
+    public void TypedWorldAndPrivateLinesComeBackFromTheServer()
+    {
+        m_Scene.Home();
+        Single<CChatManager>.Instance.Clear();
+        string input = "UI_ChatWindow/m_objChatWindow/InputItem(Clone)/";
+        m_Scene.Do("click UI_Home/chatButton");
+        UILabel cd = m_Scene.m_Player.Find(input + "btn_Send/lb_CD").GetComponent<UILabel>();
+        for (int i = 0; i < 24 && cd.text.Length > 0 && char.IsDigit(cd.text[0]); i++) m_Scene.m_Player.Wait(0.5f);
+        m_Scene.Do("type " + input + "UIInput Anyone for the tower");
+        m_Scene.Do("click " + input + "btn_Send");
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.Contains("MessageItemList0/iconSprite/messageLabel: \"Anyone for the tower\"", m_Scene.m_Player.Screen());
+
+        ChatWindow.Instance.PrivateChat(2002, 10002, "Bran");
+        m_Scene.Do("type " + input + "UIInput See you at noon");
+        m_Scene.Do("click " + input + "btn_Send");
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.Contains("MessageItemList0/iconSprite/messageLabel: \"See you at noon\"", m_Scene.m_Player.Screen());
+        ChatWindow.Instance.tabSelectIndex = (byte)eChatFrom.eCF_World;
+        ChatWindow.Instance.OnChangeTabEvent();
+        m_Scene.m_Player.Do("click UI_ChatWindow/chatButton");
+        Single<CChatManager>.Instance.Clear();
+        // the world's replies bring Fay into the city too
+        if (Single<CCityManager>.Instance.CityDictionary.ContainsKey(10006))
+        {
+            Single<CCityManager>.Instance.CityDictionary[10006].clear();
+            Single<CCityManager>.Instance.CityDictionary.Remove(10006);
+        }
+    }
 }
