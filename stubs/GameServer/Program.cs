@@ -380,10 +380,16 @@ public class Session
         ushort type = BitConverter.ToUInt16(msg, 6);
         string name = Enum.IsDefined(typeof(eServerPrivate), (int)type) ? ((eServerPrivate)type).ToString() : type.ToString();
         Console.WriteLine("tcp request " + name + " extra " + msg[5] + " body " + (msg.Length - 12) + " bytes");
-        // A request whose first u32 (a u16 where the body is shorter) picks its reply (REQUEST@N in replies.txt: the role
-        // selected, the pet asked for), then one whose extra byte picks it (REQUEST:extra), before the request's own entry.
-        string key = msg.Length >= 14 ? "@" + (msg.Length >= 16 ? BitConverter.ToUInt32(msg, 12) : BitConverter.ToUInt16(msg, 12)) : null;
+        // A request whose first u32 (a u16 where the body is shorter, a u8 where it is one byte) picks its reply (REQUEST@N in
+        // replies.txt: the role selected, the pet asked for, the VIP gift's tier), then one whose extra byte picks it
+        // (REQUEST:extra), before the request's own entry.
+        string key = msg.Length >= 13 ? "@" + (msg.Length >= 16 ? BitConverter.ToUInt32(msg, 12) : msg.Length >= 14 ? BitConverter.ToUInt16(msg, 12) : msg[12]) : null;
         List<Reply> replies = key != null ? m_Replies.For(name + key) : new List<Reply>();
+        // REQUEST@N@M: the body's next u32 too (bytes 4-7, zeros past the body's end: a shop's row, a paid draw), before REQUEST@N.
+        byte[] next = new byte[4];
+        if (msg.Length > 16) Array.Copy(msg, 16, next, 0, Math.Min(4, msg.Length - 16));
+        if (msg.Length > 16 && m_Replies.For(name + key + "@" + BitConverter.ToUInt32(next, 0)).Count > 0)
+            replies = m_Replies.For(name + key + "@" + BitConverter.ToUInt32(next, 0));
         // REQUEST:extra@N: both pick it (a shop's refresh: extra 1, the shop and its package), before all the others.
         if (key != null && m_Replies.For(name + ":" + msg[5] + key).Count > 0)
             replies = m_Replies.For(name + ":" + msg[5] + key);
