@@ -60,14 +60,22 @@ public class ShopTests
         Assert.Equal(1u, account.m_ShopBuyStateDic[8]);
     }
 
+    // Logged in again: the role data's totals (50000 gold, 1000 gems), which the stand-in keeps and the totals of its
+    // replies go on from.
+    void LogInAgain()
+    {
+        MGUtility.CloseConnected();
+        m_Scene.Home();
+    }
+
     // The gold shop's refresh costs its buy type's price (BuyCount.xml type 10: 20 gems, then 2000): OK sends the shop's
     // refresh (extra 1), whose buy-count reply takes the gems; the next one, dearer than the gems left, is refused.
     [Fact]
     public void ShopRefreshTakesItsPriceThenIsRefusedWhenGemsAreShort()
     {
-        if (HomeWindow.Instance == null) m_Scene.Home();
+        LogInAgain();
         CAccountData account = Single<CAccountData>.Instance;
-        account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = 1000;
+        Assert.Equal(1000u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
         account.m_BuyCountMap[(byte)eBuyCountType.eBCT_GoldShopRefresh] = 0;
         account.m_ShopInfoArray[(int)eShopType.eST_GoldShop] = new CShopInfo { usCurPackageID = 1 };
         m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_jbsd");
@@ -120,20 +128,59 @@ public class ShopTests
         Assert.Equal(980u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
     }
 
-    // The VIP tier gift adds its bonus to the account and marks the tier's key claimed.
+    // Rows other than the first answer with their own goods and price: the gem shop's Lucky Charm (100 gems) and the
+    // gold shop's Spirit Crystal (place 1, 8000 gold).
     [Fact]
-    public void VipLevelBonusAddsGemsAndMarksTheTierClaimed()
+    public void ShopRowsGiveTheirOwnItemForTheirPrice()
     {
+        if (HomeWindow.Instance == null) m_Scene.Home();
         CAccountData account = Single<CAccountData>.Instance;
-        account.SetBonusState(eRewardActivityType.eRAT_VIP, 0);
+        account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] = 50000;
         account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = 1000;
+        account.m_VipShopSoldMap.Remove(112);
+        ushort crystals = account.GetItemCount(143), charms = account.GetItemCount(112);
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_zssd");
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.m_Player.Do("click UI_ShopWindow/grid/112");
+        m_Scene.m_Player.Do("click UI_ShopWindow/GameObject/UIStretch/Panel_VipInfo/btn_Buy");
+        m_Scene.Do("click UI_MessageWindow/OkButton");
+        m_Scene.m_Player.Wait(1f);
+        Assert.Equal(charms + 1, account.GetItemCount(112));
+        Assert.Equal(900u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        Assert.Equal(1, account.GetVipShopSoldInfo(112));
+        m_Scene.m_Player.Do("click UI_ShopWindow/Close_Button");
 
-        CMsgPacket bonus = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_VIPLEVEL_BONUS);
-        bonus.PushU8(1); bonus.PushU32(0); bonus.PushU32(100); bonus.PushU16(0); bonus.PushU32(2);
-        Reply(bonus);
-        Assert.Equal(1100u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_jbsd");
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.m_Player.Do("click UI_ShopWindow/grid/143");
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.m_Player.Do("click UI_ShopWindow/GameObject/UIStretch/Panel_CommonInfo/btn_Buy");
+        m_Scene.m_Player.Wait(1f);
+        Assert.Equal(crystals + 1, account.GetItemCount(143));
+        Assert.Equal(42000u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        m_Scene.m_Player.Do("click UI_ShopWindow/Close_Button");
+    }
+
+    // A VIP 1 role claims its tier's gift in the VIP privileges: the reply adds tier 1's own bonus (the VIP gifts' reply:
+    // 2000 gold, 20 gems) and marks the tier claimed.
+    [Fact]
+    public void VipOneClaimsItsOwnTierGift()
+    {
+        if (HomeWindow.Instance == null) m_Scene.Home();
+        CAccountData account = Single<CAccountData>.Instance;
+        account.m_ucVIPLevel = 1;
+        account.SetBonusState(eRewardActivityType.eRAT_VIP, 0);
+        uint gold = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold], gems = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem];
+        m_Scene.m_Player.Do("click UI_Home/AddGemButton");
+        m_Scene.m_Player.Do("click UI_PayWindow/RechargeButton");
+        m_Scene.m_Player.Do("click UI_PayWindow/m_objGetReward");
+        m_Scene.m_Player.Wait(1f);
+        account.m_ucVIPLevel = 0;
+        Assert.Equal(gold + 2000, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.Equal(gems + 20, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
         Assert.True(account.GetBonusState(eRewardActivityType.eRAT_VIP, 1));
-        Assert.False(account.GetBonusState(eRewardActivityType.eRAT_VIP, 2));
+        Assert.False(account.GetBonusState(eRewardActivityType.eRAT_VIP, 0));
+        m_Scene.m_Player.Do("click UI_PayWindow/CloseButton");
     }
 
     // A pet soul box draw puts the drawn souls in the bag and starts the box's free-draw timer.
@@ -150,6 +197,24 @@ public class ShopTests
         Assert.Equal(before + 5, account.GetItemCount(131));
         Assert.Equal(1, account.HunxiaBox.ucTotal);
         Assert.InRange(account.HunxiaBox.fTimeup - Time.realtimeSinceStartup, 590f, 600f);
+    }
+
+    // While the free draw waits, the pet soul box's draw is paid: its answer takes the box's 100 gems (ShopItem.xml
+    // shop 12) from the role data's 1000 and gives its souls.
+    [Fact]
+    public void PaidPetSoulDrawTakesItsGems()
+    {
+        LogInAgain();
+        CAccountData account = Single<CAccountData>.Instance;
+        ushort souls = account.GetItemCount(131);
+        GameMain.Instance.hunxiaTime.SetTime(600f);
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_shangdian");
+        m_Scene.m_Player.Do("click UI_StorehouseWindow/UIStretch/StorehouseView/StorehouseSubView/PetBar/PetSoulOpenOne");
+        m_Scene.m_Player.Wait(1.5f);
+        Assert.Equal(900u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        Assert.Equal(souls + 5, account.GetItemCount(131));
+        m_Scene.m_Player.Do("click UI_StorehouseWindow/StoreAwardSubView/StoreAwardClose_Button");
+        m_Scene.m_Player.Do("click UI_StorehouseWindow/Close_Button");
     }
 
     // A recharge pack goes to the SDK's doPay with its id and price (gems / 10); billing has no device, so
