@@ -673,6 +673,28 @@ public class ActivityTests : IDisposable
         Assert.True(m_Scene.m_Player.Find(grid + "20001/sp_AlreadyGet").activeSelf);
     }
 
+    // The liveness chest's claim through the servers' stand-in answers the chest itself (task 301): its 500 gold, and
+    // the chest shows claimed.
+    [Fact]
+    public void LivenessChestClaimAnswersTheChest()
+    {
+        m_Scene.Home();
+        CAccountData.Instance.m_usLiveness = 10;
+        CMsgPacket list = new CMsgPacket(eServerPrivate.MSG_M2GT_ACK_TASKLIST_UPDATE);
+        PushTasks(list, new Dictionary<byte, List<ushort>> { { 3, new List<ushort> { 302 } } },
+            new Dictionary<byte, List<ushort>> { { 3, new List<ushort> { 301 } } }, new Dictionary<byte, List<ushort>>());
+        Reply(list);
+        if (TaskWindow.Instance != null) m_Scene.m_Player.Do("click UI_TaskWindow/btn_Close");
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_task");
+        m_Scene.Do("click UI_TaskWindow/UIStretchX/grid_Tab/2");
+        uint gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        m_Scene.Do("click UI_TaskWindow/Scroll View/UIStretchX/Grid/1/btn_Get");
+        m_Scene.m_Player.Wait(1f);
+        Assert.Equal(gold + 500, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.True(m_Scene.m_Player.Find("UI_TaskWindow/Scroll View/UIStretchX/Grid/20001/sp_AlreadyGet").activeSelf);
+        m_Scene.m_Player.Do("click UI_TaskWindow/btn_Close");
+    }
+
     // The sign-in tab shows the month's rewards of Sign.xml from the enter reply; tapping today's reward signs, the
     // reply adds it and marks the day, and a second tap on a signed day sends nothing.
     [Fact]
