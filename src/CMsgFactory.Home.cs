@@ -91,6 +91,7 @@ public partial class CMsgFactory
 		case eBuyCountType.eBCT_DarkDoor: if (DarkPortalWindow.Instance != null) DarkPortalWindow.Instance.AddScenePlayerCount(); break;
 		case eBuyCountType.eBCT_ProtectBase: if (GoldNationWindow.Instance != null) GoldNationWindow.Instance.AddScenePlayerCount(); break;
 		case eBuyCountType.eBCT_Armageddon: if (LayoutLastDayBattle.Instance != null) LayoutLastDayBattle.Instance.UpdataBuyLastDayCount(); break;
+		case eBuyCountType.eBCT_SpiritWorld: Single<CAccountData>.Instance.SubEctypePlayCount(SceneTypeDef.PetMap); if (petMapInfoWindow.Instance != null) petMapInfoWindow.Instance.updatePlayCount(); break;
 		}
 		if (MapEnergy.Instance != null && MapEnergy.Instance.gameObject.activeSelf)
 		{

@@ -169,8 +169,9 @@ public partial class CMsgFactory
 			// ---- 其他副本 ----
 			case eServerPrivate.MSG_MBC_ACK_BOSSTOWER_LEVEL_BONUS:
 			{
-				// 领取了 Boss 塔层宝箱: 该层最后一关的场景 ID; 该层记为已领取, 刷新层列表
+				// 领取了 Boss 塔层宝箱: 该层最后一关的场景 ID, 宝箱的奖励 (CBonus, 加到账号上); 该层记为已领取, 刷新层列表
 				CBossTowerInfo towerInfo = Single<GameConfig>.Instance.GetBossTowerInfo(Msg.PopU16());
+				new CBonus(Msg, true);
 				if (towerInfo != null) Single<CAccountData>.Instance.m_BossLayerReward[towerInfo.btLayerID] = 1;
 				if (BossTowerWindow.Instance != null)
 				{

@@ -24,9 +24,9 @@ public class CommonEctypeInfo : MonoBehaviour
     public void SetUI(CSkyCityInfo info)
     {
         m_lbDesc.text = StringX.GetStringX(info.strDes);
-        m_MapInfo.SetUI(info.usSceneID, info.uiFightability, info.usCount, info.usEnergy, info.BuyCountType, true, false);
+        m_MapInfo.SetUI(info.usSceneID, info.uiFightability, info.usCount, info.usEnergy, info.BuyCountType, true, true);
         m_DropInfo.SetUI(info.AwardList);
-        m_StartGame.SetUI(false, info.usSceneID, info.usEnergy, info.usCount, (byte)eCampaignType.eCT_SKYCITY, 0, OnEnter, info.usGiftID, null);
+        m_StartGame.SetUI(true, info.usSceneID, info.usEnergy, info.usCount, (byte)eCampaignType.eCT_SKYCITY, 0, OnEnter, info.usGiftID, null);
     }
 
     /// <summary>

@@ -73,6 +73,8 @@ public class CampaignTests
     [Fact]
     public void BattleButtonOpensChapterMapAndStageIsWonThenLost()
     {
+        // logged in afresh: the role data sets the stand-in's kept totals and the role's alike
+        MGUtility.CloseConnected();
         m_Scene.Home();
         string build;
         string[] lines = File.ReadAllLines(Path.Combine(GameScene.Root(out build), "player", "battle.txt"));
@@ -429,8 +431,11 @@ public class StoryTests
     {
         m_Scene.Home();
         CAccountData account = Single<CAccountData>.Instance;
-        // no connection: the replies come in through the client's local-message hook
+        // no connection: the replies come in through the client's local-message hook; the role's name is the one typed for
+        // the new Warrior (player/story.txt), which the stand-in keeps
         MGUtility.CloseConnected();
+        string name = account.m_stNickName;
+        account.m_stNickName = "Rowan";
         Reply(GrowthTests.ReplyOf("MSG_CBMD_REQ_SELECTROLE@1004"));
         Assert.Equal(12901, account.m_PointIndex);
         Assert.Equal(new ushort[] { 20101, 20201, account.m_usDodgeSkillID, 20501 }, account.m_SkillArray.ToArray());
@@ -478,6 +483,7 @@ public class StoryTests
         Assert.Null(Single<CFighterManager>.Instance.Player);
 
         // the run's role data again (its pets in the live dictionaries too), so other tests start from the same home
+        account.m_stNickName = name;
         Reply(GrowthTests.ReplyOf("MSG_CBMD_REQ_SELECTROLE"));
         Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
         m_Scene.m_Player.Wait(0.2f);

@@ -36,9 +36,19 @@ public class GrowthTests
         }
         for (i++; i < lines.Length && lines[i].Length > 0 && char.IsWhiteSpace(lines[i][0]); i++)
         {
-            foreach (Match m in Regex.Matches(lines[i], "(\\w+):(\"[^\"]*\"|\\S+)|#.*"))
+            foreach (Match m in Regex.Matches(lines[i], "(\\w+):(\"[^\"]*\"|\\S+)|#.*|(\\()?\\b(gold|gems|arena|guild|courage|dream|lottery|crystal|feather|name)\\b(=req@\\d+|[=+-]\\d+)?"))
             {
                 string type = m.Groups[1].Value, value = m.Groups[2].Value;
+                // a value kept for the role (the stand-in's class Kept), from the client's own, which the stand-in keeps in step
+                if (m.Groups[4].Value == "name") reply.PushUtf8String(CAccountData.Instance.m_stNickName ?? "");
+                else if (m.Groups[4].Success && !m.Groups[3].Success)
+                {
+                    int coin = Array.IndexOf(new[] { "gold", "gems", "arena", "guild", "courage", "dream", "lottery", "crystal", "feather" }, m.Groups[4].Value);
+                    string change = m.Groups[5].Value;
+                    long total = CAccountData.Instance.m_CoinArray[coin];
+                    if (change.Length > 0) total = change[0] == '=' ? long.Parse(change.Substring(1)) : total + long.Parse(change);
+                    reply.PushU32((uint)total);
+                }
                 if (type == "u8") reply.PushU8(byte.Parse(value));
                 else if (type == "u16") reply.PushU16(ushort.Parse(value));
                 else if (type == "u32") reply.PushU32(uint.Parse(value));

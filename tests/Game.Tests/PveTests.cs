@@ -187,8 +187,8 @@ public class PveTests : IDisposable
     }
 
     // The life well lists its difficulties from LifeWellsInfor.xml with the first one chosen; on a day
-    // it is closed the start is refused; on an open day it sends the chosen scene, and the enter
-    // reply's case prepares it.
+    // it is closed the start is refused; on an open day it sends the chosen scene (its Hard, level 30),
+    // and the enter reply's case prepares it.
     [Fact]
     public void LifeWellRefusesOnClosedDayAndStartsOnOpenDay()
     {
@@ -205,7 +205,11 @@ public class PveTests : IDisposable
         Assert.Contains(Language.Get(20071), Popups());
 
         CAccountData.Instance.LoginDateTime = new DateTime(2026, 1, 3);
-        Start("UI_CapacityWindow/_startBtn", eCampaignType.eCT_LIFEWELL, 15101, eServerPrivate.MSG_MBC_ACK_ENTER_LIFEWELL);
+        byte ucLevel = CAccountData.Instance.m_ucLevel;
+        CAccountData.Instance.m_ucLevel = 30;
+        m_Scene.m_Player.Do("click UI_CapacityWindow/_grid/DifficultyItem(Clone)#2");
+        Start("UI_CapacityWindow/_startBtn", eCampaignType.eCT_LIFEWELL, 15102, eServerPrivate.MSG_MBC_ACK_ENTER_LIFEWELL);
+        CAccountData.Instance.m_ucLevel = ucLevel;
         m_Scene.m_Player.Do("click UI_CapacityWindow/_closeBtn");
     }
 
@@ -242,29 +246,31 @@ public class PveTests : IDisposable
         m_Scene.m_Player.Do("click UI_PitfallWindow/btn_Close");
     }
 
-    // The sky city lists its stages from SkyCityInfo.txt; a chosen stage shows its force, plays and
-    // rewards; with no plays left its start is refused; else it starts as eCT_SKYCITY, the window
-    // closes, and the enter reply's case prepares the stage's scene.
+    // The sky city lists its stages from SkyCityInfo.txt with the plays they share (counted under 15800); a
+    // chosen stage shows its force, plays and rewards; with no plays left its start is refused; else the second
+    // stage starts as eCT_SKYCITY, the window closes, and the enter reply's case prepares the stage's scene.
     [Fact]
     public void SkyCityShowsStageRefusesWithNoPlaysAndStarts()
     {
         Tables(15801);
         if (GameConfig.Instance.m_SkyCityDic.Count == 0) Load("LoadSkyCityConfig", "SkyCityInfo.txt");
         CAccountData.Instance.m_usActivityValue = 60;
-        CAccountData.Instance.m_EctypeCountMap[15801] = 2;
+        CAccountData.Instance.m_EctypeCountMap[15800] = 2;
         // The sky city window opens over the home screen (its OnEnable sets the home's mask).
         Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
         m_Scene.m_Player.Wait(0.1f);
         Single<CUIManager>.Instance.UIState = eUIState.eUI_SkyCity;
         m_Scene.m_Player.Wait(0.1f);
         Assert.Equal("0/2", Label("UI_SkyCityWindow/UIStretchX/Grid/EctypeItem(Clone)/m_lbCount").text);
+        Assert.Equal("0/2", Label("UI_SkyCityWindow/UIStretchX/Grid/EctypeItem(Clone)#2/m_lbCount").text);
         m_Scene.m_Player.Do("click UI_SkyCityWindow/UIStretchX/Grid/EctypeItem(Clone)");
         Assert.Equal("1000", Label("UI_SkyCityWindow/CommonEctypeInfo/UIStretchX/MapInfo/lb_Force").text);
         m_Scene.m_Player.Do("click UI_SkyCityWindow/CommonEctypeInfo/UIStretchX/btn_Start");
         Assert.Contains(Language.Get("1660"), Popups());
 
-        CAccountData.Instance.m_EctypeCountMap[15801] = 0;
-        Start("UI_SkyCityWindow/CommonEctypeInfo/UIStretchX/btn_Start", eCampaignType.eCT_SKYCITY, 15801, eServerPrivate.MSG_MBC_ACK_ENTER_STORMEYE, SkyCityWindow.Instance.gameObject);
+        CAccountData.Instance.m_EctypeCountMap[15800] = 0;
+        m_Scene.m_Player.Do("click UI_SkyCityWindow/UIStretchX/Grid/EctypeItem(Clone)#2");
+        Start("UI_SkyCityWindow/CommonEctypeInfo/UIStretchX/btn_Start", eCampaignType.eCT_SKYCITY, 15802, eServerPrivate.MSG_MBC_ACK_ENTER_STORMEYE, SkyCityWindow.Instance.gameObject);
     }
 
     // The fallen nest shows its difficulties, plays and rewards from FallenNestInfo.xml; a difficulty
@@ -332,7 +338,7 @@ public class PveTests : IDisposable
     // The boss tower shows the account's floor from BossTowerInfo.txt: the current stage's text,
     // plays, force and rewards; with no plays left the fight is refused; else it starts the stage as
     // eCT_BOSSTOWER and the enter reply's case prepares it. A cleared floor's chest shows the box's
-    // items and asks for the floor bonus.
+    // items and asks for the floor bonus, whose reply's case credits them.
     [Fact]
     public void BossTowerShowsStageRefusesWithNoPlaysStartsAndAsksFloorChest()
     {
@@ -377,17 +383,19 @@ public class PveTests : IDisposable
         UICamera.Click(BossTowerWindow.Instance.grid.transform.GetChild(0).gameObject);
         Assert.Equal("Money0", BossTowerWindow.Instance.TaskAwardItemArray[0].AwardIconSprite.spriteName);
         Assert.Equal("10", BossTowerWindow.Instance.TaskAwardItemArray[1].AwardItemCount.text);
+        uint uiGold = CAccountData.Instance.m_CoinArray[0], uiGems = CAccountData.Instance.m_CoinArray[1];
         using (ModeServer server = new ModeServer(m_Scene.m_Player))
         {
             m_Scene.m_Player.Do("click UI_BossTowerWindow/layerGet");
             CMsg bonus = server.Next();
             Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_BOSSTOWER_LEVEL_BONUS, bonus.GetMsgType());
             Assert.Equal(13103, bonus.PopU16());
-            CMsgPacket taken = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_BOSSTOWER_LEVEL_BONUS);
-            taken.PushU16(13103);
-            server.Reply(taken);
+            server.Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_BOSSTOWER_LEVEL_BONUS"));
         }
         Assert.Equal(1, CAccountData.Instance.m_BossLayerReward[1]);
+        // the chest's reward (Item.txt 3) credited as the reply gives it
+        Assert.Equal(uiGold + 1000, CAccountData.Instance.m_CoinArray[0]);
+        Assert.Equal(uiGems + 10, CAccountData.Instance.m_CoinArray[1]);
         Assert.False(BossTowerWindow.Instance.gotoRoot.activeSelf);
         m_Scene.m_Player.Do("click UI_BossTowerWindow/CloseButton");
     }
@@ -483,6 +491,8 @@ public class PveTests : IDisposable
     [Fact]
     public void PetMiningSendsPetAndCallsItBack()
     {
+        // logged in afresh: the role data sets the stand-in's kept totals and the role's alike
+        MGUtility.CloseConnected();
         m_Scene.Home();
         m_Scene.Do("click UI_Home/ButtonRoot/icon_mijing");
         string site = "UI_MiningWindow/miningRoot/grid/MiningItem(Clone)";
@@ -499,13 +509,14 @@ public class PveTests : IDisposable
         m_Scene.Do("click " + site + "/btnCancel");
         m_Scene.m_Player.Wait(1f);
         Assert.False(CAccountData.Instance.m_MinesMap.ContainsKey(14001));
-        Assert.Equal(50400u, CAccountData.Instance.m_CoinArray[0]);
+        Assert.Equal(50300u, CAccountData.Instance.m_CoinArray[0]);
         Assert.Equal(Single<CUIManager>.Instance.localText((ushort)1460), Label(site + "/lblState").text);
         m_Scene.Do("click UI_MiningWindow/btnClose");
     }
 
     // From the home's spirit realm button a chosen stage's sweep asks for one round; the reply's case
-    // (OnSweepEctype) adds the round's items, sets the stamina and opens the sweep window with the round's exp.
+    // (OnSweepEctype) adds the round's items, sets the stamina and opens the sweep window with the round's exp;
+    // with no plays left it buys one.
     [Fact]
     public void SpiritWorldSweepShowsTheRoundAndAddsItsItems()
     {
@@ -520,6 +531,18 @@ public class PveTests : IDisposable
         Assert.Equal(usCrystals + 1, CAccountData.Instance.GetItemCount(143));
         Assert.Equal(54, CAccountData.Instance.m_usActivityValue);
         m_Scene.Do("click UI_SweepingWindow/btn_exit");
+        // With no plays left the sweep opens the buy window (BuyCount.xml: one a day); the purchase's reply gives a play
+        // back, and a second purchase is refused with the code's message.
+        CAccountData.Instance.m_EctypeCountMap[SceneTypeDef.PetMap] = 3;
+        CAccountData.Instance.m_BuyCountMap[(byte)eBuyCountType.eBCT_SpiritWorld] = 0;
+        m_Scene.Do("click UI_PetMapWindow/petMapInfoRoot/btnSweep");
+        Assert.Equal(Single<CUIManager>.Instance.localText(1950, 1, 1), Label("UI_TopupWindow/root/lblCount").text);
+        m_Scene.Do("click UI_TopupWindow/root/btnOk");
+        m_Scene.m_Player.Wait(1f);
+        Assert.Equal("[9DFF00]1[9DFF00]/3", Label("UI_PetMapWindow/petMapInfoRoot/lblPlayCount").text);
+        m_Scene.Do("click UI_TopupWindow/root/btnOk");
+        Assert.Equal(Single<CUIManager>.Instance.localText(1943), Label("UI_TopupWindow/childRoot/lblHint").text);
+        m_Scene.Do("click UI_TopupWindow/childRoot/btnChildCancel");
         m_Scene.Do("click UI_PetMapWindow/petMapInfoRoot/btnExit");
         m_Scene.Do("click UI_PetMapWindow/CloseButton");
     }
@@ -553,6 +576,7 @@ public class PveTests : IDisposable
     [Fact]
     public void DoomsdayShowsBossBuysPlaysAndStartsFight()
     {
+        MGUtility.CloseConnected();
         m_Scene.Home();
         CAccountData.Instance.m_EctypeCountMap[12801] = 0;
         m_Scene.Do("click UI_Home/ButtonRoot/icon_mrjz");
@@ -814,6 +838,7 @@ public class PveTests : IDisposable
                 Transform rank = LimitActivityWindow.Instance._demonWindow._hurtGrid.transform;
                 Assert.Equal(3, rank.childCount);
                 Assert.Equal("Garrick", rank.GetChild(0).GetComponent<DemonHurtRankItem>()._nameLabel.text);
+                Assert.Equal("1", rank.GetChild(0).GetComponent<DemonHurtRankItem>()._rankLabel.text);
                 Assert.Equal("20%", rank.GetChild(0).GetComponent<DemonHurtRankItem>()._hurtLabel.text);
                 Assert.Equal("6.67%", Label(demon + "_hurtRankObj/_myHurtLabel").text);
                 Assert.Equal(1, LimitActivityWindow.Instance._demonWindow._demonAwardInfo._lastGrid.transform.childCount);
@@ -826,7 +851,7 @@ public class PveTests : IDisposable
                 Assert.Equal(15501, cheer.PopU16());
                 server.Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_ENCOURAGE"));
                 Assert.Equal(1u, account.m_TotalCountMap[(ushort)eActionCountType.eACT_WordBossAttFlag]);
-                Assert.Equal(960u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+                Assert.Equal(980u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
                 Assert.Equal(Language.Get(1404) + "5000", Label(demon + "_bufferBtn/_needGemLabel").text);
                 m_Scene.Do("click " + demon + "_bufferBtn");
                 Assert.Contains(Language.Get(1121), Popups());
@@ -846,7 +871,7 @@ public class PveTests : IDisposable
                 Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_BUY_WORLDBOSS_CD, cd.GetMsgType());
                 Assert.Equal(15501, cd.PopU16());
                 server.Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_BUY_WORLDBOSS_CD"));
-                Assert.Equal(950u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+                Assert.Equal(970u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
                 Assert.False(m_Scene.m_Player.Find(demon + "_levelCDBtnObj").activeSelf);
                 m_Scene.Do("click UI_LimitActivityWindow/_closeBtn");
             }
