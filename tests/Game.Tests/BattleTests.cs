@@ -73,7 +73,8 @@ public class CampaignTests
     [Fact]
     public void BattleButtonOpensChapterMapAndStageIsWonThenLost()
     {
-        m_Scene.Home();
+        // logged in afresh: the role data sets the stand-in's kept totals and the role's alike
+        m_Scene.Home(true);
         string build;
         string[] lines = File.ReadAllLines(Path.Combine(GameScene.Root(out build), "player", "battle.txt"));
         string screen = string.Empty;
@@ -429,8 +430,11 @@ public class StoryTests
     {
         m_Scene.Home();
         CAccountData account = Single<CAccountData>.Instance;
-        // no connection: the replies come in through the client's local-message hook
+        // no connection: the replies come in through the client's local-message hook; the role's name is the one typed for
+        // the new Warrior (player/story.txt), which the stand-in keeps
         MGUtility.CloseConnected();
+        string name = account.m_stNickName;
+        account.m_stNickName = "Rowan";
         Reply(GrowthTests.ReplyOf("MSG_CBMD_REQ_SELECTROLE@1004"));
         Assert.Equal(12901, account.m_PointIndex);
         Assert.Equal(new ushort[] { 20101, 20201, account.m_usDodgeSkillID, 20501 }, account.m_SkillArray.ToArray());
@@ -457,7 +461,7 @@ public class StoryTests
         // the story's three allies (CAccountData.GetTemplate: Hero.txt 1259, 1159, 1559 in their fashions) have their models at the
         // area's FriendPos (the battle view keeps them hidden while a story scene plays: GameWindow.LateUpdate, HideAlliance)
         Assert.Equal("1259@-1,2 1159@-1,-2 1559@-2,0 ", allies);
-        Assert.Contains("lblRoot/lbl_name: \"" + account.m_stNickName + "\"", screen);
+        Assert.Contains("lblRoot/lbl_name: \"Rowan\"", screen);
         Assert.Contains("lblRoot/lbl_Desc: \"Where am I? The last thing I remember is the fire.\"", screen);
         Assert.Contains("lblRoot/lbl_Desc: \"The stone ahead is glowing. I must reach it.\"", screen);
         Assert.True(account.IsEventFinished(EventFlag.eEF_FinishStory));
@@ -478,6 +482,7 @@ public class StoryTests
         Assert.Null(Single<CFighterManager>.Instance.Player);
 
         // the run's role data again (its pets in the live dictionaries too), so other tests start from the same home
+        account.m_stNickName = name;
         Reply(GrowthTests.ReplyOf("MSG_CBMD_REQ_SELECTROLE"));
         Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
         m_Scene.m_Player.Wait(0.2f);
