@@ -162,6 +162,8 @@ public partial class CMsgFactory
 		{
 			TacticWindow.Instance._enemyBox._page = TacticWindow.Instance._fight.Page;
 			TacticWindow.Instance._enemyBox._levelID = PlunderDataManage.Instance._levelID;
+			// 关卡的奖励: 胜利的神力归关卡所为的神器 (关卡的图标, GodFightItem), 框里显示它
+			TacticWindow.Instance._enemyBox._awardItemList.Add(Single<GameConfig>.Instance.GetItemInfo(Single<CAccountData>.Instance.m_ArtifactId));
 			TacticWindow.Instance._enemyBox.gameObject.SetActive(true);
 			return;
 		}

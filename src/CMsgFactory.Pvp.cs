@@ -99,6 +99,13 @@ public partial class CMsgFactory
 		byte ucResult = Msg.PopU8();
 		Single<CAccountData>.Instance.m_RobCountMap.Clear();
 		Msg.Deserialize(ref Single<CAccountData>.Instance.m_RobCountMap);
+		// 掠夺关卡的剩余次数 (FightLevel) 数场景 14001 的次数: 即今天的掠夺次数
+		uint uiRobCount = 0;
+		foreach (uint uiCount in Single<CAccountData>.Instance.m_RobCountMap.Values)
+		{
+			uiRobCount += uiCount;
+		}
+		Single<CAccountData>.Instance.m_EctypeCountMap[(ushort)eSceneSegmen.eRobIDStart] = (byte)uiRobCount;
 		Single<CAccountData>.Instance.SetArtifactEnergy(Msg.PopU32());
 		if (ucResult == (byte)eRobResultType.eRRT_RobSuccess || ucResult == (byte)eRobResultType.eRRT_RevengeSuccess)
 		{
