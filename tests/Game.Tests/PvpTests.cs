@@ -44,7 +44,8 @@ public class PvpTests
     }
 
     // The ranking window asks for the level board when it opens; the rows of the stand-in's reply
-    // (replies.txt) fill its level grid in order, the first three places with their medal.
+    // (replies.txt) fill its level grid in order, the first three places with their medal; the arena
+    // board's own row shows the role's arena place.
     [Fact]
     public void RankingWindowFillsLevelBoardFromReply()
     {
@@ -64,6 +65,9 @@ public class PvpTests
         Assert.Equal(1002u, third.uiCharID);
         // the reply's own place (2, from 0) fills the own row
         Assert.Equal("paihang_3", window.MyRank.rankingIconSprite.spriteName);
+        m_Scene.m_Player.Do("click UI_RankingWindow/tab2Bar");
+        m_Scene.m_Player.Wait(1.5f);
+        Assert.Equal("120", window.MyRank.rankLable.text);
         window.gameObject.SetActive(false);
         if (icons != null) Object.DestroyImmediate(icons);
     }
@@ -116,6 +120,13 @@ public class PvpTests
         Assert.Equal("5/10", arena.challengeLabel.text);
         Assert.Equal("[ffffff]Orrin", arena.AthleticsItemArray[0].playName.text);
         Assert.Equal("118", arena.AthleticsItemArray[0].rankingLabel.text);
+        // the reward table lists ArenaReward.txt's tiers, and closes
+        m_Scene.m_Player.Do("click UI_AthleticsWindow/_athObj/CheckButton");
+        CheckItem[] tiers = Rows<CheckItem>(arena.CheckObj.transform, 4);
+        Assert.Equal("101 - 999", tiers[3]._randNum.text);
+        Assert.Equal("50", tiers[3]._scoreNum.text);
+        m_Scene.m_Player.Do("click UI_AthleticsWindow/_athObj/CheckObj/CloseBtn");
+        Assert.False(arena.CheckObj.activeSelf);
 
         m_Scene.m_Player.Do("click UI_AthleticsWindow/_athObj/AthleticsItemArray0/combatButton");
         Assert.True(arena.gameObject.activeSelf);
@@ -523,7 +534,8 @@ public class PvpTests
     }
 
     // The plunder map's level shows the plunders left of ArtifactLooting.txt's 5 (none below 0) and opens its level, where an
-    // opponent's look answer opens the attack box; the rob fight's result counts the plunder and opens the win window.
+    // opponent's look answer opens the attack box with his name, power and the award (the artifact in use); the rob fight's
+    // result counts the plunder, on the map and on the level, and opens the win window.
     [Fact]
     public void PlunderMapLevelOpensEnemyBoxAndRobResultCountsThePlunder()
     {
@@ -542,23 +554,36 @@ public class PvpTests
         Assert.EndsWith("3/5", item._tips.text);
         UICamera.Click(item._icon.gameObject);
         Assert.True(TacticWindow.Instance._fightLevel.activeInHierarchy);
+        Reply(GrowthTests.ReplyOf("MSG_CBMR_REQ_ENTER_ROB"));
+        ushort usArtifactID = account.m_ArtifactId;
+        account.m_ArtifactId = 4001;
         Reply(GrowthTests.ReplyOf("MSG_CBMR_REQ_CHECK_ROLEDATA"));
         m_Scene.m_Player.Wait(0.1f);
-        Assert.True(TacticWindow.Instance._enemyBox.gameObject.activeSelf);
-        Assert.Equal(1, TacticWindow.Instance._enemyBox._levelID);
+        EnemyBox box = TacticWindow.Instance._enemyBox;
+        Assert.True(box.gameObject.activeSelf);
+        Assert.Equal(1, box._levelID);
+        Assert.Equal(Language.Get("20145") + "Garrick", box._playerName.text);
+        Assert.Equal(Language.Get("20146") + "3100", box._comat.text);
+        Assert.Equal("item_4001", box._grid.GetComponentInChildren<FigtAwaitItem>()._icon.spriteName);
+        account.m_ArtifactId = usArtifactID;
 
         Reply(GrowthTests.ReplyOf("MSG_CBMR_REQ_ROB_BATTLE_RESULT"));
         m_Scene.m_Player.Wait(0.1f);
         Assert.Equal(1, account.m_RobCountMap[1]);
         Assert.Equal(eUIState.eUI_TaskWin, Single<CUIManager>.Instance.UIState);
+        TacticWindow.Instance._fightLevel.SetActive(false);
+        PlunderDataManage.Instance.OpenRobPlane(true, false);
+        Assert.EndsWith("4/5", TacticWindow.Instance._fightLevel.GetComponent<FightLevel>()._vipPlunderLabel.text);
         account.m_RobCountMap.Clear();
+        account.m_EctypeCountMap[14001] = 0;
         TacticWindow.Instance.gameObject.SetActive(false);
         Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
         if (icons != null) Object.DestroyImmediate(icons);
     }
 
     // The 1v1 match's room answer keeps the room id and loads the fight as PvP; the battle server's result (a win) opens the win
-    // window, counts the abattoir's fight and ends the PvP mode.
+    // window, counts the abattoir's fight and ends the PvP mode; back in the city the timed lottery's button shows again (the
+    // bonus events of the login keep it open).
     [Fact]
     public void AbattoirRoomLoadsThePvpFightAndItsResultOpensTheWinWindow()
     {
@@ -580,5 +605,6 @@ public class PvpTests
         Reply(GrowthTests.ReplyOf("MSG_GT2M_ENTER_CITY"));
         m_Scene.m_Player.Wait(1f);
         Assert.True(HomeWindow.Instance != null, m_Scene.m_Player.Screen());
+        Assert.True(HomeWindow.Instance.LimitLotteryBtn.GetComponent<BtnItem>().m_show);
     }
 }
