@@ -411,11 +411,11 @@ public class PvpTests
     }
 
     // The locality's plunder map opens its reports box: the stand-in's reports show last first, the
-    // robbery with its revenge, the defence with its reward, whose claim pays the reply's gems.
+    // robbery with its revenge, the defence with its reward, whose claim pays the report's 15 gems (on the role data's 1000).
     [Fact]
     public void PlunderReportsShowRevengeAndPayDefenceReward()
     {
-        m_Scene.Home();
+        m_Scene.Home(true);
         GameObject icons = IconManager();
         m_Scene.Do("click UI_Home/ButtonRoot/icon_dbqb");
         m_Scene.Do("click UI_GodLocality/_rightBtn");
@@ -430,7 +430,7 @@ public class PvpTests
 
         UICamera.Click(rows[0]._fightTaskAwardBtn);
         m_Scene.m_Player.Wait(0.5f);
-        Assert.Equal(1005u, Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        Assert.Equal(1015u, Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
         m_Scene.Do("click UI_GodLocality/_fightTaskBox/_closeBtn");
         m_Scene.Do("click UI_GodLocality/_fight/_closeBtn");
         m_Scene.Do("click UI_GodLocality/_closeBtn");
