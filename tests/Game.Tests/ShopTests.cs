@@ -60,20 +60,13 @@ public class ShopTests
         Assert.Equal(1u, account.m_ShopBuyStateDic[8]);
     }
 
-    // Logged in again: the role data's totals (50000 gold, 1000 gems), which the stand-in keeps and the totals of its
-    // replies go on from.
-    void LogInAgain()
-    {
-        MGUtility.CloseConnected();
-        m_Scene.Home();
-    }
-
     // The gold shop's refresh costs its buy type's price (BuyCount.xml type 10: 20 gems, then 2000): OK sends the shop's
     // refresh (extra 1), whose buy-count reply takes the gems; the next one, dearer than the gems left, is refused.
     [Fact]
     public void ShopRefreshTakesItsPriceThenIsRefusedWhenGemsAreShort()
     {
-        LogInAgain();
+        // logged in afresh: the role data's totals (50000 gold, 1000 gems), which the stand-in keeps and its replies go on from
+        m_Scene.Home(true);
         CAccountData account = Single<CAccountData>.Instance;
         Assert.Equal(1000u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
         account.m_BuyCountMap[(byte)eBuyCountType.eBCT_GoldShopRefresh] = 0;
@@ -204,7 +197,8 @@ public class ShopTests
     [Fact]
     public void PaidPetSoulDrawTakesItsGems()
     {
-        LogInAgain();
+        // logged in afresh: the role data's totals (50000 gold, 1000 gems), which the stand-in keeps and its replies go on from
+        m_Scene.Home(true);
         CAccountData account = Single<CAccountData>.Instance;
         ushort souls = account.GetItemCount(131);
         GameMain.Instance.hunxiaTime.SetTime(600f);
