@@ -196,6 +196,17 @@ public static class Kept
         return name == "name" || name.StartsWith("name.") || name.StartsWith("count.") || Array.IndexOf(Coins, name) >= 0;
     }
 
+    /// <summary>Each value kept, as `key=value` (a reply picked by one: REQUEST?count.skycity=15802).</summary>
+    public static List<string> Values()
+    {
+        lock (s_dicCoins)
+        {
+            List<string> values = new List<string>();
+            foreach (KeyValuePair<string, long> kept in s_dicCoins) values.Add(kept.Key + "=" + kept.Value);
+            return values;
+        }
+    }
+
     public static readonly string[] Coins = { "gold", "gems", "arena", "guild", "courage", "dream", "lottery", "crystal", "feather" };
 
     public static void Write(BinaryWriter w, string token, byte[] request)
@@ -415,6 +426,12 @@ public class Session
         if (key != null && m_Replies.For(name + ":" + msg[5] + key).Count > 0)
             replies = m_Replies.For(name + ":" + msg[5] + key);
         if (replies.Count == 0) replies = m_Replies.For(name + ":" + msg[5]);
+        // REQUEST?count.skycity=15802: a value kept for the role picks it (the stage entered last, where the request does not
+        // name it), before all the others.
+        foreach (string kept in Kept.Values())
+        {
+            if (m_Replies.For(name + "?" + kept).Count > 0) replies = m_Replies.For(name + "?" + kept);
+        }
         foreach (Reply reply in replies.Count > 0 ? replies : m_Replies.For(name))
         {
             byte[] plain = reply.ToBytes(msg);
