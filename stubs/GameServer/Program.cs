@@ -262,8 +262,8 @@ public static class Kept
 /// replies.txt: `REQUEST_NAME -> REPLY_NAME [extra] [id:N] values…`, a line starting with white space
 /// goes on with the entry above, `#` starts a comment. Values: u8: i8: u16: i16: u32: i32: u64: i64:
 /// f32: f64: and str:"text" (u16 length and UTF-8, as CMsg reads strings); req: the request's body; req@4+s: the
-/// request's string at that offset; a kept value
-/// (class Kept: gold=50000, gold+300, gems-20, (gems-20), name).
+/// request's string at that offset; a kept value (class Kept: gold=50000, gold+300, gems-20, (gems-20), name, name.guild,
+/// count.guildexp).
 /// </summary>
 public class Replies
 {

@@ -126,10 +126,9 @@ public class ShopTests
     [Fact]
     public void ShopRowsGiveTheirOwnItemForTheirPrice()
     {
-        if (HomeWindow.Instance == null) m_Scene.Home();
+        // logged in afresh: the role data's totals (50000 gold, 1000 gems), which the stand-in keeps and its replies go on from
+        m_Scene.Home(true);
         CAccountData account = Single<CAccountData>.Instance;
-        account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] = 50000;
-        account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = 1000;
         account.m_VipShopSoldMap.Remove(112);
         ushort crystals = account.GetItemCount(143), charms = account.GetItemCount(112);
         m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_zssd");
