@@ -181,7 +181,9 @@ public class Reply
 /// reply that carries the price, not the total). `name=req@4` keeps the string of the request's body at that offset
 /// (the name typed for a new role) and writes it, `name` writes the name kept; `name.guild=req@0` and `name.guild` do
 /// the same for another name (a guild's), kept under its own key; `count.exp=1200`, `count.exp+100`, `count.exp` keep
-/// another u32 total as the coins are kept (a guild's experience, a member's contribution).
+/// another u32 total as the coins are kept (a guild's experience, a member's contribution). Typed, the same with a value
+/// of that width (`u8:level=34`, `u32:exp+60`, `(u16:energy-6)`, `u16:artifact=req@0`: the role's own values, set by its
+/// role data), and `u64:req@0` writes the request's value at that offset (the key asked for).
 /// </summary>
 public static class Kept
 {
@@ -191,6 +193,9 @@ public static class Kept
     public static bool IsKept(string token)
     {
         string name = token.Trim('(', ')');
+        int colon = name.IndexOf(':');
+        // a typed value: u16:hero=100, (u16:energy-6), u8:level; u64:req@0, the request's value at that offset
+        if (colon > 0 && colon + 1 < name.Length && Width(name.Substring(0, colon)) > 0 && char.IsLetter(name[colon + 1])) return true;
         int end = name.IndexOfAny(new char[] { '=', '+', '-' });
         name = end < 0 ? name : name.Substring(0, end);
         return name == "name" || name.StartsWith("name.") || name.StartsWith("count.") || Array.IndexOf(Coins, name) >= 0;
@@ -224,30 +229,76 @@ public static class Kept
             }
             bool write = !token.StartsWith("(");
             string t = token.Trim('(', ')');
+            int width = 4;
+            int colon = t.IndexOf(':');
+            if (colon >= 0)
+            {
+                width = Width(t.Substring(0, colon));
+                t = t.Substring(colon + 1);
+            }
+            if (t.StartsWith("req@"))
+            {
+                WriteValue(w, ValueAt(request, t.Substring(4), width), width);
+                return;
+            }
             int end = t.IndexOfAny(new char[] { '=', '+', '-' });
             string coin = end < 0 ? t : t.Substring(0, end);
             long total;
             s_dicCoins.TryGetValue(coin, out total);
             if (end >= 0)
             {
-                long amount = long.Parse(t.Substring(end + 1));
+                string value = t.Substring(end + 1);
+                long amount = value.StartsWith("req@") ? ValueAt(request, value.Substring(4), width) : long.Parse(value);
                 total = t[end] == '=' ? amount : t[end] == '+' ? total + amount : total - amount;
             }
             s_dicCoins[coin] = total;
-            if (write) w.Write((uint)total);
+            if (write) WriteValue(w, total, width);
         }
+    }
+
+    /// <summary>The bytes of a typed value (u8 1 … u64 8; 0: not a whole number).</summary>
+    static int Width(string type)
+    {
+        switch (type)
+        {
+            case "u8": case "i8": return 1;
+            case "u16": case "i16": return 2;
+            case "u32": case "i32": return 4;
+            case "u64": case "i64": return 8;
+            default: return 0;
+        }
+    }
+
+    static void WriteValue(BinaryWriter w, long value, int width)
+    {
+        w.Write(BitConverter.GetBytes(value), 0, width);
+    }
+
+    /// <summary>The request body's value of that many bytes at an offset (as TextAt counts it; zeros past the body's end).</summary>
+    static long ValueAt(byte[] request, string offset, int width)
+    {
+        byte[] value = new byte[8];
+        int at = Offset(request, offset);
+        if (at < request.Length) Array.Copy(request, at, value, 0, Math.Min(width, request.Length - at));
+        return BitConverter.ToInt64(value, 0);
     }
 
     /// <summary>The string (u16 length and UTF-8) of the request's body at an offset: bytes, and "+s" for each string
     /// passed over (4+s: after a u32 and a string).</summary>
     public static string TextAt(byte[] request, string offset)
     {
+        int at = Offset(request, offset);
+        return Encoding.UTF8.GetString(request, at + 2, BitConverter.ToUInt16(request, at));
+    }
+
+    static int Offset(byte[] request, string offset)
+    {
         int at = 12;
         foreach (string part in offset.Split('+'))
         {
             at += part == "s" ? 2 + BitConverter.ToUInt16(request, at) : int.Parse(part);
         }
-        return Encoding.UTF8.GetString(request, at + 2, BitConverter.ToUInt16(request, at));
+        return at;
     }
 
     public static void WriteText(BinaryWriter w, string text)
@@ -262,8 +313,8 @@ public static class Kept
 /// replies.txt: `REQUEST_NAME -> REPLY_NAME [extra] [id:N] values…`, a line starting with white space
 /// goes on with the entry above, `#` starts a comment. Values: u8: i8: u16: i16: u32: i32: u64: i64:
 /// f32: f64: and str:"text" (u16 length and UTF-8, as CMsg reads strings); req: the request's body; req@4+s: the
-/// request's string at that offset; a kept value (class Kept: gold=50000, gold+300, gems-20, (gems-20), name, name.guild,
-/// count.guildexp).
+/// request's string at that offset; u64:req@0: the request's value at that offset; a kept value (class Kept: gold=50000,
+/// gold+300, gems-20, (gems-20), name, name.guild, count.guildexp, u8:level=34, u16:hero).
 /// </summary>
 public class Replies
 {
@@ -414,25 +465,31 @@ public class Session
         Console.WriteLine("tcp request " + name + " extra " + msg[5] + " body " + (msg.Length - 12) + " bytes");
         // A request whose first u32 (a u16 where the body is shorter, the u8 of a one-byte body) picks its reply (REQUEST@N
         // in replies.txt: the role selected, the pet asked for, the furnace attacked, the VIP gift's tier), then one whose
-        // extra byte picks it (REQUEST:extra), before the request's own entry.
+        // extra byte picks it (REQUEST:extra), before the request's own entry. REQUEST:extra@N: both pick it (a shop's
+        // refresh: extra 1, the shop and its package), before all the others; REQUEST@N@M: the body's next u32 too (bytes
+        // 4-7, zeros past the body's end: a shop's row, a paid draw), before REQUEST@N.
         string key = msg.Length >= 13 ? "@" + (msg.Length >= 16 ? BitConverter.ToUInt32(msg, 12) : msg.Length >= 14 ? BitConverter.ToUInt16(msg, 12) : msg[12]) : null;
-        List<Reply> replies = key != null ? m_Replies.For(name + key) : new List<Reply>();
-        // REQUEST@N@M: the body's next u32 too (bytes 4-7, zeros past the body's end: a shop's row, a paid draw), before REQUEST@N.
         byte[] next = new byte[4];
         if (msg.Length > 16) Array.Copy(msg, 16, next, 0, Math.Min(4, msg.Length - 16));
-        if (msg.Length > 16 && m_Replies.For(name + key + "@" + BitConverter.ToUInt32(next, 0)).Count > 0)
-            replies = m_Replies.For(name + key + "@" + BitConverter.ToUInt32(next, 0));
-        // REQUEST:extra@N: both pick it (a shop's refresh: extra 1, the shop and its package), before all the others.
-        if (key != null && m_Replies.For(name + ":" + msg[5] + key).Count > 0)
-            replies = m_Replies.For(name + ":" + msg[5] + key);
-        if (replies.Count == 0) replies = m_Replies.For(name + ":" + msg[5]);
-        // REQUEST?count.skycity=15802: a value kept for the role picks it (the stage entered last, where the request does not
-        // name it), before all the others.
-        foreach (string kept in Kept.Values())
+        List<string> picks = new List<string>();
+        if (key != null) picks.Add(name + ":" + msg[5] + key);
+        if (key != null && msg.Length > 16) picks.Add(name + key + "@" + BitConverter.ToUInt32(next, 0));
+        if (key != null) picks.Add(name + key);
+        picks.Add(name + ":" + msg[5]);
+        picks.Add(name);
+        // Each of them with ?count.skycity=15802 after it: a value kept for the role picks it (the stage entered last, where
+        // the request does not name it; the roles made), before the same entry without it.
+        List<Reply> replies = new List<Reply>();
+        List<string> kept = Kept.Values();
+        foreach (string pick in picks)
         {
-            if (m_Replies.For(name + "?" + kept).Count > 0) replies = m_Replies.For(name + "?" + kept);
+            foreach (string value in kept)
+            {
+                if (replies.Count == 0) replies = m_Replies.For(pick + "?" + value);
+            }
+            if (replies.Count == 0) replies = m_Replies.For(pick);
         }
-        foreach (Reply reply in replies.Count > 0 ? replies : m_Replies.For(name))
+        foreach (Reply reply in replies)
         {
             byte[] plain = reply.ToBytes(msg);
             byte[] coded = new byte[plain.Length];

@@ -87,46 +87,86 @@ public class GameScene : IDisposable
         Single<CUIManager>.Instance.UIState = eUIState.eUI_Login;
         m_Player.Wait(0.5f);
         LoginWindow.Instance.bSendLogin = false;
-        foreach (string line in m_Start[Array.FindIndex(m_Start, l => l.StartsWith("type UI_Login"))..])
+        // the role made at the start is in the stand-in's role list now: it is picked again
+        foreach (string line in m_Start[Array.FindIndex(m_Start, l => l.StartsWith("type UI_Login"))..Array.FindIndex(m_Start, l => l.StartsWith("click UI_RoleSelectWindow"))])
         {
             Do(line);
         }
+        Do("click UI_RoleSelectWindow/StretchX/root_Have/btn_Start");
+        Do("wait 4");
     }
 
     static bool s_bLocalTotals;
 
-    static System.Collections.Generic.Dictionary<int, uint[]> s_dicSet = new System.Collections.Generic.Dictionary<int, uint[]>();
+    static System.Collections.Generic.Dictionary<string, long[]> s_dicSet = new System.Collections.Generic.Dictionary<string, long[]>();
 
     /// <summary>
     /// A value that the servers' stand-in keeps for the role (replies.txt: gold=50000, gold+300, gems-20, (gems-20), gold,
-    /// name), as it sends it, for a reply of replies.txt that a test hands to the client itself: the stand-in's totals are
-    /// the client's. Such a reply moves the client's totals past the stand-in's, so the next Home() logs in again.
-    /// Null for any other value.
+    /// name; typed: u8:level=34, u32:exp+60, (u16:energy-6), u16:hero), as it sends it, for a reply of replies.txt that a
+    /// test hands to the client itself: the stand-in's values are the client's. A change moves the client's values past
+    /// the stand-in's, so the next Home() logs in again. A typed req@N (u64:req@0) is the value of the request that the
+    /// client sent last at that offset. Null for any other value.
     /// </summary>
     public static byte[] Kept(string token)
     {
-        Match m = Regex.Match(token, "^\\(?(gold|gems|arena|guild|courage|dream|lottery|crystal|feather|name)([=+-].*?)?\\)?$");
+        Match m = Regex.Match(token, "^\\(?(?:(u8|u16|u32|u64):)?(req@|gold|gems|arena|guild|courage|dream|lottery|crystal|feather|name|[a-z][a-z.]*)([=+-].*?)?\\)?$");
         if (!m.Success) return null;
         CAccountData account = Single<CAccountData>.Instance;
-        if (m.Groups[1].Value == "name")
+        int width = m.Groups[1].Value.Length == 0 ? 4 : m.Groups[1].Value == "u8" ? 1 : m.Groups[1].Value == "u16" ? 2 : m.Groups[1].Value == "u32" ? 4 : 8;
+        if (m.Groups[2].Value == "req@") return Sent(token.Substring(token.IndexOf('@') + 1).TrimEnd(')'), width);
+        if (m.Groups[2].Value == "name")
         {
             byte[] name = System.Text.Encoding.UTF8.GetBytes(account.m_stNickName ?? string.Empty);
             return BitConverter.GetBytes((ushort)name.Length).Concat(name).ToArray();
         }
-        int coin = Array.IndexOf(new string[] { "gold", "gems", "arena", "guild", "courage", "dream", "lottery", "crystal", "feather" }, m.Groups[1].Value);
-        long total = account.m_CoinArray[coin];
-        // a total set earlier in the same reply (role data: guild=500, then guild), while the client still holds its own
-        uint[] set;
-        if (s_dicSet.TryGetValue(coin, out set) && set[1] == total) total = set[0];
-        string change = m.Groups[2].Value;
+        string key = m.Groups[2].Value;
+        if (key == "req" || key.StartsWith("name.")) return null;
+        int coin = Array.IndexOf(new string[] { "gold", "gems", "arena", "guild", "courage", "dream", "lottery", "crystal", "feather" }, key);
+        string[] fields = { "level", "vip", "hero", "energy", "weapon", "clothes", "wing", "exp", "power", "role", "artifact", "artifact.energy" };
+        long total = 0;
+        switch (Array.IndexOf(fields, key))
+        {
+            case 0: total = account.m_ucLevel; break;
+            case 1: total = account.m_ucVIPLevel; break;
+            case 2: total = account.m_usRoleID; break;
+            case 3: total = account.m_usActivityValue; break;
+            case 4: total = account.m_usFashionWeaponID; break;
+            case 5: total = account.m_usFashionClothesID; break;
+            case 6: total = account.m_usWingID; break;
+            case 7: total = account.m_uiExp; break;
+            case 8: total = account.m_uiBattleValue; break;
+            case 9: total = account.m_uiCharID; break;
+            case 10: total = account.m_ArtifactId; break;
+            case 11: total = account.m_ArtifactEnergy; break;
+            default: if (coin >= 0) total = account.m_CoinArray[coin]; else s_dicOwn.TryGetValue(key, out total); break;
+        }
+        // a value set earlier in the same reply (role data: guild=500, then guild), while the client still holds its own
+        long[] set;
+        if (s_dicSet.TryGetValue(key, out set) && set[1] == total) total = set[0];
+        string change = m.Groups[3].Value;
         if (change.Length > 0)
         {
             s_bLocalTotals = true;
-            long amount = long.Parse(change.Substring(1));
+            string value = change.Substring(1);
+            long amount = value.StartsWith("req@") ? BitConverter.ToInt64(Sent(value.Substring(4), 8), 0) : long.Parse(value);
+            long before = total;
             total = change[0] == '=' ? amount : change[0] == '+' ? total + amount : total - amount;
-            s_dicSet[coin] = new uint[] { (uint)total, account.m_CoinArray[coin] };
+            s_dicSet[key] = new long[] { total, before };
         }
-        return token.StartsWith("(") ? new byte[0] : BitConverter.GetBytes((uint)total);
+        // a value that the role data does not hold (count.plunders): the tests keep it as the stand-in does
+        if (coin < 0 && Array.IndexOf(fields, key) < 0) s_dicOwn[key] = total;
+        return token.StartsWith("(") ? new byte[0] : BitConverter.GetBytes(total).Take(width).ToArray();
+    }
+
+    static System.Collections.Generic.Dictionary<string, long> s_dicOwn = new System.Collections.Generic.Dictionary<string, long>();
+
+    /// <summary>The value of that many bytes at an offset of the request that the client sent last (zeros past its end).</summary>
+    static byte[] Sent(string offset, int width)
+    {
+        object queue = typeof(CNetwork).GetField("m_SendQueue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Single<CNetwork>.Instance);
+        CMsg sent = (CMsg)queue.GetType().GetField("m_Last").GetValue(queue);
+        byte[] body = sent.m_Buffer.Skip(12).Take((int)sent.GetLength() - 12).Concat(new byte[8]).ToArray();
+        return body.Skip(int.Parse(offset)).Take(width).ToArray();
     }
 
     /// <summary>
