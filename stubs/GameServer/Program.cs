@@ -141,6 +141,8 @@ public class Reply
 {
     public ushort m_usType;
     public byte m_btExtra;
+    // extra:req: the request's own extra byte (the campaign type that the city entry names)
+    public bool m_bExtraOfRequest;
     public uint m_uiId;
     public byte[] m_Body;
     // values written when the reply is sent, where the body has them: (offset in m_Body, token): "req", the request's
@@ -165,7 +167,7 @@ public class Reply
         byte[] body = stream.ToArray();
         byte[] msg = new byte[12 + body.Length];
         BitConverter.GetBytes((uint)msg.Length).CopyTo(msg, 0);
-        msg[5] = m_btExtra;
+        msg[5] = m_bExtraOfRequest ? request[5] : m_btExtra;
         BitConverter.GetBytes(m_usType).CopyTo(msg, 6);
         BitConverter.GetBytes(m_uiId).CopyTo(msg, 8);
         body.CopyTo(msg, 12);
@@ -310,7 +312,7 @@ public static class Kept
 }
 
 /// <summary>
-/// replies.txt: `REQUEST_NAME -> REPLY_NAME [extra] [id:N] values…`, a line starting with white space
+/// replies.txt: `REQUEST_NAME -> REPLY_NAME [extra | extra:req, the request's] [id:N] values…`, a line starting with white space
 /// goes on with the entry above, `#` starts a comment. Values: u8: i8: u16: i16: u32: i32: u64: i64:
 /// f32: f64: and str:"text" (u16 length and UTF-8, as CMsg reads strings); req: the request's body; req@4+s: the
 /// request's string at that offset; u64:req@0: the request's value at that offset; a kept value (class Kept: gold=50000,
@@ -355,6 +357,7 @@ public class Replies
                 switch (kind)
                 {
                     case "id": reply.m_uiId = uint.Parse(v); break;
+                    case "extra": reply.m_bExtraOfRequest = v == "req"; break;
                     case "u8": w.Write(byte.Parse(v)); break;
                     case "i8": w.Write(sbyte.Parse(v)); break;
                     case "u16": w.Write(ushort.Parse(v)); break;
