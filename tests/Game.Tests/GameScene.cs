@@ -109,11 +109,11 @@ public class GameScene : IDisposable
     /// </summary>
     public static byte[] Kept(string token)
     {
-        Match m = Regex.Match(token, "^\\(?(?:(u8|u16|u32|u64):)?(req@|gold|gems|arena|guild|courage|dream|lottery|crystal|feather|name|[a-z][a-z.]*)([=+-].*?)?\\)?$");
+        Match m = Regex.Match(token, "^\\(?(?:(u8|u16|u32|u64):)?(req@[0-9+s]+|gold|gems|arena|guild|courage|dream|lottery|crystal|feather|name|[a-z][a-z.]*)([=+-].*?)?\\)?$");
         if (!m.Success) return null;
         CAccountData account = Single<CAccountData>.Instance;
         int width = m.Groups[1].Value.Length == 0 ? 4 : m.Groups[1].Value == "u8" ? 1 : m.Groups[1].Value == "u16" ? 2 : m.Groups[1].Value == "u32" ? 4 : 8;
-        if (m.Groups[2].Value == "req@") return Sent(token.Substring(token.IndexOf('@') + 1).TrimEnd(')'), width);
+        if (m.Groups[2].Value.StartsWith("req@")) return Sent(m.Groups[2].Value.Substring(4), width);
         if (m.Groups[2].Value == "name")
         {
             byte[] name = System.Text.Encoding.UTF8.GetBytes(account.m_stNickName ?? string.Empty);
@@ -148,7 +148,7 @@ public class GameScene : IDisposable
         {
             s_bLocalTotals = true;
             string value = change.Substring(1);
-            long amount = value.StartsWith("req@") ? BitConverter.ToInt64(Sent(value.Substring(4), 8), 0) : long.Parse(value);
+            long amount = value.StartsWith("req@") ? BitConverter.ToInt64(Sent(value.Substring(4), width).Concat(new byte[8]).ToArray(), 0) : long.Parse(value);
             long before = total;
             total = change[0] == '=' ? amount : change[0] == '+' ? total + amount : total - amount;
             s_dicSet[key] = new long[] { total, before };
@@ -166,7 +166,9 @@ public class GameScene : IDisposable
         object queue = typeof(CNetwork).GetField("m_SendQueue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Single<CNetwork>.Instance);
         CMsg sent = (CMsg)queue.GetType().GetField("m_Last").GetValue(queue);
         byte[] body = sent.m_Buffer.Skip(12).Take((int)sent.GetLength() - 12).Concat(new byte[8]).ToArray();
-        return body.Skip(int.Parse(offset)).Take(width).ToArray();
+        int at = 0;
+        foreach (string part in offset.Split('+')) at += part == "s" ? 2 + BitConverter.ToUInt16(body, at) : int.Parse(part);
+        return body.Skip(at).Take(width).ToArray();
     }
 
     /// <summary>
