@@ -67,7 +67,7 @@ public class ForgeTests
 
     // The bag lists the swords; putting on the Iron Sword waits for the server, whose reply wears it in the weapon slot;
     // its enhance tab shows the next level and the gold, the level-up reply raises it to +1 and takes 500 gold, the auto
-    // enhance to its top +2 for 800; then the enhance is refused at the top level, and the level-20 Knight Sword too.
+    // enhance from +1 (the answer picked by the sword's kept level) to its top +2 for 800; then the enhance is refused at the top level, and the level-20 Knight Sword too.
     [Fact]
     public void ForgePutsOnAndEnhancesASword()
     {
@@ -102,7 +102,7 @@ public class ForgeTests
 
             UICamera.Click(m_Scene.m_Player.Find(strPath + "btnAuto/Btn"));
             Assert.True(GameMain.Instance.loadData.activeSelf);
-            Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_ONEKEY_EQUIP_UP"));
+            Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_ONEKEY_EQUIP_UP?sword.one.level=1"));
             Assert.Equal(2, account.m_EquipMap[1001].ucEquipLevel);
             Assert.Equal(uiGold - 1300, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
             Assert.Contains("m_EquipSlotArray7/EquipLevel: \"+2\"", m_Scene.m_Player.Screen());

@@ -395,6 +395,9 @@ public class GrowthTests
         m_Scene.m_Player.Do("click UI_Home/RuneGrooveButton");
         Transform grooves = RuneGrooveWindow.Instance.m_RuneList.transform;
         m_Scene.m_Player.Wait(0.1f);
+        UICamera.Click(grooves.GetChild(0).gameObject);
+        m_Scene.m_Player.Wait(0.1f);
+        UICamera.Click(m_Scene.m_Player.Find("UI_RuneGrooveWindow/playerEnchantRuneSubWindow/MosaicButton"));
         Reply(ReplyOf("MSG_CBM_REQ_ELEMENT_OPER"));
         int iCount = CAccountData.Instance.GetItemCount(8001);
 
@@ -438,7 +441,7 @@ public class GrowthTests
 
         UICamera.Click(m_Scene.m_Player.Find("UI_FashionWindow/UIStretch/FashionAttributeRoot/btn_Activate"));
         Assert.True(GameMain.Instance.loadData.activeSelf);
-        Reply(ReplyOf("MSG_CBM_REQ_CHANGE_FASHION_SUIT"));
+        Reply(ReplyOf("MSG_CBM_REQ_CHANGE_FASHION_SUIT@7"));
         Assert.Equal(7, CAccountData.Instance.m_usFashionSuitID);
         Assert.Contains("btn_Activate/lb_BtnState: \"Take off\"", m_Scene.m_Player.Screen());
 
@@ -464,10 +467,7 @@ public class GrowthTests
         UICamera.Click(skins.GetChild(0).Find("sp_Icon").gameObject);
         m_Scene.m_Player.Wait(0.5f);
         UICamera.Click(m_Scene.m_Player.Find("UI_FashionWindow/UIStretch/FashionAttributeRoot/btn_Activate"));
-        CMsgPacket takeOff = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_CHANGE_FASHION_SUIT);
-        takeOff.PushU16(1001);
-        takeOff.PushU16(2001);
-        Reply(takeOff);
+        Reply(ReplyOf("MSG_CBM_REQ_CHANGE_FASHION_SUIT"));
         Assert.Equal(1, CAccountData.Instance.m_usFashionSuitID);
         Assert.Contains("btn_Activate/lb_BtnState: \"Put on\"", m_Scene.m_Player.Screen());
         FashionWindow.Instance.gameObject.SetActive(false);
@@ -515,13 +515,13 @@ public class GrowthTests
 
         UICamera.Click(m_Scene.m_Player.Find("UI_ChangeCardWindow/_leftPanel/_lcokObj"));
         Assert.True(GameMain.Instance.loadData.activeSelf);
-        Reply(ReplyOf("MSG_CBM_REQ_LOCK_CONTRACT_CARD"));
+        Reply(ReplyOf("MSG_CBM_REQ_LOCK_CONTRACT_CARD:1@1?card.worn=1"));
         Assert.True(ChangeCardDataManage.Instance.isLock(CAccountData.Instance.m_ContractMap[1]));
         Assert.Contains("_leftPanel/_lcokObj/_lockLabel: \"Unlock\"", m_Scene.m_Player.Screen());
 
         UICamera.Click(m_Scene.m_Player.Find("UI_ChangeCardWindow/_leftPanel/_displayBtn"));
         Assert.True(GameMain.Instance.loadData.activeSelf);
-        Reply(ReplyOf("MSG_CBM_REQ_SHOW_CONTRACT_CARD"));
+        Reply(ReplyOf("MSG_CBM_REQ_SHOW_CONTRACT_CARD:1"));
         Assert.Equal(1, CAccountData.Instance.m_usContractCardID);
         Assert.Contains("_leftPanel/_displayBtn/_displayLabel: \"Hide\"", m_Scene.m_Player.Screen());
 
@@ -530,7 +530,8 @@ public class GrowthTests
         m_Scene.m_Player.Do("click UI_ChangeCardWindow/_leftPanel/_sellBtn");
         Transform sell = m_Scene.m_Player.Find("UI_ChangeCardWindow/_choiceCardPanel/ScorllList/_grid").transform;
         Assert.Equal(2, sell.childCount);
-        UICamera.Click(sell.GetChild(0).gameObject);
+        int bear = sell.GetChild(0).GetComponent<AllCardItem>()._uLIndex == 2 ? 0 : 1;
+        UICamera.Click(sell.GetChild(bear).gameObject);
         UICamera.Click(m_Scene.m_Player.Find("UI_ChangeCardWindow/_choiceCardPanel/_okBtn"));
         Assert.True(GameMain.Instance.loadData.activeSelf);
         Reply(ReplyOf("MSG_CBM_REQ_SELL_CONTRACT_CARD"));

@@ -151,7 +151,8 @@ public class PetTests : IDisposable
 
     // Roster: owned, callable and locked pets are listed by state; a pet whose soul stones are short
     // is refused with the code's message; calling the Owl sends the request, and its reply adds the
-    // pet, takes the stones and shows the summon result.
+    // pet, takes the stones and shows the summon result; a Small Pet Pill then gives the Owl its own
+    // exp (50 on its 0).
     [Fact]
     public void RosterCallsPetFromItsSoulStones()
     {
@@ -181,11 +182,21 @@ public class PetTests : IDisposable
         Assert.Equal("Star up", PetWindow.Instance.m_rootAttribute.m_lbActive.text);
         Assert.Equal("star0", PetSummonWindow.Instance.petStarArray[0].spriteName);
         Assert.Equal("star1", PetSummonWindow.Instance.petStarArray[1].spriteName);
+
+        Single<CAccountData>.Instance.m_ucLevel = 10;
+        m_Scene.m_Player.Do("click UI_PetSummonWindow/okButton");
+        m_Scene.m_Player.Do("click UI_PetWindow/m_rootAttribute/m_btnLevelUp");
+        m_Scene.m_Player.Do("click PetLvUp/m_gridPet/m_petLvItem(Clone)#2/OnclickObj");
+        m_Scene.m_Player.Do("press PetLvUp/m_gridCL/m_cailiaoObj0 0.5");
+        Answered();
+        Assert.Equal(50u, Single<CAccountData>.Instance.GetPetData(3011).uiExp);
+        Assert.Equal(30u, Single<CAccountData>.Instance.GetPetData(3001).uiExp);
     }
 
     // Level, promote and talent: holding a pill feeds the chosen pet (the role above its level) and
-    // the reply raises its level and takes the pill; a talent raise costs gold and fruit and is
-    // refused when the fruit is short; with every talent at its top the pet is promoted.
+    // the reply raises its level by the pill's exp (a Pet Pill's 200 on the Fox's 30) and takes the
+    // pill; a talent raise costs gold and fruit and is refused when the fruit is short; with every
+    // talent at its top the pet is promoted, its level as the pill left it.
     [Fact]
     public void PillRaisesLevelAndTalentsLeadToPromote()
     {
@@ -194,12 +205,13 @@ public class PetTests : IDisposable
         m_Scene.m_Player.Do("click UI_PetWindow/m_gridPet/1003001");
         m_Scene.m_Player.Do("click UI_PetWindow/m_rootAttribute/m_btnLevelUp");
         m_Scene.m_Player.Do("click PetLvUp/m_gridPet/m_petLvItem(Clone)/OnclickObj");
-        m_Scene.m_Player.Do("press PetLvUp/m_gridCL/m_cailiaoObj0 0.5");
+        m_Scene.m_Player.Do("press PetLvUp/m_gridCL/m_cailiaoObj1 0.5");
         Assert.True(GameMain.Instance.loadData.activeSelf);
         Answered();
         CPetData fox = Single<CAccountData>.Instance.GetPetData(3001);
         Assert.Equal(2, fox.btLevel);
-        Assert.Equal(9, Single<CAccountData>.Instance.GetItemCount(3201));
+        Assert.Equal(130u, fox.uiExp);
+        Assert.Equal(4, Single<CAccountData>.Instance.GetItemCount(3202));
         Assert.Equal("2", PetLvUp.Instance.m_gridPet.transform.GetChild(0).GetComponent<PetLvItem>().m_lvText.text);
         m_Scene.m_Player.Do("click PetLvUp/m_closeBtn");
 
@@ -215,6 +227,7 @@ public class PetTests : IDisposable
         m_Scene.m_Player.Do("click UI_PetWindow/m_rootAptitude/m_btnPromote");
         Answered();
         Assert.Equal(2, Single<CAccountData>.Instance.GetPetData(3001).btQuality);
+        Assert.Equal(2, Single<CAccountData>.Instance.GetPetData(3001).btLevel);
         Assert.Contains("150/300", m_Scene.m_Player.Screen());
     }
 
@@ -260,7 +273,7 @@ public class PetTests : IDisposable
     }
 
     // Battle pets: from the pet window's battle button the Fox (at star 2, as the star-up reply leaves
-    // it) and the Owl go into the two slots, each by its own reply; the Wolf (the gem box's pet) is
+    // it) and the Wolf (the gem box's pet) go into the two slots, each by its own reply; the Owl is
     // refused a third; the Fox's row again takes it out, and the extra 0 reply empties its slot.
     [Fact]
     public void TwoPetsGoIntoBattleThirdIsRefusedOneComesOut()
@@ -273,20 +286,20 @@ public class PetTests : IDisposable
         m_Scene.m_Player.Do("click UI_PetWindow/m_btnGoBattle");
         m_Scene.m_Player.Do("click PetGoBattle/m_gridPet/m_petLvItem(Clone)#1/OnclickObj");
         Answered();
-        m_Scene.m_Player.Do("click PetGoBattle/m_gridPet/m_petLvItem(Clone)#2/OnclickObj");
-        Answered();
-        Assert.Equal(new ushort[] { 3002, 3011 }, Single<CAccountData>.Instance.currentPetID.ToArray());
-        Assert.Equal("pet_3011", PetGoBattle.Instance.m_PetGoObj[1].GetComponent<PetCailiaoItem>().m_icon.spriteName);
         m_Scene.m_Player.Do("click PetGoBattle/m_gridPet/m_petLvItem(Clone)#3/OnclickObj");
+        Answered();
+        Assert.Equal(new ushort[] { 3002, 3021 }, Single<CAccountData>.Instance.currentPetID.ToArray());
+        Assert.Equal("pet_3021", PetGoBattle.Instance.m_PetGoObj[1].GetComponent<PetCailiaoItem>().m_icon.spriteName);
+        m_Scene.m_Player.Do("click PetGoBattle/m_gridPet/m_petLvItem(Clone)#2/OnclickObj");
         Assert.True(GameScene.Popped("Two pets are in battle already."));
         Assert.False(GameMain.Instance.loadData.activeSelf);
 
         m_Scene.m_Player.Do("click PetGoBattle/m_gridPet/m_petLvItem(Clone)#1/OnclickObj");
         Answered();
-        Assert.Equal(new ushort[] { 3011 }, Single<CAccountData>.Instance.currentPetID.ToArray());
-        Assert.Equal("pet_3011", PetGoBattle.Instance.m_PetGoObj[0].GetComponent<PetCailiaoItem>().m_icon.spriteName);
+        Assert.Equal(new ushort[] { 3021 }, Single<CAccountData>.Instance.currentPetID.ToArray());
+        Assert.Equal("pet_3021", PetGoBattle.Instance.m_PetGoObj[0].GetComponent<PetCailiaoItem>().m_icon.spriteName);
         Assert.Equal("black", PetGoBattle.Instance.m_PetGoObj[1].GetComponent<PetCailiaoItem>().m_icon.spriteName);
-        Assert.Equal("Owl", HomeWindow.Instance.petName.text);
+        Assert.Equal("Wolf", HomeWindow.Instance.petName.text);
     }
 
     // Active skill: below level 5 the Fox's level-up sends nothing; a Big Pet Pill's own reply takes
