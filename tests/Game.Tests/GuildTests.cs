@@ -708,7 +708,7 @@ public class GuildTests
     }
 
     // Through the servers' stand-in (replies.txt): the guild founded shows the name typed and the founder, who dissolves
-    // it; a guild joined from the list shows the player as a member.
+    // it; the list's second guild joined shows its own name and the player as a member.
     [Fact]
     public void FoundedGuildShowsItsTypedNameAndAJoinedOneTheMember()
     {
@@ -726,34 +726,36 @@ public class GuildTests
 
         m_Scene.Do("click UI_GuildWindow/MyGuildWindow(Clone)/ScrollView/Stretch/Grid/Leave/Btn");
         m_Scene.Do("click UI_MessageWindow/OkButton");
-        m_Scene.Do("click UI_GuildWindow/CreateGuildWindow(Clone)/Join/JoinScrollView/Stretch/Grid/TemplateGuildItem(Clone)/m_btnApply");
+        m_Scene.Do("click UI_GuildWindow/CreateGuildWindow(Clone)/Join/JoinScrollView/Stretch/Grid/TemplateGuildItem(Clone)#2/m_btnApply");
         m_Scene.m_Player.Wait(0.5f);
         screen = m_Scene.m_Player.Screen();
-        Assert.Contains("LabelPlayerName: \"Iron Wolves\"", screen);
+        Assert.Contains("LabelPlayerName: \"Silver Dawn\"", screen);
         Assert.Contains("LabelJob: \"" + Language.Get("eJT_Member") + "\"", screen);
         Close();
     }
 
-    // Through the servers' stand-in: a member of Iron Wolves, at war with Silver Dawn, attacks its gold furnace, then its
-    // gem furnace; each reply (picked by the furnace's type) shows that furnace taken, and the second one's cooldown locks
-    // the furnaces left.
+    // Through the servers' stand-in: the player joins Iron Wolves, at war with Silver Dawn, and attacks its gem furnace
+    // alone, then its gold furnace; each reply (picked by the furnace's type and the furnaces taken so far) shows only
+    // those taken, and the second one's cooldown locks the furnaces left.
     [Fact]
     public void MemberAttacksTwoFurnacesOfTheGuildAtWar()
     {
         CAccountData account = Single<CAccountData>.Instance;
         m_Scene.Home();
         Close();
-        SetGuild((byte)CGuildInfo.eJobTitle.eJT_Member);
-        account.m_selfGuildInfo.ucGuildLevel = 3;
         string row = "click " + WAR + "ScrollView/Stretch/Grid/TemplateDeclareWarItem(Clone)";
         m_Scene.Do("click UI_Home/ButtonRoot/icon_juntuan");
-        m_Scene.m_Player.Wait(0.1f);
-        m_Scene.Do("click UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Main(Clone)/ScrollView/Stretch/Grid/DeclareWar/Btn");
-        m_Scene.Do(row + "/GuildInfoItem/Btn");
+        m_Scene.Do("click UI_GuildWindow/CreateGuildWindow(Clone)/Join/JoinScrollView/Stretch/Grid/TemplateGuildItem(Clone)/m_btnApply");
         m_Scene.m_Player.Wait(0.5f);
+        m_Scene.Do("click UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Main(Clone)/ScrollView/Stretch/Grid/DeclareWar/Btn");
         m_Scene.Do(row + "#2/GuildInfoItem/Btn");
         m_Scene.m_Player.Wait(0.5f);
         string screen = m_Scene.m_Player.Screen();
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "GameObject/SpriteHas: \\[yzj\\]"));
+        Assert.Contains("GameObject/PlayerName: \"[ff0000]Gwen\"", screen);
+        m_Scene.Do(row + "/GuildInfoItem/Btn");
+        m_Scene.m_Player.Wait(0.5f);
+        screen = m_Scene.m_Player.Screen();
         Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(screen, "GameObject/SpriteHas: \\[yzj\\]").Count);
         TemplateDeclareWarItem[] items = TemplateDeclareWar.Instance.GetComponentsInChildren<TemplateDeclareWarItem>();
         Assert.False(items[2].btnItem.GetComponentInChildren<BoxCollider>().enabled);

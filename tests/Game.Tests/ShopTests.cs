@@ -252,7 +252,7 @@ public class ShopTests
             foreach (Match m in Regex.Matches(line, "(\\w+):(\"[^\"]*\"|\\S+)|#.*|\\S+"))
             {
                 string type = m.Groups[1].Value, value = m.Groups[2].Value;
-                byte[] kept = type.Length == 0 ? GameScene.Kept(m.Value) : null;
+                byte[] kept = type.Length == 0 || char.IsLetter(value[0]) ? GameScene.Kept(m.Value) : null;
                 if (kept != null) foreach (byte b in kept) reply.PushU8(b);
                 else if (type == "u8") reply.PushU8(byte.Parse(value));
                 else if (type == "u16") reply.PushU16(ushort.Parse(value));

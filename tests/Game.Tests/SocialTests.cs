@@ -78,7 +78,7 @@ public class SocialTests
         Assert.Equal(0, account.GetItemCount(GameGlobal.HornItemID));
         string screen = m_Scene.m_Player.Screen();
         Assert.Contains("sp_Horn/lb_HornNum: \"" + string.Format(Language.Get("20058"), 0) + "\"", screen);
-        Assert.Contains("ChatInCity/UIStretchX/lb_Horn: \"[49FFE5]<Ariel>[-]Ariel seeks a guild\"", screen);
+        Assert.Contains("ChatInCity/UIStretchX/lb_Horn: \"[49FFE5]<Ariel>[-]Hear me\"", screen);
         Assert.Contains("ChatInCityItem(Clone)/lb_Type: \"" + Language.Get("20251") + "\"", screen);
 
         ChatWindow.Instance.tabSelectIndex = (byte)eChatFrom.eCF_World;
