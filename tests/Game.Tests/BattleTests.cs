@@ -118,13 +118,15 @@ public class CampaignTests
         Assert.Contains("dt_lj1/ChestsIConSprite: [Ches1_a]", opened);
         Assert.Equal(268435463u, Single<CAccountData>.Instance.GetChapterStarFlag(0));
         // Five sweeps need VIP 2 and level 20 (refused); one sweep spends the ticket (item 102) and the sweeping
-        // window shows the reply's round: EXP, gold and the item.
+        // window shows the reply's round: EXP, gold and the item; the win and the sweep each took the stage's 6 energy
+        // from the role's 60 (the stand-in keeps the role's energy).
         Assert.True(refused);
         string sweep = opened.Substring(opened.IndexOf("== UI_SweepingWindow"));
         Assert.Contains("sweepTotal/lbl_exp: \"60\"", sweep);
         Assert.Contains("sweepTotal/lbl_coin: \"50\"", sweep);
         Assert.Contains("sweepTotal/awardList0/AwardIconSprite: [item_121]", sweep);
         Assert.Equal(tickets - 1, Single<CAccountData>.Instance.ItemCount(102));
+        Assert.Equal(48, Single<CAccountData>.Instance.m_usActivityValue);
         // The wolf walks to the hero and bites (AI.xml, Skill.xml, DmgSttleFml.txt): the HUD counts the damage and
         // the HP falls until the stage is lost; OK goes back home.
         string battle = sweep.Substring(sweep.IndexOf("== UI_GameWindow"));
@@ -201,7 +203,7 @@ public class CampaignTests
 
     // Stage 10002's two waves come by their wave triggers (SceneCfg.xml, StartShow false): the stage's loading fills its wave table
     // (CSceneManager.WaveDic) and pools the wolf's model, and OnNextWaveEvent spawns wave 0 from them; once the fireball kills that
-    // wolf, the next trigger spawns wave 1, and its death wins the stage.
+    // wolf, the next trigger spawns wave 1, and its death wins the stage: the stand-in answers the stage entered (MapInfo.xml's 150 gold).
     [Fact]
     public void SecondWaveSpawnsAfterTheFirstDies()
     {
@@ -222,6 +224,8 @@ public class CampaignTests
         m_Scene.m_Player.Wait(2f);
         Assert.Equal("1", Wolves());
         m_Scene.Do("click UI_GameWindow/SkillIcon1");
+        m_Scene.m_Player.Wait(3f);
+        Assert.Equal("150", WinWindow.Instance.goldLabel.text);
         m_Scene.Do("click UI_WinWindow/ButtonNextObj");
         m_Scene.m_Player.Wait(1f);
         Assert.True(HomeWindow.Instance != null, m_Scene.m_Player.Screen());
@@ -245,7 +249,7 @@ public class CampaignTests
             Single<CCityManager>.Instance.Clear();
             Single<CSceneManager>.Instance.PrepairEctypeData(Single<GameConfig>.Instance.GetSceneInfo(10002));
             Single<CMsgFactory>.Instance.m_bIsChangingScene = true;
-            Local(GrowthTests.ReplyOf("MSG_GT2M_REQ_MAIN_TASK"));
+            Enter(1, 10002);
             m_Scene.m_Player.Wait(3f);
             m_Scene.Do("click UI_GameWindow/m_btnAutoCombat0");
             Assert.Contains("m_AutoLabel2: \"Auto-combat: the hero fights on its own.\"", m_Scene.m_Player.Screen());
@@ -256,8 +260,7 @@ public class CampaignTests
             account.autoState = eAuto.None;
             MGUtility.CloseConnected();
         }
-        // the rest as the kill task's test ends, at the answer's level 1 (no level-up window)
-        account.m_ucLevel = 1;
+        // the rest as the kill task's test ends (the answer keeps the role's level: no level-up window)
         Local(GrowthTests.ReplyOf("MSG_C2SV_MISSION_COMPLETE"));
         m_Scene.Do("click UI_WinWindow/ButtonNextObj");
         m_Scene.m_Player.Wait(2f);
@@ -293,7 +296,7 @@ public class CampaignTests
     // A role of level 7 (CSceneManager.OnMissionCompleteEvent reports kills from the level the task type names) on the
     // story task 1 of PlotTask.txt (kill the wolf in the stage of chapter 0's first point, 10001): the won stage's finish
     // sends C2SV_MISSION_COMPLETE, then MBC_REQ_SAVE_KILL_MONSTER_NUM with the wolves killed (a save sent without a wait;
-    // the client reads no reply to it).
+    // the client reads no reply to it). The win's answer names the role's own level and hero: no level-up window.
     [Fact]
     public void WonStageOfAKillTaskSavesTheKillCount()
     {
@@ -309,7 +312,7 @@ public class CampaignTests
             Single<CCityManager>.Instance.Clear();
             Single<CSceneManager>.Instance.PrepairEctypeData(Single<GameConfig>.Instance.GetSceneInfo(10001));
             Single<CMsgFactory>.Instance.m_bIsChangingScene = true;
-            Local(GrowthTests.ReplyOf("MSG_GT2M_REQ_MAIN_TASK"));
+            Enter(0, 10001);
             m_Scene.m_Player.Wait(3f);
             m_Scene.Do("click UI_GameWindow/SkillIcon1");
             CMsg msg = server.Read(m_Scene.m_Player);
@@ -322,6 +325,8 @@ public class CampaignTests
         }
         // the rest as the story test ends: the won stage's reply and the city's, with the connection closed
         Local(GrowthTests.ReplyOf("MSG_C2SV_MISSION_COMPLETE"));
+        Assert.False(account.bIsLevelup);
+        Assert.Equal(7, account.m_ucLevel);
         m_Scene.Do("click UI_WinWindow/ButtonNextObj");
         m_Scene.m_Player.Wait(2f);
         Local(GrowthTests.ReplyOf("MSG_GT2M_ENTER_CITY"));
@@ -353,7 +358,7 @@ public class CampaignTests
             Single<CCityManager>.Instance.Clear();
             scene.PrepairEctypeData(Single<GameConfig>.Instance.GetSceneInfo(10001));
             Single<CMsgFactory>.Instance.m_bIsChangingScene = true;
-            Local(GrowthTests.ReplyOf("MSG_GT2M_REQ_MAIN_TASK"));
+            Enter(0, 10001);
             m_Scene.m_Player.Wait(3f);
             m_Scene.Do("click UI_GameWindow/SkillIcon1");
             int reports = 0;
@@ -382,6 +387,18 @@ public class CampaignTests
         ban.SetValue(scene, banned);
         m_Scene.m_Player.Wait(1f);
         Assert.True(HomeWindow.Instance != null, m_Scene.m_Player.Screen());
+    }
+
+    // the stage's start as the chapter window sends it (chapter 0, the point, the scene, no card), answered with the stand-in's reply
+    void Enter(byte point, ushort usSceneID)
+    {
+        CMsgPacket packet = new CMsgPacket(eServerPrivate.MSG_GT2M_REQ_MAIN_TASK);
+        packet.PushU8(0);
+        packet.PushU8(point);
+        packet.PushU16(usSceneID);
+        packet.PushU16(0);
+        packet.SendMsgToServer(true, 10f, null);
+        Local(GrowthTests.ReplyOf("MSG_GT2M_REQ_MAIN_TASK"));
     }
 
     // a reply through the client's local-message hook

@@ -519,7 +519,8 @@ public class PveTests : IDisposable
     [Fact]
     public void SpiritWorldSweepShowsTheRoundAndAddsItsItems()
     {
-        m_Scene.Home();
+        // logged in afresh: the stand-in's energy is the role data's 60
+        m_Scene.Home(true);
         ushort usCrystals = CAccountData.Instance.GetItemCount(143);
         m_Scene.Do("click UI_Home/ButtonRoot/icon_lingjie");
         m_Scene.Do("click UI_PetMapWindow/mapRoot/PetMapItem(Clone)");
@@ -895,33 +896,35 @@ public class PveTests : IDisposable
     }
 
     // The gold stage's wolf dies (SceneCfg.xml 11600: its finish trigger 7000): GOLDENLAND_RESULT goes to the stand-in, and
-    // its reply's case (OnFinishSpiritWorld) counts the play under 11600 and opens the win window; its button goes home.
+    // its reply's case (OnFinishSpiritWorld) counts the play under 11600 (the stand-in's count of the role's plays) and the
+    // role's energy less the stage's 6 (GoldInfo.xml), and opens the win window; its button goes home.
     [Fact]
     public void GoldStageFightEndsWithItsWinWindow()
     {
-        m_Scene.Home();
+        // logged in afresh: the stand-in's plays and energy are the role data's
+        m_Scene.Home(true);
         CAccountData.Instance.m_EctypeCountMap[11600] = 0;
         Fight("icon_hjgd", "UI_GoldWindow/_startBtn");
         Assert.True(WinWindow.Instance != null && WinWindow.Instance.gameObject.activeSelf, m_Scene.m_Player.Screen());
         Assert.Equal(1, CAccountData.Instance.m_EctypeCountMap[11600]);
+        Assert.Equal(54, CAccountData.Instance.m_usActivityValue);
         m_Scene.Do("click UI_WinWindow/ButtonNextObj");
         m_Scene.m_Player.Wait(2f);
         Assert.True(HomeWindow.Instance != null, m_Scene.m_Player.Screen());
     }
 
-    // Floor 1's boss won (13103: BOSSTOWER_RESULT's reply puts the role on its third stage of three), the tower opened
-    // again asks for the next floor (GOTO_NEXT_TOWERLEVEL), whose reply puts the role on floor 2.
+    // Floor 1's boss won (13103: BOSSTOWER_RESULT's reply puts the role on its third stage of three, with the role's own level
+    // and hero), the tower opened again asks for the next floor (GOTO_NEXT_TOWERLEVEL), whose reply puts the role on floor 2.
     [Fact]
     public void BossTowerWinOpensTheNextFloor()
     {
         m_Scene.Home();
-        byte ucLevel = CAccountData.Instance.m_ucLevel;
-        ushort usRoleID = CAccountData.Instance.m_usRoleID;
         CAccountData.Instance.m_ucTowerLevel = 1;
         CAccountData.Instance.m_ucTowerIndexInLevel = 2;
         CAccountData.Instance.m_EctypeCountMap[13103] = 0;
         Fight("icon_bosstower", "UI_BossTowerWindow/BattleButton");
         Assert.Equal(3, CAccountData.Instance.m_ucTowerIndexInLevel);
+        Assert.False(CAccountData.Instance.bIsLevelup);
         m_Scene.Do("click UI_WinWindow/ButtonNextObj");
         m_Scene.m_Player.Wait(2f);
         m_Scene.Do("click UI_Home/ButtonRoot/icon_bosstower");
@@ -929,9 +932,7 @@ public class PveTests : IDisposable
         Assert.Equal(2, CAccountData.Instance.m_ucTowerLevel);
         Assert.Equal(0, CAccountData.Instance.m_ucTowerIndexInLevel);
         m_Scene.Do("click UI_BossTowerWindow/CloseButton");
-        // the role as it was (the result's reply is the Warrior's of player/pve-high.txt)
+        // the role's tower as it was
         CAccountData.Instance.m_ucTowerLevel = 1;
-        CAccountData.Instance.m_ucLevel = ucLevel;
-        CAccountData.Instance.m_usRoleID = usRoleID;
     }
 }

@@ -200,7 +200,8 @@ public class PvpTests
     [Fact]
     public void LimitLotteryShowsRankingAndChestsAndRefusesChestWithoutPoints()
     {
-        m_Scene.Home();
+        // logged in afresh: the stand-in's points are the role data's (a draw of another test adds to them)
+        m_Scene.Home(true);
         GameObject icons = IconManager();
         Single<CAccountData>.Instance.m_LimitLotteryInfo = null;
         Single<CUIManager>.Instance.UIState = eUIState.eUI_LimitLottery;
@@ -514,28 +515,52 @@ public class PvpTests
         if (icons != null) Object.DestroyImmediate(icons);
     }
 
-    // The arena fight's end: a win keeps the better place and counts the points won; a loss opens the lose window.
+    // The arena fight's end: a win keeps the better place and counts the points won; a loss opens the lose window; each takes
+    // one of the challenges left that the stand-in keeps for the role (5 in its role data).
     [Fact]
     public void ArenaResultWinKeepsBestPlaceAndLossOpensLoseWindow()
     {
         m_Scene.Home();
         CAccountData account = Single<CAccountData>.Instance;
         account.m_TotalCountMap[14] = 0;
+        GameScene.Kept("(u8:arena.left=5)");
         Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_ARENA_RESULT:1"));
         m_Scene.m_Player.Wait(0.1f);
         Assert.Equal(eUIState.eUI_AthleticsWin, Single<CUIManager>.Instance.UIState);
-        Assert.Equal(2, account.m_btArenaPlayCount);
+        Assert.Equal(4, account.m_btArenaPlayCount);
         Assert.Equal(120u, account.m_TotalCountMap[14]);
         Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_ARENA_RESULT:0"));
         m_Scene.m_Player.Wait(0.1f);
         Assert.Equal(eUIState.eUI_AthleticsLose, Single<CUIManager>.Instance.UIState);
-        Assert.Equal(1, account.m_btArenaPlayCount);
+        Assert.Equal(3, account.m_btArenaPlayCount);
         Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
+    }
+
+    // The arena fought by a role with no artifact in use (a new role, the arena first): the start answer's own info is the role's
+    // (no artifact), so the models counted from the account (CSceneManager.2.cs) and loaded from the info (CFighter.cs) meet and
+    // the fight loads; Tobin falls to the fireball and the stand-in's result opens the win window with one challenge less.
+    [Fact]
+    public void ArenaFightOfARoleWithNoArtifactEndsWithItsWinWindow()
+    {
+        m_Scene.Home(true);
+        CAccountData account = Single<CAccountData>.Instance;
+        Assert.Equal(0, account.m_ArtifactId);
+        Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_START_BATTLE@121"));
+        m_Scene.m_Player.Wait(3f);
+        Assert.True(Single<CSceneManager>.Instance.IsComplate(), m_Scene.m_Player.Screen());
+        m_Scene.Do("click UI_GameWindow/SkillIcon1");
+        m_Scene.m_Player.Wait(3f);
+        Assert.Equal(eUIState.eUI_AthleticsWin, Single<CUIManager>.Instance.UIState);
+        Assert.Equal(4, account.m_btArenaPlayCount);
+        m_Scene.Do("click UI_WinWindow/ButtonNextObj");
+        m_Scene.m_Player.Wait(4f);
+        Assert.True(HomeWindow.Instance != null, m_Scene.m_Player.Screen());
     }
 
     // The plunder map's level shows the plunders left of ArtifactLooting.txt's 5 (none below 0) and opens its level, where an
     // opponent's look answer opens the attack box with his name, power and the award (the artifact in use); the rob fight's
-    // result counts the plunder, on the map and on the level, and opens the win window.
+    // result counts the plunder, on the map and on the level, and opens the win window; a second plunder's result counts two
+    // (the stand-in keeps the day's plunders since the role data) and adds the artifact energy again.
     [Fact]
     public void PlunderMapLevelOpensEnemyBoxAndRobResultCountsThePlunder()
     {
@@ -544,6 +569,7 @@ public class PvpTests
         CAccountData account = Single<CAccountData>.Instance;
         FightChapterData data = Single<GameConfig>.Instance.GetArtifactLootingData(1, 1);
         account.m_RobCountMap.Clear();
+        GameScene.Kept("(u16:plunders=0)");
         account.m_RobCountMap[1] = 7;
         Assert.Equal(0, PlunderDataManage.Instance.GetRobCount(data, false));
         account.m_RobCountMap[1] = 2;
@@ -574,6 +600,14 @@ public class PvpTests
         TacticWindow.Instance._fightLevel.SetActive(false);
         PlunderDataManage.Instance.OpenRobPlane(true, false);
         Assert.EndsWith("4/5", TacticWindow.Instance._fightLevel.GetComponent<FightLevel>()._vipPlunderLabel.text);
+        uint energy = account.m_ArtifactEnergy;
+        Reply(GrowthTests.ReplyOf("MSG_CBMR_REQ_ROB_BATTLE_RESULT"));
+        m_Scene.m_Player.Wait(0.1f);
+        Assert.Equal(2, account.m_RobCountMap[1]);
+        TacticWindow.Instance._fightLevel.SetActive(false);
+        PlunderDataManage.Instance.OpenRobPlane(true, false);
+        Assert.EndsWith("3/5", TacticWindow.Instance._fightLevel.GetComponent<FightLevel>()._vipPlunderLabel.text);
+        Assert.Equal(energy + 5, account.m_ArtifactEnergy);
         account.m_RobCountMap.Clear();
         account.m_EctypeCountMap[14001] = 0;
         TacticWindow.Instance.gameObject.SetActive(false);
@@ -581,7 +615,8 @@ public class PvpTests
         if (icons != null) Object.DestroyImmediate(icons);
     }
 
-    // The 1v1 match's room answer keeps the room id and loads the fight as PvP; the battle server's result (a win) opens the win
+    // The 1v1 match's room answer keeps the room id and loads the fight as PvP, with an artifact in use: the own info is the
+    // role's (its artifact), so the fight's models load to the end; the battle server's result (a win) opens the win
     // window, counts the abattoir's fight and ends the PvP mode; back in the city the timed lottery's button shows again (the
     // bonus events of the login keep it open).
     [Fact]
@@ -590,8 +625,12 @@ public class PvpTests
         m_Scene.Home();
         CAccountData account = Single<CAccountData>.Instance;
         account.m_EctypeCountMap[15900] = 0;
+        ushort usArtifactID = account.m_ArtifactId;
+        account.m_ArtifactId = 4001;
         Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_BATTLE_1V1"));
         m_Scene.m_Player.Wait(3f);
+        account.m_ArtifactId = usArtifactID;
+        Assert.True(Single<CSceneManager>.Instance.IsComplate());
         Assert.Equal(7, GameGlobal.BattleRoomID);
         Assert.True(Single<CSceneManager>.Instance.IsPvP());
         Assert.True(GameGlobal.IsRealFighter);
