@@ -203,7 +203,7 @@ public static class Kept
         return name == "name" || name.StartsWith("name.") || name.StartsWith("count.") || Array.IndexOf(Coins, name) >= 0;
     }
 
-    /// <summary>Each value kept, as `key=value` (a reply picked by one: REQUEST?count.skycity=15802).</summary>
+    /// <summary>Each value kept, as `key=value` (a reply picked by one: REQUEST?stage=15802).</summary>
     public static List<string> Values()
     {
         lock (s_dicCoins)
@@ -480,7 +480,7 @@ public class Session
         if (key != null) picks.Add(name + key);
         picks.Add(name + ":" + msg[5]);
         picks.Add(name);
-        // Each of them with ?count.skycity=15802 after it: a value kept for the role picks it (the stage entered last, where
+        // Each of them with ?stage=15802 after it: a value kept for the role picks it (the stage entered last, where
         // the request does not name it; the roles made), before the same entry without it.
         List<Reply> replies = new List<Reply>();
         List<string> kept = Kept.Values();

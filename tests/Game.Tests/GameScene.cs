@@ -165,10 +165,10 @@ public class GameScene : IDisposable
     {
         object queue = typeof(CNetwork).GetField("m_SendQueue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Single<CNetwork>.Instance);
         CMsg sent = (CMsg)queue.GetType().GetField("m_Last").GetValue(queue);
-        byte[] body = sent.m_Buffer.Skip(12).Take((int)sent.GetLength() - 12).Concat(new byte[8]).ToArray();
+        byte[] body = sent.m_Buffer.Skip(12).Take((int)sent.GetLength() - 12).ToArray();
         int at = 0;
         foreach (string part in offset.Split('+')) at += part == "s" ? 2 + BitConverter.ToUInt16(body, at) : int.Parse(part);
-        return body.Skip(at).Take(width).ToArray();
+        return body.Concat(new byte[at + width]).Skip(at).Take(width).ToArray();
     }
 
     /// <summary>
