@@ -708,7 +708,8 @@ public class GuildTests
     }
 
     // Through the servers' stand-in (replies.txt): the guild founded shows the name typed and the founder, who dissolves
-    // it; the list's second guild joined shows its own name and the player as a member.
+    // it; the list's second guild joined shows its own name and the player as a member, and its founder's look her own
+    // record.
     [Fact]
     public void FoundedGuildShowsItsTypedNameAndAJoinedOneTheMember()
     {
@@ -731,10 +732,16 @@ public class GuildTests
         screen = m_Scene.m_Player.Screen();
         Assert.Contains("LabelPlayerName: \"Silver Dawn\"", screen);
         Assert.Contains("LabelJob: \"" + Language.Get("eJT_Member") + "\"", screen);
+        m_Scene.Do("click UI_GuildWindow/MyGuildWindow(Clone)/Stretch/Bar/BtnMembers");
+        m_Scene.Do("click UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Members(Clone)/ScrollView/Stretch/Grid/TemplateGuildMember(Clone)/BtnSelect");
+        m_Scene.Do("click UI_GuildWindow/Operation(Clone)/Stretch/function/btn_look");
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.Equal("Gwen", PlayerModelWindow.Instance.lbl_name.text);
+        m_Scene.m_Player.Do("click UI_PlayerModel/btn_close");
         Close();
     }
 
-    // Through the servers' stand-in: the player joins Iron Wolves, at war with Silver Dawn, and attacks its gem furnace
+    // Through the servers' stand-in: the player joins Iron Wolves, at war with Silver Dawn, and attacks its elixir furnace
     // alone, then its gold furnace; each reply (picked by the furnace's type and the furnaces taken so far) shows only
     // those taken, and the second one's cooldown locks the furnaces left.
     [Fact]
@@ -748,7 +755,7 @@ public class GuildTests
         m_Scene.Do("click UI_GuildWindow/CreateGuildWindow(Clone)/Join/JoinScrollView/Stretch/Grid/TemplateGuildItem(Clone)/m_btnApply");
         m_Scene.m_Player.Wait(0.5f);
         m_Scene.Do("click UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Main(Clone)/ScrollView/Stretch/Grid/DeclareWar/Btn");
-        m_Scene.Do(row + "#2/GuildInfoItem/Btn");
+        m_Scene.Do(row + "#4/GuildInfoItem/Btn");
         m_Scene.m_Player.Wait(0.5f);
         string screen = m_Scene.m_Player.Screen();
         Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "GameObject/SpriteHas: \\[yzj\\]"));

@@ -44,8 +44,8 @@ public class PvpTests
     }
 
     // The ranking window asks for the level board when it opens; the rows of the stand-in's reply
-    // (replies.txt) fill its level grid in order, the first three places with their medal; the arena
-    // board's own row shows the role's arena place.
+    // (replies.txt) fill its level grid in order, the first three places with their medal; the second
+    // row's look shows that player (Selene); the arena board's own row shows the role's arena place.
     [Fact]
     public void RankingWindowFillsLevelBoardFromReply()
     {
@@ -63,6 +63,10 @@ public class PvpTests
         Assert.Equal("1", third.tmpLabel.text);
         Assert.Equal("paihang_3", third.rankingIconSprite.spriteName);
         Assert.Equal(1002u, third.uiCharID);
+        m_Scene.m_Player.Do("click UI_RankingWindow/scrollView/levelGrid/RankingItem(Clone)#2/showButton");
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.Equal("Selene", PlayerModelWindow.Instance.lbl_name.text);
+        m_Scene.m_Player.Do("click UI_PlayerModel/btn_close");
         // the reply's own place (2, from 0) fills the own row
         Assert.Equal("paihang_3", window.MyRank.rankingIconSprite.spriteName);
         m_Scene.m_Player.Do("click UI_RankingWindow/tab2Bar");
