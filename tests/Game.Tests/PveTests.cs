@@ -754,7 +754,7 @@ public class PveTests : IDisposable
             Assert.Equal(13000, Single<CSceneManager>.Instance.m_SceneData.usID);
             Assert.Equal((byte)eCampaignType.eCT_EXPEDITION, Single<CSceneManager>.Instance.m_SceneData.type);
             Assert.Equal(180u, Single<CSceneManager>.Instance.m_SceneData.uiFightTime);
-            Assert.Equal("Brannoc", Single<CSceneManager>.Instance.m_OpponentDic[2201].PlayerName);
+            Assert.Equal("Brannoc", Single<CSceneManager>.Instance.m_OpponentDic[2205].PlayerName);
 
             server.Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_EXPEDITION_RESULT"));
             Assert.True(WinWindow.Instance.gameObject.activeSelf);
