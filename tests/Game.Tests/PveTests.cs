@@ -338,7 +338,7 @@ public class PveTests : IDisposable
     // The boss tower shows the account's floor from BossTowerInfo.txt: the current stage's text,
     // plays, force and rewards; with no plays left the fight is refused; else it starts the stage as
     // eCT_BOSSTOWER and the enter reply's case prepares it. A cleared floor's chest shows the box's
-    // items and asks for the floor bonus, whose reply's case credits them.
+    // items and asks for the floor bonus, whose reply's case credits them once.
     [Fact]
     public void BossTowerShowsStageRefusesWithNoPlaysStartsAndAsksFloorChest()
     {
@@ -386,7 +386,7 @@ public class PveTests : IDisposable
         uint uiGold = CAccountData.Instance.m_CoinArray[0], uiGems = CAccountData.Instance.m_CoinArray[1];
         using (ModeServer server = new ModeServer(m_Scene.m_Player))
         {
-            m_Scene.m_Player.Do("click UI_BossTowerWindow/layerGet");
+            m_Scene.m_Player.Do("click UI_BossTowerWindow/gotoRoot/layerGet");
             CMsg bonus = server.Next();
             Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_BOSSTOWER_LEVEL_BONUS, bonus.GetMsgType());
             Assert.Equal(13103, bonus.PopU16());
@@ -396,7 +396,13 @@ public class PveTests : IDisposable
         // the chest's reward (Item.txt 3) credited as the reply gives it
         Assert.Equal(uiGold + 1000, CAccountData.Instance.m_CoinArray[0]);
         Assert.Equal(uiGems + 10, CAccountData.Instance.m_CoinArray[1]);
-        Assert.False(BossTowerWindow.Instance.gotoRoot.activeSelf);
+        // claimed once: its button is gone with the chest's panel, and the opened chest opens no panel again
+        Assert.False(BossTowerWindow.Instance.layerGet.activeInHierarchy);
+        m_Scene.m_Player.Do("click UI_BossTowerWindow/CloseButton");
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_BossTower;
+        m_Scene.m_Player.Wait(0.1f);
+        UICamera.Click(BossTowerWindow.Instance.grid.transform.GetChild(0).gameObject);
+        Assert.False(BossTowerWindow.Instance.layerGet.activeInHierarchy);
         m_Scene.m_Player.Do("click UI_BossTowerWindow/CloseButton");
     }
 
