@@ -5,7 +5,7 @@ public partial class CMsgFactory
 	/// <summary>
 	/// 世界 Boss 信息: Boss 等级, 当前血量, 排行的起止名次, 自己的伤害 (0xFFFFFFFF = 没有), 行数和各行 (SMsgS2CRobbedInfo,
 	/// 战斗力一栏是伤害). DemonLevel 的 setter 直接写 LimitActivityWindow 的标签, 所以等级只在界面打开时设置;
-	/// 恶魔面板打开时先算血量 (SetBossHp 记下最大血量), 再放排行.
+	/// 恶魔面板打开时先算血量 (SetBossHp 记下最大血量), 再放排行; 第一次知道血量时先重新显示面板.
 	/// </summary>
 	public void OnBigBossInfo(CMsg Msg)
 	{
@@ -21,6 +21,7 @@ public partial class CMsgFactory
 		{
 			manage.HurtRankData.Add(new SMsgS2CRobbedInfo(Msg));
 		}
+		bool bHpUnknown = manage.DemonHp <= 0;
 		manage.DemonHp = uiHp;
 		if (LimitActivityWindow.Instance == null || !LimitActivityWindow.Instance.gameObject.activeInHierarchy)
 		{
@@ -30,6 +31,12 @@ public partial class CMsgFactory
 		DemonWindow demonWindow = LimitActivityWindow.Instance._demonWindow;
 		if (demonWindow.gameObject.activeInHierarchy)
 		{
+			// 血量还不知道时 SetActiveTime 关了 Boss (冷却的计时也停了): 血量来了就像再次打开一样重新显示 (SetInfo 再请求排行)
+			if (bHpUnknown && uiHp > 0)
+			{
+				LimitActivityWindow.Instance.NoftUI("demon");
+				return;
+			}
 			demonWindow.SetBossHp();
 			demonWindow.CreatorHurtRank(uiFrom, uiTo, uiMyHurt);
 		}

@@ -810,9 +810,10 @@ public class PveTests : IDisposable
 
     // The world boss (demon event) opens at level 34 (LevelLock.xml; the role is raised to it here and put back): the home's
     // demon button opens its panel with WorldBoss.xml's intro and cheer price and WorldBossReward.xml's rewards; the info
-    // reply's case (OnBigBossInfo) shows the boss's level, HP share (Monster.txt 1 at level 1: 300 HP) and hurt rank; a cheer's
-    // reply (OnEncourage) counts it and sets the gems; the next cheer costs more gems than the role has and is refused with the
-    // code's message; during the attack cooldown the fight button buys it off and that reply's case (OnBuyWorldBossCD) ends it.
+    // reply's case (OnBigBossInfo) shows the boss's level, HP share (Monster.txt 1 at level 1: 300 HP), hurt rank and, on the
+    // first opening, the role data's attack cooldown; a cheer's reply (OnEncourage) counts it and sets the gems; the next cheer
+    // costs more gems than the role has and is refused with the code's message; the fight button buys the cooldown off and
+    // that reply's case (OnBuyWorldBossCD) ends it.
     [Fact]
     public void WorldBossShowsRankCheersRefusesAndBuysCooldown()
     {
@@ -824,6 +825,7 @@ public class PveTests : IDisposable
         account.m_TotalCountMap[(ushort)eActionCountType.eACT_BigBossCourage] = 1;
         account.m_TotalCountMap[(ushort)eActionCountType.eACT_BigBossChallenge] = (uint)(GameGlobal.Now.AddSeconds(60) - GameGlobal.ConvertDateTime(0)).TotalSeconds;
         account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = 1000;
+        LimitActivityManage.Instance.DemonHp = 0;   // the boss's HP unknown, as after a login
         try
         {
             typeof(HomeWindow).GetMethod("SetDemonLevel", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(HomeWindow.Instance, new object[] { new object[0] });
@@ -836,7 +838,13 @@ public class PveTests : IDisposable
                 Assert.Equal(1u, info.PopU32());
                 Assert.Equal(3u, info.PopU32());
                 server.Reply(GrowthTests.ReplyOf("MSG_CBMR_REQ_BIGBOSS_INFO"));
+                // the boss's HP known, the panel is shown again (SetInfo: its rank asked again) with the attack cooldown running
+                Assert.Equal((ushort)eServerPrivate.MSG_CBMR_REQ_BIGBOSS_INFO, server.Next().GetMsgType());
+                server.Reply(GrowthTests.ReplyOf("MSG_CBMR_REQ_BIGBOSS_INFO"));
+                m_Scene.m_Player.Wait(1.1f);
                 string demon = "UI_LimitActivityWindow/_demonWindow/";
+                Assert.True(m_Scene.m_Player.Find(demon + "_levelCDBtnObj").activeSelf);
+                Assert.Equal(Language.Get(10820), Label(demon + "_startBtn/_startBtnLabel").text);
                 Assert.Equal("1 level", Label(demon + "_bossLevel").text);
                 Assert.Equal("60%", Label(demon + "_hpObj/_hpLaber").text);
                 Assert.Equal(Language.Get(1404) + "20", Label(demon + "_bufferBtn/_needGemLabel").text);
@@ -861,15 +869,6 @@ public class PveTests : IDisposable
                 m_Scene.Do("click " + demon + "_bufferBtn");
                 Assert.Contains(Language.Get(1121), Popups());
 
-                // Opened again with the boss's HP known (the first opening closes the boss until its info comes, which
-                // stops the cooldown's timer), the attack cooldown runs and the fight button offers to buy it off.
-                m_Scene.Do("click UI_LimitActivityWindow/_closeBtn");
-                UICamera.Click(HomeWindow.Instance.DemonButton);
-                Assert.Equal((ushort)eServerPrivate.MSG_CBMR_REQ_BIGBOSS_INFO, server.Next().GetMsgType());
-                server.Reply(GrowthTests.ReplyOf("MSG_CBMR_REQ_BIGBOSS_INFO"));
-                m_Scene.m_Player.Wait(1.1f);
-                Assert.True(m_Scene.m_Player.Find(demon + "_levelCDBtnObj").activeSelf);
-                Assert.Equal(Language.Get(10820), Label(demon + "_startBtn/_startBtnLabel").text);
                 m_Scene.Do("click " + demon + "_startBtn");
                 m_Scene.Do("click UI_MessageWindow/OkButton");
                 CMsg cd = server.Next();
