@@ -176,7 +176,7 @@ public partial class CMsgFactory
 	}
 
 	/// <summary>
-	/// 捐献 (extra 0 为成功): 变了的公会计数 (u16 个数, 键, 新值), 货币变化, 公会的新经验; 冶炼界面和公会界面随之刷新.
+	/// 捐献 (extra 0 为成功): 变了的公会计数 (u16 个数, 键, 新值), 货币变化, 公会的新经验; 主界面的货币, 冶炼界面和公会界面随之刷新.
 	/// </summary>
 	public void OnDonate(CMsg Msg)
 	{
@@ -193,6 +193,10 @@ public partial class CMsgFactory
 		}
 		new SMsgGetCoin(Msg);
 		account.m_selfGuildInfo.uiGuildExp = Msg.PopU32();
+		if (HomeWindow.Instance != null)
+		{
+			HomeWindow.Instance.RefreshPlayerInfo();
+		}
 		if (TemplateMetallurgy.Instance != null)
 		{
 			TemplateMetallurgy.Instance.Refresh();

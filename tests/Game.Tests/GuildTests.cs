@@ -610,9 +610,9 @@ public class GuildTests
     }
 
     // Metallurgy: the panel lists the donations of Donate.txt with their cost, rewards and counts; a
-    // donation sends its type and the reply sets the counts, the coins and the guild's experience
-    // (the copper one costs gold, so it goes out while the gems are short); the same donation again
-    // is refused past its count, another one short of gems.
+    // donation sends its type and the reply sets the counts, the coins (the home's bar too) and the
+    // guild's experience (the copper one costs gold, so it goes out while the gems are short); the same
+    // donation again is refused past its count, another one short of gems.
     [Fact]
     public void DonationsAreMadeThenRefusedPastTheCountOrShortOfGems()
     {
@@ -620,7 +620,7 @@ public class GuildTests
         Close();
         SetGuild((byte)CGuildInfo.eJobTitle.eJT_Member);
         string rows = "UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Main(Clone)/TemplateChildUIBase(Clone)/m_rootChild/Metallurgy/m_grid/DonateItem(Clone)";
-        uint uiGems = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem];
+        uint uiGems = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem], uiGold = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
         using (TestServer server = new TestServer())
         {
             server.Connect();
@@ -642,9 +642,12 @@ public class GuildTests
             reply.PushU32(1);
             reply.PushU16(95);
             reply.PushU32(20);
-            reply.PushU16(0);
+            reply.PushU16(1);
+            reply.PushU8((byte)CAccountData.eCoinType.eCT_Gold);
+            reply.PushU32(uiGold - 1000);
             reply.PushU32(100);
             server.Send(reply, m_Scene.m_Player);
+            Assert.Equal((uiGold - 1000).ToString(), HomeWindow.Instance.goldLabel.text);
             Assert.Equal(20u, account.m_GuildCountMap[95]);
             Assert.Equal(100u, account.m_selfGuildInfo.uiGuildExp);
             Assert.Contains("DonateItem(Clone)/LabelCount: \"1/1\"", m_Scene.m_Player.Screen());
@@ -655,6 +658,7 @@ public class GuildTests
             Assert.True(GameScene.Popped(Language.Get("20163")));
         }
         account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = uiGems;
+        account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] = uiGold;
         account.m_GuildCountMap.Remove((ushort)eDonateType.Primary);
         account.m_GuildCountMap.Remove(95);
         Close();
