@@ -899,18 +899,37 @@ public class PveTests : IDisposable
         m_Scene.m_Player.Wait(3f);
     }
 
-    // The gold stage's wolf dies (SceneCfg.xml 11600: its finish trigger 7000): GOLDENLAND_RESULT goes to the stand-in, and
+    // The gold stage's wolf dies (SceneCfg.xml 11600: its finish trigger 7000) under a role past level 1, whose level the
+    // result looks the keeper's HP up at (MonsterAttribute.txt): GOLDENLAND_RESULT goes out with the damage capped at it, and
     // its reply's case (OnFinishSpiritWorld) counts the play under 11600 and opens the win window; its button goes home.
     [Fact]
     public void GoldStageFightEndsWithItsWinWindow()
     {
         m_Scene.Home();
+        byte ucLevel = CAccountData.Instance.m_ucLevel;
+        CAccountData.Instance.m_ucLevel = 34;
         CAccountData.Instance.m_EctypeCountMap[11600] = 0;
-        Fight("icon_hjgd", "UI_GoldWindow/_startBtn");
-        Assert.True(WinWindow.Instance != null && WinWindow.Instance.gameObject.activeSelf, m_Scene.m_Player.Screen());
-        Assert.Equal(1, CAccountData.Instance.m_EctypeCountMap[11600]);
-        m_Scene.Do("click UI_WinWindow/ButtonNextObj");
-        m_Scene.m_Player.Wait(2f);
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_hjgd");
+        m_Scene.Do("click UI_GoldWindow/_startBtn");
+        m_Scene.m_Player.Wait(3f);
+        using (ModeServer server = new ModeServer(m_Scene.m_Player))
+        {
+            m_Scene.Do("click UI_GameWindow/SkillIcon1");
+            m_Scene.m_Player.Wait(1f);
+            m_Scene.Do("click UI_GameWindow/SkillIcon1");
+            CMsg result = server.Next();
+            Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_GOLDENLAND_RESULT, result.GetMsgType());
+            result.PopU8();
+            Assert.Equal(300u, result.PopU32());
+            // back to the role's own level before the reply, whose level (the role data's 1) is then no level-up
+            CAccountData.Instance.m_ucLevel = ucLevel;
+            server.Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_GOLDENLAND_RESULT"));
+            Assert.True(WinWindow.Instance != null && WinWindow.Instance.gameObject.activeSelf, m_Scene.m_Player.Screen());
+            Assert.Equal(1, CAccountData.Instance.m_EctypeCountMap[11600]);
+            m_Scene.Do("click UI_WinWindow/ButtonNextObj");
+            Assert.Equal((ushort)eServerPrivate.MSG_GT2M_ENTER_CITY, server.Next().GetMsgType());
+            server.Reply(GrowthTests.ReplyOf("MSG_GT2M_ENTER_CITY"));
+        }
         Assert.True(HomeWindow.Instance != null, m_Scene.m_Player.Screen());
     }
 
