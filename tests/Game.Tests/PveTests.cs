@@ -338,7 +338,7 @@ public class PveTests : IDisposable
     // The boss tower shows the account's floor from BossTowerInfo.txt: the current stage's text,
     // plays, force and rewards; with no plays left the fight is refused; else it starts the stage as
     // eCT_BOSSTOWER and the enter reply's case prepares it. A cleared floor's chest shows the box's
-    // items and asks for the floor bonus, whose reply's case credits them.
+    // items and asks for the floor bonus, whose reply's case credits them once.
     [Fact]
     public void BossTowerShowsStageRefusesWithNoPlaysStartsAndAsksFloorChest()
     {
@@ -386,7 +386,7 @@ public class PveTests : IDisposable
         uint uiGold = CAccountData.Instance.m_CoinArray[0], uiGems = CAccountData.Instance.m_CoinArray[1];
         using (ModeServer server = new ModeServer(m_Scene.m_Player))
         {
-            m_Scene.m_Player.Do("click UI_BossTowerWindow/layerGet");
+            m_Scene.m_Player.Do("click UI_BossTowerWindow/gotoRoot/layerGet");
             CMsg bonus = server.Next();
             Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_BOSSTOWER_LEVEL_BONUS, bonus.GetMsgType());
             Assert.Equal(13103, bonus.PopU16());
@@ -396,7 +396,13 @@ public class PveTests : IDisposable
         // the chest's reward (Item.txt 3) credited as the reply gives it
         Assert.Equal(uiGold + 1000, CAccountData.Instance.m_CoinArray[0]);
         Assert.Equal(uiGems + 10, CAccountData.Instance.m_CoinArray[1]);
-        Assert.False(BossTowerWindow.Instance.gotoRoot.activeSelf);
+        // claimed once: its button is gone with the chest's panel, and the opened chest opens no panel again
+        Assert.False(BossTowerWindow.Instance.layerGet.activeInHierarchy);
+        m_Scene.m_Player.Do("click UI_BossTowerWindow/CloseButton");
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_BossTower;
+        m_Scene.m_Player.Wait(0.1f);
+        UICamera.Click(BossTowerWindow.Instance.grid.transform.GetChild(0).gameObject);
+        Assert.False(BossTowerWindow.Instance.layerGet.activeInHierarchy);
         m_Scene.m_Player.Do("click UI_BossTowerWindow/CloseButton");
     }
 
@@ -805,9 +811,10 @@ public class PveTests : IDisposable
 
     // The world boss (demon event) opens at level 34 (LevelLock.xml; the role is raised to it here and put back): the home's
     // demon button opens its panel with WorldBoss.xml's intro and cheer price and WorldBossReward.xml's rewards; the info
-    // reply's case (OnBigBossInfo) shows the boss's level, HP share (Monster.txt 1 at level 1: 300 HP) and hurt rank; a cheer's
-    // reply (OnEncourage) counts it and sets the gems; the next cheer costs more gems than the role has and is refused with the
-    // code's message; during the attack cooldown the fight button buys it off and that reply's case (OnBuyWorldBossCD) ends it.
+    // reply's case (OnBigBossInfo) shows the boss's level, HP share (Monster.txt 1 at level 1: 300 HP), hurt rank and, on the
+    // first opening, the role data's attack cooldown; a cheer's reply (OnEncourage) counts it and sets the gems; the next cheer
+    // costs more gems than the role has and is refused with the code's message; the fight button buys the cooldown off and
+    // that reply's case (OnBuyWorldBossCD) ends it.
     [Fact]
     public void WorldBossShowsRankCheersRefusesAndBuysCooldown()
     {
@@ -819,6 +826,7 @@ public class PveTests : IDisposable
         account.m_TotalCountMap[(ushort)eActionCountType.eACT_BigBossCourage] = 1;
         account.m_TotalCountMap[(ushort)eActionCountType.eACT_BigBossChallenge] = (uint)(GameGlobal.Now.AddSeconds(60) - GameGlobal.ConvertDateTime(0)).TotalSeconds;
         account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = 1000;
+        LimitActivityManage.Instance.DemonHp = 0;   // the boss's HP unknown, as after a login
         try
         {
             typeof(HomeWindow).GetMethod("SetDemonLevel", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(HomeWindow.Instance, new object[] { new object[0] });
@@ -831,7 +839,13 @@ public class PveTests : IDisposable
                 Assert.Equal(1u, info.PopU32());
                 Assert.Equal(3u, info.PopU32());
                 server.Reply(GrowthTests.ReplyOf("MSG_CBMR_REQ_BIGBOSS_INFO"));
+                // the boss's HP known, the panel is shown again (SetInfo: its rank asked again) with the attack cooldown running
+                Assert.Equal((ushort)eServerPrivate.MSG_CBMR_REQ_BIGBOSS_INFO, server.Next().GetMsgType());
+                server.Reply(GrowthTests.ReplyOf("MSG_CBMR_REQ_BIGBOSS_INFO"));
+                m_Scene.m_Player.Wait(1.1f);
                 string demon = "UI_LimitActivityWindow/_demonWindow/";
+                Assert.True(m_Scene.m_Player.Find(demon + "_levelCDBtnObj").activeSelf);
+                Assert.Equal(Language.Get(10820), Label(demon + "_startBtn/_startBtnLabel").text);
                 Assert.Equal("1 level", Label(demon + "_bossLevel").text);
                 Assert.Equal("60%", Label(demon + "_hpObj/_hpLaber").text);
                 Assert.Equal(Language.Get(1404) + "20", Label(demon + "_bufferBtn/_needGemLabel").text);
@@ -856,15 +870,6 @@ public class PveTests : IDisposable
                 m_Scene.Do("click " + demon + "_bufferBtn");
                 Assert.Contains(Language.Get(1121), Popups());
 
-                // Opened again with the boss's HP known (the first opening closes the boss until its info comes, which
-                // stops the cooldown's timer), the attack cooldown runs and the fight button offers to buy it off.
-                m_Scene.Do("click UI_LimitActivityWindow/_closeBtn");
-                UICamera.Click(HomeWindow.Instance.DemonButton);
-                Assert.Equal((ushort)eServerPrivate.MSG_CBMR_REQ_BIGBOSS_INFO, server.Next().GetMsgType());
-                server.Reply(GrowthTests.ReplyOf("MSG_CBMR_REQ_BIGBOSS_INFO"));
-                m_Scene.m_Player.Wait(1.1f);
-                Assert.True(m_Scene.m_Player.Find(demon + "_levelCDBtnObj").activeSelf);
-                Assert.Equal(Language.Get(10820), Label(demon + "_startBtn/_startBtnLabel").text);
                 m_Scene.Do("click " + demon + "_startBtn");
                 m_Scene.Do("click UI_MessageWindow/OkButton");
                 CMsg cd = server.Next();
@@ -895,21 +900,46 @@ public class PveTests : IDisposable
         m_Scene.m_Player.Wait(3f);
     }
 
-    // The gold stage's wolf dies (SceneCfg.xml 11600: its finish trigger 7000): GOLDENLAND_RESULT goes to the stand-in, and
-    // its reply's case (OnFinishSpiritWorld) counts the play under 11600 (the stand-in's count of the role's plays) and the
-    // role's energy less the stage's 6 (GoldInfo.xml), and opens the win window; its button goes home.
+    // The gold stage's wolf dies (SceneCfg.xml 11600: its finish trigger 7000) under a role past level 1, whose level the
+    // result looks the keeper's HP up at (MonsterAttribute.txt): GOLDENLAND_RESULT goes out with the damage capped at it, and
+    // its reply's case (OnFinishSpiritWorld) counts the play under 11600 and the role's energy less the stage's 6
+    // (GoldInfo.xml), at the role's own level (no level-up), and opens the win window; its button goes home.
     [Fact]
     public void GoldStageFightEndsWithItsWinWindow()
     {
-        // logged in afresh: the stand-in's plays and energy are the role data's
+        // logged in afresh: the role's energy is the role data's
         m_Scene.Home(true);
+        byte ucLevel = CAccountData.Instance.m_ucLevel;
+        CAccountData.Instance.m_ucLevel = 34;
         CAccountData.Instance.m_EctypeCountMap[11600] = 0;
-        Fight("icon_hjgd", "UI_GoldWindow/_startBtn");
-        Assert.True(WinWindow.Instance != null && WinWindow.Instance.gameObject.activeSelf, m_Scene.m_Player.Screen());
-        Assert.Equal(1, CAccountData.Instance.m_EctypeCountMap[11600]);
-        Assert.Equal(54, CAccountData.Instance.m_usActivityValue);
-        m_Scene.Do("click UI_WinWindow/ButtonNextObj");
-        m_Scene.m_Player.Wait(2f);
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_hjgd");
+        m_Scene.Do("click UI_GoldWindow/_startBtn");
+        m_Scene.m_Player.Wait(3f);
+        try
+        {
+            using (ModeServer server = new ModeServer(m_Scene.m_Player))
+            {
+                m_Scene.Do("click UI_GameWindow/SkillIcon1");
+                m_Scene.m_Player.Wait(1f);
+                m_Scene.Do("click UI_GameWindow/SkillIcon1");
+                CMsg result = server.Next();
+                Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_GOLDENLAND_RESULT, result.GetMsgType());
+                result.PopU8();
+                Assert.Equal(300u, result.PopU32());
+                server.Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_GOLDENLAND_RESULT"));
+                Assert.True(WinWindow.Instance != null && WinWindow.Instance.gameObject.activeSelf, m_Scene.m_Player.Screen());
+                Assert.Equal(1, CAccountData.Instance.m_EctypeCountMap[11600]);
+                Assert.Equal(54, CAccountData.Instance.m_usActivityValue);
+                Assert.Equal(34, CAccountData.Instance.m_ucLevel);
+                m_Scene.Do("click UI_WinWindow/ButtonNextObj");
+                Assert.Equal((ushort)eServerPrivate.MSG_GT2M_ENTER_CITY, server.Next().GetMsgType());
+                server.Reply(GrowthTests.ReplyOf("MSG_GT2M_ENTER_CITY"));
+            }
+        }
+        finally
+        {
+            CAccountData.Instance.m_ucLevel = ucLevel;
+        }
         Assert.True(HomeWindow.Instance != null, m_Scene.m_Player.Screen());
     }
 
