@@ -263,10 +263,10 @@ public static class Kept
     {
         switch (type)
         {
-            case "u8": case "i8": return 1;
-            case "u16": case "i16": return 2;
-            case "u32": case "i32": return 4;
-            case "u64": case "i64": return 8;
+            case "u8": return 1;
+            case "u16": return 2;
+            case "u32": return 4;
+            case "u64": return 8;
             default: return 0;
         }
     }
