@@ -181,7 +181,8 @@ public class Reply
 /// the role created. `gold=50000` sets a total and writes it (u32), `gold+300` and `gems-20` add to or take from the
 /// last one sent and write the new total, `gold` writes it as it is, and `(gems-20)` changes it and writes nothing (a
 /// reply that carries the price, not the total). `name=req@4` keeps the string of the request's body at that offset
-/// (the name typed for a new role) and writes it, `name` writes the name kept; `name.guild=req@0` and `name.guild` do
+/// (the name typed for a new role) and writes it, `name="Hero"` keeps that text and `name=name.made` the name kept under
+/// that key (the role data sets the role's own), `name` writes the name kept; `name.guild=req@0` and `name.guild` do
 /// the same for another name (a guild's), kept under its own key; `count.exp=1200`, `count.exp+100`, `count.exp` keep
 /// another u32 total as the coins are kept (a guild's experience, a member's contribution). Typed, the same with a value
 /// of that width (`u8:level=34`, `u32:exp+60`, `(u16:energy-6)`, `u16:artifact=req@0`: the role's own values, set by its
@@ -222,10 +223,15 @@ public static class Kept
         {
             if (token.StartsWith("name"))
             {
-                int eq = token.IndexOf("=req@");
+                int eq = token.IndexOf('=');
                 string key = eq < 0 ? token : token.Substring(0, eq);
-                if (eq >= 0) s_dicNames[key] = TextAt(request, token.Substring(eq + "=req@".Length));
                 string text;
+                if (eq >= 0)
+                {
+                    // name=req@4: the request's string; name="Hero": that text; name=name.made: the name kept under that key
+                    string value = token.Substring(eq + 1);
+                    s_dicNames[key] = value.StartsWith("req@") ? TextAt(request, value.Substring(4)) : value.StartsWith("\"") ? value.Trim('"') : s_dicNames.TryGetValue(value, out text) ? text : "";
+                }
                 WriteText(w, s_dicNames.TryGetValue(key, out text) ? text : "");
                 return;
             }

@@ -758,6 +758,8 @@ public class GuildTests
         m_Scene.Do("click UI_Home/ButtonRoot/icon_juntuan");
         m_Scene.Do("click UI_GuildWindow/CreateGuildWindow(Clone)/Join/JoinScrollView/Stretch/Grid/TemplateGuildItem(Clone)/m_btnApply");
         m_Scene.m_Player.Wait(0.5f);
+        m_Scene.Do("click UI_GuildWindow/MyGuildWindow(Clone)/ScrollView/Stretch/Grid/Leave/Btn");
+        Assert.True(GameScene.Popped("You cannot leave the guild during a guild war."));
         m_Scene.Do("click UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Main(Clone)/ScrollView/Stretch/Grid/DeclareWar/Btn");
         m_Scene.Do(row + "#4/GuildInfoItem/Btn");
         m_Scene.m_Player.Wait(0.5f);
