@@ -122,7 +122,7 @@ public class GameScene : IDisposable
         string key = m.Groups[2].Value;
         if (key == "req" || key.StartsWith("name.")) return null;
         int coin = Array.IndexOf(new string[] { "gold", "gems", "arena", "guild", "courage", "dream", "lottery", "crystal", "feather" }, key);
-        string[] fields = { "level", "vip", "hero", "energy", "weapon", "clothes", "wing", "exp", "power", "role", "artifact", "artifact.energy", "account" };
+        string[] fields = { "level", "vip", "hero", "energy", "weapon", "clothes", "wing", "exp", "power", "role", "artifact", "artifact.energy", "account", "pvp.streak" };
         long total = 0;
         switch (Array.IndexOf(fields, key))
         {
@@ -139,6 +139,7 @@ public class GameScene : IDisposable
             case 10: total = account.m_ArtifactId; break;
             case 11: total = account.m_ArtifactEnergy; break;
             case 12: total = account.m_uiAccountID; break;
+            case 13: total = account.currentPvpWin; break;
             default: if (coin >= 0) total = account.m_CoinArray[coin]; else s_dicOwn.TryGetValue(key, out total); break;
         }
         // a value set earlier in the same reply (role data: guild=500, then guild), while the client still holds its own

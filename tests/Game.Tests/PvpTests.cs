@@ -650,4 +650,33 @@ public class PvpTests
         Assert.True(HomeWindow.Instance != null, m_Scene.m_Player.Screen());
         Assert.True(HomeWindow.Instance.LimitLotteryBtn.GetComponent<BtnItem>().m_show);
     }
+
+    // The match after two wins in a row is lost (the stand-in's rule): the battle server's result names another account as
+    // the winner, so the loss window opens with its PvP block, the streak that ended and the loss's base points; the streak
+    // goes back to 0, the fight is counted and PvP ends; OK goes back to the city.
+    [Fact]
+    public void AbattoirMatchLostShowsTheEndedStreakAndResetsIt()
+    {
+        m_Scene.Home();
+        CAccountData account = Single<CAccountData>.Instance;
+        account.m_EctypeCountMap[15900] = 0;
+        account.currentPvpWin = 2;
+        Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_BATTLE_1V1"));
+        m_Scene.m_Player.Wait(3f);
+        Assert.True(Single<CSceneManager>.Instance.IsPvP());
+        Reply(GrowthTests.ReplyOf("MSG_GBC_ACK_BATTLE_SKILL_1V1?pvp.streak=2"));
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.Equal(eUIState.eUI_AthleticsLose, Single<CUIManager>.Instance.UIState);
+        Assert.True(LoseWindow.Instance.pvpObject.activeSelf);
+        Assert.Equal("Your streak of 2 wins has ended.", LoseWindow.Instance.pvpObject.transform.Find("WinEndLabel").GetComponent<UILabel>().text);
+        Assert.Equal("Base points: 10", LoseWindow.Instance.pvpObject.transform.Find("BaseScorceLabel").GetComponent<UILabel>().text);
+        Assert.Equal(0u, account.currentPvpWin);
+        Assert.Equal(1, account.m_EctypeCountMap[15900]);
+        Assert.False(GameGlobal.IsRealFighter);
+        m_Scene.Do("click UI_LoseWindow/ButtonOk");
+        m_Scene.m_Player.Wait(2f);
+        Reply(GrowthTests.ReplyOf("MSG_GT2M_ENTER_CITY"));
+        m_Scene.m_Player.Wait(1f);
+        Assert.True(HomeWindow.Instance != null, m_Scene.m_Player.Screen());
+    }
 }
