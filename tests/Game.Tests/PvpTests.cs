@@ -300,6 +300,27 @@ public class PvpTests
         if (icons != null) Object.DestroyImmediate(icons);
     }
 
+    // The god locality's rule button opens its rules box with the rules' text and hides the window's effects; its close
+    // button hides the box and shows the effects again.
+    [Fact]
+    public void GodLocalityRulesOpenAndClose()
+    {
+        m_Scene.Home();
+        GameObject icons = IconManager();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_dbqb");
+        m_Scene.m_Player.Wait(0.1f);
+        m_Scene.m_Player.Do("click UI_GodLocality/_ruleBtn");
+        TacticWindow window = TacticWindow.Instance;
+        Assert.True(window._ruleBox.gameObject.activeSelf);
+        Assert.StartsWith("Harvest the god tree", window._ruleBox._tipsLabel.text);
+        Assert.False(window._effectObj[0].activeSelf);
+        m_Scene.m_Player.Do("click UI_GodLocality/_ruleBox/_closeBtn");
+        Assert.False(window._ruleBox.gameObject.activeSelf);
+        Assert.True(window._effectObj[0].activeSelf);
+        m_Scene.m_Player.Do("click UI_GodLocality/_closeBtn");
+        if (icons != null) Object.DestroyImmediate(icons);
+    }
+
     // A draw pays its gems, gives its item and points and shows them in the award panel; the
     // point chest those points reach opens its award window, whose claim marks the chest opened,
     // and a second click is refused.

@@ -288,4 +288,21 @@ public class ShopTests
         Reply(RoleDataAtLevel(1));
         m_Scene.m_Player.Wait(0.5f);
     }
+
+    // The gold box's preview shows its title and tip and, in its grid, the items ShopView.xml lists for the role's level.
+    [Fact]
+    public void GoldBoxPreviewListsTheItemsOfTheRolesLevel()
+    {
+        m_Scene.Home();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_shangdian");
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.m_Player.Do("click UI_StorehouseWindow/UIStretch/StorehouseView/StorehouseSubView/MysticalBar/MysticalPreview");
+        m_Scene.m_Player.Wait(0.2f);
+        StorehouseView view = UnityEngine.Object.FindObjectOfType<StorehouseView>();
+        Assert.Equal("Possible rewards", view.lblPreviewTitle.text);
+        AwardIcon[] shown = System.Array.FindAll(view.GetComponentsInChildren<AwardIcon>(), icon => icon.transform.parent.name == "Grid");
+        Assert.Equal(new string[] { "item_141", "item_142", "item_143" }, System.Array.ConvertAll(shown, icon => icon.AwardIconSprite.spriteName));
+        m_Scene.m_Player.Do("click UI_StorehouseWindow/previewRoot/previewClose");
+        m_Scene.m_Player.Do("click UI_StorehouseWindow/Close_Button");
+    }
 }
