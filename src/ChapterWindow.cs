@@ -148,6 +148,7 @@ public class ChapterWindow : BaseWindow
     {
         UIEventListener.Get(BackBTN).onClick = OnClickBackBtn;
         UIEventListener.Get(NextBTN).onClick = OnClickNextBtn;
+        UIEventListener.Get(ClostBtn).onClick = go => ChapterWindowDataManage.Instance.OnClickCloseBtn();
         for (int i = 0; i < LevelTypeBtn.Length; i++)
         {
             int tmp = i;

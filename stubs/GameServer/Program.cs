@@ -186,7 +186,8 @@ public class Reply
 /// the same for another name (a guild's), kept under its own key; `count.exp=1200`, `count.exp+100`, `count.exp` keep
 /// another u32 total as the coins are kept (a guild's experience, a member's contribution). Typed, the same with a value
 /// of that width (`u8:level=34`, `u32:exp+60`, `(u16:energy-6)`, `u16:artifact=req@0`: the role's own values, set by its
-/// role data), and `u64:req@0` writes the request's value at that offset (the key asked for).
+/// role data), and `u64:req@0` writes the request's value at that offset (the key asked for). `str:"1\t"+name` writes the
+/// text and the name kept as one string (a mail's title that names the role).
 /// </summary>
 public static class Kept
 {
@@ -199,6 +200,8 @@ public static class Kept
         int colon = name.IndexOf(':');
         // a typed value: u16:hero=100, (u16:energy-6), u8:level; u64:req@0, the request's value at that offset
         if (colon > 0 && colon + 1 < name.Length && Width(name.Substring(0, colon)) > 0 && char.IsLetter(name[colon + 1])) return true;
+        // str:"1\t"+name: a text followed by a name kept, as one string (a mail's title that names the role)
+        if (token.StartsWith("str:\"") && token.Contains("\"+name")) return true;
         int end = name.IndexOfAny(new char[] { '=', '+', '-' });
         name = end < 0 ? name : name.Substring(0, end);
         return name == "name" || name.StartsWith("name.") || name.StartsWith("count.") || Array.IndexOf(Coins, name) >= 0;
@@ -221,6 +224,14 @@ public static class Kept
     {
         lock (s_dicCoins)
         {
+            if (token.StartsWith("str:"))
+            {
+                int plus = token.LastIndexOf("\"+");
+                string kept;
+                s_dicNames.TryGetValue(token.Substring(plus + 2), out kept);
+                WriteText(w, token.Substring(5, plus - 5) + kept);
+                return;
+            }
             if (token.StartsWith("name"))
             {
                 int eq = token.IndexOf('=');

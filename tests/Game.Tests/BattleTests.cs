@@ -271,6 +271,18 @@ public class CampaignTests
         Assert.True(HomeWindow.Instance != null, m_Scene.m_Player.Screen());
     }
 
+    // The map's close button (ClostBtn) leaves the campaign map for the home screen (ChapterWindowDataManage.OnClickCloseBtn).
+    [Fact]
+    public void MapCloseButtonReturnsHome()
+    {
+        m_Scene.Home();
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_zhanyi");
+        Assert.True(ChapterWindow.Instance.gameObject.activeInHierarchy);
+        m_Scene.Do("click UI_MapWindow/ClostBtn");
+        Assert.False(ChapterWindow.Instance.gameObject.activeSelf);
+        Assert.True(HomeWindow.Instance.gameObject.activeInHierarchy);
+    }
+
     // A point of one or two stars (chapter flag 3: point 0 has two) below VIP 5: its sweep opens the chooser view
     // UI/Template/TemplatSweepChose over the map on its VIP tip; its cancel closes it.
     [Fact]

@@ -36,7 +36,7 @@ public class GrowthTests
         }
         for (i++; i < lines.Length && lines[i].Length > 0 && char.IsWhiteSpace(lines[i][0]); i++)
         {
-            foreach (Match m in Regex.Matches(lines[i], "(\\w+):(\"[^\"]*\"|\\S+)|#.*|\\S+"))
+            foreach (Match m in Regex.Matches(lines[i], "(\\w+):(\"[^\"]*\"(?:\\+name)?|\\S+)|#.*|\\S+"))
             {
                 string type = m.Groups[1].Value, value = m.Groups[2].Value;
                 byte[] kept = type.Length == 0 || char.IsLetter(value[0]) ? GameScene.Kept(m.Value) : null;
@@ -47,7 +47,7 @@ public class GrowthTests
                 else if (type == "i32") reply.PushI32(int.Parse(value));
                 else if (type == "u64") reply.PushU64(ulong.Parse(value));
                 else if (type == "f32") reply.PushFloat(float.Parse(value, System.Globalization.CultureInfo.InvariantCulture));
-                else if (type == "str") reply.PushUtf8String(value.Trim('"'));
+                else if (type == "str") reply.PushUtf8String(value.EndsWith("+name") ? value.Substring(1, value.Length - 7) + CAccountData.Instance.m_stNickName : value.Trim('"'));
             }
         }
         return reply;
@@ -487,6 +487,22 @@ public class GrowthTests
         Assert.True(HomeWindow.Instance.isOpenBtn);
     }
 
+    // With no card worn the cards window opens on no card chosen: the left panel shows its no-card part, and the chosen
+    // card's parts under _canCardObj (quality, put on, show, lock, attributes) are hidden, so the lock takes no click.
+    [Fact]
+    public void CardsWindowWithNoCardChosenHidesTheCardsLock()
+    {
+        OpenHome();
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_ChangeCard;
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.True(ChangeCardWindow.Instance._leftPanel._noCardObj.activeSelf);
+        Assert.False(ChangeCardWindow.Instance._leftPanel._lcokObj.activeInHierarchy);
+        Assert.False(ChangeCardWindow.Instance._leftPanel._attribInfo[0].gameObject.activeInHierarchy);
+        Assert.DoesNotContain("_leftPanel/", m_Scene.m_Player.Screen());
+        m_Scene.m_Player.Do("click UI_ChangeCardWindow/_closeBtn");
+        Assert.False(ChangeCardWindow.Instance.gameObject.activeSelf);
+    }
+
     // Cards open at level 32 (no home button at level 1); opened as the home's card button opens it, the window lists the
     // role's three cards of Contract.txt. The chosen Wolf Spirit is put on, locked and shown by the replies; the Bear Spirit
     // is sold for gold; the upgrade with no card to feed is refused, then the worn card eats the other Wolf Spirit for gold.
@@ -505,25 +521,25 @@ public class GrowthTests
         m_Scene.m_Player.Wait(0.2f);
         string screen = m_Scene.m_Player.Screen();
         Assert.Contains("_cardInfoPanel/_cardNameLabel: \"Wolf Spirit\"", screen);
-        Assert.Contains("_leftPanel/_equipBtn/_equipLabel: \"Put on\"", screen);
+        Assert.Contains("_leftPanel/_canCardObj/_equipBtn/_equipLabel: \"Put on\"", screen);
 
-        UICamera.Click(m_Scene.m_Player.Find("UI_ChangeCardWindow/_leftPanel/_equipBtn"));
+        UICamera.Click(m_Scene.m_Player.Find("UI_ChangeCardWindow/_leftPanel/_canCardObj/_equipBtn"));
         Assert.True(GameMain.Instance.loadData.activeSelf);
         Reply(ReplyOf("MSG_CBM_REQ_CHANGE_CONTRACT_CARD"));
         Assert.True(ChangeCardDataManage.Instance.isEquip(CAccountData.Instance.m_ContractMap[1]));
-        Assert.Contains("_leftPanel/_equipBtn/_equipLabel: \"Take off\"", m_Scene.m_Player.Screen());
+        Assert.Contains("_leftPanel/_canCardObj/_equipBtn/_equipLabel: \"Take off\"", m_Scene.m_Player.Screen());
 
-        UICamera.Click(m_Scene.m_Player.Find("UI_ChangeCardWindow/_leftPanel/_lcokObj"));
+        UICamera.Click(m_Scene.m_Player.Find("UI_ChangeCardWindow/_leftPanel/_canCardObj/_lcokObj"));
         Assert.True(GameMain.Instance.loadData.activeSelf);
         Reply(ReplyOf("MSG_CBM_REQ_LOCK_CONTRACT_CARD:1@1?card.worn=1"));
         Assert.True(ChangeCardDataManage.Instance.isLock(CAccountData.Instance.m_ContractMap[1]));
-        Assert.Contains("_leftPanel/_lcokObj/_lockLabel: \"Unlock\"", m_Scene.m_Player.Screen());
+        Assert.Contains("_leftPanel/_canCardObj/_lcokObj/_lockLabel: \"Unlock\"", m_Scene.m_Player.Screen());
 
-        UICamera.Click(m_Scene.m_Player.Find("UI_ChangeCardWindow/_leftPanel/_displayBtn"));
+        UICamera.Click(m_Scene.m_Player.Find("UI_ChangeCardWindow/_leftPanel/_canCardObj/_displayBtn"));
         Assert.True(GameMain.Instance.loadData.activeSelf);
         Reply(ReplyOf("MSG_CBM_REQ_SHOW_CONTRACT_CARD:1"));
         Assert.Equal(1, CAccountData.Instance.m_usContractCardID);
-        Assert.Contains("_leftPanel/_displayBtn/_displayLabel: \"Hide\"", m_Scene.m_Player.Screen());
+        Assert.Contains("_leftPanel/_canCardObj/_displayBtn/_displayLabel: \"Hide\"", m_Scene.m_Player.Screen());
 
         // back to the list: the sell list leaves out the worn and locked card
         m_Scene.m_Player.Do("click UI_ChangeCardWindow/_closeBtn");

@@ -198,12 +198,13 @@ public class SdkTests
         m_Scene.Do("click UI_MapWindow/_chapterObjList0/levelInfo/MapPointICon0");
         m_Scene.Do("click UI_MapWindow/MapInfoGameObject/StartGameButton");
         for (int i = 0; i < 100 && (GameWindow.Instance == null || !GameWindow.Instance.gameObject.activeInHierarchy); i++) m_Scene.m_Player.Wait(0.1f);
+        Assert.False(GameWindow.Instance.continueButton.activeInHierarchy);
         m_Scene.m_Player.Do("send SDKMgr TelephoneCallBack 0");
         Assert.Equal(1f, Time.timeScale);
         m_Scene.m_Player.Do("send SDKMgr TelephoneCallBack 1");
         Assert.Equal(0f, Time.timeScale);
         Assert.True(GameWindow.Instance.pauseRoot.activeSelf);
-        m_Scene.m_Player.Do("click UI_GameWindow/continueButton");
+        m_Scene.m_Player.Do("click UI_GameWindow/pauseRoot/continueButton");
         Assert.Equal(1f, Time.timeScale);
     }
 }
