@@ -92,6 +92,7 @@ public partial class CMsgFactory
 		case eBuyCountType.eBCT_ProtectBase: if (GoldNationWindow.Instance != null) GoldNationWindow.Instance.AddScenePlayerCount(); break;
 		case eBuyCountType.eBCT_Armageddon: if (LayoutLastDayBattle.Instance != null) LayoutLastDayBattle.Instance.UpdataBuyLastDayCount(); break;
 		case eBuyCountType.eBCT_SpiritWorld: Single<CAccountData>.Instance.SubEctypePlayCount(SceneTypeDef.PetMap); if (petMapInfoWindow.Instance != null) petMapInfoWindow.Instance.updatePlayCount(); break;
+		case eBuyCountType.eBCT_Elite: if (ChapterWindow.Instance != null) ChapterWindow.Instance.RefreshCount(); break;
 		}
 		if (MapEnergy.Instance != null && MapEnergy.Instance.gameObject.activeSelf)
 		{

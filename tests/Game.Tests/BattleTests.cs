@@ -293,6 +293,38 @@ public class CampaignTests
         m_Scene.m_Player.Wait(0.2f);
     }
 
+    // Chapter 1 starred (Hill Fort's three stars) at level 34: the map's elite tab opens chapter 1's elite stages (MapInfo.xml
+    // ElementType 19), Hill Fort's with its scene's energy and two plays; with both used its buy button (eBCT_Elite) opens the
+    // buy window at BuyCount.xml's price, and the stand-in's answer (OnBuyCounts) takes the gems and gives the map a play back.
+    [Fact]
+    public void EliteTabOpensOnceChapterOneIsStarredAndItsBuyGivesAPlayBack()
+    {
+        m_Scene.Home(true);
+        CAccountData account = Single<CAccountData>.Instance;
+        account.m_ucLevel = 34;
+        account.SetStarAndChestStatus(0, 511);
+        account.SetStarAndChestStatus(1, 7);
+        account.m_EctypeCountMap[10501] = 2;
+        uint gems = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem];
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_zhanyi");
+        m_Scene.Do("click UI_MapWindow/LevelTypeBtn1");
+        Assert.Equal(EctypeType.Elite, account.ectypeType);
+        Assert.Equal("Hills", ChapterWindow.Instance.ChapterName.text);
+        m_Scene.Do("click UI_MapWindow/_chapterObjList1/levelInfo/MapPointICon0");
+        Assert.Equal("12", ChapterWindow.Instance.SceneEnergyValLabel.text);
+        Assert.Equal("[ef0000]0[9DFF00]/2", ChapterWindow.Instance.ScenePayerCountLabel.text);
+        m_Scene.Do("click UI_MapWindow/GameObject/MapViewRoot/UIStretch/ScenePayerCountLabel/BuyCount");
+        Assert.Equal("Spend 50 gems to Buy?", TopupWindow.Instance.lblValue.text);
+        m_Scene.Do("click UI_TopupWindow/root/btnOk");
+        m_Scene.m_Player.Wait(1f);
+        Assert.Equal(gems - 50, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        Assert.Equal("[9DFF00]1[9DFF00]/2", ChapterWindow.Instance.ScenePayerCountLabel.text);
+        m_Scene.Do("click UI_TopupWindow/root/btnCancel");
+        // home, and logged in afresh: the role data's stars, level and purchases again, the normal stages
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
+        m_Scene.Home(true);
+    }
+
     // A role of level 7 (CSceneManager.OnMissionCompleteEvent reports kills from the level the task type names) on the
     // story task 1 of PlotTask.txt (kill the wolf in the stage of chapter 0's first point, 10001): the won stage's finish
     // sends C2SV_MISSION_COMPLETE, then MBC_REQ_SAVE_KILL_MONSTER_NUM with the wolves killed (a save sent without a wait;
