@@ -92,6 +92,11 @@ public partial class CMsgFactory
 		case eBuyCountType.eBCT_ProtectBase: if (GoldNationWindow.Instance != null) GoldNationWindow.Instance.AddScenePlayerCount(); break;
 		case eBuyCountType.eBCT_Armageddon: if (LayoutLastDayBattle.Instance != null) LayoutLastDayBattle.Instance.UpdataBuyLastDayCount(); break;
 		case eBuyCountType.eBCT_SpiritWorld: Single<CAccountData>.Instance.SubEctypePlayCount(SceneTypeDef.PetMap); if (petMapInfoWindow.Instance != null) petMapInfoWindow.Instance.updatePlayCount(); break;
+		case eBuyCountType.eBCT_Arena: account.m_btArenaPlayCount++; if (AthleticsWindow.Instance != null) AthleticsWindow.Instance.ShowDareCount(); break;
+		case eBuyCountType.eBCT_SkyCity: account.SubEctypePlayCount((ushort)eSceneSegmen.eSkyCity); if (SkyCityWindow.Instance != null) SkyCityWindow.Instance.Refresh(); break;
+		case eBuyCountType.eBCT_PvP: account.SubEctypePlayCount((ushort)eSceneSegmen.ePvp); if (AbattoirWindow.Instance != null) AbattoirWindow.Instance.Init(); break;
+		// 掠夺关卡的剩余次数已算上买到的次数 (FightLevel.RefurbishCounts): 只需刷新
+		case eBuyCountType.eBCT_RobCount: EventManage.Instance.NotfyUI("BuyTimes"); break;
 		}
 		if (MapEnergy.Instance != null && MapEnergy.Instance.gameObject.activeSelf)
 		{

@@ -700,4 +700,93 @@ public class PvpTests
         m_Scene.m_Player.Wait(1f);
         Assert.True(HomeWindow.Instance != null, m_Scene.m_Player.Screen());
     }
+
+    // The arena's challenges used up (the enter answer's 0 left) show its buy button, which opens the buy window at
+    // BuyCount.xml's price and the day's purchases; OK buys a challenge back, in the window and the account, for the gems of
+    // the price; the second purchase costs the second price and a third is refused with the code's message.
+    [Fact]
+    public void ArenaChallengesUsedUpAreBoughtBackUntilTheDaysPurchasesRunOut()
+    {
+        m_Scene.Home(true);
+        GameObject icons = IconManager();
+        CAccountData account = Single<CAccountData>.Instance;
+        account.m_BuyCountMap[(byte)eBuyCountType.eBCT_Arena] = 0;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Athletics;
+        m_Scene.m_Player.Wait(0.1f);
+        AthWindow.Instance.SetBtnType(true);
+        m_Scene.Do("click UI_AthleticsWindow/_athBtn");
+        m_Scene.m_Player.Wait(1f);
+        GameScene.Kept("(u8:arena.left=0)");
+        Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_ENTER_ARENA"));
+        m_Scene.m_Player.Wait(0.2f);
+        AthleticsWindow arena = AthleticsWindow.Instance;
+        Assert.Equal("0/10", arena.challengeLabel.text);
+        m_Scene.Do("click UI_AthleticsWindow/_athObj/addChallengeCountButton");
+        Assert.Equal("Spend 50 gems to Buy?", TopupWindow.Instance.lblValue.text);
+        Assert.Equal("Left today: 2/2", TopupWindow.Instance.lblCount.text);
+        m_Scene.Do("click UI_TopupWindow/root/btnOk");
+        m_Scene.m_Player.Wait(1f);
+        Assert.Equal("1/10", arena.challengeLabel.text);
+        Assert.False(arena.addChallengeCountButton.activeSelf);
+        Assert.Equal(950u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        Assert.Equal("Spend 100 gems to Buy?", TopupWindow.Instance.lblValue.text);
+        m_Scene.Do("click UI_TopupWindow/root/btnOk");
+        m_Scene.m_Player.Wait(1f);
+        Assert.Equal(2, account.m_btArenaPlayCount);
+        Assert.Equal(850u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        m_Scene.Do("click UI_TopupWindow/root/btnOk");
+        Assert.Equal("No purchases left today.", TopupWindow.Instance.lblHint.text);
+        m_Scene.Do("click UI_TopupWindow/childRoot/btnChildCancel");
+        AthWindow.Instance.gameObject.SetActive(false);
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
+        if (icons != null) Object.DestroyImmediate(icons);
+    }
+
+    // The sky city's shared plays and the abattoir's matches used up show their buy buttons; a purchase gives a play back
+    // in the window that counts it (OnBuyCounts: the sky city's stage panel, the abattoir's matches fought), whose buy
+    // button hides, for the gems of BuyCount.xml's price.
+    [Fact]
+    public void SkyCityAndAbattoirPlaysUsedUpAreBoughtBack()
+    {
+        m_Scene.Home(true);
+        GameObject icons = IconManager();
+        CAccountData account = Single<CAccountData>.Instance;
+        account.m_BuyCountMap[(byte)eBuyCountType.eBCT_SkyCity] = 0;
+        account.m_BuyCountMap[(byte)eBuyCountType.eBCT_PvP] = 0;
+        account.m_EctypeCountMap[15800] = 2;
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_tkzc");
+        m_Scene.Do("click UI_SkyCityWindow/UIStretchX/Grid/EctypeItem(Clone)");
+        UILabel count = m_Scene.m_Player.Find("UI_SkyCityWindow/CommonEctypeInfo/UIStretchX/MapInfo/lb_Count").GetComponent<UILabel>();
+        Assert.Equal("[ef0000]0[9DFF00]/2", count.text);
+        m_Scene.Do("click UI_SkyCityWindow/CommonEctypeInfo/UIStretchX/MapInfo/btn_Add");
+        Assert.Equal("Left today: 2/2", TopupWindow.Instance.lblCount.text);
+        m_Scene.Do("click UI_TopupWindow/root/btnOk");
+        m_Scene.m_Player.Wait(1f);
+        Assert.Equal("[9DFF00]1[9DFF00]/2", count.text);
+        Assert.False(m_Scene.m_Player.Find("UI_SkyCityWindow/CommonEctypeInfo/UIStretchX/MapInfo/btn_Add").activeSelf);
+        Assert.Equal(980u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        m_Scene.Do("click UI_TopupWindow/root/btnCancel");
+        m_Scene.Do("click UI_SkyCityWindow/btn_Close");
+
+        account.m_EctypeCountMap[15900] = 10;
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Athletics;
+        m_Scene.m_Player.Wait(0.1f);
+        AthWindow.Instance.SetBtnType(true);
+        m_Scene.Do("click UI_AthleticsWindow/_pvpBtn");
+        m_Scene.m_Player.Wait(0.5f);
+        AbattoirWindow window = AbattoirWindow.Instance;
+        Assert.Equal("0/10", window._fightCount.text);
+        m_Scene.Do("click UI_AthleticsWindow/_pvpObj/_buyTimesBtn");
+        Assert.Equal("Spend 20 gems for one more play?", TopupWindow.Instance.lblValue.text);
+        m_Scene.Do("click UI_TopupWindow/root/btnOk");
+        m_Scene.m_Player.Wait(1f);
+        Assert.Equal("1/10", window._fightCount.text);
+        Assert.False(window._buyTimesBtn.activeSelf);
+        Assert.Equal(960u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
+        m_Scene.Do("click UI_TopupWindow/root/btnCancel");
+        window.gameObject.SetActive(false);
+        AthWindow.Instance.gameObject.SetActive(false);
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
+        if (icons != null) Object.DestroyImmediate(icons);
+    }
 }
