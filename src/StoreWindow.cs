@@ -325,6 +325,9 @@ public class StoreWindow : BaseWindow
                 useValue = 0;
                 break;
             case eShopType.eST_CourageShop:
+                lblTitle.text = Language.Get("COURAGE_SHOP");
+                sptCoin.spriteName = "yqzs";
+                lblValue.text = Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_CourageShop].ToString();
                 break;
             case eShopType.eST_ExpeditionShop:  //梦境探险商店
                 lblTitle.text = Language.Get("EXPEDITION_SHOP");

@@ -153,6 +153,59 @@ public class ShopTests
         m_Scene.m_Player.Do("click UI_ShopWindow/Close_Button");
     }
 
+    // The expedition's shop button opens the shop window on the expedition shop (13): its title, the role data's 300 dream
+    // stones and its goods; a Refine Stone bought takes its 100 dream stones and goes to the bag.
+    [Fact]
+    public void ExpeditionShopButtonOpensItsShopAndABuyTakesDreamStones()
+    {
+        // logged in afresh: the role data's totals, which the stand-in keeps and its replies go on from
+        m_Scene.Home(true);
+        CAccountData account = Single<CAccountData>.Instance;
+        ushort stones = account.GetItemCount(7301);
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Expedition;
+        m_Scene.m_Player.Wait(0.1f);
+        m_Scene.m_Player.Do("click UI_Expedition/_shopBtn");
+        m_Scene.m_Player.Wait(0.5f);
+        StoreWindow shop = StoreWindow.Instance;
+        Assert.Equal(eShopType.eST_ExpeditionShop, shop.shopType);
+        Assert.Equal("Expedition Shop", shop.lblTitle.text);
+        Assert.Equal("300", shop.lblValue.text);
+        Assert.Equal(new string[] { "7301", "7302" }, new string[] { shop.grid.transform.GetChild(0).name, shop.grid.transform.GetChild(1).name });
+        m_Scene.m_Player.Do("click UI_ShopWindow/grid/7301");
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.m_Player.Do("click UI_ShopWindow/GameObject/UIStretch/Panel_CommonInfo/btn_Buy");
+        m_Scene.m_Player.Wait(1f);
+        Assert.Equal(200u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_DreamStone]);
+        Assert.Equal("200", shop.lblValue.text);
+        Assert.Equal(stones + 1, account.GetItemCount(7301));
+        m_Scene.m_Player.Do("click UI_ShopWindow/Close_Button");
+        m_Scene.m_Player.Do("click UI_Expedition/_closeBtn");
+    }
+
+    // The doomsday battle's shop opens the courage shop (11) with its own title and the role data's 300 courage, not the
+    // last shop's; a Vein Essence bought takes its 120 courage.
+    [Fact]
+    public void DoomsdayShopShowsCourageAndABuyTakesIt()
+    {
+        m_Scene.Home(true);
+        CAccountData account = Single<CAccountData>.Instance;
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_mrjz");
+        m_Scene.m_Player.Do("click LayoutLastDayBattle/MainWidget/Shop");
+        m_Scene.m_Player.Wait(0.5f);
+        StoreWindow shop = StoreWindow.Instance;
+        Assert.Equal(eShopType.eST_CourageShop, shop.shopType);
+        Assert.Equal("Courage Shop", shop.lblTitle.text);
+        Assert.Equal("300", shop.lblValue.text);
+        m_Scene.m_Player.Do("click UI_ShopWindow/grid/5001");
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.m_Player.Do("click UI_ShopWindow/GameObject/UIStretch/Panel_CommonInfo/btn_Buy");
+        m_Scene.m_Player.Wait(1f);
+        Assert.Equal(180u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_CourageShop]);
+        Assert.Equal("180", shop.lblValue.text);
+        m_Scene.m_Player.Do("click UI_ShopWindow/Close_Button");
+        m_Scene.m_Player.Do("click LayoutLastDayBattle/MainWidget/BackBtn");
+    }
+
     // A VIP 1 role claims its tier's gift in the VIP privileges: the reply adds tier 1's own bonus (the VIP gifts' reply:
     // 2000 gold, 20 gems) and marks the tier claimed.
     [Fact]
