@@ -337,6 +337,37 @@ public class CampaignTests
         m_Scene.Home(true);
     }
 
+    // The role data's elite list holds chapter 0's flags, so the elite chapter 1's flag of Hill Fort's elite win (7, which
+    // OnFinishEctype hands to SetStarAndChestStatus in the elite mode) is kept: the elite point's stars are lit and its
+    // chest reaches 3/3; the claim (C2SV_REQ_GET_STARCHEST, extra 19) comes back to UpdateChapter, which marks the chest
+    // opened and adds EliteChestID's item 4: 1500 gold.
+    [Fact]
+    public void EliteWinKeepsItsStarsAndItsChestIsClaimed()
+    {
+        m_Scene.Home(true);
+        CAccountData account = Single<CAccountData>.Instance;
+        account.m_ucLevel = 34;
+        account.SetStarAndChestStatus(0, 511);
+        account.SetStarAndChestStatus(1, 7);
+        uint gold = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_zhanyi");
+        m_Scene.Do("click UI_MapWindow/LevelTypeBtn1");
+        account.SetStarAndChestStatus(1, 7);
+        ChapterWindow.Instance.RefreshChests(1);
+        string map = m_Scene.m_Player.Screen();
+        Assert.Contains("_chapterObjList1/levelInfo/MapPointICon0/MapStarLevelArray2: [star0]", map);
+        Assert.Contains("dt_lj1/ChestsStarLabel: \"[83F300]3/[83F300]3\"", map);
+        m_Scene.Do("click UI_MapWindow/dt_lj1");
+        Assert.Contains("TaskAwardItemArray0/AwardItemCount: \"1500\"", m_Scene.m_Player.Screen());
+        m_Scene.Do("click UI_TaskAwardWindow/BottomCloseButton");
+        m_Scene.m_Player.Wait(1f);
+        Assert.Contains("dt_lj1/ChestsIConSprite: [Ches1_a]", m_Scene.m_Player.Screen());
+        Assert.Equal(eChestStatus.eCS_Opened, account.GetChestStatus(1, 0));
+        Assert.Equal(gold + 1500, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
+        m_Scene.Home(true);
+    }
+
     // A role of level 7 (CSceneManager.OnMissionCompleteEvent reports kills from the level the task type names) on the
     // story task 1 of PlotTask.txt (kill the wolf in the stage of chapter 0's first point, 10001): the won stage's finish
     // sends C2SV_MISSION_COMPLETE, then MBC_REQ_SAVE_KILL_MONSTER_NUM with the wolves killed (a save sent without a wait;

@@ -154,7 +154,8 @@ public class ShopTests
     }
 
     // The expedition's shop button opens the shop window on the expedition shop (13): its title, the role data's 300 dream
-    // stones and its goods; a Refine Stone bought takes its 100 dream stones and goes to the bag.
+    // stones and its goods; a Refine Stone bought takes its 100 dream stones and goes to the bag; one dearer than the
+    // stones left is refused.
     [Fact]
     public void ExpeditionShopButtonOpensItsShopAndABuyTakesDreamStones()
     {
@@ -178,12 +179,22 @@ public class ShopTests
         Assert.Equal(200u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_DreamStone]);
         Assert.Equal("200", shop.lblValue.text);
         Assert.Equal(stones + 1, account.GetItemCount(7301));
+        // a Seal Stone leaves 50 stones: the next Refine Stone is refused with the shop's own text, and its stones kept
+        m_Scene.m_Player.Do("click UI_ShopWindow/grid/7302");
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.m_Player.Do("click UI_ShopWindow/GameObject/UIStretch/Panel_CommonInfo/btn_Buy");
+        m_Scene.m_Player.Wait(1f);
+        m_Scene.m_Player.Do("click UI_ShopWindow/grid/7301");
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.m_Player.Do("click UI_ShopWindow/GameObject/UIStretch/Panel_CommonInfo/btn_Buy");
+        Assert.True(GameScene.Popped("Not enough dream stones."));
+        Assert.Equal("50", shop.lblValue.text);
         m_Scene.m_Player.Do("click UI_ShopWindow/Close_Button");
         m_Scene.m_Player.Do("click UI_Expedition/_closeBtn");
     }
 
     // The doomsday battle's shop opens the courage shop (11) with its own title and the role data's 300 courage, not the
-    // last shop's; a Vein Essence bought takes its 120 courage.
+    // last shop's; a Vein Essence bought takes its 120 courage, and one dearer than the courage left is refused.
     [Fact]
     public void DoomsdayShopShowsCourageAndABuyTakesIt()
     {
@@ -202,6 +213,16 @@ public class ShopTests
         m_Scene.m_Player.Wait(1f);
         Assert.Equal(180u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_CourageShop]);
         Assert.Equal("180", shop.lblValue.text);
+        // a second one leaves 60, and the third is refused with the shop's own text
+        for (int i = 0; i < 2; i++)
+        {
+            m_Scene.m_Player.Wait(1f);
+            m_Scene.m_Player.Do("click UI_ShopWindow/grid/5001");
+            m_Scene.m_Player.Wait(0.5f);
+            m_Scene.m_Player.Do("click UI_ShopWindow/GameObject/UIStretch/Panel_CommonInfo/btn_Buy");
+        }
+        Assert.True(GameScene.Popped("Not enough courage points."));
+        Assert.Equal("60", shop.lblValue.text);
         m_Scene.m_Player.Do("click UI_ShopWindow/Close_Button");
         m_Scene.m_Player.Do("click LayoutLastDayBattle/MainWidget/BackBtn");
     }
