@@ -340,7 +340,7 @@ public class CampaignTests
     // The role data's elite list holds chapter 0's flags, so the elite chapter 1's flag of Hill Fort's elite win (7, which
     // OnFinishEctype hands to SetStarAndChestStatus in the elite mode) is kept: the elite point's stars are lit and its
     // chest reaches 3/3; the claim (C2SV_REQ_GET_STARCHEST, extra 19) comes back to UpdateChapter, which marks the chest
-    // opened and adds EliteChestID's item 4: 1500 gold.
+    // opened and adds EliteChestID's item 4: 1500 gold; the point's sweep is answered with its own reward.
     [Fact]
     public void EliteWinKeepsItsStarsAndItsChestIsClaimed()
     {
@@ -364,6 +364,12 @@ public class CampaignTests
         Assert.Contains("dt_lj1/ChestsIConSprite: [Ches1_a]", m_Scene.m_Player.Screen());
         Assert.Equal(eChestStatus.eCS_Opened, account.GetChestStatus(1, 0));
         Assert.Equal(gold + 1500, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        // the three-starred elite point's sweep (BM_REQ_SWEEP_ECTYPE, extra 19): its SweepRewardList's 200 gold, a play used
+        m_Scene.Do("click UI_MapWindow/_chapterObjList1/levelInfo/MapPointICon0");
+        m_Scene.Do("click UI_MapWindow/GameObject/MapViewRoot/UIStretch/Sprite1/combatF");
+        m_Scene.m_Player.Wait(3f);
+        Assert.Contains("sweepTotal/lbl_coin: \"200\"", m_Scene.m_Player.Screen());
+        Assert.Equal(1, account.GetEctypePlayCount(10501));
         Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
         m_Scene.Home(true);
     }
