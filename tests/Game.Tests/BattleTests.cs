@@ -311,15 +311,9 @@ public class CampaignTests
     [Fact]
     public void EliteTabOpensOnceChapterOneIsStarredAndItsBuyGivesAPlayBack()
     {
-        m_Scene.Home(true);
-        CAccountData account = Single<CAccountData>.Instance;
-        account.m_ucLevel = 34;
-        account.SetStarAndChestStatus(0, 511);
-        account.SetStarAndChestStatus(1, 7);
+        CAccountData account = OpenEliteTab();
         account.m_EctypeCountMap[10501] = 2;
         uint gems = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem];
-        m_Scene.Do("click UI_Home/ButtonRoot/icon_zhanyi");
-        m_Scene.Do("click UI_MapWindow/LevelTypeBtn1");
         Assert.Equal(EctypeType.Elite, account.ectypeType);
         Assert.Equal("Hills", ChapterWindow.Instance.ChapterName.text);
         m_Scene.Do("click UI_MapWindow/_chapterObjList1/levelInfo/MapPointICon0");
@@ -344,14 +338,9 @@ public class CampaignTests
     [Fact]
     public void EliteWinKeepsItsStarsAndItsChestIsClaimed()
     {
-        m_Scene.Home(true);
-        CAccountData account = Single<CAccountData>.Instance;
-        account.m_ucLevel = 34;
-        account.SetStarAndChestStatus(0, 511);
-        account.SetStarAndChestStatus(1, 7);
+        CAccountData account = OpenEliteTab();
         uint gold = account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
-        m_Scene.Do("click UI_Home/ButtonRoot/icon_zhanyi");
-        m_Scene.Do("click UI_MapWindow/LevelTypeBtn1");
+        // the elite win's chapter and flag, in the elite mode, as OnFinishEctype hands them on
         account.SetStarAndChestStatus(1, 7);
         ChapterWindow.Instance.RefreshChests(1);
         string map = m_Scene.m_Player.Screen();
@@ -468,6 +457,19 @@ public class CampaignTests
         ban.SetValue(scene, banned);
         m_Scene.m_Player.Wait(1f);
         Assert.True(HomeWindow.Instance != null, m_Scene.m_Player.Screen());
+    }
+
+    // Logged in afresh, at level 34 with chapters 0 and 1 starred (the normal stages): the map's elite tab opened.
+    CAccountData OpenEliteTab()
+    {
+        m_Scene.Home(true);
+        CAccountData account = Single<CAccountData>.Instance;
+        account.m_ucLevel = 34;
+        account.SetStarAndChestStatus(0, 511);
+        account.SetStarAndChestStatus(1, 7);
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_zhanyi");
+        m_Scene.Do("click UI_MapWindow/LevelTypeBtn1");
+        return account;
     }
 
     // the stage's start as the chapter window sends it (chapter 0, the point, the scene, no card), answered with the stand-in's reply

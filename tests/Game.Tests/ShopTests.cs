@@ -25,6 +25,14 @@ public class ShopTests
         return File.ReadAllText(Path.Combine(root, "data", "Android", name));
     }
 
+    // A good of the shop shown clicked and bought (its info panel's buy button), as a user does it.
+    void Buy(string item)
+    {
+        m_Scene.m_Player.Do("click UI_ShopWindow/grid/" + item);
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.m_Player.Do("click UI_ShopWindow/GameObject/UIStretch/Panel_CommonInfo/btn_Buy");
+    }
+
     // A reply as the network hands it on: the dispatcher reads it on the next fixed update.
     void Reply(CMsgPacket reply)
     {
@@ -144,9 +152,7 @@ public class ShopTests
 
         m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_jbsd");
         m_Scene.m_Player.Wait(0.5f);
-        m_Scene.m_Player.Do("click UI_ShopWindow/grid/143");
-        m_Scene.m_Player.Wait(0.5f);
-        m_Scene.m_Player.Do("click UI_ShopWindow/GameObject/UIStretch/Panel_CommonInfo/btn_Buy");
+        Buy("143");
         m_Scene.m_Player.Wait(1f);
         Assert.Equal(crystals + 1, account.GetItemCount(143));
         Assert.Equal(42000u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
@@ -172,21 +178,15 @@ public class ShopTests
         Assert.Equal("Expedition Shop", shop.lblTitle.text);
         Assert.Equal("300", shop.lblValue.text);
         Assert.Equal(new string[] { "7301", "7302" }, new string[] { shop.grid.transform.GetChild(0).name, shop.grid.transform.GetChild(1).name });
-        m_Scene.m_Player.Do("click UI_ShopWindow/grid/7301");
-        m_Scene.m_Player.Wait(0.5f);
-        m_Scene.m_Player.Do("click UI_ShopWindow/GameObject/UIStretch/Panel_CommonInfo/btn_Buy");
+        Buy("7301");
         m_Scene.m_Player.Wait(1f);
         Assert.Equal(200u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_DreamStone]);
         Assert.Equal("200", shop.lblValue.text);
         Assert.Equal(stones + 1, account.GetItemCount(7301));
         // a Seal Stone leaves 50 stones: the next Refine Stone is refused with the shop's own text, and its stones kept
-        m_Scene.m_Player.Do("click UI_ShopWindow/grid/7302");
-        m_Scene.m_Player.Wait(0.5f);
-        m_Scene.m_Player.Do("click UI_ShopWindow/GameObject/UIStretch/Panel_CommonInfo/btn_Buy");
+        Buy("7302");
         m_Scene.m_Player.Wait(1f);
-        m_Scene.m_Player.Do("click UI_ShopWindow/grid/7301");
-        m_Scene.m_Player.Wait(0.5f);
-        m_Scene.m_Player.Do("click UI_ShopWindow/GameObject/UIStretch/Panel_CommonInfo/btn_Buy");
+        Buy("7301");
         Assert.True(GameScene.Popped("Not enough dream stones."));
         Assert.Equal("50", shop.lblValue.text);
         m_Scene.m_Player.Do("click UI_ShopWindow/Close_Button");
@@ -207,20 +207,15 @@ public class ShopTests
         Assert.Equal(eShopType.eST_CourageShop, shop.shopType);
         Assert.Equal("Courage Shop", shop.lblTitle.text);
         Assert.Equal("300", shop.lblValue.text);
-        m_Scene.m_Player.Do("click UI_ShopWindow/grid/5001");
-        m_Scene.m_Player.Wait(0.5f);
-        m_Scene.m_Player.Do("click UI_ShopWindow/GameObject/UIStretch/Panel_CommonInfo/btn_Buy");
+        Buy("5001");
         m_Scene.m_Player.Wait(1f);
         Assert.Equal(180u, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_CourageShop]);
         Assert.Equal("180", shop.lblValue.text);
         // a second one leaves 60, and the third is refused with the shop's own text
-        for (int i = 0; i < 2; i++)
-        {
-            m_Scene.m_Player.Wait(1f);
-            m_Scene.m_Player.Do("click UI_ShopWindow/grid/5001");
-            m_Scene.m_Player.Wait(0.5f);
-            m_Scene.m_Player.Do("click UI_ShopWindow/GameObject/UIStretch/Panel_CommonInfo/btn_Buy");
-        }
+        m_Scene.m_Player.Wait(1f);
+        Buy("5001");
+        m_Scene.m_Player.Wait(1f);
+        Buy("5001");
         Assert.True(GameScene.Popped("Not enough courage points."));
         Assert.Equal("60", shop.lblValue.text);
         m_Scene.m_Player.Do("click UI_ShopWindow/Close_Button");
