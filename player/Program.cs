@@ -7,7 +7,8 @@
 //                        hovered, the engine's ray from the pointer hits its collider and mouse
 //                        button 0 is down for one frame
 //   type <path> <text>   sets the text of the object's UIInput
-//   screen               prints the active windows with their labels' text and sprites
+//   screen               prints the active windows with their labels' text and sprites (not what is
+//                        scaled to nothing)
 //   wait <seconds>       lets the game run
 //   send <object> <method> <text>
 //                        the host's UnitySendMessage: SendMessage on that object (the SDK's callbacks)
@@ -208,6 +209,8 @@ public class Player
         foreach (Transform child in t)
         {
             if (!child.gameObject.activeSelf) continue;
+            // an object scaled to nothing is not seen (the battle HUD hides a skill button so)
+            if (child.localScale == Vector3.zero) continue;
             string p = path.Length == 0 ? child.name : path + "/" + child.name;
             UILabel label = child.GetComponent<UILabel>();
             if (label != null && !string.IsNullOrEmpty(label.text)) sb.AppendLine("  " + p + ": \"" + label.text + "\"");

@@ -705,6 +705,11 @@ public class CFighter
         {
             return;
         }
+        // 变身锁到时(技能 TransHero 的 LifeTime), 变回原形
+        if (bIsTranform && !IsActionLock(eActionLock.eAL_HeroTransform))
+        {
+            EndTransform();
+        }
         if ((IsActionLock(eActionLock.eAL_AutoFight) || IsActionLock(eActionLock.eAL_SemiAutoFight)) && !IsActionLock(eActionLock.eAL_AIBreak))
         {
             RunAI();
@@ -1266,6 +1271,11 @@ public class CFighter
         CurrentSkillID = usSkillID;
         m_SkillSeed.Init(item);
         m_bSkillRunning = true;
+        // 玩家放出的技能在战斗界面的按钮上显示冷却
+        if (m_eType == eFighterType.eFT_Player && cfg.fCoolDown > 0f && GameWindow.Instance != null)
+        {
+            GameWindow.Instance.OnSkillCoolDown(usSkillID, cfg.fCoolDown);
+        }
         return true;
     }
 

@@ -100,7 +100,7 @@ public class CampaignTests
         // hit's number, as the role's attributes after other tests may give) and kills the wolf: the last wave
         // is dead, C2SV_MISSION_COMPLETE goes out and its reply (OnFinishEctype) opens the win window with the
         // reply's EXP, gold and item; its three stars are lit, the chapter's stars and the role's gold are the reply's.
-        string won = screen.Substring(screen.IndexOf("clicked UI_GameWindow/SkillIcon1"));
+        string won = screen.Substring(screen.IndexOf("clicked UI_GameWindow/Skill1/SkillIcon1"));
         Assert.Contains("SkillIcon1: [skill_20101]", won);
         Assert.Matches("(player|crit)HUDTextManager/HUDText: \"[^-\"][^\"]*[0-9]\"", won);
         string win = won.Substring(won.IndexOf("== UI_WinWindow"));
@@ -220,10 +220,10 @@ public class CampaignTests
         packet.SendMsgToServer(true, 10f, null);
         m_Scene.m_Player.Wait(3f);
         Assert.Equal("0", Wolves());
-        m_Scene.Do("click UI_GameWindow/SkillIcon1");
+        m_Scene.Do("click UI_GameWindow/Skill1/SkillIcon1");
         m_Scene.m_Player.Wait(2f);
         Assert.Equal("1", Wolves());
-        m_Scene.Do("click UI_GameWindow/SkillIcon1");
+        m_Scene.Do("click UI_GameWindow/Skill1/SkillIcon1");
         m_Scene.m_Player.Wait(3f);
         Assert.Equal("150", WinWindow.Instance.goldLabel.text);
         m_Scene.Do("click UI_WinWindow/ButtonNextObj");
@@ -281,6 +281,68 @@ public class CampaignTests
         m_Scene.Do("click UI_MapWindow/ClostBtn");
         Assert.False(ChapterWindow.Instance.gameObject.activeSelf);
         Assert.True(HomeWindow.Instance.gameObject.activeInHierarchy);
+    }
+
+    // The fight's skill bar (Skill.xml's rows of the role data's skills, the worn card's and the artifact's): the dodge
+    // (button 6) dashes the hero and its cast shows its cooldown on its button; the base attack (0) hits while held; the
+    // card's transform (5) puts the hero in its form (Hero.txt 300) with its bar, hides every button's parent but 0's and
+    // 7's, and the finisher (7) hits; the form ends by itself after its LifeTime, 5 comes back cooling down and a click on
+    // it then is refused; the artifact in use gives 8 its ultimate, which hits.
+    [Fact]
+    public void SkillBarButtonsCastWithTheirCooldowns()
+    {
+        m_Scene.Home();
+        CAccountData account = Single<CAccountData>.Instance;
+        uint stars = account.GetChapterStarFlag(0);
+        ulong card = account.m_ulCurContractID;
+        ushort artifact = account.m_ArtifactId;
+        account.m_ulCurContractID = 1;
+        account.m_ArtifactId = 4001;
+        m_Scene.Do("click UI_Home/ButtonRoot/icon_zhanyi");
+        m_Scene.Do("click UI_MapWindow/_chapterObjList0/levelInfo/MapPointICon0");
+        m_Scene.Do("click UI_MapWindow/MapInfoGameObject/StartGameButton");
+        m_Scene.m_Player.Wait(2f);
+        GameWindow hud = GameWindow.Instance;
+        CFighter hero = Single<CFighterManager>.Instance.Player;
+        CFighter wolf = Single<CFighterManager>.Instance.MonsterList.First.Value;
+        UnityEngine.Vector3 start = hero.Position;
+        m_Scene.Do("press UI_GameWindow/Skill6/SkillIcon6 0.1");
+        Assert.Equal("3", hud.UISkilCDLabelArray[6].text);
+        Assert.NotEqual(start, hero.Position);
+        // the dash locks the input for its time (Skill.xml DeltaTime), the base attack's cast its action's
+        m_Scene.m_Player.Wait(0.5f);
+        int hp = wolf.HP.Value;
+        m_Scene.Do("press UI_GameWindow/Skill0/SkillIcon0 0.3");
+        Assert.True(wolf.HP.Value < hp, m_Scene.m_Player.Screen());
+        m_Scene.m_Player.Wait(0.5f);
+
+        m_Scene.Do("click UI_GameWindow/Skill5/SkillIcon5");
+        m_Scene.m_Player.Wait(0.2f);
+        Assert.Equal((ushort)300, hero.HeroInfo.usHeroID);
+        Assert.True(hud.CritStateBar.gameObject.activeSelf);
+        Assert.Equal(UnityEngine.Vector3.zero, hud.UISkillSpriteArray[1].transform.parent.localScale);
+        Assert.Equal(UnityEngine.Vector3.one, hud.UISkillSpriteArray[7].transform.parent.localScale);
+        hp = wolf.HP.Value;
+        m_Scene.Do("click UI_GameWindow/Skill7/SkillIcon7");
+        Assert.True(wolf.HP.Value < hp);
+        // the wolf's bites over the form's 5 s would fell the level-1 hero before the ultimate
+        hero.HP.Value = hero.HP.Max;
+        m_Scene.m_Player.Wait(5f);
+        Assert.False(hero.bIsTranform);
+        Assert.False(hud.CritStateBar.gameObject.activeSelf);
+        Assert.Equal(UnityEngine.Vector3.one, hud.UISkillSpriteArray[5].transform.localScale);
+        Assert.NotEqual(string.Empty, hud.UISkilCDLabelArray[5].text);
+        m_Scene.Do("click UI_GameWindow/Skill5/SkillIcon5");
+        Assert.False(hero.bIsTranform);
+
+        hp = wolf.HP.Value;
+        m_Scene.Do("click UI_GameWindow/Skill8/SkillIcon8");
+        Assert.True(wolf.HP.Value < hp);
+        account.m_ulCurContractID = card;
+        account.m_ArtifactId = artifact;
+        m_Scene.Do("click UI_WinWindow/ButtonNextObj");
+        m_Scene.m_Player.Wait(1f);
+        account.SetStarAndChestStatus(0, stars);
     }
 
     // A point of one or two stars (chapter flag 3: point 0 has two) below VIP 5: its sweep opens the chooser view
@@ -384,7 +446,7 @@ public class CampaignTests
             Single<CMsgFactory>.Instance.m_bIsChangingScene = true;
             Enter(0, 10001);
             m_Scene.m_Player.Wait(3f);
-            m_Scene.Do("click UI_GameWindow/SkillIcon1");
+            m_Scene.Do("click UI_GameWindow/Skill1/SkillIcon1");
             CMsg msg = server.Read(m_Scene.m_Player);
             while (msg != null && msg.GetMsgType() != (ushort)eServerPrivate.MSG_C2SV_MISSION_COMPLETE) msg = server.Read(m_Scene.m_Player);
             Assert.NotNull(msg);
@@ -430,7 +492,7 @@ public class CampaignTests
             Single<CMsgFactory>.Instance.m_bIsChangingScene = true;
             Enter(0, 10001);
             m_Scene.m_Player.Wait(3f);
-            m_Scene.Do("click UI_GameWindow/SkillIcon1");
+            m_Scene.Do("click UI_GameWindow/Skill1/SkillIcon1");
             int reports = 0;
             for (CMsg msg = server.Read(m_Scene.m_Player); msg != null && msg.GetMsgType() != (ushort)eServerPrivate.MSG_C2SV_MISSION_COMPLETE; msg = server.Read(m_Scene.m_Player))
             {
@@ -537,7 +599,7 @@ public class StoryTests
         account.m_stNickName = "Rowan";
         Reply(GrowthTests.ReplyOf("MSG_CBMD_REQ_SELECTROLE@1004"));
         Assert.Equal(12901, account.m_PointIndex);
-        Assert.Equal(new ushort[] { 20101, 20201, account.m_usDodgeSkillID, 20501 }, account.m_SkillArray.ToArray());
+        Assert.Equal(new ushort[] { 20101, 20201, 20601, 20501 }, account.m_SkillArray.ToArray());
         Assert.Empty(account.m_PetDataDic);
 
         Reply(GrowthTests.ReplyOf("MSG_C2SV_REQ_START_CAMPAIGN:12"));
@@ -566,7 +628,7 @@ public class StoryTests
         Assert.Contains("lblRoot/lbl_Desc: \"The stone ahead is glowing. I must reach it.\"", screen);
         Assert.True(account.IsEventFinished(EventFlag.eEF_FinishStory));
         Assert.Equal(100, account.m_usRoleID);
-        Assert.Equal(20101, account.m_SkillArray[0]);
+        Assert.Equal(20001, account.m_SkillArray[0]);
         Assert.True(account.m_PetDataDic.ContainsKey(3001));
         Assert.Equal(0, account.m_PointIndex);
         account.usAssembleIdx = 0;

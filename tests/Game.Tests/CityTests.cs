@@ -244,7 +244,7 @@ public class CityTests
             m_Scene.m_Player.Wait(3f);
             Assert.Equal((ushort)GameConfig.Instance.m_cityData.LordFightSceneId, Single<CSceneManager>.Instance.m_SceneData.usID);
             Assert.Equal((byte)eCampaignType.eCT_CITYMASTER, Single<CSceneManager>.Instance.m_SceneData.type);
-            m_Scene.Do("click UI_GameWindow/SkillIcon1");
+            m_Scene.Do("click UI_GameWindow/Skill1/SkillIcon1");
             for (int i = 0; i < 60 && !(WinWindow.Instance != null && WinWindow.Instance.gameObject.activeInHierarchy); i++) m_Scene.m_Player.Wait(0.1f);
             Assert.Equal("60", Label("UI_WinWindow/AwardInfoBar/expLabel"));
             m_Scene.Do("click UI_WinWindow/ButtonNextObj");

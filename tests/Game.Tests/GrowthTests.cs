@@ -95,7 +95,7 @@ public class GrowthTests
         Assert.Equal("Lv.2", SkillWindow.Instance.SkillIconArray[0].SkillLevelLabel.text);
         Assert.Equal("800", SkillWindow.Instance.costGold.costValue.text);
         Assert.Equal(49500u, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
-        Assert.Equal(20102, CAccountData.Instance.m_SkillArray[0]);
+        Assert.Equal(20102, CAccountData.Instance.m_SkillArray[1]);
         Assert.Equal("49500", HomeWindow.Instance.goldLabel.text);
 
         m_Scene.m_Player.Do("click UI_SkillWindow/SkillIconArray2");

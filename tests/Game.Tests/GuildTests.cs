@@ -588,7 +588,7 @@ public class GuildTests
             Assert.Equal((byte)eCampaignType.eCT_GUILDEXPLORE, Single<CSceneManager>.Instance.m_SceneData.type);
 
             m_Scene.m_Player.Wait(3f);
-            Do("click UI_GameWindow/SkillIcon1");
+            Do("click UI_GameWindow/Skill1/SkillIcon1");
             m_Scene.m_Player.Wait(3f);
             request = Next(server, eServerPrivate.MSG_CBM_REQ_EXPLORE_RESULT);
             Assert.NotEqual(0, request.GetMsgExtra());

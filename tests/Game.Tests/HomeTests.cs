@@ -345,7 +345,7 @@ public class HomeTests
             m_Scene.m_Player.Wait(1f);
             CFighter player = Single<CFighterManager>.Instance.Player;
             player.HP.Value = player.HP.Max / 3;
-            m_Scene.Do("click UI_GameWindow/SkillIcon1");
+            m_Scene.Do("click UI_GameWindow/Skill1/SkillIcon1");
             m_Scene.m_Player.Wait(3.5f);
             string up = m_Scene.m_Player.Screen();
             Assert.Contains("== UI_PlayerLevelUP", up);

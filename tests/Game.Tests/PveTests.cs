@@ -637,9 +637,9 @@ public class PveTests : IDisposable
             // BIGBOSS_RESULT, whose reply's case (OnFinishArmageddon) opens the win window.
             m_Scene.m_Player.Wait(3f);
             Assert.Equal("Wolf", Label("UI_GameWindow/m_labName").text);
-            m_Scene.Do("click UI_GameWindow/SkillIcon1");
+            m_Scene.Do("click UI_GameWindow/Skill1/SkillIcon1");
             m_Scene.m_Player.Wait(1f);
-            m_Scene.Do("click UI_GameWindow/SkillIcon1");
+            m_Scene.Do("click UI_GameWindow/Skill1/SkillIcon1");
             m_Scene.m_Player.Wait(2f);
             Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_BIGBOSS_RESULT, server.Next().GetMsgType());
             server.Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_BIGBOSS_RESULT"));
@@ -894,9 +894,9 @@ public class PveTests : IDisposable
         m_Scene.Do("click UI_Home/ButtonRoot/" + window);
         m_Scene.Do("click " + start);
         m_Scene.m_Player.Wait(3f);
-        m_Scene.Do("click UI_GameWindow/SkillIcon1");
+        m_Scene.Do("click UI_GameWindow/Skill1/SkillIcon1");
         m_Scene.m_Player.Wait(1f);
-        m_Scene.Do("click UI_GameWindow/SkillIcon1");
+        m_Scene.Do("click UI_GameWindow/Skill1/SkillIcon1");
         m_Scene.m_Player.Wait(3f);
     }
 
@@ -919,9 +919,9 @@ public class PveTests : IDisposable
         {
             using (ModeServer server = new ModeServer(m_Scene.m_Player))
             {
-                m_Scene.Do("click UI_GameWindow/SkillIcon1");
+                m_Scene.Do("click UI_GameWindow/Skill1/SkillIcon1");
                 m_Scene.m_Player.Wait(1f);
-                m_Scene.Do("click UI_GameWindow/SkillIcon1");
+                m_Scene.Do("click UI_GameWindow/Skill1/SkillIcon1");
                 CMsg result = server.Next();
                 Assert.Equal((ushort)eServerPrivate.MSG_CBM_REQ_GOLDENLAND_RESULT, result.GetMsgType());
                 result.PopU8();

@@ -573,7 +573,7 @@ public class PvpTests
         Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_START_BATTLE@121"));
         m_Scene.m_Player.Wait(3f);
         Assert.True(Single<CSceneManager>.Instance.IsComplate(), m_Scene.m_Player.Screen());
-        m_Scene.Do("click UI_GameWindow/SkillIcon1");
+        m_Scene.Do("click UI_GameWindow/Skill1/SkillIcon1");
         m_Scene.m_Player.Wait(3f);
         Assert.Equal(eUIState.eUI_AthleticsWin, Single<CUIManager>.Instance.UIState);
         Assert.Equal(4, account.m_btArenaPlayCount);
