@@ -58,6 +58,7 @@ public class AbattoirWindow : BaseWindow
         BtnEvent();
         Init();
         // The first page is ranks 1 to 10; later pages are requested from OnDragFinished.
+        _index = 0;
         UpRankInfo(1, 10);
         if (_buyTimesBtn)
 	    {
@@ -261,6 +262,7 @@ public class AbattoirWindow : BaseWindow
                     DestroyImmediate(tiems[i].gameObject);
                 }
                 Single<GameConfig>.Instance.adbttoirRankData.Clear();
+                _index = 0;
                 break;
             case "AddTimes":
                 Init();
