@@ -400,7 +400,7 @@ public class ActivityUtility
 
     /// <summary>
     /// Clears the activity button dot, then sets it again if any open activity type reports a dot.
-    /// Types are walked as 0..Count-1, which assumes the enum values are contiguous from zero.
+    /// Every defined value of eRewardActivityType is walked.
     /// </summary>
     public void ShowRed()
     {
@@ -411,8 +411,9 @@ public class ActivityUtility
             return;
         }
         HomeWindow.Instance.ShowRedPoint(false, new GameObject[] { HomeWindow.Instance.rewardAcvityButton });
-        for (int i = 0; i < Single<CAccountData>.Instance.m_BonusDic.Count; i++)
+        foreach (eRewardActivityType activityType in Enum.GetValues(typeof(eRewardActivityType)))
         {
+            int i = (int)activityType;
             if (!ActivityOpen((eRewardActivityType)i))
             {
                 continue;
