@@ -218,7 +218,7 @@ public class Activity_MonthCard : RewardActivityBase
         m_usGetItemID = ItemID;
         m_usGetItemCount = ItemCoutn;
         SetUI();
-        // If the item has no recorded angle, no spin starts and clicks stay blocked.
+        // If the item has no recorded angle, no spin starts and the item is granted at once.
         if (m_DegreeDic.ContainsKey(m_usGetItemID))
         {
             // Adds five full turns, e.g. a 90 degree slot gives 1890 degrees in total.
@@ -231,6 +231,12 @@ public class Activity_MonthCard : RewardActivityBase
             m_fStartTime = Time.time;
             m_bStartDraw = true;
             m_LastPos = 0;
+        }
+        else
+        {
+            Single<CAccountData>.Instance.AddItem(m_usGetItemID, m_usGetItemCount, true, true);
+            Single<CAccountData>.Instance.PopUpAddItemMsg();
+            RewardActivityWindow.Instance.m_bCanClick = true;
         }
     }
 
