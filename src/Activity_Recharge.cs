@@ -74,15 +74,29 @@ public class Activity_Recharge : RewardActivityBase
 
     void CreateCell()
     {
-        // Cells are built only on first use; switching to a type with other keys reuses the items
-        // already built.
-        if (m_ObjDic.Count != 0)
+        // Cells whose keys are not in the current table are removed, and missing ones are built;
+        // cells for keys already present are reused.
+        List<byte> kStaleKeys = new List<byte>();
+        foreach (KeyValuePair<byte, Activity_RechargeItem> kPair in m_ObjDic)
         {
-            return;
+            if (!m_InfoDic.ContainsKey(kPair.Key))
+            {
+                kStaleKeys.Add(kPair.Key);
+            }
+        }
+        foreach (byte key in kStaleKeys)
+        {
+            m_ObjDic[key].transform.parent = null;
+            GameObject.Destroy(m_ObjDic[key].gameObject);
+            m_ObjDic.Remove(key);
         }
         GameObject kResObj = Resources.Load(m_strPath) as GameObject;
         foreach (KeyValuePair<byte, CTopupBonus> kPair in m_InfoDic)
         {
+            if (m_ObjDic.ContainsKey(kPair.Key))
+            {
+                continue;
+            }
             GameObject kObj = GameObject.Instantiate(kResObj) as GameObject;
             MGUtility.Attach(m_Grid.gameObject, kObj);
             m_ObjDic.Add(kPair.Key, kObj.GetComponent<Activity_RechargeItem>());
