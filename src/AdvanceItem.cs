@@ -122,7 +122,8 @@ public class AdvanceItem : MonoBehaviour
                     isContinue = false;
                 }
             }
-            tempitem = nextItem;
+            if (nextItem != null)
+                tempitem = nextItem;
         }
         return tempitem;
     }
