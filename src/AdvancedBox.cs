@@ -99,8 +99,8 @@ public class AdvancedBox : BaseWindow
                 {
                     Debug.LogError("nextLevel Item Data Error,ID " + tempitem.sComposeResult[0]);
                 }
-                // Ending here leaves tempitem null after the assignment below, so the material
-                // loop needs the chain to reach a higher quality before it ends.
+                // Ending here keeps tempitem at the last item reached, whose materials are then
+                // listed.
                 isContinue = false;
             }
             else
@@ -110,7 +110,10 @@ public class AdvancedBox : BaseWindow
                     isContinue = false;
                 }
             }
-            tempitem = nextItem;
+            if (nextItem != null)
+            {
+                tempitem = nextItem;
+            }
         }
 
         int i = 0;
@@ -190,7 +193,10 @@ public class AdvancedBox : BaseWindow
                     isContinue = false;
                 }
             }
-            tempitem = nextItem;
+            if (nextItem != null)
+            {
+                tempitem = nextItem;
+            }
         }
         GameObject bostpopedBox = Instantiate(Resources.Load("UI/Template/BackAdvaceItem")) as GameObject;
         bostpopedBox.transform.parent = _itemRoot.transform;
