@@ -49,8 +49,9 @@ public class AllCardItem : MonoBehaviour {
             cdTimer = GameGlobal.ConvertDateTime(Single<CAccountData>.Instance.m_uiContractCommCD);
         }
         // Seconds left equal the cooldown stamp minus now. The card's own uiCD is used when
-        // PublicCD is 0, otherwise the shared account stamp.
-        uint time = (uint)(cdTimer - GameGlobal.Now).TotalSeconds;
+        // PublicCD is 0, otherwise the shared account stamp. A stamp already passed gives zero.
+        double secondsLeft = (cdTimer - GameGlobal.Now).TotalSeconds;
+        uint time = secondsLeft > 0 ? (uint)secondsLeft : 0;
 
         _canTimeCD.SetTime(time);
         _levelLabel.text = string.Format(Language.Get(10997),data.ucLevel, Single<GameConfig>.Instance.m_changeCardDic[cId].LevelCap);
