@@ -148,9 +148,9 @@ public class AreaWindow : MonoBehaviour
         if (LoginWindow.Instance != null)
 		{
 			List<CAreaServer> list = LoginWindow.Instance.m_areaList;
-            // The byte counter keys serverGo. With more than 255 servers it wraps and never
-            // reaches Count, so the loop doesn't end.
-            for (byte i = 0; i < list.Count; ++i)
+            // serverGo is keyed by the index cast to a byte, so indices past 255 reuse earlier
+            // keys and are skipped.
+            for (int i = 0; i < list.Count; ++i)
 			{
                 CConfig config = Single<FenleVexConfig>.Instance.GetCurConfig();
                 if (config == null)
@@ -162,7 +162,7 @@ public class AreaWindow : MonoBehaviour
             
                 // Servers that already have items are skipped, so calling ShowSever again only
                 // adds new ones.
-                if (serverGo.ContainsKey(i)) 
+                if (serverGo.ContainsKey((byte)i)) 
                     continue;
 
                 // An audit server is listed only when its version equals the current channel's
@@ -176,7 +176,7 @@ public class AreaWindow : MonoBehaviour
                         radio.GetComponent<AreaItem>().setAreaItemInfo(list[i]);
                         radio.gameObject.SetActive(false);
                         recommendGo.Add(radio);
-                        this.serverGo.Add(i, radio);
+                        this.serverGo.Add((byte)i, radio);
                         this.rightGrid.Reposition();
                         this.leftGrid.Reposition();
 
@@ -189,15 +189,16 @@ public class AreaWindow : MonoBehaviour
            
 				if(list[i].recommend != 0)
 				{
-                    // The selected server is left out of the left column, and `continue` also
-                    // skips adding it to serverGo, so its right-hand item never shows when paging.
-                    if (LoginWindow.Instance.m_selectArea != null && list[i] == LoginWindow.Instance.m_selectArea)
-                        continue;
-					GameObject set = NGUITools.AddChild(this.leftGrid.gameObject, this.areaSelect);
-					set.GetComponent<AreaItem>().setAreaItemInfo(list[i]);
-					recommendGo.Add(set);
+                    // The selected server is left out of the left column; its right-hand item is
+                    // still kept in serverGo and on the recommended page.
+                    if (LoginWindow.Instance.m_selectArea == null || list[i] != LoginWindow.Instance.m_selectArea)
+                    {
+					    GameObject set = NGUITools.AddChild(this.leftGrid.gameObject, this.areaSelect);
+					    set.GetComponent<AreaItem>().setAreaItemInfo(list[i]);
+                    }
+					recommendGo.Add(go);
 				}
-                this.serverGo.Add(i, go);
+                this.serverGo.Add((byte)i, go);
                 this.rightGrid.Reposition();
                 this.leftGrid.Reposition();
             }
