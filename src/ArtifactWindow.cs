@@ -633,15 +633,25 @@ public class ArtifactWindow : BaseWindow
 			Single<BundleManager>.Instance.DestoryObject(go);
 			return;
 		}
-		m_goModel = go;
 		CPosBundle posInfo = bundleBase as CPosBundle;
+		if (m_ModelDic.ContainsKey(posInfo.usId))
+		{
+			Single<BundleManager>.Instance.DestoryObject(go);
+			return;
+		}
 		// The model layer is switched so the camera view renders the loaded model.
-		GameMain.Instance.OnChangeModelLayer(m_goModel, "Stop");
-		m_goModel.transform.localScale = posInfo.scale;
-		m_goModel.transform.localPosition = posInfo.position;
-		m_goModel.transform.localEulerAngles = posInfo.rotation;
-		// Add throws if this id is already cached.
-		m_ModelDic.Add(posInfo.usId, m_goModel);
+		GameMain.Instance.OnChangeModelLayer(go, "Stop");
+		go.transform.localScale = posInfo.scale;
+		go.transform.localPosition = posInfo.position;
+		go.transform.localEulerAngles = posInfo.rotation;
+		// Each id is cached only once; a later load of the same id is destroyed above.
+		m_ModelDic.Add(posInfo.usId, go);
+		if (m_Info == null || posInfo.usId != m_Info.usID)
+		{
+			go.SetActive(false);
+			return;
+		}
+		m_goModel = go;
 	}
 	/// <summary>
 	/// 刷新神器等级
