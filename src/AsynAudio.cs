@@ -39,20 +39,20 @@ public class AsynAudio : AsynLoader
     {
         assetsWWW = new WWW(SourcePath); 
         yield return assetsWWW;
+        AssetBundle data = null;
         if (assetsWWW.error != null)
         {
-            Debug.LogError(" WWW Server not Conection " + assetsWWW.url); yield break;
+            Debug.LogError(" WWW Server not Conection " + assetsWWW.url);
         }
-        AssetBundle data = assetsWWW.assetBundle;
+        else data = assetsWWW.assetBundle;
         if(data != null)
         {
-            // Add throws if the ID is already present, e.g. when the same ID was queued twice
+            // The indexer replaces an existing entry, e.g. when the same ID was queued twice
             // before either load finished.
-            AudioDic.Add(ID, (AudioClip)data.mainAsset);
+            AudioDic[ID] = (AudioClip)data.mainAsset;
         }
-        // This reads assetBundle again instead of using data, so a null bundle would throw here
-        // despite the check above.
-        assetsWWW.assetBundle.Unload(false);
+        // Only a bundle that actually loaded is unloaded.
+        if (data != null) data.Unload(false);
         assetsWWW.Dispose(); assetsWWW = null;
 
         if(!bSingleMode) CurrentCount++;
