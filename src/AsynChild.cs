@@ -58,5 +58,6 @@ public class AsynChild : AsynLoader
         CurrentObject.transform.parent = fatherTrans;
         CurrentObject.transform.localPosition = Vector3.zero;
         CurrentObject.transform.localEulerAngles = Vector3.zero;
+        if (CallBack != null) CallBack(CurrentObject);
     }
 }
