@@ -128,17 +128,7 @@ public class AsynGameObject : AsynLoader
                 // The last child to finish advances the father's Next, so the queue waits for all
                 // the siblings. A child that fails never increments the count, which stalls the
                 // chain.
-                if (Father.ChildrenList.Count == ++Father.ChildCompleteCount)
-                {
-                    if (Father.Next == null)
-                    {
-                        if (!bSingleMode) if (AllDoneCallBall != null) AllDoneCallBall();
-                    }
-                    else
-                    {
-                        Father.Next.StartLoad();
-                    }
-                }
+                Father.ChildFinished();
             }
         }
         else
@@ -169,6 +159,20 @@ public class AsynGameObject : AsynLoader
                 // never starts its own Next itself; the last child does.
                 ChildrenList[i].StartLoad();
             }
+        }
+    }
+
+    private void ChildFinished ()
+    {
+        if (ChildrenList.Count != ++ChildCompleteCount) return;
+        if (Father != null) { Father.ChildFinished(); return; }
+        if (Next == null)
+        {
+            if (!bSingleMode) if (AllDoneCallBall != null) AllDoneCallBall();
+        }
+        else
+        {
+            Next.StartLoad();
         }
     }
 }
