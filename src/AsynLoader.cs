@@ -89,6 +89,7 @@ public abstract class AsynLoader
         MasterInstance.StopAllCoroutines(); 
         // After this, Init must be called again, because MasterInstance is null.
         Totle = 0; CurrentCount = 0; MasterInstance = null; AllDoneCallBall = null;
+        First = null; Last = null;
         ClearAll();
     }
     public static void ClearAll()
