@@ -61,6 +61,14 @@ public class AutoSellWindow : MonoBehaviour {
     //刷出背包中出售类型的物品  Refresh Item As Rubbish
     void GetBackPackItem()
     {
+        for (int i = ItemGrid.transform.childCount - 1; i >= 0; i--)
+        {
+            Transform child = ItemGrid.transform.GetChild(i);
+            if (child.gameObject == PrefabObJ)
+                continue;
+            child.parent = null;
+            Destroy(child.gameObject);
+        }
         // With nothing to sell, the window closes as soon as it opens.
         if (RubbishDic.Count <= 0)
         {
@@ -94,6 +102,7 @@ public class AutoSellWindow : MonoBehaviour {
             return null;
         }
         GameObject newObj = Instantiate(PrefabObJ) as GameObject;
+        newObj.SetActive(true);
 
         newObj.transform.parent = ItemGrid.transform;
         newObj.transform.localPosition = Vector3.zero;

@@ -322,6 +322,19 @@ public class HomeTests
         Assert.False(CAccountData.Instance.m_ItemMap.ContainsKey(101));
         Assert.Equal("50150", HomeWindow.Instance.goldLabel.text);
         m_Scene.m_Player.Do("click UI_ShopWindow/Close_Button");
+
+        // the Old Relic broken: its five Relic Dust are the rubbish now, the only row the panel shows when it opens again
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_beibao");
+        m_Scene.m_Player.Do("click UI_RoleWindow/Btns1");
+        m_Scene.m_Player.Do("click UI_PackageWindow/Scroll View/StretchX/UIGrid/103");
+        m_Scene.m_Player.Do("click UI_PackageWindow/UI_SelectEquipWindow/CompoundButton");
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.m_Player.Do("click UI_RoleWindow/close");
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_jbsd");
+        Assert.Equal(new[] { "Relic Dust" }, StoreWindow.Instance.autoSellItem.ItemGrid
+            .GetComponentsInChildren<PackageEquipCellItem>().Select(c => c.ItemData.sName));
+        m_Scene.m_Player.Do("click UI_ShopWindow/autoSellItem/CloseBtn");
+        m_Scene.m_Player.Do("click UI_ShopWindow/Close_Button");
     }
 
     // The first stage won with two stars (the wolves' bites took the hero below half its HP, so the HP star is lost:
