@@ -224,8 +224,8 @@ public class BtnItemList : MonoBehaviour
             {
                 continue;
             }
-            // CanAdvanced is carried over from one material to the next and from one item to the
-            // next. A material the player has never owned leaves it unchanged.
+            // The item can advance when every material is held in the needed count.
+            CanAdvanced = true;
             foreach (KeyValuePair<ushort, ushort> pair in nextQuality.ComposeMaterialMap)
             {
                 CItem ret = Single<GameConfig>.Instance.GetItemInfo(pair.Key);
@@ -234,32 +234,25 @@ public class BtnItemList : MonoBehaviour
                     Debug.LogError("Advance Item Compose Material Error ID:" + pair.Key);
                     continue;
                 }
-                if (Single<CAccountData>.Instance.m_ItemMap.ContainsKey(pair.Key))
+                if (!Single<CAccountData>.Instance.m_ItemMap.ContainsKey(pair.Key) || Single<CAccountData>.Instance.m_ItemMap[pair.Key] < pair.Value)
                 {
-                    if (Single<CAccountData>.Instance.m_ItemMap[pair.Key] >= pair.Value)
-                    {
-                        CanAdvanced = true;
-                        continue;
-                    }
-                    else
-                    {
-                        CanAdvanced = false;
-                    }
+                    CanAdvanced = false;
                 }
-                if (CanAdvanced)
+            }
+            if (CanAdvanced)
+            {
+                if (OnClickBtn)
+                {                       
+                    ISEquipAdvanced = true;
+                }
+                else
                 {
-                    if (OnClickBtn)
-                    {                       
-                        ISEquipAdvanced = true;
-                    }
-                    else
-                    {
-                        // The dot can be switched on here, but the unconditional clear after the
-                        // loop still runs, so the last write decides the result.
-                        HomeWindow.Instance.ShowRedPoint(true, HomeWindow.Instance.BookButton);
-                        HomeWindow.Instance.ShowRedPoint(true, Icon.gameObject);
-                    }
+                    // The dot is switched on here, and the return skips the clear after the
+                    // loop.
+                    HomeWindow.Instance.ShowRedPoint(true, HomeWindow.Instance.BookButton);
+                    HomeWindow.Instance.ShowRedPoint(true, Icon.gameObject);
                 }
+                return;
             }
 
         }
@@ -463,8 +456,9 @@ public class BtnItemList : MonoBehaviour
             {
                 firstID = pair.Key;
             }
-            // dbInfo is dereferenced before any null check. A pet ID with no item config will
-            // throw here.
+            // A pet ID with no item config is skipped.
+            if (dbInfo == null)
+                continue;
             if (dbInfo.sComposeResult[0] == 0)
                 continue;
 
