@@ -192,7 +192,7 @@ public class BundleManager
     public void DestoryObject(GameObject gameobject)
     {
         int v = gameobject.transform.childCount;
-        for (int i = 0; i < v; ++i)
+        for (int i = v - 1; i >= 0; --i)
         {
             DestoryObject(gameobject.transform.GetChild(i).gameObject);
         }
@@ -239,7 +239,8 @@ public class BundleManager
 
         foreach (KeyValuePair<string, BundleCounter> kv in m_BundleDic)
         {
-            kv.Value.assetBundle.Unload(true);
+            if (kv.Value.assetBundle != null)
+                kv.Value.assetBundle.Unload(true);
         }
         m_BundleDic.Clear();
 
