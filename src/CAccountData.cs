@@ -2226,7 +2226,7 @@ public class CAccountData : IS2C
         if (addActivity > 0)
         {
             m_iActivityClock = (int)Time.realtimeSinceStartup;
-            if (addActivity < Single<GameConfig>.Instance.m_HeroInfoDic[Single<CAccountData>.Instance.m_usRoleID].usActivityMax + Single<CAccountData>.Instance.m_ucVIPLevel * 10)
+            if (m_usActivityValue < Single<GameConfig>.Instance.m_HeroInfoDic[Single<CAccountData>.Instance.m_usRoleID].usActivityMax + Single<CAccountData>.Instance.m_ucVIPLevel * 10)
             {
 				addActivity += m_usActivityValue;
 				m_usActivityValue = addActivity > Single<GameConfig>.Instance.m_HeroInfoDic [Single<CAccountData>.Instance.m_usRoleID].usActivityMax+Single<CAccountData>.Instance.m_ucVIPLevel*10 ? (ushort)(Single<GameConfig>.Instance.m_HeroInfoDic [Single<CAccountData>.Instance.m_usRoleID].usActivityMax+Single<CAccountData>.Instance.m_ucVIPLevel*10) : (ushort)addActivity;
