@@ -256,7 +256,7 @@ public class CAsyncLoader
                 }
             }
         }
-        else if (Child != null)
+        else if (Child != null && IsAllComplete())
         {
             Child.StartLoading();
         }
