@@ -716,19 +716,18 @@ public class CCityCharacter
             LoadMagicArrayInCity(Single<CAccountData>.Instance.m_MagicArrayLevel);
             if (GameGlobal.IsShowPet && Single<CSceneManager>.Instance.CanPetBattle())
             {
-                // Each non-zero pet slot adds one to the total. LoadPetModel loads every slot that
-                // has pet data on each call, so with several slots it is called several times.
+                // Each non-zero pet slot adds one to the total. LoadPetModel then loads every slot
+                // that has pet data in a single call.
                 for (ushort i = 0; i < Single<CAccountData>.Instance.currentPetID.Count; i++)
                 {
                     if (Single<CAccountData>.Instance.currentPetID[i] != 0)
                     {
                         usLoadTotalCount++;
-                        if (Single<CCityManager>.Instance.MainRole != null)
-                        {
-                            Single<CCityManager>.Instance.MainRole.LoadPetModel();
-                        }
-
                     }
+                }
+                if (Single<CCityManager>.Instance.MainRole != null)
+                {
+                    Single<CCityManager>.Instance.MainRole.LoadPetModel();
                 }
             }
 
@@ -883,14 +882,15 @@ public class CCityCharacter
 
     }
     /// <summary>
-    /// Destroys the existing pet object but leaves its entry in m_Pet. OnLoadDonePet then adds the
-    /// same key again.
+    /// Destroys the existing pet object and removes its entry from m_Pet. OnLoadDonePet then adds
+    /// the same key again.
     /// </summary>
     public void ChangePet(ushort usChangePetID)
     {
         if (m_Pet.ContainsKey(usChangePetID))
         {
             UnityEngine.GameObject.DestroyImmediate(m_Pet[usChangePetID].gameObject);
+            m_Pet.Remove(usChangePetID);
         }
         CPetData petData = null;
         if (Single<CAccountData>.Instance.m_PetDataDic.TryGetValue(usChangePetID, out petData))
@@ -1121,11 +1121,11 @@ public class CCityCharacter
                     if (Single<CAccountData>.Instance.currentPetID[i] != 0)
                     {
                         usLoadTotalCount++;
-                        if (Single<CCityManager>.Instance.MainRole != null)
-                        {
-                            Single<CCityManager>.Instance.MainRole.LoadPetModel();                           
-                        }                        
                     }
+                }
+                if (Single<CCityManager>.Instance.MainRole != null)
+                {
+                    Single<CCityManager>.Instance.MainRole.LoadPetModel();
                 }
             }
 
@@ -1825,7 +1825,7 @@ public class CCityCharacter
     {
         if (m_Pet.ContainsKey(petId))
         {
-            Single<BundleManager>.Instance.DestoryObject(m_Pet[petId].m_master.gameObject);
+            Single<BundleManager>.Instance.DestoryObject(m_Pet[petId].gameObject);
             m_Pet.Remove(petId);
         }
 
