@@ -71,8 +71,8 @@ public class CCropPicture : MonoBehaviour
         {
             if (GUILayout.Button("保存"))
             {
-                MouseDone();
                 StartCoroutine(CutImage());
+                MouseDone();
             }
             if (GUILayout.Button("取消"))
             {
@@ -101,6 +101,7 @@ public class CCropPicture : MonoBehaviour
         cutImage.Apply();
         yield return cutImage;
         saveByte.Add(cutImage.EncodeToPNG());
+        Destroy(cutImage);
     }
     void SaveAll()
     {
@@ -113,9 +114,8 @@ public class CCropPicture : MonoBehaviour
         current = 0;
         while (current < saveByte.Count)
         {
-            // Names come from the current file time, so writes within the same tick can share a
-            // name and overwrite each other.
-            System.IO.File.WriteAllBytes(path + "/" + System.DateTime.Now.ToFileTime() + ".png", saveByte[current++]);
+            // Names come from the current file time plus the buffer index, so each write gets its own name.
+            System.IO.File.WriteAllBytes(path + "/" + System.DateTime.Now.ToFileTime() + "_" + current + ".png", saveByte[current++]);
         }
         saveByte.Clear();
         MouseDone();
