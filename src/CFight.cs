@@ -40,8 +40,8 @@ public class CFight : CModel
         m_usGodID = role.usGodID;
         action = a;
 
-        // The path is built from the weapon texture id and is reused for the armor and wing
-        // requests. Only the name argument differs between them.
+        // The path is built from the weapon texture id; the armor and wing requests build
+        // their own paths from their own texture ids.
         string path = GameGlobal.GetFullPath("T" + m_usTextrueWeaponID + ".jpg", false);
         if (m_usTextrueWeaponID != 0)
         {
@@ -54,7 +54,7 @@ public class CFight : CModel
         }
         if (m_usTextrueArmorID != 0)
         {
-            AsynLoader.CreateTexture(path, "T" + m_usTextrueArmorID + ".jpg",
+            AsynLoader.CreateTexture(GameGlobal.GetFullPath("T" + m_usTextrueArmorID + ".jpg", false), "T" + m_usTextrueArmorID + ".jpg",
                     delegate(string name, Texture2D texture)
                     {
                         TextrueArmorID = texture;
@@ -63,7 +63,7 @@ public class CFight : CModel
         }
         if (m_usTextrueWingID != 0)
         {
-            AsynLoader.CreateTexture(path, "T" + m_usTextrueWingID + ".jpg",
+            AsynLoader.CreateTexture(GameGlobal.GetFullPath("T" + m_usTextrueWingID + ".jpg", false), "T" + m_usTextrueWingID + ".jpg",
                     delegate(string name, Texture2D texture)
                     {
                         TextrueWingID = texture;
