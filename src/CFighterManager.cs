@@ -660,9 +660,8 @@ public class CFighterManager
                 continue;
             }
 
-			// The first qualifying enemy is taken whether or not it is out of sight, so the result
-			// can be in sight when no out-of-sight enemy comes first.
-			if (ret == null)
+			// Only out-of-sight enemies are taken, so the result is null when none is out of sight.
+			if (t_Node.Value.bIsOutOfSight && ret == null)
 			{
                 ret = t_Node.Value;
 			}
@@ -706,7 +705,7 @@ public class CFighterManager
                 continue;
             }
 
-            if (ret == null)
+            if (t_Node.Value.bIsOutOfSight == false && ret == null)
             {
                 ret = t_Node.Value;
             }
@@ -761,9 +760,9 @@ public class CFighterManager
 				{
 					fMin = Vector3.Distance(t_Node.Value.Position, Player.Position);
 				}
-                // Returns at the first off-screen enemy, so bIsOutOfSight and IsAnyMonsterInSight
-                // are updated only for monsters before it in the list.
-                return true;
+                // The walk goes on past an off-screen enemy, so bIsOutOfSight and IsAnyMonsterInSight
+                // are updated for every monster in the list.
+                continue;
 			}
 			else
 			{
