@@ -142,12 +142,12 @@ public class CMsg
         return BitConverter.ToUInt32(m_Buffer, 8);
     }
     /// <summary>
-    /// BitConverter.ToChar reads two bytes but the cursor moves by one, so it pairs with PushI8,
-    /// which writes only the low byte, and needs one more byte in the buffer after it.
+    /// Reads one byte and moves the cursor by one, so it pairs with PushI8,
+    /// which writes only the low byte.
     /// </summary>
     public char PopI8()
     {
-        return BitConverter.ToChar(m_Buffer, m_iHead++);
+        return (char)m_Buffer[m_iHead++];
     }
     public byte PopU8()
     {
@@ -630,7 +630,7 @@ public class CMsg
     #region DeSerialize
     public CMsg Deserialize(ref char v)
     {
-        v = BitConverter.ToChar(m_Buffer, m_iHead++);
+        v = (char)m_Buffer[m_iHead++];
         return this;
     }
     public CMsg Deserialize(ref byte v)
@@ -893,7 +893,7 @@ public class CMsg
     {
         get
         {
-            return BitConverter.ToChar(m_Buffer, m_iHead++);
+            return (char)m_Buffer[m_iHead++];
         }
         set
         {
