@@ -422,9 +422,10 @@ public partial class CMsgFactory
 			{
 				Single<CAccountData>.Instance.AddItem(sItemCountInfo.usItemId, sItemCountInfo.usCount, true, false);
 				list.Add(sItemCountInfo);
-				// This call uses LimitLotteryWindow.Instance without the null check that appears
-				// further down.
-				LimitLotteryWindow.Instance.AddRewardData((ushort)i, sItemCountInfo);
+				if (LimitLotteryWindow.Instance != null)
+				{
+					LimitLotteryWindow.Instance.AddRewardData((ushort)i, sItemCountInfo);
+				}
 			}
 		}
 		uint num = Msg.PopU32();
@@ -445,8 +446,11 @@ public partial class CMsgFactory
 		Msg.Deserialize(ref Single<CAccountData>.Instance.m_uiLotteryPoint);
 		// This byte is read only to move past it in the stream.
 		byte b2 = Msg.PopU8();
-		LimitLotteryWindow.Instance.ShowItemUI(b);
-		LimitLotteryWindow.Instance.DestroyScoreCell();
+		if (LimitLotteryWindow.Instance != null)
+		{
+			LimitLotteryWindow.Instance.ShowItemUI(b);
+			LimitLotteryWindow.Instance.DestroyScoreCell();
+		}
 		CMsgPacket cMsgPacket = new CMsgPacket(eServerPrivate.MSG_CBM_REQ_RANKLIST);
 		cMsgPacket.SetMsgExtra(4);
 		cMsgPacket.PushU32(1u);
