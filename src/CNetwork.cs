@@ -388,6 +388,10 @@ public class CNetwork
                     this.m_RecvBuffer.Decode( count );
                     PrepareRecvPacket();
                 }
+                else if ( count == 0 && m_DisCallBack != null )
+                {
+                    this.m_DisCallBack();
+                }
             }
         }
         catch ( SocketException ex )

@@ -167,6 +167,22 @@ public class HomeTests
         Assert.True(LoginWindow.Instance.gameObject.activeInHierarchy);
     }
 
+    // The game server closing the connection (a clean FIN: everything the client sent read first) is a lost
+    // connection too: the next receive reads 0 bytes and shows the same dialog.
+    [Fact]
+    public void ServerClosingTheConnectionShowsTheDisconnectDialog()
+    {
+        EnterHome();
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            while (server.Read(m_Scene.m_Player) != null) { }
+        }
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.Contains("The connection to the server was lost. Reconnect?", m_Scene.m_Player.Screen());
+        m_Scene.m_Player.Do("click UI_MessageWindow/OkButton");
+    }
+
     // The home avatar opens the role's details from the role data; its title button opens the titles with the owned
     // title first; wearing it sends the title and the reply makes it the worn title, the button now taking it off.
     [Fact]
