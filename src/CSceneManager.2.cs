@@ -519,6 +519,11 @@ public partial class CSceneManager : CTimerCallManager
 
         string path1;
         CFashionSkin skin = Single<GameConfig>.Instance.GetFashionSkin(Single<CAccountData>.Instance.m_usFashionClothesID, Single<CAccountData>.Instance.m_EquipArray, Single<CAccountData>.Instance.m_ArtifactId);
+        if (skin == null)
+        {
+            Debug.LogError("Not find FashionSkin, FashionID : " + Single<CAccountData>.Instance.m_usFashionClothesID);
+            return;
+        }
         path1 = "C" + skin.usFashionArmorID;
         // A skin may need more than one asset, so the total grows by LoadCount, not by 1.
         usResourceTotal += skin.LoadCount;
