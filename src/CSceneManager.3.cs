@@ -285,8 +285,9 @@ public partial class CSceneManager : CTimerCallManager
             }
             else if (ResourceList[ResIndex].StartsWith("BGM"))
             {
-                // BGM entries are counted in the total above but never loaded, so nothing here
-                // lowers the total back down.
+                // BGM entries are counted in the total above but never loaded, so the total is
+                // lowered again here.
+                usResourceTotal --;
                 continue;
             }
             else
