@@ -311,20 +311,25 @@ public partial class CSceneManager : CTimerCallManager
             {
                 Debug.LogError("skin id is none" + Single<CAccountData>.Instance.m_usFashionWeaponID);
             }
-
-            Member.usWeaponID = fs.usWeaponId;
-            Member.usFashionID = fs.usClothId;
+            else
+            {
+                Member.usWeaponID = fs.usWeaponId;
+                Member.usFashionID = fs.usClothId;
+            }
 
             Member.usWingsID = GuideData.usWing;
 
-            Member.skillList = GuideData.SkillArray;
+            Member.skillList = new List<ushort>(GuideData.SkillArray);
             Member.usGodID = GuideData.usArtifact;
             CArtifactInfo ai = Single<GameConfig>.Instance.GetArtifactInfo(Member.usGodID);
             if (ai == null)
             {
                 Debug.LogError("CArtifactInfo error");
             }
-            Member.skillList.Add(ai.usSkillID);
+            else
+            {
+                Member.skillList.Add(ai.usSkillID);
+            }
 
             Member.ucLevel = GuideData.btLevel;
 
@@ -979,14 +984,20 @@ public partial class CSceneManager : CTimerCallManager
             else
             {
                 CFashionSkin skin = Single<GameConfig>.Instance.GetFashionSkin(Single<CAccountData>.Instance.m_usFashionClothesID, Single<CAccountData>.Instance.m_EquipArray, Single<CAccountData>.Instance.m_ArtifactId);
-
-                path = "C" + skin.usFashionArmorID;
-                AsyncLoadGameCharacter asyncLoad = new AsyncLoadGameCharacter(path, myRole.LoadDoneCallBack);
-                asyncLoad.usTextureID = skin.usTextrueArmorID;
-                asyncLoad.size = info.fSize;
-                asyncLoad.Info = info;
-                asyncLoad.Position = new Vector3(10, 0, 10);
-                asyncLoad.StartLoading();
+                if (skin == null)
+                {
+                    Debug.LogError("id is none");
+                }
+                else
+                {
+                    path = "C" + skin.usFashionArmorID;
+                    AsyncLoadGameCharacter asyncLoad = new AsyncLoadGameCharacter(path, myRole.LoadDoneCallBack);
+                    asyncLoad.usTextureID = skin.usTextrueArmorID;
+                    asyncLoad.size = info.fSize;
+                    asyncLoad.Info = info;
+                    asyncLoad.Position = new Vector3(10, 0, 10);
+                    asyncLoad.StartLoading();
+                }
             }
             Single<CCityManager>.Instance.MainRole.TargetPosition = m_SceneData.vRstartPoint;
             usResourceTotal += (ushort)m_SceneData.NPCList.Count;
@@ -1008,31 +1019,34 @@ public partial class CSceneManager : CTimerCallManager
                     return;
                 }
 
-                path = "C" + skinDetail.usFashionArmorID;
                 if (skinDetail == null)
                 {
                     Debug.LogError("skin id is none" + CityDataManage.Instance.CityArena.usWeaponID);
                 }
-
-                // The lord model adds its skin's LoadCount, not 1, because one character can
-                // finish several loads.
-                usResourceTotal += skinDetail.LoadCount;
-
-                Single<CCityManager>.Instance.PushCityCharacter(arena);
-                AsyncLoadGameCharacter asyncLoad = new AsyncLoadGameCharacter(path, arena.LoadDoneCallBack1);
-                asyncLoad.usTextureID = skinDetail.usTextrueArmorID;
-                if (Single<GameConfig>.Instance.m_cityData != null)
-                {
-                    asyncLoad.size = Single<GameConfig>.Instance.m_cityData.LordScale.x;
-                    asyncLoad.Position = Single<GameConfig>.Instance.m_cityData.LordPosition;
-                }
                 else
                 {
-                    asyncLoad.size = Single<GameConfig>.Instance.m_cityData.LordScale.x;
-                    asyncLoad.Position = Single<GameConfig>.Instance.m_cityData.LordPosition;
+                    path = "C" + skinDetail.usFashionArmorID;
+
+                    // The lord model adds its skin's LoadCount, not 1, because one character can
+                    // finish several loads.
+                    usResourceTotal += skinDetail.LoadCount;
+
+                    Single<CCityManager>.Instance.PushCityCharacter(arena);
+                    AsyncLoadGameCharacter asyncLoad = new AsyncLoadGameCharacter(path, arena.LoadDoneCallBack1);
+                    asyncLoad.usTextureID = skinDetail.usTextrueArmorID;
+                    if (Single<GameConfig>.Instance.m_cityData != null)
+                    {
+                        asyncLoad.size = Single<GameConfig>.Instance.m_cityData.LordScale.x;
+                        asyncLoad.Position = Single<GameConfig>.Instance.m_cityData.LordPosition;
+                    }
+                    else
+                    {
+                        asyncLoad.size = Single<GameConfig>.Instance.m_cityData.LordScale.x;
+                        asyncLoad.Position = Single<GameConfig>.Instance.m_cityData.LordPosition;
+                    }
+                    asyncLoad.Info = info;
+                    asyncLoad.StartLoading();
                 }
-                asyncLoad.Info = info;
-                asyncLoad.StartLoading();
             }
 
             int index = 0;
@@ -1079,18 +1093,20 @@ public partial class CSceneManager : CTimerCallManager
             {
                 Debug.LogError("id is none");
             }
-
-            // A fighter adds the skin's LoadCount. Position and facing come from the current area,
-            // so usCurrentAreaIndex must be set before this runs.
-            usResourceTotal += skin.LoadCount;
-            path = "C" + skin.usFashionArmorID;
-            AsyncLoadGameCharacter asyncLoad = new AsyncLoadGameCharacter(path, myRole.LoadDoneCallBack);
-            asyncLoad.usTextureID = skin.usTextrueArmorID;
-            asyncLoad.Info = info;
-            asyncLoad.size = info.fSize;
-            asyncLoad.Position = m_SceneData.AreaList[usCurrentAreaIndex].roleBirthPos;
-            asyncLoad.fAngle = m_SceneData.AreaList[usCurrentAreaIndex].fFaceAngle;
-            asyncLoad.StartLoading();
+            else
+            {
+                // A fighter adds the skin's LoadCount. Position and facing come from the current area,
+                // so usCurrentAreaIndex must be set before this runs.
+                usResourceTotal += skin.LoadCount;
+                path = "C" + skin.usFashionArmorID;
+                AsyncLoadGameCharacter asyncLoad = new AsyncLoadGameCharacter(path, myRole.LoadDoneCallBack);
+                asyncLoad.usTextureID = skin.usTextrueArmorID;
+                asyncLoad.Info = info;
+                asyncLoad.size = info.fSize;
+                asyncLoad.Position = m_SceneData.AreaList[usCurrentAreaIndex].roleBirthPos;
+                asyncLoad.fAngle = m_SceneData.AreaList[usCurrentAreaIndex].fFaceAngle;
+                asyncLoad.StartLoading();
+            }
 
             // A door sound is only loaded and counted when the scene sets a nonzero id.
             if (m_SceneData.usDoorSoundID != 0)
