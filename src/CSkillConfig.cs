@@ -1499,8 +1499,8 @@ public class CSkillConfig
 			return;
 		}
 		bool isElement = false;
-		// Damage uses the DotEffect formula but passes HitEffect's id, so HitEffect must be set.
-		csNewCalc.iHurt = (int)Charc.DamageFormula(formula, HitEffect.stmID, Enemy, out isElement);
+		// Damage uses the DotEffect formula and passes DotEffect's id.
+		csNewCalc.iHurt = (int)Charc.DamageFormula(formula, DotEffect.stmID, Enemy, out isElement);
         csNewCalc.Set(DotEffect.fDmgPeriod, (ushort)(DotEffect.TargetLockTime/DotEffect.fDmgPeriod), true);
 
         Enemy.PushCalc(csNewCalc);
