@@ -392,16 +392,15 @@ public class CSkillSeed
                 bool havePet = false;
                 for (int i = 0; i < Single<CAccountData>.Instance.currentPetID.Count; i++)
                 {
-                    if (Single<CAccountData>.Instance.currentPetID[i] != 0 && Single<CAccountData>.Instance.currentPetID[i] != PetBuff.Value.usPetID)
+                    if (Single<CAccountData>.Instance.currentPetID[i] != 0 && Single<CAccountData>.Instance.currentPetID[i] == PetBuff.Value.usPetID)
                     {
                         havePet = true;
                     }
                 }
-                // The loop stops at the first buff for which some other nonzero pet ID is found,
-                // and this also skips every remaining buff.
-                if (havePet)
+                // A buff whose pet is not in battle is skipped.
+                if (!havePet)
                 {
-                    break;
+                    continue;
                 }
                 if (PetBuff.Value.bPercent)
                 {
@@ -522,9 +521,9 @@ public class CSkillSeed
 		{
 			Charc.DoSkill(skCfg.TransHero.usAutoSkillID);
 			CSkillConfig NewCfg = Single<CSkillManager>.Instance.GetConfig(skCfg.TransHero.usAutoSkillID);
-			if(NewCfg == null)
+			if(NewCfg == null || NewCfg.SkillAction == null)
 				return;
-			// If the auto skill's config has no SkillAction, this line throws.
+			// If the auto skill's config has no SkillAction, no action is played.
 			float fPlayAction = Charc.PlayAction(NewCfg.SkillAction.ActionName, 1, -1, false);
 			Charc.ActionLock(eActionLock.eAL_AI_Input, fPlayAction);
 		}
