@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -84,13 +85,13 @@ public class CStringCovert
     public float asFloat()
     {
         float value;
-        float.TryParse(m_String, out value);
+        float.TryParse(m_String, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
         return value;
     }
     public double asDouble()
     {
         double value;
-        double.TryParse(m_String, out value);
+        double.TryParse(m_String, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
         return value;
     }
     public bool asBool()
@@ -156,7 +157,7 @@ public class CStringCovert
                 Debug.LogError("asByte_UShortDic : " + m_String + " Dictionary Count != 2 Error!");
                 return dic;
             }
-            dic.Add((eAttribute)byte.Parse(t_String_array[0]), float.Parse(t_String_array[1]));
+            dic.Add((eAttribute)byte.Parse(t_String_array[0]), float.Parse(t_String_array[1], CultureInfo.InvariantCulture));
         }
         return dic;
     }
@@ -316,7 +317,7 @@ public class CStringCovert
             Debug.LogError("表格配错了");
             return Vector3.zero;
         }
-        return new Vector3(float.Parse(s_String_array[0]), float.Parse(s_String_array[1]), float.Parse(s_String_array[2]));
+        return new Vector3(float.Parse(s_String_array[0], CultureInfo.InvariantCulture), float.Parse(s_String_array[1], CultureInfo.InvariantCulture), float.Parse(s_String_array[2], CultureInfo.InvariantCulture));
     }
     public byte[] asByteArray(char separator)
     {
@@ -346,7 +347,7 @@ public class CStringCovert
         }
         for (int i = 0; i < s_String_array.Length; ++i)
         {
-            resoult[i] = float.Parse(s_String_array[i]);
+            resoult[i] = float.Parse(s_String_array[i], CultureInfo.InvariantCulture);
         }
 
         return resoult;
