@@ -204,7 +204,7 @@ public class CUIManager
         uiMap.Add(eUIState.eUI_LimitActivity, "UI_LimitActivityWindow");
         uiMap.Add(eUIState.eUI_City, "UI_City");
         uiMap.Add(eUIState.eUI_MagicArray, "UI_MagicArrayWindow");
-        uiMap.Add(eUIState.eUI_AbattoirWindow, "UI_AbattoirWindow ");
+        uiMap.Add(eUIState.eUI_AbattoirWindow, "UI_AbattoirWindow");
 
         uiMap.Add(eUIState.eUI_Wing, "UI_WingWindow");
         uiMap.Add(eUIState.eUI_Forge, "UI_ForgeWindow");
@@ -660,7 +660,7 @@ public class CUIManager
     public void refreshClosePlayLevelUp()
     {
         //关闭是从链表中移除 去除循环比较条件，控制生命周期，避免出现空指针的情况
-        while (linkList.Last.Value != null  && linkList.Last.Value.name != "UI_Home")
+        while (linkList.Last != null && linkList.Last.Value != null  && linkList.Last.Value.name != "UI_Home")
         {
             if (linkList.Last.Value.name == "UI_BackpackWindow" || linkList.Last.Value.name == "UI_ChapterWindow")
             {
@@ -674,8 +674,7 @@ public class CUIManager
                 }
             }
 
-            // If UI_Home is not in the stack, this loop empties the list, and the next read of
-            // Last.Value throws.
+            // If UI_Home is not in the stack, this loop empties the list and then stops.
             linkList.Remove(linkList.Last);
         }
 
