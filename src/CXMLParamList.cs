@@ -97,7 +97,7 @@ public class CXMLParamList
     /// <returns></returns>
     public float asFloat()
     {
-        return System.Single.Parse(StringList[Index++]);
+        return System.Single.Parse(StringList[Index++], System.Globalization.CultureInfo.InvariantCulture);
     }
     /// <summary>
     /// 读取一个字符串并转化为double ! 注意方法自动完成了参数指针推进
