@@ -72,9 +72,9 @@ public class CardInfoItem : MonoBehaviour
         // The 1-based level is clamped to the table size and then made an index: 12 with 10
         // entries gives 9.
         byte cLevel = (index == 0 ? data.ucLevel : ChangeCardDataManage.Instance._nextLevel);
-        if (cLevel >= Single<GameConfig>.Instance.m_changeCardAttributeDic[data.usCardID].Count)
+        if (cLevel >= Single<GameConfig>.Instance.m_changeCardAttributeDic[ChangeCardDataManage.Instance.CardId].Count)
         {
-            cLevel = (byte)Single<GameConfig>.Instance.m_changeCardAttributeDic[data.usCardID].Count;
+            cLevel = (byte)Single<GameConfig>.Instance.m_changeCardAttributeDic[ChangeCardDataManage.Instance.CardId].Count;
         }
         cLevel--;
         Dictionary<byte, ushort> currentAttributeDic = ChangeCardDataManage.Instance.GetCurrentAttribute(cLevel);
