@@ -73,7 +73,8 @@ public class CardInfoPanel : MonoBehaviour {
             now = GameGlobal.ConvertDateTime(Single<CAccountData>.Instance.m_uiContractCommCD);
         }
         // Remaining seconds until the cooldown ends. An end time 90 s ahead gives 90.
-        uint time = (uint)(now - GameGlobal.Now).TotalSeconds;
+        double seconds = (now - GameGlobal.Now).TotalSeconds;
+        uint time = seconds > 0 ? (uint)seconds : 0;
         _canTimeCD.SetTime(time);
 
         _cardIcon.atlas = IConManager.Instance.ItemAtlas;
@@ -133,9 +134,8 @@ public class CardInfoPanel : MonoBehaviour {
             level = (byte)Single<GameConfig>.Instance.m_changeCardAttributeDic[data.usCardID].Count;
         }
         level--;
-        // The values come from ChangeCardDataManage's current attribute set for that index, not
-        // from data itself.
-        foreach (KeyValuePair<byte, ushort> item in ChangeCardDataManage.Instance.GetCurrentAttribute(level)) {
+        // The values come from the same card's table as the clamp above.
+        foreach (KeyValuePair<byte, ushort> item in ChangeCardDataManage.Instance.GetCardAttribute(data.usCardID, level)) {
             GameObject go = Instantiate(_prefab) as GameObject;
             go.transform.parent = _attributeGrid.transform;
             go.transform.localScale = Vector3.one;
