@@ -172,9 +172,7 @@ public class CardStrongPanel : MonoBehaviour {
             go.transform.localScale = Vector3.one;
             go.transform.localPosition = Vector3.zero;
             go.GetComponent<NeedStrongCardItem>().SetInfo(i, null);
-            if (!_needDic.ContainsKey(i)) {
-                _needDic.Add(i, go.GetComponent<NeedStrongCardItem>());
-            }
+            _needDic[i] = go.GetComponent<NeedStrongCardItem>();
         }
         _listGrid.repositionNow = true;
         _listGrid.Reposition();
