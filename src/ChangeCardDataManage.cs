@@ -285,7 +285,7 @@ public class ChangeCardDataManage
             Debug.LogError("level ==  " + level);
             return attributeDic;
         }
-        attributeDic = GetCardBastAttribute(level);
+        attributeDic = new Dictionary<byte, ushort>(GetCardBastAttribute(level));
         var enumerator = Single<GameConfig>.Instance.m_changeCardAttributeDic[_cardID][level].ExtraAttributeDic.GetEnumerator();
         while (enumerator.MoveNext())
         {
@@ -324,7 +324,7 @@ public class ChangeCardDataManage
         {
             return attributeDic;
         }
-        attributeDic = GetCardBastAttribute(id,level);
+        attributeDic = new Dictionary<byte, ushort>(GetCardBastAttribute(id,level));
         var enumerator = Single<GameConfig>.Instance.m_changeCardAttributeDic[id][level].ExtraAttributeDic.GetEnumerator();
         while (enumerator.MoveNext())
         {
