@@ -993,6 +993,7 @@ public class ChapterWindow : BaseWindow
         Single<CAccountData>.Instance.GetLastPlayChapterPoint(out chapter, out indexstar);
         // The last-played chapter from the account is replaced by the viewed chapter. indexstar
         // still comes from the last-played point.
+        byte lastChapter = chapter;
         chapter = (byte)cindex;
         // Elite has no chapter 0, so both the viewed chapter and the stored ChapterID are forced
         // to 1.
@@ -1033,7 +1034,7 @@ public class ChapterWindow : BaseWindow
         // handler.
         for (int j = 0; j < mappoint.Count; j++)
         {
-            if (chapter > cindex)
+            if (lastChapter > cindex)
             {
                 mappoint[j].transform.GetComponent<UISprite>().color = Color.white;
                 mappoint[j].isOpen = true;
