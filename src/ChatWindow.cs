@@ -194,6 +194,10 @@ public class ChatWindow : BaseWindow
                 // level is shown and the selection stays unchanged.
                 if (HomeWindow.Instance.ArtifactButton == null || !HomeWindow.Instance.ArtifactButton.GetComponent<BtnItem>().m_levelInfo.isOpen)
                 {
+                    if (HomeWindow.Instance.ArtifactButton == null)
+                    {
+                        return;
+                    }
                     Single<CUIManager>.Instance.UIState = eUIState.eUI_Message;
                     if (MessageWindow.Instance != null)
                     {
