@@ -64,14 +64,10 @@ public class ChoiceStrongPanel : MonoBehaviour
 				foreach (KeyValuePair<byte, ushort> info in ChangeCardDataManage.Instance._mainCardDic)
 				{
 					ChangeCardDataManage.Instance.CardId = info.Value;
-                    // Snapshots keep the same dictionary references, so the close button restores
-                    // the objects as they stand now, including later edits.
-                    _TemporarymainCardDic = ChangeCardDataManage.Instance._mainCardDic;
 					Debug.Log("item = " + info.Value);
 					break;
 				}
 
-                _TemporaryneedItemDic = ChangeCardDataManage.Instance._needItemDic;
                 EventManage.Instance.NotfyUI("StrongPanel");
 			}
             gameObject.SetActive(false);
@@ -128,6 +124,9 @@ public class ChoiceStrongPanel : MonoBehaviour
 		LoadAllCard();
         // Must run after LoadAllCard; Init does nothing while the card list is empty.
         Init();
+        // The close button restores the selections as they were when the chooser opened.
+        _TemporaryneedItemDic = new Dictionary<byte, CContractData>(ChangeCardDataManage.Instance._needItemDic);
+        _TemporarymainCardDic = new Dictionary<byte, ushort>(ChangeCardDataManage.Instance._mainCardDic);
 	}
 	/// <summary>
 	/// 卖卡
@@ -202,8 +201,10 @@ public class ChoiceStrongPanel : MonoBehaviour
             else if (ChangeCardDataManage.Instance.ChoiceStrongCardType == StrongCardType.MaterialCard
                     || ChangeCardDataManage.Instance.ChoiceStrongCardType == StrongCardType.SellCard)
             {
-                // Sell mode also reads the material dictionary here, not the sell one.
-                if (ChangeCardDataManage.Instance._needItemDic.ContainsKey((byte)item._index))
+                // Sell mode reads the sell dictionary, material mode the material one.
+                bool sellMode = ChangeCardDataManage.Instance.ChoiceStrongCardType == StrongCardType.SellCard;
+                if (sellMode ? ChangeCardDataManage.Instance._sellItemDic.ContainsKey((byte)item._index)
+                             : ChangeCardDataManage.Instance._needItemDic.ContainsKey((byte)item._index))
                 {
                     item._HighlightObj.SetActive(true);
                 }

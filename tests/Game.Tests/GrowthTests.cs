@@ -566,6 +566,11 @@ public class GrowthTests
         UICamera.Click(feed.GetChild(0).gameObject);
         m_Scene.m_Player.Do("click UI_ChangeCardWindow/_choiceCardPanel/_okBtn");
         Assert.Equal("500", ChangeCardWindow.Instance._cardStoringPanel._needGoldLabel.text);
+        // reopened, the pick undone, then closed: the pick made before that opening stays
+        UICamera.Click(m_Scene.m_Player.Find("UI_ChangeCardWindow/_cardStoringPanel/_listGrid").transform.GetChild(0).Find("_addItemBtn").gameObject);
+        UICamera.Click(feed.GetChild(0).gameObject);
+        m_Scene.m_Player.Do("click UI_ChangeCardWindow/_choiceCardPanel/_closeBtn");
+        Assert.Single(ChangeCardDataManage.Instance._needItemDic);
         gold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
         UICamera.Click(m_Scene.m_Player.Find("UI_ChangeCardWindow/_cardStoringPanel/_strongBtn"));
         Reply(ReplyOf("MSG_CBM_REQ_UPGRADE_CONTRACT_CARD"));
