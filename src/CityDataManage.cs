@@ -344,6 +344,13 @@ public class CityWindow : BaseWindow
 		}
 		else
 		{
+			for(int i = 3
+			    ; i < _playerBtns.Length
+			    ; i++)
+			{
+				_playerBtns[i].SetActive(true);
+			}
+
 			if(!_isCity)//玩家
 			{
 				int num;
