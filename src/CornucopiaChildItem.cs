@@ -48,9 +48,9 @@ public class CornucopiaChildItem : MonoBehaviour
             setAwardItem(item.Key, item.Value);
         }
 
-        // If the claim button is already hidden (claimed or locked earlier), the state is not
-        // refreshed.
-        if (!btnGet.gameObject.activeSelf)
+        // If the day is already shown as claimed, the state is not refreshed.
+        if (!btnGet.gameObject.activeSelf && sptGet.gameObject.activeSelf && !sptClose.gameObject.activeSelf
+            && Single<CAccountData>.Instance.GetBonusState(eRewardActivityType.eRAT_Cornucopia, cb.ucIndex))
         {
             return;
         }
