@@ -21,6 +21,7 @@ public class CreateGuildWindow : MonoBehaviour
     private GameObject m_objIcon;
     private GameObject selectIconEff;
     private int selectIdx;
+    private bool m_iconsCreated;
     Dictionary<int, GameObject> m_objDic;
     #region 控件
     private GameObject m_BtnCreate;
@@ -69,11 +70,16 @@ public class CreateGuildWindow : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs on every enable, so each enable instantiates another full set of emblem buttons in the
-    /// grid.
+    /// Runs on every enable, but the emblem buttons are instantiated in the grid only on the first
+    /// enable.
     /// </summary>
     void OnEnable()
     {
+        if (m_iconsCreated)
+        {
+            return;
+        }
+        m_iconsCreated = true;
         for (int i = 0; i < Single<GameConfig>.Instance.m_guildData.EmblemList.Count; i++)
         {
             if (m_objIcon == null)
