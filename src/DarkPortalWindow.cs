@@ -215,14 +215,24 @@ public class DarkPortalWindow : BaseWindow
         // are built, so the info panel does not open.
         if (!GameConfig.Instance.m_DarkPortalList[selectDarkIndex].OpenDaysList.Contains((byte)CAccountData.Instance.LoginDateTime.DayOfWeek))
         {
+            selectSceneId = 0;
             return;
         }
         selectScenePlayCount = CAccountData.Instance.GetEctypePlayCount(selectScennTmpId);
 
         PortalInfoTitle.text = StringX.GetStringX(GameConfig.Instance.m_DarkPortalList[selectDarkIndex].title);
 
-        // Items are rebuilt on every open; the ones from the previous open are destroyed only by
-        // the scene-view close button, so opening again without it adds items to the grid.
+        // Items are rebuilt on every open; the ones from the previous open are destroyed first.
+        if (difficultyArray != null)
+        {
+            selectObj.transform.parent = transform;
+            selectObj.gameObject.SetActive(false);
+            for (int i = 0; i < difficultyArray.Length; i++)
+            {
+                if (difficultyArray[i] != null)
+                    DestroyImmediate(difficultyArray[i]);
+            }
+        }
         difficultyArray = new GameObject[GameConfig.Instance.m_DarkPortalList[selectDarkIndex].DarkPortalDiffuseList.Count];
 
         int k = 0;
