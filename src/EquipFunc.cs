@@ -165,9 +165,12 @@ public class EquipFunc : IEquip
             Debug.Log("装备未突破，当前最大等级");
             return;
         }
+        byte startLevel = data.ucEquipLevel;
         while (MeetEquipData(data, false))
         {
             CEquipLevel equip = Single<GameConfig>.Instance.GetEquipLevelInfo(data.usEquipID, data.ucEquipLevel);
+            if (!MeetTotalCost(equip, goldDic, itemDic))
+                break;
             //统计所消耗的货币
             foreach (var coin in equip.NeedLevelGold)
             {
@@ -195,6 +198,28 @@ public class EquipFunc : IEquip
             data.ucEquipLevel++;
             upCount++;
         }
+        data.ucEquipLevel = startLevel;
+    }
+
+    private bool MeetTotalCost(CEquipLevel equip, Dictionary<CAccountData.eCoinType, uint> goldDic, Dictionary<ushort, ushort> itemDic)
+    {
+        foreach (var coin in equip.NeedLevelGold)
+        {
+            uint used;
+            goldDic.TryGetValue(coin.Key, out used);
+            if (Single<CAccountData>.Instance.m_CoinArray[(int)coin.Key] < used + coin.Value)
+                return false;
+        }
+        foreach (var item in equip.NeedLevelItem)
+        {
+            ushort used;
+            itemDic.TryGetValue(item.Key, out used);
+            if (!Single<CAccountData>.Instance.m_ItemMap.ContainsKey(item.Key))
+                return false;
+            if (Single<CAccountData>.Instance.m_ItemMap[item.Key] < used + item.Value)
+                return false;
+        }
+        return true;
     }
 
     public void LevelUp(ulong itemID)
