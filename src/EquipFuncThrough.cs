@@ -117,6 +117,10 @@ public class EquipFuncThrough : MBase
 
     UInt64 key = 0;
 
+    int equipBaseDepth = 0;
+
+    int previewBaseDepth = 0;
+
     public EquipFuncThrough(UInt64 key)
     {
         resPath = "Back/Func/EquipFuncThrough";
@@ -209,6 +213,10 @@ public class EquipFuncThrough : MBase
         // selectList is created here rather than in a field initializer because it must exist
         // before OnEnable first clears it.
         selectList = new List<UInt64>();
+
+        equipBaseDepth = equipRoot.GetComponent<UIPanel>().depth;
+
+        previewBaseDepth = previewRoot.GetComponent<UIPanel>().depth;
     }
 
     protected override void InitBtnEvent()
@@ -490,9 +498,9 @@ public class EquipFuncThrough : MBase
         CreateCell();
 
         // 把裝備和預覽图层设置到和equipFunc同级.
-        equipRoot.GetComponent<UIPanel>().depth += UI_Back.Instance.ef.CacheTransform.GetComponent<UIPanel>().depth;
+        equipRoot.GetComponent<UIPanel>().depth = equipBaseDepth + UI_Back.Instance.ef.CacheTransform.GetComponent<UIPanel>().depth;
 
-        previewRoot.GetComponent<UIPanel>().depth += UI_Back.Instance.ef.CacheTransform.GetComponent<UIPanel>().depth;
+        previewRoot.GetComponent<UIPanel>().depth = previewBaseDepth + UI_Back.Instance.ef.CacheTransform.GetComponent<UIPanel>().depth;
     }
 
     string GetAttrDesc(Dictionary<eAttribute, float> dic)
@@ -571,6 +579,9 @@ public class EquipFuncThrough : MBase
         {
             // Items with ucState 1 are excluded from the feed list.
             if (v.Value.ucState == 1) continue;
+
+            // The item being upgraded cannot feed itself.
+            if (v.Key == key) continue;
 
             EquipCellM cell = new EquipCellM(v.Key, false);
             cell.CacheTransform.name = v.Value.usEquipID.ToString();
