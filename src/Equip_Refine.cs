@@ -66,7 +66,7 @@ public class Equip_Refine : MonoBehaviour
 		// A row counts as locked only when its state is exactly 1.
 		foreach(RefineItem attack in m_AttObjList)
 		{
-			if(attack.m_btState == 1)
+			if(attack.m_btState == 1 && attack.gameObject.activeSelf)
 			{
 				num ++;
 			}
@@ -196,12 +196,12 @@ public class Equip_Refine : MonoBehaviour
 			    lockMsg.SendMsgToServer(false, -1f, null);
 			    CMsgPacket refineMsg = new CMsgPacket(eServerPrivate.MSG_CBM_REQ_EQUIP_REFINE);
 			    refineMsg.PushU64(m_Key);
-			    // The lock count is followed by an attribute and state byte pair for each row
+			    // The lock count is followed by an attribute and state byte pair for each shown row
 			    // whose state is not 0.
 			    refineMsg.PushU16(m_LockNum);
 			    foreach(RefineItem attackobj in m_AttObjList)
 				{
-					if(attackobj.m_btState == 0)
+					if(attackobj.m_btState == 0 || !attackobj.gameObject.activeSelf)
 						continue;
 					refineMsg.PushU8((byte)attackobj.m_Attribute);
 					refineMsg.PushU8(attackobj.m_btState);
