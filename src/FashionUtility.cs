@@ -155,9 +155,9 @@ public class FashionUtility
         {
             return false;
         }
-        // Owning the weapon and cloth counts as owning the skin; the wing is not checked.
-        if (Single<CAccountData>.Instance.m_FashionDataMap.ContainsKey(Skin.usWeaponId) 
-            && Single<CAccountData>.Instance.m_FashionDataMap.ContainsKey(Skin.usClothId))
+        // Owning the weapon and cloth parts the skin has counts as owning the skin; the wing is not checked.
+        if ((Skin.usWeaponId == 0 || Single<CAccountData>.Instance.m_FashionDataMap.ContainsKey(Skin.usWeaponId))
+            && (Skin.usClothId == 0 || Single<CAccountData>.Instance.m_FashionDataMap.ContainsKey(Skin.usClothId)))
         {
             return true;
         }
