@@ -113,6 +113,7 @@ public class FightLevel : MonoBehaviour
     void OnDisable()
     {
         EventManage.Instance.EventHandler -= NoftUI;
+        isPlay = false;
         FightLevelItem[] list = _itemListRoot.GetComponentsInChildren<FightLevelItem>(true);
         for (int i = 0; i < list.Length; i++)
         {
