@@ -79,17 +79,33 @@ public class Fightability : RewardActivityBase
     }
     private void CreateCell()
     {
-        // Rows are made only once; a later call with a different activity type reuses them, and
-        // SetUI then looks up its keys in them.
+        // Rows are kept per key: rows whose keys are no longer in the data are removed, and rows
+        // are made for keys that have none, so SetUI finds a row for every key it looks up.
         if (m_ObjDic.Count != 0)
         {
-            return;
+            List<ushort> staleKeys = new List<ushort>();
+            foreach (KeyValuePair<ushort, AwardItem> row in m_ObjDic)
+            {
+                if (!m_InfoDic.ContainsKey(row.Key))
+                {
+                    staleKeys.Add(row.Key);
+                }
+            }
+            foreach (ushort key in staleKeys)
+            {
+                GameObject.DestroyImmediate(m_ObjDic[key].gameObject);
+                m_ObjDic.Remove(key);
+            }
         }
 
         GameObject itemprefab = Resources.Load(m_strPath) as GameObject;
 
         foreach (KeyValuePair<ushort, CLimitAchievement> item in m_InfoDic)
         {
+            if (m_ObjDic.ContainsKey(item.Key))
+            {
+                continue;
+            }
             GameObject tempObj = GameObject.Instantiate(itemprefab) as GameObject;
             MGUtility.Attach(m_Grid.gameObject, tempObj);
             m_ObjDic.Add(item.Key, tempObj.GetComponent<AwardItem>());
