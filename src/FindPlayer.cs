@@ -22,6 +22,11 @@ public class FindPlayer : MonoBehaviour
         {
             CMsgPacket msg = new CMsgPacket(eServerPrivate.MSG_CBM_REQ_CANCEL_BATTLE_1V1);
             msg.SendMsgToServer(false, 1000f);
+            CMsgPacket msg1 = new CMsgPacket(eServerPrivate.MSG_CBMR_REQ_PVP_RANKLIST);
+            msg1.SetMsgExtra(9);
+            msg1.PushU32(1);
+            msg1.PushU32(10);
+            msg1.SendMsgToServer();
             gameObject.SetActive(false);
         };
     }
