@@ -392,6 +392,7 @@ public class FriendWindow : BaseWindow
     {
         if (selectFriendItem != null)
         {
+            ResetSelectState();
 			if(curState == FriendState.eRecommend)
 			{
 				deleteDic(RecommendDic);
