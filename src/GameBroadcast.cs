@@ -54,9 +54,9 @@ public class GameBroadcast : MonoBehaviour
             messageLabel.text = text.GetStringFormEmail();
             messageLabel.transform.localPosition = new Vector3(Screen.width / 2 - 20, 0, 0);
 
-            // Half of the width to cover divided by speed; e.g. a 1280-wide screen and a 400-wide
-            // label at 120 give (1280+400)/120/2 = 7 seconds.
-            time = (Screen.width + messageLabel.width) / moveSpeed / 2;
+            // The width to cover divided by speed; e.g. a 1280-wide screen and a 400-wide
+            // label at 120 give (1280+400)/120 = 14 seconds.
+            time = (Screen.width + messageLabel.width) / moveSpeed;
 
             timeDelayer.Init(time, (objs) =>
             {
