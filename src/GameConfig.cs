@@ -640,7 +640,7 @@ public class GameConfig
 
 	public byte GetCurrentEquipMaxRefine(ushort itemId)
 	{
-		if (this._equipLevelInfo.ContainsKey(itemId))
+		if (this._equipRefineInfo.ContainsKey((uint)itemId))
 		{
 			// The last refine row loaded for the item is taken as its maximum, which assumes the
 			// file lists refine levels in ascending order.
@@ -3755,17 +3755,17 @@ public class GameConfig
 			godTreeData.SnatchRewardID = csvReader[3].asUShort();
 			godTreeData.RewardID = csvReader[4].asUShort();
 			text = csvReader[5].asString();
+			godTreeData.ItemID = new List<ushort>();
 			if (text != "0" && text != string.Empty)
 			{
 				array = text.Split(new char[]
 				{
 					'|'
 				});
-			}
-			godTreeData.ItemID = new List<ushort>();
-			for (int i = 0; i < array.Length; i++)
-			{
-				godTreeData.ItemID.Add(ushort.Parse(array[i]));
+				for (int i = 0; i < array.Length; i++)
+				{
+					godTreeData.ItemID.Add(ushort.Parse(array[i]));
+				}
 			}
 			godTreeData.RewordExp = csvReader[6].asUShort();
 			godTreeData.RewordTime = csvReader[7].asUInt();
@@ -3779,8 +3779,8 @@ public class GameConfig
 				{
 					'='
 				});
+				godTreeData.RefreshTimeDic.Add(byte.Parse(array[0]), uint.Parse(array[1]));
 			}
-			godTreeData.RefreshTimeDic.Add(byte.Parse(array[0]), uint.Parse(array[1]));
 			godTreeData.BuyDiamondMax = csvReader[11].asUShort();
 			godTreeData.DiamondConsumptionDic = csvReader[12].asByte_UShortDic('|', '=');
 			godTreeData.FreeReduceHours = csvReader[13].asUInt();
