@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -513,9 +514,9 @@ public static class GameGlobal
     {
         get
         {
-            DateTime d = new DateTime(1970, 1, 1);
-            // Subtracts an Unspecified 1970 date from the local-zone Now, so the result does not
-            // cancel the offset that ConvertDateTime applies.
+            DateTime d = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
+            // Subtracts the local-zone 1970 epoch from the local-zone Now, so the result cancels
+            // the offset that ConvertDateTime applies.
             uint s = (uint)(GameGlobal.Now - d).TotalSeconds;
             return s;
         }
@@ -533,9 +534,9 @@ public static class GameGlobal
         string[] Temp = Tag.Split(separator);
         if (Temp.Length != 3)
             return Vector3.zero;
-        // float.Parse uses the current culture and throws on malformed parts. A count other than
+        // float.Parse uses the invariant culture and throws on malformed parts. A count other than
         // three yields Vector3.zero.
-        return new Vector3(float.Parse(Temp[0]), float.Parse(Temp[1]), float.Parse(Temp[2]));
+        return new Vector3(float.Parse(Temp[0], CultureInfo.InvariantCulture), float.Parse(Temp[1], CultureInfo.InvariantCulture), float.Parse(Temp[2], CultureInfo.InvariantCulture));
     }
 
     /// <summary>
