@@ -162,13 +162,8 @@ public class CGuideAssemble
 
         if (isNeedExcute)
         {
-            // Returns false when no event follows the current one.
-            if (executeIdx + 1 >= guideEventList.Count)
-            {
-                return false;
-            }
             // If a Keep event follows, moves onto it and continues as a resume.
-            if (guideEventList[executeIdx + 1].IsKeep())
+            if (executeIdx + 1 < guideEventList.Count && guideEventList[executeIdx + 1].IsKeep())
             {
                 executeIdx++;
                 return ResumeKeep();
