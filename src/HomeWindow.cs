@@ -506,8 +506,8 @@ public class HomeWindow : BaseWindow
 
 		petRoot.SetActive(false);
 
-		// Every pet slot runs through this loop. The root always ends hidden, and the name and
-		// icon are taken from the last non-zero slot when not in the arena.
+		// Pet slots run through this loop. When not in the arena, the root is shown and the name
+		// and icon are taken from the last non-zero slot.
 		for (int i = 0; i < CAccountData.Instance.currentPetID.Count; i++)
 		{
 			if (CAccountData.Instance.currentPetID[i] != 0 && !CSceneManager.Instance.IsArena())
@@ -538,11 +538,8 @@ public class HomeWindow : BaseWindow
 
 				petIcon.atlas = IConManager.Instance.ItemAtlas;
 				petIcon.spriteName = data.PictureName;
+				petRoot.SetActive(true);
 
-			}
-			else
-			{
-				petRoot.SetActive(false);
 			}
 		}
 	}

@@ -300,6 +300,7 @@ public class PetTests : IDisposable
         Assert.Equal("pet_3021", PetGoBattle.Instance.m_PetGoObj[0].GetComponent<PetCailiaoItem>().m_icon.spriteName);
         Assert.Equal("black", PetGoBattle.Instance.m_PetGoObj[1].GetComponent<PetCailiaoItem>().m_icon.spriteName);
         Assert.Equal("Wolf", HomeWindow.Instance.petName.text);
+        Assert.True(HomeWindow.Instance.petRoot.activeSelf);
     }
 
     // Active skill: below level 5 the Fox's level-up sends nothing; a Big Pet Pill's own reply takes
