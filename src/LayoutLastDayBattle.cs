@@ -191,6 +191,8 @@ public class LayoutLastDayBattle : BaseWindow {
     /// stops without adding. With all slots full the friend is silently not added.
     /// </summary>
     public void SetAddFriendInfo(SMsgS2CFriendTip friendInfo) {
+        if (m_dicInviteFriends.ContainsKey(friendInfo.Tip.uiCharID))
+            return;
         for(int i = 0; i < m_listFriendObj.Count; ++i) 
         {
             TemplateAddFriend template = m_listFriendObj[i].GetComponent<TemplateAddFriend>();
@@ -241,6 +243,9 @@ public class LayoutLastDayBattle : BaseWindow {
         }
         m_objAlreadyKill.SetActive(false);
         m_objResertBtn.SetActive(false);
+        int allowed = m_curBossData.m_dicVipCount[Single<CAccountData>.Instance.m_ucVIPLevel];
+        ColorEffect.changeGrey(m_objChallengeBtn.GetComponent<UISprite>(), m_nCompleteCount >= allowed);
+        m_objChallengeBtn.GetComponent<BoxCollider>().enabled = m_nCompleteCount < allowed;
     }
     public override void RefreshCount() {
         base.RefreshCount();
