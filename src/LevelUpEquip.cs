@@ -126,8 +126,8 @@ public class LevelUpEquip : MonoBehaviour {
         // Sorts ascending by Level in place, so slot order no longer matches equipment slots.
         StorEquipItemArray();//按装备等级排序
         #region 排序后计算总共需要消耗   for
-        // Nothing inside this loop changes the array or alllMoney. It ends only when all six
-        // entries meet the condition on the first pass, otherwise it never ends; a null entry
+        // Nothing inside this loop changes the array or alllMoney. It ends after the first
+        // pass; a null entry
         // throws.
         while (Isover)
         {
@@ -158,6 +158,7 @@ public class LevelUpEquip : MonoBehaviour {
             {
                 Isover = false;
             }
+            Isover = false;
         }
         #endregion
         #region 一键装备升级
