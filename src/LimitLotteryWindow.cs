@@ -109,6 +109,21 @@ public class LimitLotteryWindow : BaseWindow
             HomeWindow.Instance.InitMaskUI(-1);
          }
 
+        // Rows and cells left from a previous showing are cleared so the window starts again from
+        // page 0.
+        DestroyScoreCell();
+        for (int i = 0; i < m_BoxList.Count; i++)
+        {
+            DestroyImmediate(m_BoxList[i]);
+        }
+        m_BoxList.Clear();
+        for (int i = 0; i < m_RankReward.Count; i++)
+        {
+            DestroyImmediate(m_RankReward[i]);
+        }
+        m_RankReward.Clear();
+        m_index = 0;
+
         // The first leaderboard page is requested every time the window is enabled.
         CallRank();
         
