@@ -87,9 +87,9 @@ public class LoadingWindow : MonoBehaviour
     /// <param name="ProgressVal">进度的实际值。</param>
     public void OnChangeLoadProgress(float ProgressVal)
     {
-        // Rounding the slider value leaves the bar at either 0 or 1, while the label keeps whole
-        // percent, e.g. 0.37 shows "37%" with an empty bar.
-        SliderBar.value = Mathf.Round(ProgressVal);
+        // The slider takes the raw value, while the label shows whole percent, e.g. 0.37 shows
+        // "37%" with the bar at 0.37.
+        SliderBar.value = ProgressVal;
         LabelLoadProgress.text = Mathf.Round(ProgressVal * 100f) + "%";
     }
 
