@@ -368,6 +368,7 @@ public class LoseWindow : BaseWindow
                         if (itemInfo2 == null)
                         {
                             Debug.LogError(" this item can't not Compound, the sComposeResult is null ID:" + itemInfo.uiID);
+                            continue;
                         }
                         // Each model is checked once, so several owned pets of the same model do
                         // not repeat the material scan.
