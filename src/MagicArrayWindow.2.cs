@@ -698,9 +698,8 @@ public class MagicArrayWindow : BaseWindow
     {
         if (!m_bCanClick) return;
         LevelMusicManager.instance.PlayMusic(0, false, MusicTag.button);
-        // This opens the source of the selected skill's material, the same as the advance-area
-        // button, not the intensify material.
-        MGUtility.ShowMaterialOrigin(m_SkillInfo.usMetiralID);
+        // This opens the source of the current tier's intensify material.
+        MGUtility.ShowMaterialOrigin(m_MagicArrayInfo.usMaterialID);
     }
 
     void OnBtnAdvanceSpaceClick(GameObject go)
