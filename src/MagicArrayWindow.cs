@@ -102,9 +102,9 @@ public class MagicArrayUtility
 		public	eMagicState		ArrayCanIntensify(CMagicArrayInfo info,int use = 0)
 		{
 				if (Single<CAccountData>.Instance.m_MagicArrayLevel			== 0)	return	eMagicState.None;				
-				// Material check is equality, not less-than: with count 3 and use 1 the result is
-				// 2, so this only reports Metiral when exactly `use` items are held.
-				if (Single<CAccountData>.Instance.GetItemCount(info.usMaterialID)	 - use == 0)	return	eMagicState.Metiral;
+				// Material check: reports Metiral when the count left after `use` is below the
+				// material number configured for this level.
+				if (Single<CAccountData>.Instance.GetItemCount(info.usMaterialID)	 - use < info.usMaterialNum)	return	eMagicState.Metiral;
 				// The top level is taken to equal the number of configured formation levels, so
 				// level numbers are assumed to run from 1 without gaps.
 				if (info.btLevel								== Single<GameConfig>.Instance.m_MagicArrayDic.Count)	return	eMagicState.MaxLevel;
