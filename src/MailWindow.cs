@@ -353,9 +353,9 @@ public   class MailWindow :BaseWindow
             getButtonLabel.text = Single<CUIManager>.Instance.localText(1401);
             for (int i = 0; i < data.ItemVec.Count; i++)
             {
-                // The cap is 10 but AwardArray has 4 slots, so coins and items together beyond the
-                // array length index past its end.
-                if (iconIndex >= 10)
+                // The cap is the AwardArray length, so coins and items together never index past
+                // its end.
+                if (iconIndex >= AwardArray.Length)
                 {
                     break;
                 }
