@@ -174,6 +174,8 @@ public class MessageWindow : BaseWindow
         maskUI.SetActive(true);
         MessageBox.SetActive(true);
         MessageInfo.SetActive(false);
+        LabelMessage.gameObject.SetActive(true);
+        m_pAwardScrollView.gameObject.SetActive(false);
         this.gameObject.SetActive(true);
     }
 
@@ -185,6 +187,8 @@ public class MessageWindow : BaseWindow
 
         this.gameObject.SetActive(true);
 
+        this.LabelMessage.gameObject.SetActive(true);
+        this.m_pAwardScrollView.gameObject.SetActive(false);
         this.LabelTitle.text = text;
         this.LabelMessage.text = msg;
     }
@@ -339,6 +343,7 @@ public class MessageWindow : BaseWindow
         OkButton.SetActive(true);
         CancelButton.SetActive(true);
         maskUI.gameObject.SetActive(true);
+        this.gameObject.SetActive(true);
         
         //如果无道具可分解
         if (awardItemDic.pCitem.Count == 0 && m_pSelectItemQuality != null)
