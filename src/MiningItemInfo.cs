@@ -173,6 +173,7 @@ public class MiningItemInfo : MonoBehaviour
 	{
 		curState = ePetMining.ePM_Empty;
 		miningTime.SetTime (-1);
+		HideAward();
 		if (m_fam.btGrade <= Single<CAccountData>.Instance.m_ucLevel && m_fam.btVip <= Single<CAccountData>.Instance.m_ucVIPLevel)
 		{
 

@@ -516,6 +516,7 @@ public class PveTests : IDisposable
         Assert.False(CAccountData.Instance.m_MinesMap.ContainsKey(14001));
         Assert.Equal(50300u, CAccountData.Instance.m_CoinArray[0]);
         Assert.Equal(Single<CUIManager>.Instance.localText((ushort)1460), Label(site + "/lblState").text);
+        Assert.False(m_Scene.m_Player.Find(site).GetComponent<MiningItemInfo>().awardArray[0].gameObject.activeSelf);
         m_Scene.Do("click UI_MiningWindow/btnClose");
     }
 
