@@ -436,6 +436,15 @@ public class MiningWindow : BaseWindow
             return;
         }
         selectPetID = petID;
+        selectPetState = default(ePetState);
+        CPetData petData;
+        if (Single<CAccountData>.Instance.m_PetDataDic.TryGetValue(petID, out petData))
+        {
+            if (GameGlobal.BitIsOn(petData.uiState, (ushort)ePetState.ePS_Fighting))
+                selectPetState = ePetState.ePS_Fighting;
+            else if (GameGlobal.BitIsOn(petData.uiState, (ushort)ePetState.ePS_Mining))
+                selectPetState = ePetState.ePS_Mining;
+        }
         isSelectPet = true;
         lblDesc.gameObject.SetActive(false);
         SelectRoot.gameObject.SetActive(true);
@@ -604,13 +613,13 @@ public class MiningWindow : BaseWindow
             if (!goDic.ContainsKey(item.Key))
             {
                 LogMgr.Log("no find sceneID:"+item.Key, LogType.Log);
-                // Returns rather than skips, so an unknown site or a mine with no pet stops
-                // updates for every later entry.
-                return;
+                // Skips, so an unknown site or a mine with no pet does not stop updates for
+                // later entries.
+                continue;
             }
             if (item.Value.usPetID == 0)
             {
-                return;
+                continue;
             }
 
             //挖宠物进行中
