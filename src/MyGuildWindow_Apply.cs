@@ -35,19 +35,26 @@ public class MyGuildWindow_Apply : MyGuildChild {
 	}
 	
 	/// <summary>
-	/// The handler marks every row as selected and adds its ID to sendList, whatever value the
-	/// toggle now has. An ID of 0 is skipped.
+	/// The handler sets every shown row to the toggle's value and adds or removes its ID in
+	/// sendList. An ID of 0 is skipped.
 	/// </summary>
 	void OnSelectAllChange()
 	{
 		foreach(KeyValuePair<int , GameObject> kvp in m_objDic){
-			kvp.Value.GetComponent<TemplateApplyItem>().Select = true;
+			if(kvp.Value == null || !kvp.Value.activeSelf){
+				continue;
+			}
+			kvp.Value.GetComponent<TemplateApplyItem>().Select = selectAll.value;
 			uint selectCharID = kvp.Value.GetComponent<TemplateApplyItem>().GetSelectCharID();
 			if(selectCharID != 0){
-				// The first repeated ID stops the loop, so rows after it are not added.
+				if(!selectAll.value){
+					UI_GuildWindow.Instance.sendList.Remove(selectCharID);
+					continue;
+				}
+				// A repeated ID is skipped and the rows after it are still added.
 				if(UI_GuildWindow.Instance.sendList.Contains(selectCharID)){
 					Debug.LogError("重复的ID："+selectCharID);
-					return;
+					continue;
 				}
 				UI_GuildWindow.Instance.sendList.Add(selectCharID);
 			}
@@ -129,8 +136,7 @@ public class MyGuildWindow_Apply : MyGuildChild {
 			return;
 		}
 		// Rows are reused by index and extra rows are created when needed. When the list shrinks,
-		// leftover rows from earlier stay hidden from OnDisable only if the tab was toggled in
-		// between.
+		// leftover rows from earlier are hidden below.
 		for( int i = 0;i<Single<CAccountData>.Instance.m_listGuildApplyTip.Count;i++)
 		{
 			if(m_objDic.ContainsKey(i))
@@ -141,6 +147,11 @@ public class MyGuildWindow_Apply : MyGuildChild {
 				GameObject go = m_ScrollView.Create( GUILD_MEMBER_PATH );
 				go.GetComponent<TemplateApplyItem>().Refresh(Single<CAccountData>.Instance.m_listGuildApplyTip[i]);
 				m_objDic.Add(i,go);
+			}
+		}
+		foreach(KeyValuePair<int , GameObject> kvp in m_objDic){
+			if(kvp.Key >= Single<CAccountData>.Instance.m_listGuildApplyTip.Count && kvp.Value != null){
+				kvp.Value.SetActive(false);
 			}
 		}
 		// Scrolls back to the top and then lays the rows out again after the list changes.
