@@ -58,7 +58,7 @@ public class NoviceGuide
             set
             {
                 // The list is created on the first assignment. A guide with no condition nodes
-                // leaves it null, and Execute would then throw.
+                // leaves it null, and Execute then treats it as having no conditions.
                 if (this.m_Children == null)
                 {
                     this.m_Children = new List<GuideBase>();
@@ -82,6 +82,10 @@ public class NoviceGuide
 
         public override bool Execute()
         {
+            if (this.m_Children == null)
+            {
+                return true;
+            }
             for (int i = 0; i < this.m_Children.Count; i++)
             {
                 if (this.m_Children[i].type == eGuideType.City)
