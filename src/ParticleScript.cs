@@ -58,6 +58,7 @@ public class ParticleScript : MonoBehaviour
 
         // HP is tracked only in a real-fighter battle and only when the caster is not the main
         // role. The player's HP at start is compared in Stop.
+        this.iLastHP = -1;
         if (GameGlobal.IsRealFighter)
         {
             if (Character.bIsMainRole)
@@ -247,7 +248,7 @@ public class ParticleScript : MonoBehaviour
                     }
                     else
                     {
-                        if (GameGlobal.Distance(Master.Target.Position, this.transform.position) < fRange && Master.Target.HP.Value != 0)
+                        if (Master.Target != null && GameGlobal.Distance(Master.Target.Position, this.transform.position) < fRange && Master.Target.HP.Value != 0)
                         {
                             SkillConfig.DoDotEffect(Master, Master.Target);
                             if (SkillConfig.HitEffect != null && SkillConfig.DoFormula(Master, Master.Target, this.transform.position))
@@ -474,6 +475,11 @@ public class ParticleScript : MonoBehaviour
             case eParticleType.eBT_Hit:
                 if (rtlDmgPeriod.IsTimeup)
                 {
+                    // Without a ParticalEffect block there is no area damage to deal.
+                    if (this.SkillConfig.ParticalEffect == null)
+                    {
+                        break;
+                    }
                     // The hit period comes from the skill's ParticalEffect config, not from the
                     // particle's fDamagePeriod.
                     rtlDmgPeriod.LockTime = this.SkillConfig.ParticalEffect.fDmgPeriod;
