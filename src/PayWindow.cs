@@ -520,11 +520,10 @@ public class PayWindow : BaseWindow
 		Single<CTimeDelayerManager>.Instance.SetTimeDelayer(m_fDelayTime, new TimeDelayer.TimeDelayerCallBack(DelayShowVip));
 		
 
+        tmpVIpLevel = vipLevel;
         LoadVIPButtonBar();
 
-        // This loads the browsed tier (tmpVIpLevel), not the vipLevel argument. On entry from the
-        // recharge button the two are equal, because RefreshPlayerInfo set tmpVIpLevel to the
-        // player's level.
+        // This loads the browsed tier (tmpVIpLevel), which was set to the vipLevel argument above.
         LoadVIPFun(tmpVIpLevel);
         RechargeLabel.text = Single<CUIManager>.Instance.localText((ushort)1581);
         topGiftLabel.text = string.Format(Language.Get("20202"), vipLevel);
