@@ -206,7 +206,7 @@ public class PetCailiaoItem : MonoBehaviour
         }
         if (isPress == true)
         {
-
+            m_fUseCount = 0;
         }
         else
         {
