@@ -420,9 +420,11 @@ public class PetLvUp : BaseWindow {
         {
             return;
         }
-        // Level cap check runs on PetLvItem.Instance, the most recently woken row, not necessarily
-        // the pet in m_usPetID.
-        if (!PetLvItem.Instance.PetCanLvUp())
+        // Level cap check runs on the data of the pet in m_usPetID.
+        CPetData selectedPetData;
+        if (Single<GameConfig>.Instance.GetPetInfo(m_usPetID) == null
+            || !CAccountData.Instance.m_PetDataDic.TryGetValue(m_usPetID, out selectedPetData)
+            || selectedPetData.btLevel >= CAccountData.Instance.m_ucLevel)
         {
             return;
         }
