@@ -148,6 +148,6 @@ public class PetSkillLockItem : MonoBehaviour
         var skillInfo = Single<CSkillManager>.Instance.GetSkillInfo(skillID);
         if (skillInfo == null) return;
         m_SkillItem.SetUI(skillID, PetSkillItem.eType.ePassive, true, false, PetSkillRoot.Instance.m_LockIDList.Contains(m_SkillIndex));
-        m_lbDes.text = skillInfo.Introduction;
+        m_lbDes.text = StringX.GetStringX(skillInfo.Introduction);
     }
 }
