@@ -82,7 +82,8 @@ public class PlayerEquipCellItem : MonoBehaviour
         // Viewing mode stops here: no red point and no gem icons.
         if (m_isLook)
             return;
-        SetEquipRedPoint();
+        if (HomeWindow.Instance != null)
+            SetEquipRedPoint();
 
         //表明是装备
         if (HomeWindow.Instance!=null && itemInfo.btType <= (byte) eEquip.eEquip_Weapon)
