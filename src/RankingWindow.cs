@@ -170,6 +170,7 @@ public class RankingWindow : BaseWindow
             {
                 return;
             }
+            m_isDrag = false;
             sendRankList();
         }
 
@@ -262,7 +263,8 @@ public class RankingWindow : BaseWindow
     /// </summary>
     private void RefreshPlayerInfo()
     {
-        HomeWindow.Instance.RefreshPlayerInfo();
+        if (HomeWindow.Instance != null)
+            HomeWindow.Instance.RefreshPlayerInfo();
     }
 
 
@@ -287,8 +289,8 @@ public class RankingWindow : BaseWindow
         // The row coroutine is stopped before rows are destroyed so it does not add rows from the
         // old board.
         StopCoroutine(m_corotine);
-        // CleanObject destroys the rows but leaves the lists filled; the isChange flag set next
-        // makes the tab clear its list before reloading.
+        // CleanObject destroys the rows and empties the lists; the isChange flag set next
+        // makes the tab reload.
         CleanObject();
         Instance.isChangeLevel = true;
         curState = eRankType.RankType_Level;
@@ -490,14 +492,17 @@ public class RankingWindow : BaseWindow
         {
             DestroyImmediate(levelItemList[i].gameObject);
         }
+        levelItemList.Clear();
         for (int i = 0; i < combatItemList.Count; i++)
         {
             DestroyImmediate(combatItemList[i].gameObject);
         }
+        combatItemList.Clear();
         for (int i = 0; i < arenaItemList.Count; i++)
         {
             DestroyImmediate(arenaItemList[i].gameObject);
         }
+        arenaItemList.Clear();
     }
     IEnumerator m_corotine;
     /// <summary>
