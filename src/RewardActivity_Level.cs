@@ -174,9 +174,9 @@ public class RewardActivity_Level : RewardActivityBase
 
         foreach (var data in objDic)
         {
-            // Shows only rows whose levelBonusType equals the tab index, and this overrides the
-            // visibility set during init.
-            if (data.Value.GetComponent<RewardItem>().levelBonusType == index)
+            // Shows only rows in the current data whose levelBonusType equals the tab index, and
+            // this overrides the visibility set during init.
+            if (inLevelBonusDic(data.Key) && data.Value.GetComponent<RewardItem>().levelBonusType == index)
             {
                 data.Value.gameObject.SetActive(true);
             }
@@ -188,6 +188,22 @@ public class RewardActivity_Level : RewardActivityBase
 
         grid.repositionNow = true;
         scrollView.ResetPosition();
+    }
+
+    private bool inLevelBonusDic(byte ucIndex)
+    {
+        if (levelBonusDic == null)
+        {
+            return false;
+        }
+        foreach (var data in levelBonusDic)
+        {
+            if (data.Value.ucIndex == ucIndex)
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     private void ChangeTabState(byte index)
