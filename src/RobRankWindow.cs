@@ -39,6 +39,7 @@ public class RobRankWindow : MonoBehaviour {
 	}
 
 	void Init(){
+		_index = 0;
 		//发送请求获取排名列表
 		CMsgPacket robrank = new CMsgPacket(eServerPrivate.MSG_CBMR_REQ_ROB_RANKLIST);
 		// The message extra selects which ranking the server returns: 7 for the glory list, 8 for
@@ -129,9 +130,13 @@ public class RobRankWindow : MonoBehaviour {
 		if (offset.y <= 1.0f) {
 			this._index ++;
 			//加载下十个
-			CMsgPacket getm = new CMsgPacket(eServerPrivate.MSG_CBMR_REQ_CITYMASTER_RANKINFO);
-            // With _index 1 this asks for positions 11 to 20, with 2 for 21 to 30. _index is never
-            // reset here, so it keeps counting across enables and tab switches.
+			CMsgPacket getm = new CMsgPacket(eServerPrivate.MSG_CBMR_REQ_ROB_RANKLIST);
+			if(_robRankType == RobRankType.Glory_Rank)
+				getm.SetMsgExtra(7);
+			else
+				getm.SetMsgExtra(8);
+            // With _index 1 this asks for positions 11 to 20, with 2 for 21 to 30. _index is reset
+            // in Init, so each enable and tab switch starts counting again.
             getm.PushU32(1 + this._index * 10);
             getm.PushU32(10 + this._index * 10);
 			getm.SendMsgToServer(true, 10f, null);
