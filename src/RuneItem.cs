@@ -62,6 +62,7 @@ public class RuneItem : MonoBehaviour
         }
         else
         {
+            gameObject.GetComponent<BoxCollider>().enabled = true;
             if (itemId != 0)
             {
                 CItem cItem = Single<GameConfig>.Instance.GetItemInfo((ushort)itemId);
