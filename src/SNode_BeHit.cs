@@ -14,6 +14,7 @@ public class SNode_BeHit : SBehaviorTreeBase {
 	}
 
     public override bool Execute(CFighter Fighter) {
+        btemp = false;
         if (Fighter.curHP != Fighter.HP.Value)
         {
             btemp = true;
@@ -21,7 +22,7 @@ public class SNode_BeHit : SBehaviorTreeBase {
             Fighter.curHP = Fighter.HP.Value;
         }
 
-        // btemp is only ever set to true in the shown code.
+        // btemp is true only on the tick where HP changed.
         return btemp;	
 	}
 }
