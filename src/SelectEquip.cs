@@ -174,7 +174,7 @@ public class SelectEquip : MBase
             //主属性
             if (et == eEquipArrtType.Main || et == eEquipArrtType.Assistant)
             {
-                // At level 0 str stays empty, so main and assistant rows show only the colour tag.
+                // At level 0 there is no upgrade bonus, so the full value is shown.
                 if (ed.ucEquipLevel > 0)
                 {
                     // The first entry of the level list is the item's base stats. The text is the
@@ -200,6 +200,10 @@ public class SelectEquip : MBase
                     {
                         str = selectEquip.GetAttrDesc(item.Key, item.Value);
                     }
+                }
+                else
+                {
+                    str = selectEquip.GetAttrDesc(item.Key, item.Value);
                 }
             }
             //随机属性
