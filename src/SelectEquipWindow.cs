@@ -164,6 +164,10 @@ public class SelectEquipWindow : MonoBehaviour {
             {
                 m_num = useNum;
             }
+            else
+            {
+                m_num = m_maxNum;
+            }
         }
         m_State = eState.use;
         UIEventListener.Get(btn_useProp.gameObject).onClick = delegate (GameObject go1) {
@@ -312,6 +316,7 @@ public class SelectEquipWindow : MonoBehaviour {
         m_State = eState.common;
         SetStateUI();
         tmpItemData = ItemData;
+        itemId = tmpItemData.uiID;
         // Pet experience items always show both buttons, with compound leading to pet star-up.
         CompoundButton.transform.localPosition = new Vector3(35, -335, 0);
         SellButton.transform.localPosition = new Vector3(215, -335, 0);
