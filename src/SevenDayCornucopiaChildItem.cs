@@ -40,10 +40,10 @@ public class SevenDayCornucopiaChildItem : MonoBehaviour
         {
             setAwardItem(pair.Key, pair.Value);
         }
-        // An inactive button keeps its earlier state; only an active one is evaluated again.
+        // An inactive button has its earlier handler cleared; the state is evaluated again below.
         if (!btnGet.gameObject.activeSelf)
         {
-            return;
+            UIEventListener.Get(btnGet).onClick = null;
         }
         if (Single<CAccountData>.Instance.GetBonusState(eRewardActivityType.eRAT_SevenDayCornucopia, cb.ucIndex))//判断是否领取
         {
