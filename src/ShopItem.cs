@@ -144,10 +144,11 @@ public class ShopItem : MonoBehaviour
         // values the config table was keyed with.
         SShopKey key = new SShopKey((byte)msgShopItem.usShopID, (byte)msgShopItem.usPackageID, index);
 
-        // When the key is missing, shopItem keeps any earlier value or stays null, and the shopDic
-        // lookup below then uses that.
+        // When the key is missing, shopItem is cleared and the count and price are left empty.
         if(GameConfig.Instance.m_ShopItemDic.ContainsKey(key))
             shopItem = GameConfig.Instance.m_ShopItemDic[key];
+        else
+            shopItem = null;
 
         itemNameLabel.text = StringX.GetStringX(item.sName);
         itemDescribe.text = StringX.GetStringX(item.sIntroduction);
@@ -184,11 +185,11 @@ public class ShopItem : MonoBehaviour
 
         // A count of 1 or less shows no number, matching the premium setter, which hides a count
         // of exactly 1.
-        if (shopItem.shopDic[itemID].count > 1)
+        if (shopItem != null && shopItem.shopDic[itemID].count > 1)
             itemCount.text = shopItem.shopDic[itemID].count.ToString();
         else
             itemCount.text = string.Empty;
-        priceLabel.text = shopItem.shopDic[itemID].price.ToString();
+        priceLabel.text = shopItem != null ? shopItem.shopDic[itemID].price.ToString() : string.Empty;
 
         updateBtnState(isBuy);
 
