@@ -120,8 +120,11 @@ public class SkillWindow : BaseWindow
 
                 SkillIconArray[Skillinfo.btIndex - 1].SetSkillLevel(Skillinfo.btLevel);
                 //添加技能
-                SkillDataStore[Skillinfo.btIndex - 1] = Skillinfo;
-                OldSkillDataStore[Skillinfo.btIndex - 1] = Skillinfo;
+                if (Skillinfo.btIndex <= SkillDataStore.Length)
+                {
+                    SkillDataStore[Skillinfo.btIndex - 1] = Skillinfo;
+                    OldSkillDataStore[Skillinfo.btIndex - 1] = Skillinfo;
+                }
                 SkillIconArray[Skillinfo.btIndex - 1].SetSkillIcon(Skillinfo.PictureName);
                 SkillIconArray[Skillinfo.btIndex - 1].SetSkillQuality((byte)CSkillManager.Instance.GetConfig(Skillinfo.usSkillID).m_Quality);
             }
@@ -129,7 +132,8 @@ public class SkillWindow : BaseWindow
         //将所有技能技能ID当Key储存
         for (int j = 0; j < 4; j++)
         {
-            AddSkillDic(OldSkillDataStore[j].usSkillID, SkillDataStore[j].usSkillID);
+            if (OldSkillDataStore[j] != null && SkillDataStore[j] != null)
+                AddSkillDic(OldSkillDataStore[j].usSkillID, SkillDataStore[j].usSkillID);
         }
     }
 
@@ -504,7 +508,8 @@ public class SkillWindow : BaseWindow
         {
             SkillDataStore[i] = SkillIconArray[i].skillInfo;
             OldSkillDataStore[i] = SkillIconArray[i].skillInfo;
-            AddSkillDic(OldSkillDataStore[i].usSkillID, OldSkillDataStore[i].usSkillID);
+            if (OldSkillDataStore[i] != null)
+                AddSkillDic(OldSkillDataStore[i].usSkillID, OldSkillDataStore[i].usSkillID);
         }
 
 
