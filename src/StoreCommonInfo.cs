@@ -244,8 +244,8 @@ public class StoreCommonInfo : MonoBehaviour
                     //探险商店
                     if (StoreWindow.Instance.currentGuildShopType == StoreWindow.eGuildShopType.explore)
                     {
-                        // The balance is compared with the unit price, not with price × m_CurNum.
-                        if (price > CAccountData.Instance.m_CoinArray[3])
+                        // The balance is compared with price × m_CurNum.
+                        if (price * (UInt32)m_CurNum > CAccountData.Instance.m_CoinArray[3])
                         {
                             CUIManager.Instance.UIState = eUIState.eUI_Message;
                             if (MessageWindow.Instance != null)
@@ -266,7 +266,7 @@ public class StoreCommonInfo : MonoBehaviour
                             LevelMusicManager.instance.PlayMusic((int)MusicID.buy, false, MusicTag.button);
                             // useValue is set before the request is built so StoreWindow can use
                             // the amount spent when the reply arrives.
-                            StoreWindow.Instance.useValue = price;
+                            StoreWindow.Instance.useValue = price * (UInt32)m_CurNum;
                             SMsgC2SBuyGuildExploreShop DropMsg = new SMsgC2SBuyGuildExploreShop(m_ItemID,(ushort)m_CurNum);
                         }
                     }
