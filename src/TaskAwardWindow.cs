@@ -124,7 +124,7 @@ public class TaskAwardWindow : BaseWindow
 				num++;
 			}
 		}
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < num && i < this.TaskAwardItemArray.Length; i++)
 		{
 			this.TaskAwardItemArray[i].gameObject.SetActive(true);
 		}
