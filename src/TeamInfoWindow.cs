@@ -167,6 +167,12 @@ public class TeamInfoWindow : BaseWindow {
     /// 
     public void CreateEnemy()
     {
+        foreach (GameObject old in _enemySlot.Values)
+        {
+            Destroy(old);
+        }
+        _enemySlot.Clear();
+
 		if(Single<GameConfig>.Instance.GetExpeditionTeamData(curSceneID) == null)//地图数据删除了
 		{
 			return;
