@@ -399,9 +399,9 @@ public class TemplateDeclareWar : MonoBehaviour
                 Debug.LogError("dataDic not find key " + metaLevel);
                 return;
             }
-            // Rows past the number of received furnaces get no table data and show as unoccupied.
+            // Rows past the end of the table list get no table data and show as unoccupied.
             // Table entries are matched to furnaces by btType, not by position.
-            if (i < dic.Count)
+            if (i < data.dataList.Count)
             {
                 var t = data.dataList[i];
                 if (dic.ContainsKey(t.btType))
