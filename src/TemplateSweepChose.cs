@@ -173,9 +173,9 @@ public class TemplateSweepChose : BaseWindow
     void BattleSweep(int combatCount)
     {
 
-        // Energy is checked against the requested count before it is clamped to tries left. For
-        // example, 6 energy per run × 5 needs 30, even if only 2 tries remain.
-        if (Single<CAccountData>.Instance.m_usActivityValue < selectScene.usActivity*combatCount)
+        // Energy is checked against the requested count limited to tries left. For
+        // example, 6 energy per run × 5 requested with only 2 tries left needs 12.
+        if (Single<CAccountData>.Instance.m_usActivityValue < selectScene.usActivity*Math.Min(combatCount, selectScene.btCount - Single<CAccountData>.Instance.GetEctypePlayCount(selectScene.usID)))
         {
             Single<CUIManager>.Instance.UIState = eUIState.eUI_Energy;
             return;
