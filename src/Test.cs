@@ -216,7 +216,8 @@ public class TestEquipThrough : Test
 		
 		if(random < rate)
 		{
-			// On failure, ucLoseCount is not increased here.
+			// On failure, ucLoseCount is increased so the next attempt fails more often.
+			info.ucLoseCount++;
 			UnityEngine.Debug.Log("失败");
 		}
 		else
