@@ -54,7 +54,7 @@ public class TestFragmentAnim : MonoBehaviour {
 		timeleft += Time.deltaTime;  //累加计时
 
 		// 计算UV的偏移量，需要根据当前应该显示哪一张图片来计算其UV偏移值
-		float uPiex = (currentIndex % columCount) * itemWidth;//U值完全由列数决定,列*单元宽度
+		float uPiex = (currentIndex % rowCount) * itemWidth;//U值完全由rowCount决定,序号%rowCount*单元宽度
 		float vPiex = (currentIndex / rowCount)* itemHeight;//V值完全由行数决定,行*单元高度
 		
 		tex.uvRect = new Rect(uPiex,vPiex,itemWidth,itemHeight);//列，行，宽度，高度
