@@ -75,7 +75,7 @@ public class TimeDelayer
         {
             m_FuncCB(m_Par);
         }
-        if (m_Count == 0)
+        if (m_Count == 0 || m_fTimeup < 0f)
         {
             m_fTimeup = -1f;
             return false;
