@@ -93,7 +93,7 @@ public class TomorronGiftWindow : RewardActivityBase
                 m_lbTime.text = m_CountDown.FormatTime() + Language.Get("20063");
             }
         }
-        else
+        else if (m_GiftInfo != null)
         {
             m_spBtnGet.spriteName = BUTTON_GET;
             m_lbBtnGet.text = Language.Get("GET");
@@ -117,7 +117,6 @@ public class TomorronGiftWindow : RewardActivityBase
         // The shared click flag blocks a second load while one is pending; it is set back to true
         // in LoadDoneCallBack.
         if (!RewardActivityWindow.Instance.m_bCanClick) return;
-        RewardActivityWindow.Instance.m_bCanClick = false;
         if (m_ModelObj != null)
             DestroyImmediate(m_ModelObj);
 
@@ -142,6 +141,7 @@ public class TomorronGiftWindow : RewardActivityBase
                 {
                     // Models are loaded by the prefix C followed by the configured model id; the
                     // result arrives in LoadDoneCallBack.
+                    RewardActivityWindow.Instance.m_bCanClick = false;
                     AsyncLoadGameObject loader = new AsyncLoadGameObject("C" + m_GiftInfo.usModelID, LoadDoneCallBack);
                     loader.StartLoading();
                 }
