@@ -282,6 +282,12 @@ public class TopupWindow : BaseWindow
                 return;
             }
         }
+        else
+        {
+            totalCount = 0;
+            showHint(CUIManager.Instance.localText(1943),CUIManager.Instance.localText(1944),true);
+            return;
+        }
             
 
         if (!CAccountData.Instance.m_BuyCountMap.ContainsKey((byte)curState))
@@ -290,8 +296,8 @@ public class TopupWindow : BaseWindow
             CAccountData.Instance.m_BuyCountMap.Add((byte)curState, 0);
         }
         curCount = CAccountData.Instance.m_BuyCountMap[(byte)curState];
-        // This indexes vipCountList without the ContainsKey guard used above. A VIP level missing
-        // from the config throws here.
+        // This indexes vipCountList after the ContainsKey check above, which has already returned
+        // for a VIP level missing from the config.
         List<ushort> priceList = buyCount.vipCountList[CAccountData.Instance.m_ucVIPLevel].costGemList;
         // The price is clamped to the last entry once purchases exceed the list. For example, with
         // prices {10,20,50} and curCount 5 the cost is 50.
