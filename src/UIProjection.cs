@@ -75,6 +75,19 @@ public class UIProjection : MonoBehaviour, IXmlSerializable
         }
     }
 
+    private void OnDestroy()
+    {
+        if (rt != null)
+        {
+            if (camera != null && camera.targetTexture == rt)
+            {
+                camera.targetTexture = null;
+            }
+            Destroy(rt);
+            rt = null;
+        }
+    }
+
     private void SetPos(Vector3 pos)
     {
         transform.localPosition = pos;
