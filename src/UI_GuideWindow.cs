@@ -110,6 +110,7 @@ public class UI_GuideWindow : MonoBehaviour
         this.sptBg.height = this.lblVacant.height + 40;
         this.oldTargetPar = this.tempObj.transform.parent;
         this.oldPos = this.tempObj.transform.localPosition;
+        this.oldScale = this.tempObj.transform.localScale;
         this.tempObj.transform.parent = this.vacantRoot.transform;
         this.tempObj.transform.localScale = Vector3.one;
         this.arrow.transform.SetParent(this.tempObj.transform);
@@ -204,6 +205,7 @@ public class UI_GuideWindow : MonoBehaviour
                 this.oldTargetPar.GetComponent<UIGrid>().Reposition();
             }
             this.tempObj.transform.localPosition = this.oldPos;
+            this.tempObj.transform.localScale = this.oldScale;
             UIEventListener.Get(this.tempObj).onClick -= new UIEventListener.VoidDelegate(this.OnClickNext);
             this.tempObj = null;
         }
@@ -257,9 +259,7 @@ public class UI_GuideWindow : MonoBehaviour
             Debug.Log("path error" + path);
             return;
         }
-        // The object is renamed to its full path so OnClickNewGuide can find its nameDic entry
-        // through go.name.
-        gameObject.name = path;
+        // OnClickNewGuide finds this nameDic entry by resolving each stored path to its object.
         this.nameDic.Add(path, guildID);
         if (!this.eventDic.ContainsKey(gameObject))
         {
@@ -294,9 +294,18 @@ public class UI_GuideWindow : MonoBehaviour
         // Throws if go was not registered by OpenWarning.
         ushort guideID = this.eventDic[go];
         UIEventListener.Get(go).onClick -= new UIEventListener.VoidDelegate(this.OnClickNewGuide);
-        if (this.nameDic.ContainsKey(go.name))
+        string pathKey = null;
+        foreach (KeyValuePair<string, ushort> current in this.nameDic)
         {
-            this.nameDic.Remove(go.name);
+            if (GameObject.Find(current.Key) == go)
+            {
+                pathKey = current.Key;
+                break;
+            }
+        }
+        if (pathKey != null)
+        {
+            this.nameDic.Remove(pathKey);
         }
         this.eventDic.Remove(go);
         if (this.warningList.Count > 0)
@@ -332,6 +341,8 @@ public class UI_GuideWindow : MonoBehaviour
     private Transform oldTargetPar;
 
     private Vector3 oldPos;
+
+    private Vector3 oldScale;
 
     private GameObject tempObj;
 
