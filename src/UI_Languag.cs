@@ -164,7 +164,19 @@ public class UI_Languag :BaseWindow {
         {
             www.Dispose();
             www = null;
+            // Stops once the fallback language is the one that just failed.
+            LanguageCode failedLc = GameGlobal.lc;
             MGUtility.SetLanguage(LanguageCode.EN);
+            if (GameGlobal.lc == failedLc)
+            {
+                CUIManager.Instance.UIState = eUIState.eUI_Message;
+                if (MessageWindow.Instance != null)
+                {
+                    MessageWindow.Instance.Show(Language.Get("WRONG"), Language.Get("NETWORK_ERROR"), eMessageButtonType.eConfirmButton);
+                    MessageWindow.Instance.OnConfirmEvent = new MessageWindow.OnConfirmButton(GameMain.Instance.OnMessageQuitEvent);
+                }
+                yield break;
+            }
             languagPath = string.Format("{0}Hint{1}.txt", GameGlobal.WebAssetsBundleRootURL, GameGlobal.lc.ToString());
             StopCoroutine(LoadServerLanguag());
             StartCoroutine(LoadServerLanguag());
