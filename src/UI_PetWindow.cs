@@ -41,6 +41,8 @@ public class UI_PetWindow : BaseWindow
         if (pi == null)
         {
             pi = new PetInfo(petId);
+            TransformX.SetDefParent(pi.CacheTransform, base.transform);
+            MGUtility.AddDepth(gameObject, pi.CacheTransform.gameObject, 0);
         }
         else
         {
