@@ -298,7 +298,13 @@ public class VersionManager : BaseWindow
             www.Dispose();
             www = null;
 
-            languagPath = string.Format("{0}IConManager{1}.unity3d", GameGlobal.WebAssetsBundleRootURL, LanguageCode.ZH);
+            string fallbackPath = string.Format("{0}IConManager{1}.unity3d", GameGlobal.WebAssetsBundleRootURL, LanguageCode.ZH);
+            if (languagPath == fallbackPath)
+            {
+                downloadCurrentIndex++;
+                yield break;
+            }
+            languagPath = fallbackPath;
 
             StopCoroutine(LoadLanguag());
             StartCoroutine(LoadLanguag());
