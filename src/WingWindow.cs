@@ -287,11 +287,11 @@ public class WingWindow : BaseWindow
         m_rootNo.SetActive(!Single<CAccountData>.Instance.m_WingDic.ContainsValue(m_SelectInfo.usID));
 
         SetEquipState();
+        SetBuyUI();
 
         CItem nextItem = Single<GameConfig>.Instance.GetNextItemInfo(m_SelectInfo.usID);
         // With no next level, or a next level that needs no materials, the refine panel is hidden
-        // and the rest of this method is skipped. That includes the buy and make section, which
-        // will then show stale values.
+        // and the rest of this method is skipped.
         if (nextItem == null || nextItem.ComposeMaterialMap.Count == 0)
         {
             m_panelRefine.SetActive(false);
@@ -320,7 +320,10 @@ public class WingWindow : BaseWindow
         };
 
         m_NextItem.SetUI(Single<WingUtility>.Instance.GetNextWing(m_SelectInfo.usID));
+    }
 
+    void SetBuyUI()
+    {
         if (!Single<CAccountData>.Instance.m_WingDic.ContainsValue(m_SelectInfo.usID))
         {
             CItem itemInfo = Single<GameConfig>.Instance.GetItemInfo(m_SelectInfo.usID);
@@ -715,9 +718,19 @@ public class WingWindow : BaseWindow
         m_goModel.transform.localScale = tB.scale;
         m_goModel.transform.localPosition = tB.position;
         m_goModel.transform.localEulerAngles = tB.rotation;
-        // Dictionary.Add throws if the same model ID is loaded twice before the first callback
-        // arrives, which happens on quick switching away and back.
-        m_ModelDic.Add(tB.usId, m_goModel);
+        // The same model ID can be loaded twice before the first callback arrives, which happens
+        // on quick switching away and back; the older instance is then released.
+        if (m_ModelDic.ContainsKey(tB.usId) && m_ModelDic[tB.usId] != null && m_ModelDic[tB.usId] != go)
+        {
+            Single<BundleManager>.Instance.DestoryObject(m_ModelDic[tB.usId]);
+        }
+        m_ModelDic[tB.usId] = m_goModel;
+        // A model that arrives after another wing was selected stays cached but hidden.
+        if (tB.usId != m_SelectInfo.usModelID)
+        {
+            go.SetActive(false);
+            m_ModelDic.TryGetValue(m_SelectInfo.usModelID, out m_goModel);
+        }
     }
 
     public void RefreshEquip()
