@@ -242,14 +242,14 @@ public class petMapInfoWindow : BaseWindow {
 		LoadLocalRewardArray(m_petMap.usRewardIDList);
 
 		List<StarConditionBase> starConditionBaseList = Single<StarConditionController>.Instance.GetList(Single<GameConfig>.Instance.GetStarConditionDic(selectSceneID));
-		// Only logs when there are too few conditions; the loop below still indexes every label
-		// and throws if the list is shorter.
+		// Only logs when there are too few conditions; the loop below fills only the labels that
+		// have a matching condition.
 		if(starConditionBaseList.Count < m_lbStarConditionArr.Length)
 		{
 			Debug.LogError("参数少于3个");
 		}
 
-		for(int i = 0; i < m_lbStarConditionArr.Length; i++)
+		for(int i = 0; i < m_lbStarConditionArr.Length && i < starConditionBaseList.Count; i++)
 		{
 			m_lbStarConditionArr[i].text = starConditionBaseList[i].GetDesc();
 		}
