@@ -156,7 +156,8 @@ public class petMapWindow : BaseWindow
 
 	public void RefreshPlayerInfo()
 	{
-		HomeWindow.Instance.RefreshPlayerInfo();
+		if (HomeWindow.Instance != null)
+			HomeWindow.Instance.RefreshPlayerInfo();
 	}
 
 
