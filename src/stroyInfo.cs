@@ -30,6 +30,7 @@ public class stroyInfo : MonoBehaviour
     private CStory m_story;
     private CActionText.ePosTpye state;//图片停靠在左，中，右
     private int HUDIndex = 0;
+    private AsyncLoadGameObject pendingLoader;
     
     public static stroyInfo Instance { get; private set; }
 
@@ -94,10 +95,11 @@ public class stroyInfo : MonoBehaviour
         if (curGO != null)
         {
             // Destroyed at once so the old model never shows beside the new one; an async load
-            // that is still pending is not cancelled and can set curGO later.
+            // that is still pending is discarded when it arrives.
             UnityEngine.Object.DestroyImmediate(curGO);
             curGO = null;
         }
+        pendingLoader = null;
         if (modelID == 0)
         {
             // With no player nothing is shown and the name label keeps the previous speaker's
@@ -138,6 +140,7 @@ public class stroyInfo : MonoBehaviour
             else
             {
                 AsyncLoadGameObject async = new AsyncLoadGameObject("C" + modelID, OnRoleModleLoadDone);
+                pendingLoader = async;
                 async.size = scale;
                 async.vPos = new Vector3(0, 0, 1000);
                 async.vRotate = new Vector3(0, -180, 0);
@@ -167,6 +170,7 @@ public class stroyInfo : MonoBehaviour
     public void LoadEnemy(string name, float scale,Vector3 pos,Vector3 rotate)
     {
          AsyncLoadGameObject async = new AsyncLoadGameObject(name, OnRoleModleLoadDone);
+         pendingLoader = async;
          async.size = scale;
          async.vPos = pos;
          async.vRotate = rotate;
@@ -179,6 +183,11 @@ public class stroyInfo : MonoBehaviour
     /// </summary>
     void OnRoleModleLoadDone(GameObject GmObj, AsyncLoadGameObject loader)
     {
+        if (loader != pendingLoader)
+        {
+            UnityEngine.Object.Destroy(GmObj);
+            return;
+        }
         curGO = GmObj;
         GmObj.transform.parent = ViewRoot.transform;
         GmObj.transform.localPosition = loader.vPos;
