@@ -136,9 +136,8 @@ public class RewardActivityWindow : BaseWindow
             isShowFirst = false;
             RefreshCurrentUI();
         }
-        // Activity ids are walked from 0 up to the bonus dictionary's count, so the enum values
-        // are expected to line up with those indices.
-        for (int i = 0; i < Single<CAccountData>.Instance.m_BonusDic.Count; i++)
+        // Every activity id below eRAT_Max is walked.
+        for (int i = 0; i < (int)eRewardActivityType.eRAT_Max; i++)
         {
             if (!Single<ActivityUtility>.Instance.ActivityOpen((eRewardActivityType)i))
             {
@@ -260,7 +259,7 @@ public class RewardActivityWindow : BaseWindow
     private void CreateLeftBtn()
     {
         ClearBtnDic();
-        for (int i=0;i< Single<CAccountData>.Instance.m_BonusDic.Count; i++)
+        for (int i=0;i< (int)eRewardActivityType.eRAT_Max; i++)
         {
             if (!Single<ActivityUtility>.Instance.ActivityOpen((eRewardActivityType)i)) continue;
             var rewardItemBase = Single<RewardFactory>.Instance.Create((eRewardActivityType)i);
