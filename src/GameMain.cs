@@ -768,7 +768,8 @@ public class GameMain : MonoBehaviour
             uint serverTime = Single<CAccountData>.Instance.m_ContractMap[Single<CAccountData>.Instance.m_ulCurContractID].uiCD;
             DateTime cd = GameGlobal.ConvertDateTime(serverTime);
             //开始抽卡计时
-            uint remainTime = (uint)(cd - GameGlobal.Now).TotalSeconds;
+            double secondsLeft = (cd - GameGlobal.Now).TotalSeconds;
+            uint remainTime = secondsLeft > 0 ? (uint)secondsLeft : 0;
             cardCDTime.SetTime(remainTime);
         }
         else//公共CD
@@ -776,7 +777,8 @@ public class GameMain : MonoBehaviour
             uint servertime = Single<CAccountData>.Instance.m_uiContractCommCD;
             DateTime cd = GameGlobal.ConvertDateTime(servertime);
             //开始抽卡计时
-            uint remainTime = (uint)(cd - GameGlobal.Now).TotalSeconds;
+            double secondsLeft = (cd - GameGlobal.Now).TotalSeconds;
+            uint remainTime = secondsLeft > 0 ? (uint)secondsLeft : 0;
             cardCDTime.SetTime(remainTime);
         }
     }
