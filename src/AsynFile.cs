@@ -27,11 +27,10 @@ public class AsynFile : AsynLoader
         assetsWWW = new WWW(SourcePath); yield return assetsWWW;
         if(assetsWWW.error != null)
         {
-            Debug.LogError(" assetsWWW Server not Conection " + assetsWWW.url); yield break;
+            Debug.LogError(" assetsWWW Server not Conection " + assetsWWW.url);
         }
-
         // The callback receives the raw downloaded bytes before the request is disposed.
-        if(CallBack != null) CallBack(FileName, assetsWWW.bytes);
+        else if(CallBack != null) CallBack(FileName, assetsWWW.bytes);
 
         assetsWWW.Dispose(); assetsWWW = null;
         if(!bSingleMode) CurrentCount++;

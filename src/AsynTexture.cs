@@ -30,8 +30,8 @@ public class AsynTexture : AsynLoader {
 		}
 
 		/// <summary>
-		/// On a WWW error the coroutine stops before the counter and Next, so a failed link halts
-		/// the rest of the chain and the all-done callback never fires.
+		/// On a WWW error the callback is skipped, but the counter and Next still run, so a failed
+		/// link does not halt the rest of the chain.
 		/// </summary>
 		public override IEnumerator Load() {
 				Debug.Log("SourcePath = " + SourcePath);
@@ -41,10 +41,8 @@ public class AsynTexture : AsynLoader {
 				if(assetsWWW.error != null)											//不要在这里卸载，有可能没能上传
 				{
 					Debug.LogError(" WWW Server not Conection " + assetsWWW.url);		//如果出错了，显示一下
-		   			yield break;															
 				}
-
-			   if (CallBack != null) {
+			   else if (CallBack != null) {
 					CallBack.Invoke(Name, assetsWWW.texture);
 			   }
 
