@@ -136,6 +136,8 @@ public class GameMain : MonoBehaviour
         Application.targetFrameRate = 30;
         Application.runInBackground = true;
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
+        // The tables write numbers with a point, so they are parsed alike whatever the device's culture.
+        System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 
         //旋转
         Screen.orientation = ScreenOrientation.LandscapeLeft;
