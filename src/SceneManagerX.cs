@@ -170,6 +170,11 @@ public class SceneManagerX
         }
         else
         {
+            if (FashionSkin == null)
+            {
+                Debug.LogError("Not find FashionSkin, FashionID : " + Single<CAccountData>.Instance.m_usFashionClothesID);
+                return;
+            }
             roleDataBundle.usBodyId = FashionSkin.usFashionArmorID;
             roleDataBundle.usTexBodyId = FashionSkin.usTextrueArmorID;
 			
