@@ -333,7 +333,9 @@ public partial class CSceneManager : CTimerCallManager
             }
             else if (ResourceList[i].StartsWith("BGM"))
             {
-
+                // BGM entries are counted in the total above but never loaded, so the total is
+                // lowered again here.
+                usResourceTotal--;
             }
             else
             {
