@@ -466,6 +466,7 @@ public class LimitLotteryWindow : BaseWindow
                 // Loading stops after page index 4, so at most five pages are ever requested.
                 if (m_index >= 5)
                 { return; }
+                m_isDrag = false;
                 CallRank();
                 flushArenaRank(arenaGrid);
         }
