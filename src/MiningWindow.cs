@@ -602,7 +602,8 @@ public class MiningWindow : BaseWindow
 
     public void RefreshPlayerInfo()
     {
-        HomeWindow.Instance.RefreshPlayerInfo();
+        if (HomeWindow.Instance != null)
+            HomeWindow.Instance.RefreshPlayerInfo();
     }
 
     internal void updateItem(uint t)
