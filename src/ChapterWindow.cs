@@ -1342,9 +1342,9 @@ public class ChapterWindow : BaseWindow
 
     private void BattleSweep(int combatCount)
     {
-        // Energy is checked against the unclamped count. A 5-sweep on a stage with 2 plays left
-        // still needs 5 times usActivity in energy.
-        if (Single<CAccountData>.Instance.m_usActivityValue < selectScene.usActivity * combatCount)
+        // Energy is checked against the count limited to the plays left. A 5-sweep on a stage
+        // with 2 plays left needs 2 times usActivity in energy.
+        if (Single<CAccountData>.Instance.m_usActivityValue < selectScene.usActivity * Math.Min(combatCount, selectScene.btCount - Single<CAccountData>.Instance.GetEctypePlayCount(selectScene.usID, false)))
         {
             Single<CUIManager>.Instance.UIState = eUIState.eUI_Energy;
             return;
