@@ -520,12 +520,13 @@ public class ChapterWindow : BaseWindow
         selectStartCount = mapIcon.StarCount;
 
         List<StarConditionBase> starConditionList = Single<StarConditionController>.Instance.GetList(Single<GameConfig>.Instance.GetStarConditionDic(SelectMapPoint.sceneInfo[Single<CAccountData>.Instance.ectypeType].usID));
-        // The star labels index three conditions. With fewer, the loop below throws after logging.
+        // The star labels show three conditions. With fewer, only the labels that have one are
+        // filled.
         if (starConditionList.Count < MapInfoStarIconSpriteArray.Length)
         {
             Debug.LogError("参数少于3个");
         }
-        for (int i = 0; i < MapInfoStarIconSpriteArray.Length; i++)
+        for (int i = 0; i < MapInfoStarIconSpriteArray.Length && i < starConditionList.Count; i++)
         {
             MapInfoStarIconSpriteArray[i].transform.Find("DifficultyValLabel").GetComponent<UILabel>().text = starConditionList[i].GetDesc();
         }

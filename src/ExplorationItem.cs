@@ -63,13 +63,13 @@ public class ExplorationItem : MonoBehaviour {
 	void InitStarCondition()
 	{
 		List<StarConditionBase> conList = Single<StarConditionController>.Instance.GetList(Single<GameConfig>.Instance.GetStarConditionDic(m_data.usSceneID));
-		// Only logs when the count is not 3; fewer than 3 conditions still throws on the index
-		// access below.
+		// Only logs when the count is not 3; with fewer, only the labels that have a condition
+		// are filled.
 		if (conList.Count != 3)
 			Debug.LogError("参数少于3个");
-        m_lblStar0.text = conList[0].GetDesc();
-        m_lblStar1.text = conList[1].GetDesc();
-        m_lblStar2.text = conList[2].GetDesc();
+        if (conList.Count > 0) m_lblStar0.text = conList[0].GetDesc();
+        if (conList.Count > 1) m_lblStar1.text = conList[1].GetDesc();
+        if (conList.Count > 2) m_lblStar2.text = conList[2].GetDesc();
     }
 	/// <summary>
 	/// True greys the background and shows the marker sprite.
