@@ -49,6 +49,9 @@ public class EnergyItem : MonoBehaviour
 				Single<CAccountData>.Instance.m_BuyCountMap.Add((byte)eBuyCountType.eBCT_Activity, 0);
 			curCount = Single<CAccountData>.Instance.m_BuyCountMap[(byte)eBuyCountType.eBCT_Activity];
 			SBuyCount buyCount = Single<GameConfig>.Instance.m_buyCountList[(int)eBuyCountType.eBCT_Activity];
+			// A VIP level missing from the config has no price to show.
+			if (!buyCount.vipCountList.ContainsKey(Single<CAccountData>.Instance.m_ucVIPLevel))
+				return;
 			List<ushort> costList = buyCount.vipCountList[Single<CAccountData>.Instance.m_ucVIPLevel].costGemList;
 			// Clamps to the last price, so once purchases pass the list length every further buy
 			// costs the final entry; with 3 prices and curCount 5 the index is 2.
