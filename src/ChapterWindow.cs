@@ -520,12 +520,13 @@ public class ChapterWindow : BaseWindow
         selectStartCount = mapIcon.StarCount;
 
         List<StarConditionBase> starConditionList = Single<StarConditionController>.Instance.GetList(Single<GameConfig>.Instance.GetStarConditionDic(SelectMapPoint.sceneInfo[Single<CAccountData>.Instance.ectypeType].usID));
-        // The star labels index three conditions. With fewer, the loop below throws after logging.
+        // The star labels show three conditions. With fewer, only the labels that have one are
+        // filled.
         if (starConditionList.Count < MapInfoStarIconSpriteArray.Length)
         {
             Debug.LogError("参数少于3个");
         }
-        for (int i = 0; i < MapInfoStarIconSpriteArray.Length; i++)
+        for (int i = 0; i < MapInfoStarIconSpriteArray.Length && i < starConditionList.Count; i++)
         {
             MapInfoStarIconSpriteArray[i].transform.Find("DifficultyValLabel").GetComponent<UILabel>().text = starConditionList[i].GetDesc();
         }
@@ -993,6 +994,7 @@ public class ChapterWindow : BaseWindow
         Single<CAccountData>.Instance.GetLastPlayChapterPoint(out chapter, out indexstar);
         // The last-played chapter from the account is replaced by the viewed chapter. indexstar
         // still comes from the last-played point.
+        byte lastChapter = chapter;
         chapter = (byte)cindex;
         // Elite has no chapter 0, so both the viewed chapter and the stored ChapterID are forced
         // to 1.
@@ -1033,7 +1035,7 @@ public class ChapterWindow : BaseWindow
         // handler.
         for (int j = 0; j < mappoint.Count; j++)
         {
-            if (chapter > cindex)
+            if (lastChapter > cindex)
             {
                 mappoint[j].transform.GetComponent<UISprite>().color = Color.white;
                 mappoint[j].isOpen = true;
@@ -1341,9 +1343,9 @@ public class ChapterWindow : BaseWindow
 
     private void BattleSweep(int combatCount)
     {
-        // Energy is checked against the unclamped count. A 5-sweep on a stage with 2 plays left
-        // still needs 5 times usActivity in energy.
-        if (Single<CAccountData>.Instance.m_usActivityValue < selectScene.usActivity * combatCount)
+        // Energy is checked against the count limited to the plays left. A 5-sweep on a stage
+        // with 2 plays left needs 2 times usActivity in energy.
+        if (Single<CAccountData>.Instance.m_usActivityValue < selectScene.usActivity * Math.Min(combatCount, selectScene.btCount - Single<CAccountData>.Instance.GetEctypePlayCount(selectScene.usID, false)))
         {
             Single<CUIManager>.Instance.UIState = eUIState.eUI_Energy;
             return;

@@ -136,6 +136,8 @@ public class GameMain : MonoBehaviour
         Application.targetFrameRate = 30;
         Application.runInBackground = true;
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
+        // The tables write numbers with a point, so they are parsed alike whatever the device's culture.
+        System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 
         //旋转
         Screen.orientation = ScreenOrientation.LandscapeLeft;
@@ -768,7 +770,8 @@ public class GameMain : MonoBehaviour
             uint serverTime = Single<CAccountData>.Instance.m_ContractMap[Single<CAccountData>.Instance.m_ulCurContractID].uiCD;
             DateTime cd = GameGlobal.ConvertDateTime(serverTime);
             //开始抽卡计时
-            uint remainTime = (uint)(cd - GameGlobal.Now).TotalSeconds;
+            double secondsLeft = (cd - GameGlobal.Now).TotalSeconds;
+            uint remainTime = secondsLeft > 0 ? (uint)secondsLeft : 0;
             cardCDTime.SetTime(remainTime);
         }
         else//公共CD
@@ -776,7 +779,8 @@ public class GameMain : MonoBehaviour
             uint servertime = Single<CAccountData>.Instance.m_uiContractCommCD;
             DateTime cd = GameGlobal.ConvertDateTime(servertime);
             //开始抽卡计时
-            uint remainTime = (uint)(cd - GameGlobal.Now).TotalSeconds;
+            double secondsLeft = (cd - GameGlobal.Now).TotalSeconds;
+            uint remainTime = secondsLeft > 0 ? (uint)secondsLeft : 0;
             cardCDTime.SetTime(remainTime);
         }
     }

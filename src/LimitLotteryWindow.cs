@@ -109,6 +109,21 @@ public class LimitLotteryWindow : BaseWindow
             HomeWindow.Instance.InitMaskUI(-1);
          }
 
+        // Rows and cells left from a previous showing are cleared so the window starts again from
+        // page 0.
+        DestroyScoreCell();
+        for (int i = 0; i < m_BoxList.Count; i++)
+        {
+            DestroyImmediate(m_BoxList[i]);
+        }
+        m_BoxList.Clear();
+        for (int i = 0; i < m_RankReward.Count; i++)
+        {
+            DestroyImmediate(m_RankReward[i]);
+        }
+        m_RankReward.Clear();
+        m_index = 0;
+
         // The first leaderboard page is requested every time the window is enabled.
         CallRank();
         
@@ -451,6 +466,7 @@ public class LimitLotteryWindow : BaseWindow
                 // Loading stops after page index 4, so at most five pages are ever requested.
                 if (m_index >= 5)
                 { return; }
+                m_isDrag = false;
                 CallRank();
                 flushArenaRank(arenaGrid);
         }

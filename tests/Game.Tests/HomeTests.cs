@@ -167,6 +167,22 @@ public class HomeTests
         Assert.True(LoginWindow.Instance.gameObject.activeInHierarchy);
     }
 
+    // The game server closing the connection (a clean FIN: everything the client sent read first) is a lost
+    // connection too: the next receive reads 0 bytes and shows the same dialog.
+    [Fact]
+    public void ServerClosingTheConnectionShowsTheDisconnectDialog()
+    {
+        EnterHome();
+        using (TestServer server = new TestServer())
+        {
+            server.Connect();
+            while (server.Read(m_Scene.m_Player) != null) { }
+        }
+        m_Scene.m_Player.Wait(0.5f);
+        Assert.Contains("The connection to the server was lost. Reconnect?", m_Scene.m_Player.Screen());
+        m_Scene.m_Player.Do("click UI_MessageWindow/OkButton");
+    }
+
     // The home avatar opens the role's details from the role data; its title button opens the titles with the owned
     // title first; wearing it sends the title and the reply makes it the worn title, the button now taking it off.
     [Fact]
@@ -321,6 +337,19 @@ public class HomeTests
         Assert.False(StoreWindow.Instance.autoSellItem.gameObject.activeSelf);
         Assert.False(CAccountData.Instance.m_ItemMap.ContainsKey(101));
         Assert.Equal("50150", HomeWindow.Instance.goldLabel.text);
+        m_Scene.m_Player.Do("click UI_ShopWindow/Close_Button");
+
+        // the Old Relic broken: its five Relic Dust are the rubbish now, the only row the panel shows when it opens again
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_beibao");
+        m_Scene.m_Player.Do("click UI_RoleWindow/Btns1");
+        m_Scene.m_Player.Do("click UI_PackageWindow/Scroll View/StretchX/UIGrid/103");
+        m_Scene.m_Player.Do("click UI_PackageWindow/UI_SelectEquipWindow/CompoundButton");
+        m_Scene.m_Player.Wait(0.5f);
+        m_Scene.m_Player.Do("click UI_RoleWindow/close");
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_jbsd");
+        Assert.Equal(new[] { "Relic Dust" }, StoreWindow.Instance.autoSellItem.ItemGrid
+            .GetComponentsInChildren<PackageEquipCellItem>().Select(c => c.ItemData.sName));
+        m_Scene.m_Player.Do("click UI_ShopWindow/autoSellItem/CloseBtn");
         m_Scene.m_Player.Do("click UI_ShopWindow/Close_Button");
     }
 
