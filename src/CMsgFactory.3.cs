@@ -720,7 +720,7 @@ public partial class CMsgFactory
 		{
 			// Bit 10 of the pet state marks a pet that is mining. It is set here and cleared when
 			// mining finishes.
-			Single<CAccountData>.Instance.m_PetDataDic[usPetID].uiState = (uint)GameGlobal.SetBit(Single<CAccountData>.Instance.m_PetDataDic[usPetID].uiState, 10, true);
+			Single<CAccountData>.Instance.m_PetDataDic[usPetID].uiState = GameGlobal.SetBit(Single<CAccountData>.Instance.m_PetDataDic[usPetID].uiState, 10, true);
 		}
 		if (MiningWindow.Instance != null)
 		{
@@ -757,7 +757,7 @@ public partial class CMsgFactory
 		}
 		if (Single<CAccountData>.Instance.m_PetDataDic.ContainsKey(usPetID))
 		{
-			Single<CAccountData>.Instance.m_PetDataDic[usPetID].uiState = (uint)GameGlobal.SetBit(Single<CAccountData>.Instance.m_PetDataDic[usPetID].uiState, 10, false);
+			Single<CAccountData>.Instance.m_PetDataDic[usPetID].uiState = GameGlobal.SetBit(Single<CAccountData>.Instance.m_PetDataDic[usPetID].uiState, 10, false);
 		}
 		if (MiningWindow.Instance != null)
 		{

@@ -34,7 +34,7 @@ namespace UnityEngine
             Component comp = original as Component;
             if (go == null && comp == null)
             {
-                Object copy = (Object)original.CloneMembers();
+                Object copy = original.CloneMembers();
                 copy.m_name = original.m_name + "(Clone)";
                 return copy;
             }

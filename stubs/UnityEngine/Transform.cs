@@ -51,8 +51,7 @@ namespace UnityEngine
 
         public Vector3 TransformPoint(Vector3 position)
         {
-            Vector3 p = this.position + rotation * Vector3.Scale(lossyScale, position);
-            return p;
+            return this.position + rotation * Vector3.Scale(lossyScale, position);
         }
 
         public Vector3 InverseTransformPoint(Vector3 position)

@@ -355,7 +355,7 @@ public class PveTests : IDisposable
         Assert.Equal("[FFC411]1200", Label("UI_BossTowerWindow/lblBattleValue").text);
         Assert.Equal("Money1", BossTowerWindow.Instance.AwardIconArray[1].AwardIconSprite.spriteName);
         m_Scene.m_Player.Do("click UI_BossTowerWindow/BattleButton");
-        Assert.Contains(Single<CUIManager>.Instance.localText((ushort)1660), Popups());
+        Assert.Contains(Single<CUIManager>.Instance.localText(1660), Popups());
         m_Scene.m_Player.Do("click UI_BossTowerWindow/CloseButton");
 
         CAccountData.Instance.m_EctypeCountMap[13102] = 0;
@@ -452,7 +452,7 @@ public class PveTests : IDisposable
         Assert.Equal("700", Label("UI_DarkPortalWindow/PortalInfoGameObject/SceneCombatValLabel").text);
         Assert.Equal("[ef0000]0[9DFF00]/2", Label("UI_DarkPortalWindow/PortalInfoGameObject/ScenePayerCountLabel").text);
         m_Scene.m_Player.Do("click UI_DarkPortalWindow/PortalInfoGameObject/StartGameButton");
-        Assert.Contains(Single<CUIManager>.Instance.localText((ushort)1660), Popups());
+        Assert.Contains(Single<CUIManager>.Instance.localText(1660), Popups());
 
         CAccountData.Instance.m_EctypeCountMap[11200] = 0;
         m_Scene.m_Player.Do("click UI_DarkPortalWindow/PortalInfoGameObject/SceneViewCloseButton");
@@ -484,8 +484,8 @@ public class PveTests : IDisposable
             mines.PushU16(0);
             mines.PushU32(1767225600);
             server.Reply(mines);
-            Assert.Equal(Single<CUIManager>.Instance.localText((ushort)1460), sites[0].lblState.text);
-            Assert.Equal(Single<CUIManager>.Instance.localText((ushort)1461, "30"), sites[1].lblState.text);
+            Assert.Equal(Single<CUIManager>.Instance.localText(1460), sites[0].lblState.text);
+            Assert.Equal(Single<CUIManager>.Instance.localText(1461, "30"), sites[1].lblState.text);
             Assert.False(sites[1].GetComponent<BoxCollider>().enabled);
         }
         m_Scene.m_Player.Do("click UI_MiningWindow/btnClose");
@@ -508,14 +508,14 @@ public class PveTests : IDisposable
         m_Scene.Do("click UI_MiningWindow/selectPetRoot/petGo");
         m_Scene.m_Player.Wait(1f);
         Assert.Equal(1767232800u, CAccountData.Instance.m_MinesMap[14001].uiMiningEndTime);
-        Assert.Equal(Single<CUIManager>.Instance.localText((ushort)1463), Label(site + "/btnCancel/Label").text);
+        Assert.Equal(Single<CUIManager>.Instance.localText(1463), Label(site + "/btnCancel/Label").text);
         Assert.StartsWith(Language.Get("REMAIN_TIME"), Label(site + "/lblState").text);
 
         m_Scene.Do("click " + site + "/btnCancel");
         m_Scene.m_Player.Wait(1f);
         Assert.False(CAccountData.Instance.m_MinesMap.ContainsKey(14001));
         Assert.Equal(50300u, CAccountData.Instance.m_CoinArray[0]);
-        Assert.Equal(Single<CUIManager>.Instance.localText((ushort)1460), Label(site + "/lblState").text);
+        Assert.Equal(Single<CUIManager>.Instance.localText(1460), Label(site + "/lblState").text);
         Assert.False(m_Scene.m_Player.Find(site).GetComponent<MiningItemInfo>().awardArray[0].gameObject.activeSelf);
         m_Scene.Do("click UI_MiningWindow/btnClose");
     }
