@@ -201,7 +201,7 @@ public class ArtifactUtility
             }
             m_bUpdateEnergy = true;
             // Clamped so the add cannot go past 0xFFFFFFFF.
-            Single<CAccountData>.Instance.SetArtifactEnergy(Math.Min((uint)0xFFFFFFFF, Single<CAccountData>.Instance.ArtifactEnergy + info.usEnergy));
+            Single<CAccountData>.Instance.SetArtifactEnergy(Math.Min(0xFFFFFFFF, Single<CAccountData>.Instance.ArtifactEnergy + info.usEnergy));
         }
     }
 

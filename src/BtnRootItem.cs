@@ -195,7 +195,7 @@ public class BtnRootItem : MonoBehaviour
             // must be in range.
             if (item.Value.btGroup == 255)
                 continue;
-            GameObject obj = (GameObject)GameObject.Instantiate((GameObject)objPrefabList[item.Value.btGroup]);
+            GameObject obj = (GameObject)GameObject.Instantiate(objPrefabList[item.Value.btGroup]);
             MGUtility.Attach(parent, obj);
             obj.name = item.Value.Pictrue;
             obj.GetComponent<BtnItem>().m_levelInfo = item.Value;

@@ -279,8 +279,7 @@ public class FightLevel : MonoBehaviour
         {
             Single<CAccountData>.Instance.m_TotalCountMap[81] = 0;
         }
-        uint temp = Single<CAccountData>.Instance.m_TotalCountMap[81];
-        uint CACHE_TIME = temp;
+        uint CACHE_TIME = Single<CAccountData>.Instance.m_TotalCountMap[81];
         System.DateTime d = GameGlobal.ConvertDateTime(CACHE_TIME);
         // Compares the stored value with the seconds from now until the time it converts to; the
         // cooldown gets the remaining seconds, else 0.

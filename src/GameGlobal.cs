@@ -261,9 +261,7 @@ public static class GameGlobal
         Vector3 dirVertical = dirWeight - side2;
         float distance = Vector3.Magnitude(dirVertical);
 
-         bool result = distance <= fDistance;
-
-        return result;
+        return distance <= fDistance;
     }
 
     /// <summary>
@@ -363,9 +361,9 @@ public static class GameGlobal
 	{
 		Index = (byte)(Index & 63);
 		if (turnOn==true)
-			v = (ulong)(v |((ulong)1<<Index));
+			v = v |((ulong)1<<Index);
 		else
-			v = (ulong)(v & ~((ulong)1<<Index));
+			v = v & ~((ulong)1<<Index);
 		return v;
 	}
 	public static uint BitOnCount(uint v)

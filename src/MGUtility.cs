@@ -45,28 +45,28 @@ public class MGUtility
 	{
 		// The current config id is compared against fixed values offset by 100. IsShowIcon is true
 		// for every id except the ones matched by IsJTZH, IsJTEN and IsBrilaren.
-		return (int)Single<FenleVexConfig>.Instance.GetCurConfig().m_iId == (0 + 100) ||
-			(int)Single<FenleVexConfig>.Instance.GetCurConfig().m_iId == (1 + 100) ||
-			(int)Single<FenleVexConfig>.Instance.GetCurConfig().m_iId == (2 + 100);
+		return Single<FenleVexConfig>.Instance.GetCurConfig().m_iId == (0 + 100) ||
+			Single<FenleVexConfig>.Instance.GetCurConfig().m_iId == (1 + 100) ||
+			Single<FenleVexConfig>.Instance.GetCurConfig().m_iId == (2 + 100);
 	}
     public static bool IsBrilaren()
 	{
-		return (int)Single<FenleVexConfig>.Instance.GetCurConfig().m_iId == (7 + 100);
+		return Single<FenleVexConfig>.Instance.GetCurConfig().m_iId == (7 + 100);
 	}
 	public static bool IsJTEN()
 	{
-		return (int)Single<FenleVexConfig>.Instance.GetCurConfig().m_iId == (6 + 100);
+		return Single<FenleVexConfig>.Instance.GetCurConfig().m_iId == (6 + 100);
 	}
 	public static bool IsJTZH()
 	{
-		return (int)Single<FenleVexConfig>.Instance.GetCurConfig().m_iId == (5 + 100);
+		return Single<FenleVexConfig>.Instance.GetCurConfig().m_iId == (5 + 100);
 	}
 
 	public static bool IsShowIcon()
 	{
-		return !((int)Single<FenleVexConfig>.Instance.GetCurConfig().m_iId == (5 + 100)) &&
-            !((int)Single<FenleVexConfig>.Instance.GetCurConfig().m_iId == (6 + 100)) &&
-            !((int)Single<FenleVexConfig>.Instance.GetCurConfig().m_iId == (7 + 100));
+		return !(Single<FenleVexConfig>.Instance.GetCurConfig().m_iId == (5 + 100)) &&
+            !(Single<FenleVexConfig>.Instance.GetCurConfig().m_iId == (6 + 100)) &&
+            !(Single<FenleVexConfig>.Instance.GetCurConfig().m_iId == (7 + 100));
 	}
 	#endregion
 

@@ -34,7 +34,7 @@ public class MatOriItem : MonoBehaviour
             m_lbName.spacingY = 5;
             // These three item IDs use a left-middle pivot for the note; all others anchor it at
             // the top left.
-            if ((UInt16)mat.usItemID == 40000 || (UInt16)mat.usItemID == 40040 || (UInt16)mat.usItemID == 40060)
+            if (mat.usItemID == 40000 || mat.usItemID == 40040 || mat.usItemID == 40060)
             {
                 m_lbName.pivot = UIWidget.Pivot.Left;
                 m_lbName.transform.localPosition = new Vector3(-40, 10, 0);

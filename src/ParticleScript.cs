@@ -199,7 +199,7 @@ public class ParticleScript : MonoBehaviour
                 CMsgPacket packet = new CMsgPacket(eServerPrivate.MSG_GBC_ACK_BATTLE_HP_1V1);
                 packet.Serialize(GameGlobal.BattleRoomID);
                 packet.Serialize(iLastHP);
-                packet.Serialize((int)0);
+                packet.Serialize(0);
 
                 packet.SendMsgToServer(false, 1000, null);
             }

@@ -111,8 +111,7 @@ public class PlunderDataManage
     }
 
     private ushort GetRobItemIndex( FightChapterData data, ushort itemid ) {
-        ushort index = 0;
-        return index;
+        return 0;
     }
 
 

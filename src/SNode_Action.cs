@@ -289,10 +289,9 @@ public class SNode_AttackRanderSkill : SBehaviorTreeBase
 		{
 			','
 		});
-		string[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		for (int i = 0; i < array.Length; i++)
 		{
-			string value = array2[i];
+			string value = array[i];
 			this.SkillList.Add(ushort.Parse(value));
 		}
 		text = Obj.Attribute("FixdTime");
@@ -300,10 +299,9 @@ public class SNode_AttackRanderSkill : SBehaviorTreeBase
 		{
 			','
 		});
-		string[] array4 = array3;
-		for (int j = 0; j < array4.Length; j++)
+		for (int j = 0; j < array3.Length; j++)
 		{
-			string value2 = array4[j];
+			string value2 = array3[j];
 			this.SkillFixdTime.Add(float.Parse(value2));
 		}
 		return true;

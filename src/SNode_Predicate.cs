@@ -347,8 +347,7 @@ public class SNode_IsHaveTarget : SBehaviorTreeBase
 		}
 		// Both the null check and activeSelf are compared to Result. Because a null target already
 		// returned false, Result false can only pass for a present but inactive target.
-		bool flag = Fighter.Target != null == this.Result && Fighter.Target.gameObject.activeSelf == this.Result;
-		return flag;
+		return Fighter.Target != null == this.Result && Fighter.Target.gameObject.activeSelf == this.Result;
 	}
 }
 public class SNode_IsWayBlock : SBehaviorTreeBase

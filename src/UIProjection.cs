@@ -115,7 +115,7 @@ public class UIProjection : MonoBehaviour, IXmlSerializable
         tex.width = texWidth;
         tex.height = texHeight;
         tex.depth = depth;
-        ((BoxCollider)tex.GetComponent<BoxCollider>()).enabled = false;
+        tex.GetComponent<BoxCollider>().enabled = false;
     }
     private string VectorToString(Vector3 s)
     {
@@ -219,21 +219,21 @@ public class UIProjection : MonoBehaviour, IXmlSerializable
         this.texWidth = serialize.asInt;
         this.texHeight = serialize.asInt;
         this.cameraType = (TransparencySortMode)Enum.Parse(typeof(TransparencySortMode), serialize.asString);
-        this.orthographicSize = (float)((float)serialize.asShort / 100f);
-        this.fieldOfView = (float)((float)serialize.asShort / 100f);
-        this.nearClipPlane = (float)((float)serialize.asShort / 100f);
-        this.farClipPlane = (float)((float)serialize.asShort / 100f);
+        this.orthographicSize = (float)serialize.asShort / 100f;
+        this.fieldOfView = (float)serialize.asShort / 100f;
+        this.nearClipPlane = (float)serialize.asShort / 100f;
+        this.farClipPlane = (float)serialize.asShort / 100f;
         this.cullingMask = serialize.asInt;
         this.sceneID = serialize.asInt;
 
-        float x = (float)((float)serialize.asShort / 100f);
-        float y = (float)((float)serialize.asShort / 100f);
-        float z = (float)((float)serialize.asShort / 100f);
+        float x = (float)serialize.asShort / 100f;
+        float y = (float)serialize.asShort / 100f;
+        float z = (float)serialize.asShort / 100f;
         this.vPos = new Vector3(x, y, z);
 
-        x = (float)((float)serialize.asShort / 100f);
-        y = (float)((float)serialize.asShort / 100f);
-        z = (float)((float)serialize.asShort / 100f);
+        x = (float)serialize.asShort / 100f;
+        y = (float)serialize.asShort / 100f;
+        z = (float)serialize.asShort / 100f;
         this.vRotate = new Vector3(x, y, z);
 
         SetPos(pos);

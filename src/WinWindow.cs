@@ -266,7 +266,7 @@ public class WinWindow : BaseWindow
         {
             DestroyImmediate(GameWindow.Instance.gameObject);
         }
-        CChapterInfo.CMapPoint point = (CChapterInfo.CMapPoint)curChapterInfo.listMap[(int)CAccountData.Instance.m_MapPointIndex];
+        CChapterInfo.CMapPoint point = curChapterInfo.listMap[(int)CAccountData.Instance.m_MapPointIndex];
 
         CUIManager.Instance.ShowLoadingWindow(false);
         CCityManager.Instance.Clear();

@@ -20,7 +20,7 @@ public class stroyInfo : MonoBehaviour
     /// <summary>
     /// Green with a red component of 0x5A/255, about 0.35.
     /// </summary>
-    private Color RecoveryColor = new Color((float)(0x5A / 255f), 1, 0);
+    private Color RecoveryColor = new Color(0x5A / 255f, 1, 0);
     public GameObject curGO;
     private ushort storyIndex;   //剧情ID
     private ushort descIndex;
