@@ -60,11 +60,11 @@ public partial class CMsgFactory
 	public void OnCityWorship(CMsg Msg)
 	{
 		CAccountData account = Single<CAccountData>.Instance;
-		ushort usCountType = (eServerPrivate)Msg.GetMsgType() == eServerPrivate.MSG_MBC_ACK_CITY_SALARY ? (ushort)114 : (ushort)112;
+		ushort usCountType = (eServerPrivate)Msg.GetMsgType() == eServerPrivate.MSG_MBC_ACK_CITY_SALARY ? (ushort)eActionCountType.eACT_CitySalary : (ushort)eActionCountType.eACT_CityWorshipCount;
 		account.m_TotalCountMap[usCountType] = Msg.PopU32();
 		account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] = Msg.PopU32();
 		account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = Msg.PopU32();
-		CityDataManage.Instance.IsGetGold = account.m_TotalCountMap[114] != 0;
+		CityDataManage.Instance.IsGetGold = account.m_TotalCountMap[(ushort)eActionCountType.eACT_CitySalary] != 0;
 		if (HomeWindow.Instance != null)
 		{
 			HomeWindow.Instance.RefreshPlayerInfo();
@@ -78,7 +78,7 @@ public partial class CMsgFactory
 	public void OnCityVote(CMsg Msg)
 	{
 		CAccountData account = Single<CAccountData>.Instance;
-		account.m_TotalCountMap[111] = Msg.PopU32();
+		account.m_TotalCountMap[(ushort)eActionCountType.eACT_CityVoteCount] = Msg.PopU32();
 		account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] = Msg.PopU32();
 		if (HomeWindow.Instance != null)
 		{
@@ -93,10 +93,10 @@ public partial class CMsgFactory
 	public void OnCityRoll(CMsg Msg)
 	{
 		CAccountData account = Single<CAccountData>.Instance;
-		account.m_TotalCountMap[115] = Msg.PopU32();
-		account.m_TotalCountMap[110] = Msg.PopU32();
+		account.m_TotalCountMap[(ushort)eActionCountType.eACT_CityDailyRoll] = Msg.PopU32();
+		account.m_TotalCountMap[(ushort)eActionCountType.eACT_CityChallengeCount] = Msg.PopU32();
 		account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = Msg.PopU32();
-		CityDataManage.Instance.CityTimes = account.m_TotalCountMap[110];
+		CityDataManage.Instance.CityTimes = account.m_TotalCountMap[(ushort)eActionCountType.eACT_CityChallengeCount];
 		if (HomeWindow.Instance != null)
 		{
 			HomeWindow.Instance.RefreshPlayerInfo();

@@ -87,7 +87,7 @@ public partial class CMsgFactory
 				uint uiSelfRank = Msg.PopU32();
 				uint uiIndex = Msg.PopU32();
 				ushort usCount = Msg.PopU16();
-				if (Msg.GetMsgExtra() == 4)
+				if (Msg.GetMsgExtra() == (byte)eRankType.RankType_Point)
 				{
 					if (LimitLotteryWindow.Instance != null)
 					{

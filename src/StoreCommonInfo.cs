@@ -245,7 +245,7 @@ public class StoreCommonInfo : MonoBehaviour
                     if (StoreWindow.Instance.currentGuildShopType == StoreWindow.eGuildShopType.explore)
                     {
                         // The balance is compared with price × m_CurNum.
-                        if (price * (UInt32)m_CurNum > CAccountData.Instance.m_CoinArray[3])
+                        if (price * (UInt32)m_CurNum > CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_GuildActivity])
                         {
                             CUIManager.Instance.UIState = eUIState.eUI_Message;
                             if (MessageWindow.Instance != null)
