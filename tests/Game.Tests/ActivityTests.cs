@@ -33,7 +33,7 @@ public class ActivityTests : IDisposable
         CAccountData account = Single<CAccountData>.Instance;
         account.m_usRoleID = 200;
         account.m_ucLevel = 1;
-        account.m_BonusDic[23] = 0;
+        account.m_BonusDic[(uint)eRewardActivityType.eRAT_TomorrowGift] = 0;
         Single<CUIManager>.Instance.UIState = eUIState.eUI_Home;
         m_Scene.m_Player.Wait(0.2f);
     }

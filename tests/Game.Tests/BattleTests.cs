@@ -166,8 +166,8 @@ public class CampaignTests
         reply.PushU8(1);                                                            // one round
         reply.PushU32(800);
         reply.PushU32(50);                                                          // EXP got, EXP now
-        reply.PushU32(account.m_CoinArray[0]);
-        reply.PushU32(account.m_CoinArray[1]);                                      // gold and gems as they are
+        reply.PushU32(account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        reply.PushU32(account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);    // gold and gems as they are
         reply.PushU16(0);                                                           // no items
         reply.PushU16(10001);
         reply.PushU16(0);                                                           // scene, no ticket
@@ -320,8 +320,8 @@ public class CampaignTests
         m_Scene.m_Player.Wait(0.2f);
         Assert.Equal((ushort)300, hero.HeroInfo.usHeroID);
         Assert.True(hud.CritStateBar.gameObject.activeSelf);
-        Assert.Equal(UnityEngine.Vector3.zero, hud.UISkillSpriteArray[1].transform.parent.localScale);
-        Assert.Equal(UnityEngine.Vector3.one, hud.UISkillSpriteArray[7].transform.parent.localScale);
+        Assert.Equal(UnityEngine.Vector3.zero, hud.UISkillSpriteArray[(int)eSkillType.eST_ACTIVESKILL1].transform.parent.localScale);
+        Assert.Equal(UnityEngine.Vector3.one, hud.UISkillSpriteArray[(int)eSkillType.eST_TRANSFORMULT].transform.parent.localScale);
         hp = wolf.HP.Value;
         m_Scene.Do("click UI_GameWindow/Skill7/SkillIcon7");
         Assert.True(wolf.HP.Value < hp);
@@ -330,8 +330,8 @@ public class CampaignTests
         m_Scene.m_Player.Wait(5f);
         Assert.False(hero.bIsTranform);
         Assert.False(hud.CritStateBar.gameObject.activeSelf);
-        Assert.Equal(UnityEngine.Vector3.one, hud.UISkillSpriteArray[5].transform.localScale);
-        Assert.NotEqual(string.Empty, hud.UISkilCDLabelArray[5].text);
+        Assert.Equal(UnityEngine.Vector3.one, hud.UISkillSpriteArray[(int)eSkillType.eST_TRANSFORMSKILL].transform.localScale);
+        Assert.NotEqual(string.Empty, hud.UISkilCDLabelArray[(int)eSkillType.eST_TRANSFORMSKILL].text);
         m_Scene.Do("click UI_GameWindow/Skill5/SkillIcon5");
         Assert.False(hero.bIsTranform);
 

@@ -74,7 +74,7 @@ public class CityTests
         {
             city.UnlockLevel = ucUnlock;
         }
-        CAccountData.Instance.m_TotalCountMap[110] = 1;
+        CAccountData.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CityChallengeCount] = 1;
         try
         {
             OpenCity();
@@ -94,7 +94,7 @@ public class CityTests
     [Fact]
     public void WorshipUnderALordCountsAndIsRefusedWithNoneLeft()
     {
-        CAccountData.Instance.m_TotalCountMap[112] = 0;
+        CAccountData.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CityWorshipCount] = 0;
         try
         {
             OpenCity(true);
@@ -106,7 +106,7 @@ public class CityTests
             m_Scene.m_Player.Wait(4f);
             CMsg reply = new CMsg(GrowthTests.ReplyOf("MSG_CBM_REQ_CITY_WORSHIP").m_Buffer);
             reply.SetOffset(12);
-            Assert.Equal(reply.PopU32(), CAccountData.Instance.m_TotalCountMap[112]);
+            Assert.Equal(reply.PopU32(), CAccountData.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CityWorshipCount]);
             Assert.Equal(gold + GameConfig.Instance.m_cityData.CultGoldCount, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
             Assert.True(GameScene.Popped("膜拜成功，获得: " + GameConfig.Instance.m_cityData.CultGoldCount * CAccountData.Instance.m_ucLevel));
             Assert.Equal("(" + (usMax - 1) + "/" + usMax + ")", Label("UI_City/_playerObj/_playerLabel0"));
@@ -126,7 +126,7 @@ public class CityTests
     [Fact]
     public void LordTakesTheSalaryOnceADay()
     {
-        CAccountData.Instance.m_TotalCountMap[114] = 0;
+        CAccountData.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CitySalary] = 0;
         try
         {
             OpenCity(true, true);
@@ -137,7 +137,7 @@ public class CityTests
             m_Scene.m_Player.Wait(0.5f);
             CMsg reply = new CMsg(GrowthTests.ReplyOf("MSG_CBM_REQ_CITY_SALARY").m_Buffer);
             reply.SetOffset(12);
-            Assert.Equal(reply.PopU32(), CAccountData.Instance.m_TotalCountMap[114]);
+            Assert.Equal(reply.PopU32(), CAccountData.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CitySalary]);
             Assert.Equal(gold + GameConfig.Instance.m_cityData.LoadGoldCount, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
             Assert.Equal(gems + GameConfig.Instance.m_cityData.LoadDiamondCount, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
             Assert.True(CityDataManage.Instance.IsGetGold);
@@ -156,7 +156,7 @@ public class CityTests
     [Fact]
     public void VoteForACandidateOfTheList()
     {
-        CAccountData.Instance.m_TotalCountMap[111] = 0;
+        CAccountData.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CityVoteCount] = 0;
         try
         {
             OpenCity();
@@ -171,7 +171,7 @@ public class CityTests
             m_Scene.m_Player.Wait(0.5f);
             CMsg reply = new CMsg(GrowthTests.ReplyOf("MSG_CBMR_REQ_CITY_VOTE").m_Buffer);
             reply.SetOffset(12);
-            Assert.Equal(reply.PopU32(), CAccountData.Instance.m_TotalCountMap[111]);
+            Assert.Equal(reply.PopU32(), CAccountData.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CityVoteCount]);
             Assert.Equal(gold + GameConfig.Instance.m_cityData.VoteGoldCount, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
             Assert.True(CityDataManage.Instance.VoteTimes);
             Assert.All(rows, r => Assert.False(r._voteBtn.activeSelf));
@@ -213,14 +213,14 @@ public class CityTests
     [Fact]
     public void RerollOnceADay()
     {
-        CAccountData.Instance.m_TotalCountMap[115] = 0;
-        CAccountData.Instance.m_TotalCountMap[110] = 2;
+        CAccountData.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CityDailyRoll] = 0;
+        CAccountData.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CityChallengeCount] = 2;
         try
         {
             OpenCity();
             m_Scene.Do("click UI_City/_bossObj/_grid2/_bossBtns2");
             m_Scene.m_Player.Wait(0.5f);
-            Assert.NotEqual(0u, CAccountData.Instance.m_TotalCountMap[115]);
+            Assert.NotEqual(0u, CAccountData.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CityDailyRoll]);
             Assert.Equal(0u, CityDataManage.Instance.CityTimes);
             m_Scene.Do("click UI_City/_bossObj/_grid2/_bossBtns2");
             Assert.True(GameScene.Popped(Language.Get(10953)));
@@ -236,7 +236,7 @@ public class CityTests
     [Fact]
     public void ChallengeFightsTheGuardAndGoesHomeAfterTheWin()
     {
-        CAccountData.Instance.m_TotalCountMap[110] = 0;
+        CAccountData.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CityChallengeCount] = 0;
         try
         {
             OpenCity();

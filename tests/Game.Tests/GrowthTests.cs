@@ -232,7 +232,7 @@ public class GrowthTests
         UICamera.Click(m_Scene.m_Player.Find("UI_TendonAndVessel/UIStretch/sptCombat"));
         Assert.True(GameMain.Instance.loadData.activeSelf);
         Reply(ReplyOf("MSG_CBM_REQ_ACTIVE_BLOOD"));
-        Assert.Equal(1, CAccountData.Instance.m_BloodDic[1].ucLevel);
+        Assert.Equal(1, CAccountData.Instance.m_BloodDic[(byte)eBloodType.titan].ucLevel);
         Assert.Equal(0, CAccountData.Instance.GetItemCount(5001));
         screen = m_Scene.m_Player.Screen();
         Assert.Contains("lblLevel: \"1/3\"", screen);

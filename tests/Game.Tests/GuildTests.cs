@@ -123,11 +123,11 @@ public class GuildTests
             string create = "UI_GuildWindow/CreateGuildWindow(Clone)/Create/Stretch/";
             Do("click UI_GuildWindow/CreateGuildWindow(Clone)/CreateItem/Btn");
             Do("type " + create + "InputGuildName Starfall");
-            account.m_CoinArray[0] = 100;
+            account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] = 100;
             Do("click " + create + "BtnCreate");
             Assert.True(GameScene.Popped(Language.Get("2104")));
 
-            account.m_CoinArray[0] = 50000;
+            account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] = 50000;
             Do("click " + create + "BtnCreate");
             request = Next(server, eServerPrivate.MSG_CBM_REQ_CREATEGUILD);
             Assert.NotNull(request);
@@ -302,11 +302,11 @@ public class GuildTests
             Do("click UI_GuildWindow/MyGuildWindow(Clone)/MyGuildWindow_Main(Clone)/ScrollView/Stretch/Grid/Skill/Btn");
             string screen = m_Scene.m_Player.Screen();
             Assert.True(screen.Contains("Skill/MainWidget/lbLevel: \"" + string.Format(Language.Get("10861"), 0, 1) + "\""), screen);
-            account.m_CoinArray[3] = 100;
+            account.m_CoinArray[(int)CAccountData.eCoinType.eCT_GuildActivity] = 100;
             Do("click " + skill + "btnLevelUp");
             Assert.True(GameScene.Popped(Language.Get("2160")));
 
-            account.m_CoinArray[3] = 500;
+            account.m_CoinArray[(int)CAccountData.eCoinType.eCT_GuildActivity] = 500;
             Do("click " + skill + "btnLevelUp");
             CMsg request = Next(server, eServerPrivate.MSG_CBM_REQ_GUILD_SKILL);
             Assert.Equal((ushort)8100, request.PopU16());
@@ -648,7 +648,7 @@ public class GuildTests
             reply.PushU32(100);
             server.Send(reply, m_Scene.m_Player);
             Assert.Equal((uiGold - 1000).ToString(), HomeWindow.Instance.goldLabel.text);
-            Assert.Equal(20u, account.m_GuildCountMap[95]);
+            Assert.Equal(20u, account.m_GuildCountMap[(ushort)CountType.COUNT_GUILD_CONTRIBUTION_FROM_LAST_WEI_REWARD]);
             Assert.Equal(100u, account.m_selfGuildInfo.uiGuildExp);
             Assert.Contains("DonateItem(Clone)/LabelCount: \"1/1\"", m_Scene.m_Player.Screen());
 
@@ -660,7 +660,7 @@ public class GuildTests
         account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = uiGems;
         account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] = uiGold;
         account.m_GuildCountMap.Remove((ushort)eDonateType.Primary);
-        account.m_GuildCountMap.Remove(95);
+        account.m_GuildCountMap.Remove((ushort)CountType.COUNT_GUILD_CONTRIBUTION_FROM_LAST_WEI_REWARD);
         Close();
     }
 
@@ -680,11 +680,11 @@ public class GuildTests
             Home();
             Do("click UI_Home/ButtonRoot/icon_juntuan");
             m_Scene.m_Player.Wait(0.1f);
-            account.m_GuildCountMap[95] = 99;
+            account.m_GuildCountMap[(ushort)CountType.COUNT_GUILD_CONTRIBUTION_FROM_LAST_WEI_REWARD] = 99;
             Do(button);
             Assert.True(GameScene.Popped(string.Format(Language.Get("10828"), 100)));
 
-            account.m_GuildCountMap[95] = 100;
+            account.m_GuildCountMap[(ushort)CountType.COUNT_GUILD_CONTRIBUTION_FROM_LAST_WEI_REWARD] = 100;
             Do(button);
             Assert.NotNull(Next(server, eServerPrivate.MSG_CBM_REQ_ENTER_SUPPRESS));
             CMsgPacket enter = new CMsgPacket(eServerPrivate.MSG_MBC_ACK_ENTER_SUPPRESS);
@@ -706,7 +706,7 @@ public class GuildTests
             Assert.Equal((byte)eCampaignType.eCT_GUILDBOSS, Single<CSceneManager>.Instance.m_SceneData.type);
             Assert.Equal(250, Single<CSceneManager>.Instance.curHP);
         }
-        account.m_GuildCountMap.Remove(95);
+        account.m_GuildCountMap.Remove((ushort)CountType.COUNT_GUILD_CONTRIBUTION_FROM_LAST_WEI_REWARD);
         m_Scene.Home();
         Close();
     }

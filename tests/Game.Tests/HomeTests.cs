@@ -218,7 +218,7 @@ public class HomeTests
         Single<CUIManager>.Instance.UIState = eUIState.eUI_Role;
         m_Scene.m_Player.Do("click UI_RoleWindow/Btns0");
         Assert.Contains("Opens at level 10.", m_Scene.m_Player.Screen());
-        Assert.Equal("jszh_anniu1", RoleWindow.Instance.Btns[0].spriteName);
+        Assert.Equal("jszh_anniu1", RoleWindow.Instance.Btns[(int)RoleWindow.eBtn.Equip].spriteName);
         m_Scene.m_Player.Do("click UI_RoleWindow/Btns1");
         m_Scene.m_Player.Do("click UI_RoleWindow/close");
     }

@@ -217,7 +217,7 @@ public class PetTests : IDisposable
 
         m_Scene.m_Player.Do("click UI_PetWindow/m_rootAptitude/m_btnDevelop");
         Answered();
-        Assert.Equal(30000u, Single<CAccountData>.Instance.m_CoinArray[0]);
+        Assert.Equal(30000u, Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
         Assert.Equal(1, Single<CAccountData>.Instance.GetItemCount(3401));
         Assert.Contains("150/150", m_Scene.m_Player.Screen());
         m_Scene.m_Player.Do("click UI_PetWindow/m_rootAptitude/m_btnDevelop");
@@ -332,7 +332,7 @@ public class PetTests : IDisposable
         Answered();
         Assert.Equal(5002, Single<CAccountData>.Instance.GetPetData(3002).usSkillArray[0]);
         Assert.Equal("2", PetSkillRoot.Instance.m_ActiveSkill.m_lbLevel.text);
-        Assert.Equal(45000u, Single<CAccountData>.Instance.m_CoinArray[0]);
+        Assert.Equal(45000u, Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
         Assert.Equal(5, Single<CAccountData>.Instance.GetItemCount(3401));
     }
 

@@ -311,7 +311,7 @@ public class PveTests : IDisposable
         Assert.Equal("0/2", Label("UI_GoldNationWindow/ScenePayerCountLabel").text);
         Assert.Equal("900", Label("UI_GoldNationWindow/SceneCombatValLabel").text);
         m_Scene.m_Player.Do("click UI_GoldNationWindow/StartGameButton");
-        Assert.Contains(Single<CUIManager>.Instance.localText((ushort)1420), Popups());
+        Assert.Contains(Single<CUIManager>.Instance.localText(sLocalStrID.eLS_ectypeInfoPlayedOut), Popups());
         m_Scene.m_Player.Do("click UI_GoldNationWindow/CloseButton");
 
         CAccountData.Instance.m_EctypeCountMap[12701] = 0;
@@ -383,7 +383,7 @@ public class PveTests : IDisposable
         UICamera.Click(BossTowerWindow.Instance.grid.transform.GetChild(0).gameObject);
         Assert.Equal("Money0", BossTowerWindow.Instance.TaskAwardItemArray[0].AwardIconSprite.spriteName);
         Assert.Equal("10", BossTowerWindow.Instance.TaskAwardItemArray[1].AwardItemCount.text);
-        uint uiGold = CAccountData.Instance.m_CoinArray[0], uiGems = CAccountData.Instance.m_CoinArray[1];
+        uint uiGold = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold], uiGems = CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem];
         using (ModeServer server = new ModeServer(m_Scene.m_Player))
         {
             m_Scene.m_Player.Do("click UI_BossTowerWindow/gotoRoot/layerGet");
@@ -394,8 +394,8 @@ public class PveTests : IDisposable
         }
         Assert.Equal(1, CAccountData.Instance.m_BossLayerReward[1]);
         // the chest's reward (Item.txt 3) credited as the reply gives it
-        Assert.Equal(uiGold + 1000, CAccountData.Instance.m_CoinArray[0]);
-        Assert.Equal(uiGems + 10, CAccountData.Instance.m_CoinArray[1]);
+        Assert.Equal(uiGold + 1000, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+        Assert.Equal(uiGems + 10, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
         // claimed once: its button is gone with the chest's panel, and the opened chest opens no panel again
         Assert.False(BossTowerWindow.Instance.layerGet.activeInHierarchy);
         m_Scene.m_Player.Do("click UI_BossTowerWindow/CloseButton");
@@ -514,7 +514,7 @@ public class PveTests : IDisposable
         m_Scene.Do("click " + site + "/btnCancel");
         m_Scene.m_Player.Wait(1f);
         Assert.False(CAccountData.Instance.m_MinesMap.ContainsKey(14001));
-        Assert.Equal(50300u, CAccountData.Instance.m_CoinArray[0]);
+        Assert.Equal(50300u, CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
         Assert.Equal(Single<CUIManager>.Instance.localText(1460), Label(site + "/lblState").text);
         Assert.False(m_Scene.m_Player.Find(site).GetComponent<MiningItemInfo>().awardArray[0].gameObject.activeSelf);
         m_Scene.Do("click UI_MiningWindow/btnClose");

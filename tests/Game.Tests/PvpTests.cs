@@ -547,13 +547,13 @@ public class PvpTests
     {
         m_Scene.Home();
         CAccountData account = Single<CAccountData>.Instance;
-        account.m_TotalCountMap[14] = 0;
+        account.m_TotalCountMap[(ushort)eActionCountType.eACT_ArenaRank] = 0;
         GameScene.Kept("(u8:arena.left=5)");
         Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_ARENA_RESULT:1"));
         m_Scene.m_Player.Wait(0.1f);
         Assert.Equal(eUIState.eUI_AthleticsWin, Single<CUIManager>.Instance.UIState);
         Assert.Equal(4, account.m_btArenaPlayCount);
-        Assert.Equal(120u, account.m_TotalCountMap[14]);
+        Assert.Equal(120u, account.m_TotalCountMap[(ushort)eActionCountType.eACT_ArenaRank]);
         Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_ARENA_RESULT:0"));
         m_Scene.m_Player.Wait(0.1f);
         Assert.Equal(eUIState.eUI_AthleticsLose, Single<CUIManager>.Instance.UIState);

@@ -127,7 +127,7 @@ public class SdkTests
                 LoginWithSdk(server, "1");
                 m_Scene.m_Player.Do("send SDKCallback OnLoginCallback {\"IsChange\":\"N\",\"ChannelCode\":\"qq\",\"UserId\":\"tester\",\"Token\":\"t1\"}");
                 server.Read(m_Scene.m_Player);
-                uint uiGems = Single<CAccountData>.Instance.m_CoinArray[1];
+                uint uiGems = Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem];
                 GameMain.GetSDKManager().G_appExt = "order9";
                 GameMain.GetSDKManager().G_Price = 30;
                 m_Scene.m_Player.Do("send SDKCallback PaySuccess ok");
@@ -146,7 +146,7 @@ public class SdkTests
                 reply.SetMsgExtra(0);
                 server.Send(reply, m_Scene.m_Player);
                 Assert.False(IOSIAPCallback.Instance.ContainOrder("42"));
-                Assert.Equal(uiGems, Single<CAccountData>.Instance.m_CoinArray[1]);
+                Assert.Equal(uiGems, Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
 
                 Single<CAccountData>.Instance.bIsFirstInCity = true;
                 m_Scene.m_Player.Do("send SDKCallback ProvideContent 43_receipt");
