@@ -171,7 +171,7 @@ public class ActivityMsg
         byte btIndex = Msg.PopU8();
         uint price = Msg.PopU32();
         // The paid amount is added to coin slot 1 on the client as soon as the packet arrives.
-        Single<CAccountData>.Instance.m_CoinArray[1] += price;
+        Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] += price;
         MGUtility.Message(string.Format(Language.Get("20312"), price));
 
         if (HomeWindow.Instance != null)
@@ -260,7 +260,7 @@ public class ActivityMsg
     {
         byte btIndex = Msg.PopU8();
         uint sIronCnt = Msg.PopU32();
-        Single<CAccountData>.Instance.m_CoinArray[1] += sIronCnt;
+        Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] += sIronCnt;
         MGUtility.Message(string.Format(Language.Get("20312"), sIronCnt));
 
         if (HomeWindow.Instance != null)
@@ -626,7 +626,7 @@ public class ActivityMsg
 
         // The cost comes from the purchase list stored earlier. An awardId missing from that list
         // throws here, after the state and UI have already been updated.
-        Single<CAccountData>.Instance.m_CoinArray[1] -= Single<RewardActivityAll>.Instance.limitPurchaseBonusDic[awardId].uiCurrentCost;
+        Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] -= Single<RewardActivityAll>.Instance.limitPurchaseBonusDic[awardId].uiCurrentCost;
 
         if (HomeWindow.Instance != null)
         {

@@ -315,7 +315,7 @@ public class ActivityUtility
             if ((byte)Single<CAccountData>.Instance.GetTotalCountMap(eActionCountType.eACT_Bless) == info.ucIndex)
             {
                 // m_CoinArray[1] is compared with uiCostGem to pick between buy and not-enough.
-                return Single<CAccountData>.Instance.m_CoinArray[1] < info.uiCostGem ?  eGrowState.canNotBuy : eGrowState.CanBuy;
+                return Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] < info.uiCostGem ?  eGrowState.canNotBuy : eGrowState.CanBuy;
             }
             return eGrowState.close;
         }
@@ -366,7 +366,7 @@ public class ActivityUtility
             }
             if ((byte)Single<CAccountData>.Instance.GetTotalCountMap(eActionCountType.eACT_Mammon) == info.ucIndex)
             {
-                return Single<CAccountData>.Instance.m_CoinArray[1] < info.uiCostGem ? eGrowState.canNotBuy : eGrowState.CanBuy;
+                return Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] < info.uiCostGem ? eGrowState.canNotBuy : eGrowState.CanBuy;
             }
             return eGrowState.close;
         }

@@ -302,7 +302,7 @@ public class BtnItemList : MonoBehaviour
                 // Gold is checked against the current item's cost, but materials are checked
                 // against the next item's map. Each material is tested on its own, so having one
                 // is enough.
-                if (initItem.usComposeGold <= Single<CAccountData>.Instance.m_CoinArray[0] &&
+                if (initItem.usComposeGold <= Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] &&
                            Single<CAccountData>.Instance.m_ItemMap.ContainsKey(pair.Key))
                 {
                     if (Single<CAccountData>.Instance.m_ItemMap[pair.Key] >= pair.Value)
@@ -476,7 +476,7 @@ public class BtnItemList : MonoBehaviour
                 CItem ret = Single<GameConfig>.Instance.GetItemInfo(matePair.Key);
                 if (ret == null)
                     continue;
-                if (Single<CAccountData>.Instance.m_ItemMap.ContainsKey(matePair.Key) && Single<CAccountData>.Instance.m_ItemMap[matePair.Key] >= matePair.Value && Single<CAccountData>.Instance.m_CoinArray[0] >= dbInfo.usComposeGold)
+                if (Single<CAccountData>.Instance.m_ItemMap.ContainsKey(matePair.Key) && Single<CAccountData>.Instance.m_ItemMap[matePair.Key] >= matePair.Value && Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] >= dbInfo.usComposeGold)
                 {
                     if (OnClickBtn)
                     {

@@ -448,9 +448,9 @@ public class CAccountData : IS2C
         Msg.Deserialize(ref m_uiCourage);
         // Coin slot 3 (eCT_GuildActivity) is sent again here and overwrites the value read in the
         // coin loop.
-        Msg.Deserialize(ref m_CoinArray[3]);
+        Msg.Deserialize(ref m_CoinArray[(int)eCoinType.eCT_GuildActivity]);
         // Slot 4 (eCT_CourageShop) mirrors m_uiCourage and isn't sent on its own in this slot.
-        m_CoinArray[4] = m_uiCourage;
+        m_CoinArray[(int)eCoinType.eCT_CourageShop] = m_uiCourage;
 
         m_MagicContainerDic.Clear();
         // A skipped 32-bit field that has to stay to keep the reads aligned.

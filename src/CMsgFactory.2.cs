@@ -436,7 +436,7 @@ public partial class CMsgFactory
 		}
 		GameMain.Instance.SetTimedLotteryFreeTime();
 		uint num2 = Msg.PopU32();
-		Single<CAccountData>.Instance.m_CoinArray[1] = num2;
+		Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = num2;
 		if (HomeWindow.Instance != null)
 		{
 			HomeWindow.Instance.RefreshPlayerInfo();
@@ -468,22 +468,22 @@ public partial class CMsgFactory
 	{
 		SMsgS2CReward sMsgS2CReward = new SMsgS2CReward(Msg);
 		Single<CAccountData>.Instance.m_uiExp = sMsgS2CReward.uiCurExp;
-		uint num = Single<CAccountData>.Instance.m_CoinArray[0];
+		uint num = Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold];
 		if (showMessage)
 		{
 			Single<CAccountData>.Instance.AddCoin(CAccountData.eCoinType.eCT_Gold, (int)sMsgS2CReward.uiGold, true);
 		}
 		// The message carries the new gold total, not a delta, so it overwrites whatever AddCoin
 		// did. The gold AddCoin call only runs when showMessage is true.
-		Single<CAccountData>.Instance.m_CoinArray[0] = sMsgS2CReward.uiGold;
-		num = Single<CAccountData>.Instance.m_CoinArray[0] - num;
+		Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] = sMsgS2CReward.uiGold;
+		num = Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] - num;
 		sMsgS2CReward.uiGold = num;
-		uint num2 = Single<CAccountData>.Instance.m_CoinArray[1];
+		uint num2 = Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem];
 		// Unlike gold, the gem AddCoin runs even when showMessage is false, and its result is then
 		// overwritten by the total on the next line.
 		Single<CAccountData>.Instance.AddCoin(CAccountData.eCoinType.eCT_Gem, (int)sMsgS2CReward.uiGem, true);
-		Single<CAccountData>.Instance.m_CoinArray[1] = sMsgS2CReward.uiGem;
-		num2 = Single<CAccountData>.Instance.m_CoinArray[1] - num2;
+		Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] = sMsgS2CReward.uiGem;
+		num2 = Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] - num2;
 		sMsgS2CReward.uiGem = num2;
 		// Reports the computed gem gain, not the total, so this call must stay after the
 		// subtraction above.

@@ -468,10 +468,10 @@ public partial class CMsgFactory
 		}
 		Single<CUIManager>.Instance.uiEvaluate = Msg.GetMsgExtra();
 		byte value = Msg.PopU8();
-		uint num = Single<CAccountData>.Instance.m_CoinArray[3];
+		uint num = Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_GuildActivity];
 		SMsgGetCoin sMsgGetCoin = new SMsgGetCoin(Msg);
 		// The unsigned difference is cast to int, so a drop in coins shows as a negative gain.
-		int num2 = (int)(Single<CAccountData>.Instance.m_CoinArray[3] - num);
+		int num2 = (int)(Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_GuildActivity] - num);
 		ushort num3;
 		byte type = Single<CSceneManager>.Instance.m_SceneData.type;
 		switch ((eCampaignType)type)
@@ -592,8 +592,8 @@ public partial class CMsgFactory
 			uint num2 = Msg.PopU32();
 			// Coin slots 0 and 5 go up directly from each run's two amounts. The amounts are also
 			// added to the item lists as gold and dream items, cut to ushort for display.
-			Single<CAccountData>.Instance.m_CoinArray[0] += num;
-			Single<CAccountData>.Instance.m_CoinArray[5] += num2;
+			Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] += num;
+			Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_DreamStone] += num2;
 			if (num2 > 0u)
 			{
 				sMsgS2CReward.GetItemMap.Add(GameGlobal.DreamItemID, (ushort)num2);

@@ -212,7 +212,7 @@ public class PetDataManage
         }
         // Gold is read from m_CoinArray[0]. The order of these checks decides which reason is
         // reported.
-        if (Single<CAccountData>.Instance.m_CoinArray[0] < skillInfo.iGold)
+        if (Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] < skillInfo.iGold)
         {
             return eLevelUpState.gold;
         }

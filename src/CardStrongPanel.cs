@@ -64,7 +64,7 @@ public class CardStrongPanel : MonoBehaviour {
             // Cost is ContractCost at the card's current level times the number of consumed cards,
             // so 200 × 3 = 600. It is compared against m_CoinArray[0].
             uint cost = Single<GameConfig>.Instance.m_changeCardAttributeDic[(uint)data.usCardID][data.ucLevel - 1].ContractCost * (uint)ChangeCardDataManage.Instance._needItemDic.Count;
-            if (Single<CAccountData>.Instance.m_CoinArray[0] < cost) {
+            if (Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] < cost) {
                 MGUtility.Message(Language.Get(20200));
                 return;
             }

@@ -338,7 +338,7 @@ public class EquipFuncAdvance : MBase
         }
 
         // Coin slot 0 is compared with gold, the same currency this panel lists as the gold cost.
-        if (Single<CAccountData>.Instance.m_CoinArray[0] < item.usComposeGold)
+        if (Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] < item.usComposeGold)
         {
             MGUtility.Message(Language.Get(20261));
             return false;

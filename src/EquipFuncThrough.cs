@@ -296,7 +296,7 @@ public class EquipFuncThrough : MBase
         }
 
         // 需要消耗的贝里
-        if (Single<CAccountData>.Instance.m_CoinArray[0] < eb.GoldCost)
+        if (Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] < eb.GoldCost)
         {
             MGUtility.Message(Language.Get(20200));
             return;

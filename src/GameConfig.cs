@@ -4188,7 +4188,7 @@ public class GameConfig
 		ushort num = Single<CAccountData>.Instance.ItemCount(resurrectData.m_useItem.usItemId);
 		if (num < resurrectData.m_useItem.usCount)
 		{
-			if (Single<CAccountData>.Instance.m_CoinArray[1] < resurrectData.m_uiUseGem)
+			if (Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] < resurrectData.m_uiUseGem)
 			{
 				return eResurrectItem.None;
 			}

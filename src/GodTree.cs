@@ -450,7 +450,7 @@ public class GodTree : MonoBehaviour
             timeindex = (byte)data.BuyDiamondMax;
         }
         // Only a known price is checked against coin slot 1; a shortfall shows a notice and stops.
-        if ( data.DiamondConsumptionDic.ContainsKey(timeindex) && Single<CAccountData>.Instance.m_CoinArray[1] < data.DiamondConsumptionDic[timeindex] )
+        if ( data.DiamondConsumptionDic.ContainsKey(timeindex) && Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] < data.DiamondConsumptionDic[timeindex] )
         {
             MessageWindow.Instance.PopupMessage( Language.Get("20342") );
             return;

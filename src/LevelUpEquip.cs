@@ -142,7 +142,7 @@ public class LevelUpEquip : MonoBehaviour {
                 {
                     // alllMoney is never raised above 0, so any slot below player level sets
                     // Ismoney.
-                    if (Single<CAccountData>.Instance.m_CoinArray[0] < alllMoney)
+                    if (Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] < alllMoney)
                     {
                         num += 1;
                     }

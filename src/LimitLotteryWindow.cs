@@ -386,8 +386,8 @@ public class LimitLotteryWindow : BaseWindow
     {
         // Price is compared against m_CoinArray[1]; if it falls short the player is sent to top-up
         // and no request is sent.
-        if ((count == 1 && Single<CAccountData>.Instance.m_LimitLotteryInfo.uiOnePrice > Single<CAccountData>.Instance.m_CoinArray[1])
-            || (count == 10 && Single<CAccountData>.Instance.m_LimitLotteryInfo.uiTenPrice > Single<CAccountData>.Instance.m_CoinArray[1]))
+        if ((count == 1 && Single<CAccountData>.Instance.m_LimitLotteryInfo.uiOnePrice > Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem])
+            || (count == 10 && Single<CAccountData>.Instance.m_LimitLotteryInfo.uiTenPrice > Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]))
         {
             Single<CUIManager>.Instance.UIState = eUIState.eUI_Topup;
             if (TopupWindow.Instance != null)

@@ -40,7 +40,7 @@ public class LimitPurchaseItem : MonoBehaviour
 
         // Slot 1 of the coin array is compared with the gem price before sending, so a short
         // balance shows a message instead of a request.
-        if (Single<CAccountData>.Instance.m_CoinArray[1] < m_ItemInfo.uiCurrentCost)
+        if (Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] < m_ItemInfo.uiCurrentCost)
         {
             Message(Language.Get("20163"));
             return;

@@ -173,7 +173,7 @@ public class LoseWindow : BaseWindow
                                     Debug.LogError("Advance Item Compose Material Error ID:" + current.Key);
                                     return;
                                 }
-                                if (itemInfo.usComposeGold <= Single<CAccountData>.Instance.m_CoinArray[0])
+                                if (itemInfo.usComposeGold <= Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold])
                                 {
                                     if (!Single<CAccountData>.Instance.m_ItemMap.ContainsKey(current.Key))
                                     {

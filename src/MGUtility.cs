@@ -682,7 +682,7 @@ public class MGUtility
 		{
 			// Slot 1 of the coin array is compared against the price when OK is pressed, not when
 			// the prompt opens. A shortfall opens top-up instead of running del.
-			if (Single<CAccountData>.Instance.m_CoinArray[1] < num)
+			if (Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] < num)
 			{
 				Single<CUIManager>.Instance.UIState = eUIState.eUI_Topup;
 				if (TopupWindow.Instance != null)

@@ -82,7 +82,7 @@ public class PetSkillItemBar : MonoBehaviour
     /// </summary>
     public void JudgeCanLevelUp()
     {
-        if (!Single<CAccountData>.Instance.m_PetDataDic.ContainsKey(usCurPetID) || Single<CAccountData>.Instance.m_PetDataDic[usCurPetID].btLevel < skillInfo.btNeedLv || skillInfo.usLevelupSkill == 0 || !Single<CAccountData>.Instance.m_ItemMap.ContainsKey((ushort)101) || Single<CAccountData>.Instance.m_ItemMap[(ushort)101] < skillInfo.iGem || Single<CAccountData>.Instance.m_CoinArray[0] < skillInfo.iGold || skillState == 0)
+        if (!Single<CAccountData>.Instance.m_PetDataDic.ContainsKey(usCurPetID) || Single<CAccountData>.Instance.m_PetDataDic[usCurPetID].btLevel < skillInfo.btNeedLv || skillInfo.usLevelupSkill == 0 || !Single<CAccountData>.Instance.m_ItemMap.ContainsKey((ushort)101) || Single<CAccountData>.Instance.m_ItemMap[(ushort)101] < skillInfo.iGem || Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] < skillInfo.iGold || skillState == 0)
         {
             go_CanLevelUp.SetActive(false);
         }

@@ -48,7 +48,7 @@ public class RewardActivity_7DayCornucopiaItem :MonoBehaviour
             LevelMusicManager.instance.PlayMusic(0, false, MusicTag.button);
             // Coin index 1 is compared with the gem price. If it is too low, the top-up screen
             // opens instead of the purchase prompt.
-            if (Single<CAccountData>.Instance.m_CoinArray[1] < cornucopic.uiActivatePrice)
+            if (Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem] < cornucopic.uiActivatePrice)
             {
                 //跳转到充值界面
                 Single<CUIManager>.Instance.UIState = eUIState.eUI_Topup;

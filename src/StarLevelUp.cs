@@ -80,7 +80,7 @@ public class PetAptitudeRoot : MonoBehaviour
             }
             // Checks run in order: gold first, then material count. The server still gets the
             // final say on the upgrade.
-            if (Single<CAccountData>.Instance.m_CoinArray[0] < att.uiNeedGold)
+            if (Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold] < att.uiNeedGold)
             {
                 MGUtility.Message(Language.Get("20261"));
                 return;

@@ -177,7 +177,7 @@ public class StoreCommonInfo : MonoBehaviour
             case CAccountData.eCoinType.eCT_Gold:
                 // Only gold and gem send a short player to top-up; the other currencies just show
                 // a message.
-                if (m_ShopItem.shopDic[m_ItemID].price > CAccountData.Instance.m_CoinArray[0])
+                if (m_ShopItem.shopDic[m_ItemID].price > CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold])
                 {
                     LevelMusicManager.instance.PlayMusic((int)MusicID.button, false, MusicTag.button);
                     CUIManager.Instance.UIState = eUIState.eUI_Topup;
@@ -195,7 +195,7 @@ public class StoreCommonInfo : MonoBehaviour
                 }
                 break;
             case CAccountData.eCoinType.eCT_Gem:
-                if (m_ShopItem.shopDic[m_ItemID].price > CAccountData.Instance.m_CoinArray[1])
+                if (m_ShopItem.shopDic[m_ItemID].price > CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem])
                 {
                     CUIManager.Instance.UIState = eUIState.eUI_Topup;
 
@@ -223,7 +223,7 @@ public class StoreCommonInfo : MonoBehaviour
                 }
                 break;
             case CAccountData.eCoinType.eCT_ArenaPoints:
-                if (m_ShopItem.shopDic[m_ItemID].price > CAccountData.Instance.m_CoinArray[2])
+                if (m_ShopItem.shopDic[m_ItemID].price > CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_ArenaPoints])
                 {
                     CUIManager.Instance.UIState = eUIState.eUI_Message;
                     if (MessageWindow.Instance != null)
@@ -272,7 +272,7 @@ public class StoreCommonInfo : MonoBehaviour
                     }
                     else
                     {
-                        if(m_ShopItem.shopDic[m_ItemID].price > CAccountData.Instance.m_CoinArray[3])
+                        if(m_ShopItem.shopDic[m_ItemID].price > CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_GuildActivity])
                         {
                             CUIManager.Instance.UIState = eUIState.eUI_Message;
                             if (MessageWindow.Instance != null)
@@ -288,7 +288,7 @@ public class StoreCommonInfo : MonoBehaviour
                 }
                 break;
             case CAccountData.eCoinType.eCT_CourageShop:
-                if (m_ShopItem.shopDic[m_ItemID].price > CAccountData.Instance.m_CoinArray[4])
+                if (m_ShopItem.shopDic[m_ItemID].price > CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_CourageShop])
                 {
                     CUIManager.Instance.UIState = eUIState.eUI_Message;
                     if (MessageWindow.Instance != null)
@@ -307,7 +307,7 @@ public class StoreCommonInfo : MonoBehaviour
                 }
                 break;
             case CAccountData.eCoinType.eCT_DreamStone:
-                if (m_ShopItem.shopDic[m_ItemID].price > CAccountData.Instance.m_CoinArray[5])
+                if (m_ShopItem.shopDic[m_ItemID].price > CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_DreamStone])
                 {
                     CUIManager.Instance.UIState = eUIState.eUI_Message;
                     if (MessageWindow.Instance != null)
@@ -324,7 +324,7 @@ public class StoreCommonInfo : MonoBehaviour
                 }
                 break;
             case CAccountData.eCoinType.eCT_Crystal:
-                if (m_ShopItem.shopDic[m_ItemID].price > CAccountData.Instance.m_CoinArray[7])
+                if (m_ShopItem.shopDic[m_ItemID].price > CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Crystal])
                 {
                     CUIManager.Instance.UIState = eUIState.eUI_Message;
                     if (MessageWindow.Instance != null)
@@ -341,7 +341,7 @@ public class StoreCommonInfo : MonoBehaviour
                 }
                 break;
             case CAccountData.eCoinType.eCT_Feather :
-                if (m_ShopItem.shopDic[m_ItemID].price > CAccountData.Instance.m_CoinArray[8])
+                if (m_ShopItem.shopDic[m_ItemID].price > CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Feather])
                 {
                     CUIManager.Instance.UIState = eUIState.eUI_Message;
                     if (MessageWindow.Instance != null)

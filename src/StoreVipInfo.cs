@@ -208,7 +208,7 @@ public class StoreVipInfo : MonoBehaviour
     {
         // The whole tiered total is checked against the gem balance before the confirmation dialog
         // is shown.
-        if (m_TotalPrice > CAccountData.Instance.m_CoinArray[1])
+        if (m_TotalPrice > CAccountData.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem])
         {
                 CUIManager.Instance.UIState = eUIState.eUI_Topup;
                 if (TopupWindow.Instance != null)

@@ -811,7 +811,7 @@ public class StorehouseView : BaseWindow
             {
                 ids = new List<ushort>(smailGiftShopItem.shopDic.Keys);
                 firstID = ids[0];
-                if (smailGiftShopItem.shopDic[ids[0]].price > Single<CAccountData>.Instance.m_CoinArray[0])
+                if (smailGiftShopItem.shopDic[ids[0]].price > Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold])
                 {
                     Single<CUIManager>.Instance.UIState = eUIState.eUI_Topup;
                     if (TopupWindow.Instance != null)
@@ -825,7 +825,7 @@ public class StorehouseView : BaseWindow
             {
                 ids = new List<ushort>(PetShopItem.shopDic.Keys);
                 firstID = ids[0];
-                if (PetShopItem.shopDic[ids[0]].price > Single<CAccountData>.Instance.m_CoinArray[1])
+                if (PetShopItem.shopDic[ids[0]].price > Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem])
                 {
                     Single<CUIManager>.Instance.UIState = eUIState.eUI_Topup;
                     if (TopupWindow.Instance != null)
@@ -839,7 +839,7 @@ public class StorehouseView : BaseWindow
             {
                 ids = new List<ushort>(bigGiftShopItem.shopDic.Keys);
                 firstID = ids[0];
-                if (bigGiftShopItem.shopDic[ids[0]].price > Single<CAccountData>.Instance.m_CoinArray[1])
+                if (bigGiftShopItem.shopDic[ids[0]].price > Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem])
                 {
                     Single<CUIManager>.Instance.UIState = eUIState.eUI_Topup;
                     if (TopupWindow.Instance != null)
@@ -861,7 +861,7 @@ public class StorehouseView : BaseWindow
                     // The ten-open cost is unit price × TenSale × 10, compared against currency
                     // slot 0 for gold boxes and slot 1 for gem and pet boxes. For example, price
                     // 100 with TenSale 0.9 gives 900.
-                    if ((float)smailTenGiftShopItem.shopDic[ids[0]].price * smailTenGiftShopItem.TenSale * openCount > (float)Single<CAccountData>.Instance.m_CoinArray[0])
+                    if ((float)smailTenGiftShopItem.shopDic[ids[0]].price * smailTenGiftShopItem.TenSale * openCount > (float)Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold])
                     {
                         Single<CUIManager>.Instance.UIState = eUIState.eUI_Topup;
                         if (TopupWindow.Instance != null)
@@ -875,7 +875,7 @@ public class StorehouseView : BaseWindow
                 {
                     ids = new List<ushort>(PetTenShopItem.shopDic.Keys);
                     firstID = ids[0];
-                    if ((float)PetTenShopItem.shopDic[ids[0]].price * PetTenShopItem.TenSale * openCount > (float)Single<CAccountData>.Instance.m_CoinArray[1])
+                    if ((float)PetTenShopItem.shopDic[ids[0]].price * PetTenShopItem.TenSale * openCount > (float)Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem])
                     {
                         Single<CUIManager>.Instance.UIState = eUIState.eUI_Topup;
                         if (TopupWindow.Instance != null)
@@ -891,7 +891,7 @@ public class StorehouseView : BaseWindow
                     firstID = ids[0];
                     // Unlike the other branches, this product is truncated to uint before the
                     // comparison, so a fractional cost such as 899.5 is checked as 899.
-                    if ((uint)((float)bigTenGiftShopItem.shopDic[ids[0]].price * bigTenGiftShopItem.TenSale * openCount) > Single<CAccountData>.Instance.m_CoinArray[1])
+                    if ((uint)((float)bigTenGiftShopItem.shopDic[ids[0]].price * bigTenGiftShopItem.TenSale * openCount) > Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem])
                     {
                         Single<CUIManager>.Instance.UIState = eUIState.eUI_Topup;
                         if (TopupWindow.Instance != null)

@@ -131,7 +131,7 @@ public class TemplateSkill : MonoBehaviour
         m_lbDes.text = StringX.GetStringX(tinfo.Introduction);
         m_lbMaterial.text = m_SelectData.uilCostActivity.ToString();
         // Index 3 of the coin array holds the contribution currency that upgrades are paid with.
-        m_lbContribute.text = Single<CAccountData>.Instance.m_CoinArray[3].ToString();
+        m_lbContribute.text = Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_GuildActivity].ToString();
     }
     public void Refresh(SMsgS2CGuildSkill guildSkill)
     {
@@ -196,7 +196,7 @@ public class TemplateSkill : MonoBehaviour
             MGUtility.Message(Language.Get("2162"));
             return;
         }
-        if (Single<CAccountData>.Instance.m_CoinArray[3] < m_SelectData.uilCostActivity)
+        if (Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_GuildActivity] < m_SelectData.uilCostActivity)
         {
             MGUtility.Message(Language.Get("2160"));
             return;
