@@ -99,13 +99,13 @@ public class ActivityMsg
         uint mCount = Msg.PopU32();
         // The lottery count is stored before the state check below, so it is kept even when the
         // activity has ended.
-        Single<CAccountData>.Instance.m_TotalCountMap[(ushort)141] = mCount;
+        Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_DailyMonthCardLottery] = mCount;
 
         Single<CAccountData>.Instance.SetBonusState(eRewardActivityType.eBET_MonthCardLottery, f);
         RewardItemBase b = Single<ActivityUtility>.Instance.GetInfo(eRewardActivityType.eBET_MonthCardLottery);
         // If the activity is still open, the red dot and the draw result are shown. Otherwise its
         // panel and button are hidden and the window is told it closed.
-        if (Single<CAccountData>.Instance.m_BonusDic.InDic(28u) && Single<CAccountData>.Instance.m_BonusDic[28u] != uint.MaxValue)
+        if (Single<CAccountData>.Instance.m_BonusDic.InDic((uint)eRewardActivityType.eBET_MonthCardLottery) && Single<CAccountData>.Instance.m_BonusDic[(uint)eRewardActivityType.eBET_MonthCardLottery] != uint.MaxValue)
         {
             if (b != null)
             {
@@ -141,7 +141,7 @@ public class ActivityMsg
     /// </summary>
     public void GrowInfo(CMsg Msg, bool refresh)
     {
-        if (Single<CAccountData>.Instance.m_BonusDic.InDic(30u) && Single<CAccountData>.Instance.m_BonusDic[30u] != uint.MaxValue)
+        if (Single<CAccountData>.Instance.m_BonusDic.InDic((uint)eRewardActivityType.eBET_GrowthFund) && Single<CAccountData>.Instance.m_BonusDic[(uint)eRewardActivityType.eBET_GrowthFund] != uint.MaxValue)
         {
             Dictionary<byte, CGrowBonus> temp = new Dictionary<byte, CGrowBonus>();
             ushort count = Msg.PopU16();
@@ -187,7 +187,7 @@ public class ActivityMsg
 
     public void RMBInfo(CMsg Msg, bool refresh)
     {
-        if (Single<CAccountData>.Instance.m_BonusDic.InDic(31u) && Single<CAccountData>.Instance.m_BonusDic[31u] != uint.MaxValue)
+        if (Single<CAccountData>.Instance.m_BonusDic.InDic((uint)eRewardActivityType.eBET_RMBGift) && Single<CAccountData>.Instance.m_BonusDic[(uint)eRewardActivityType.eBET_RMBGift] != uint.MaxValue)
         {
             Dictionary<byte, CRMBBonus> temp = new Dictionary<byte, CRMBBonus>();
             ushort count = Msg.PopU16();
@@ -229,7 +229,7 @@ public class ActivityMsg
 
     public void MammonInfo(CMsg Msg, bool refresh)
     {
-        if (Single<CAccountData>.Instance.m_BonusDic.InDic(4u) && Single<CAccountData>.Instance.m_BonusDic[4u] != uint.MaxValue)
+        if (Single<CAccountData>.Instance.m_BonusDic.InDic((uint)eRewardActivityType.eRAT_Mammon) && Single<CAccountData>.Instance.m_BonusDic[(uint)eRewardActivityType.eRAT_Mammon] != uint.MaxValue)
         {
             Dictionary<byte, CMammon> temp = new Dictionary<byte, CMammon>();
             ushort count = Msg.PopU16();
@@ -305,7 +305,7 @@ public class ActivityMsg
 
     public void BlessInfo(CMsg Msg, bool refresh)
     {
-        if (Single<CAccountData>.Instance.m_BonusDic.InDic(37u) && Single<CAccountData>.Instance.m_BonusDic[37u] != uint.MaxValue)
+        if (Single<CAccountData>.Instance.m_BonusDic.InDic((uint)eRewardActivityType.eBET_Bless) && Single<CAccountData>.Instance.m_BonusDic[(uint)eRewardActivityType.eBET_Bless] != uint.MaxValue)
         {
             Dictionary<byte, CBless> temp = new Dictionary<byte, CBless>();
             ushort count = Msg.PopU16();
@@ -443,7 +443,7 @@ public class ActivityMsg
         CBonus bonus = new CBonus(Msg, true);
         uint time = Msg.PopU32(); 
         // The online-gift time is written straight into m_BonusDic, not through SetBonusState.
-        Single<CAccountData>.Instance.m_BonusDic[19u] = time;
+        Single<CAccountData>.Instance.m_BonusDic[(uint)eRewardActivityType.eRAT_OnlineGift] = time;
 
         if(HomeWindow.Instance != null)
         {
@@ -461,10 +461,10 @@ public class ActivityMsg
         if (refresh)
         {
             uint time = Msg.PopU32();
-            Single<CAccountData>.Instance.m_BonusDic[32u] = time;
+            Single<CAccountData>.Instance.m_BonusDic[(uint)eRewardActivityType.eBET_TodayRecharge] = time;
         }
 
-        if (Single<CAccountData>.Instance.m_BonusDic.InDic(32u) && Single<CAccountData>.Instance.m_BonusDic[32u] != uint.MaxValue)
+        if (Single<CAccountData>.Instance.m_BonusDic.InDic((uint)eRewardActivityType.eBET_TodayRecharge) && Single<CAccountData>.Instance.m_BonusDic[(uint)eRewardActivityType.eBET_TodayRecharge] != uint.MaxValue)
         {
             // This is one record, not a list, so an empty result never skips the refresh.
             CTodayRecharge rmb = new CTodayRecharge(Msg);
@@ -483,13 +483,13 @@ public class ActivityMsg
     {
         CBonus bonus = new CBonus(Msg, true);
         uint buyTimes = Msg.PopU32();
-        Single<CAccountData>.Instance.m_TotalCountMap[(ushort)144] = buyTimes;
+        Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TodayRechargeBonus] = buyTimes;
         Single<ActivityUtility>.Instance.RefreshUI(eRewardActivityType.eBET_TodayRecharge);
     }
 
     public void VipWelFareInfo(CMsg Msg, bool refresh)
     {
-        if (Single<CAccountData>.Instance.m_BonusDic.InDic(33u) && Single<CAccountData>.Instance.m_BonusDic[33u] != uint.MaxValue)
+        if (Single<CAccountData>.Instance.m_BonusDic.InDic((uint)eRewardActivityType.eBET_VipWelfare) && Single<CAccountData>.Instance.m_BonusDic[(uint)eRewardActivityType.eBET_VipWelfare] != uint.MaxValue)
         {
             Dictionary<byte, CVIPWelfare> temp = new Dictionary<byte, CVIPWelfare>();
             ushort count = Msg.PopU16();
@@ -530,7 +530,7 @@ public class ActivityMsg
 
     public void SeriesRechargeInfo(CMsg Msg, bool refresh)
     {
-        if (Single<CAccountData>.Instance.m_BonusDic.InDic(34u) && Single<CAccountData>.Instance.m_BonusDic[34u] != uint.MaxValue)
+        if (Single<CAccountData>.Instance.m_BonusDic.InDic((uint)eRewardActivityType.eBET_SeriesRecharge) && Single<CAccountData>.Instance.m_BonusDic[(uint)eRewardActivityType.eBET_SeriesRecharge] != uint.MaxValue)
         {
             Dictionary<ushort, CLimitAchievement> temp = new Dictionary<ushort,CLimitAchievement>();
             ushort count = Msg.PopU16();
@@ -568,7 +568,7 @@ public class ActivityMsg
 
     public void LimitPurchaseInfo(CMsg Msg, bool refresh)
     {
-        if (Single<CAccountData>.Instance.m_BonusDic.InDic(14u) && Single<CAccountData>.Instance.m_BonusDic[14u] != uint.MaxValue)
+        if (Single<CAccountData>.Instance.m_BonusDic.InDic((uint)eRewardActivityType.eRAT_LimitPurchase) && Single<CAccountData>.Instance.m_BonusDic[(uint)eRewardActivityType.eRAT_LimitPurchase] != uint.MaxValue)
         {
             Dictionary<ushort, CLimitPurchaseBonus> temp = new Dictionary<ushort, CLimitPurchaseBonus>();
             ushort count = Msg.PopU16();
@@ -681,7 +681,7 @@ public class ActivityMsg
 
     public void TimedRateInfo(CMsg Msg, bool refresh)
     {
-        if (Single<CAccountData>.Instance.m_BonusDic.InDic(36u) && Single<CAccountData>.Instance.m_BonusDic[36u] != uint.MaxValue)
+        if (Single<CAccountData>.Instance.m_BonusDic.InDic((uint)eRewardActivityType.eBET_TimedRate) && Single<CAccountData>.Instance.m_BonusDic[(uint)eRewardActivityType.eBET_TimedRate] != uint.MaxValue)
         {
             Dictionary<byte, CTimedRate> temp = new Dictionary<byte, CTimedRate>();
             ushort count = Msg.PopU16();
@@ -710,7 +710,7 @@ public class ActivityMsg
 
     public void ShareInfo(CMsg Msg, bool refresh)
     {
-        if (Single<CAccountData>.Instance.m_BonusDic.InDic(38u) && Single<CAccountData>.Instance.m_BonusDic[38u] != uint.MaxValue)
+        if (Single<CAccountData>.Instance.m_BonusDic.InDic((uint)eRewardActivityType.eBET_Facebook) && Single<CAccountData>.Instance.m_BonusDic[(uint)eRewardActivityType.eBET_Facebook] != uint.MaxValue)
         {
             Dictionary<byte, CShareInfo> temp = new Dictionary<byte, CShareInfo>();
             ushort count = Msg.PopU16();

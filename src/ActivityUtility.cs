@@ -57,7 +57,7 @@ public class ActivityUtility
     {
         // The bonus entry 34 is read directly, so it must exist in m_BonusDic or the indexer
         // throws.
-        uint canGetFlag = Single<CAccountData>.Instance.m_BonusDic[34u];
+        uint canGetFlag = Single<CAccountData>.Instance.m_BonusDic[(uint)eRewardActivityType.eBET_SeriesRecharge];
         uint currentFlag = Single<CAccountData>.Instance.GetTotalCountMap(eActionCountType.eACT_SeriesRechageFlag);
          
         if (Single<CAccountData>.Instance.GetBonusState(eRewardActivityType.eBET_SeriesRecharge, info.usIndex))
@@ -139,7 +139,7 @@ public class ActivityUtility
     {
         // bitmap, beginFlagNum and endFlagNum are computed but do not affect the result. Reading
         // key 21 still throws if it is absent.
-        uint bitmap = Single<CAccountData>.Instance.m_BonusDic[21u];
+        uint bitmap = Single<CAccountData>.Instance.m_BonusDic[(uint)eRewardActivityType.eRAT_SevenDaySign];
         DateTime firstLoginTime = Single<CAccountData>.Instance.FirstLoginDateTime;
         DateTime firstLoginTimeNoTime = new DateTime(firstLoginTime.Year, firstLoginTime.Month, firstLoginTime.Day, 0, 0, 0);
         byte beginFlagNum = (byte)GameGlobal.BitOnCount(bitmap);

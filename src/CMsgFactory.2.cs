@@ -429,7 +429,7 @@ public partial class CMsgFactory
 			}
 		}
 		uint num = Msg.PopU32();
-		Single<CAccountData>.Instance.m_TotalCountMap[31] = num;
+		Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TimedLotteryFree] = num;
 		if (LimitLotteryWindow.Instance != null)
 		{
 			LimitLotteryWindow.Instance.m_Middle.RefreshFreeTime();

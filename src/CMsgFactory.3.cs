@@ -25,13 +25,13 @@ public partial class CMsgFactory
 		Single<CAccountData>.Instance.isExitArena = false;
 		uint num = Msg.PopU32();
 		uint num2 = Msg.PopU32();
-		if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey(14))
+		if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_ArenaRank))
 		{
-			Single<CAccountData>.Instance.m_TotalCountMap.Add(14, 0u);
+			Single<CAccountData>.Instance.m_TotalCountMap.Add((ushort)eActionCountType.eACT_ArenaRank, 0u);
 		}
 		// A stored value of 0 means no rank was recorded yet, so 1000 is shown as the old rank
 		// instead.
-		uint num3 = (Single<CAccountData>.Instance.m_TotalCountMap[14] != 0u) ? Single<CAccountData>.Instance.m_TotalCountMap[14] : 1000u;
+		uint num3 = (Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_ArenaRank] != 0u) ? Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_ArenaRank] : 1000u;
 		// The arena points are read before and after SMsgGetCoin parses the coin block, so the
 		// difference is the gain from this fight. For example, 120 before and 150 after gives 30.
 		// The subtraction is unsigned, so a loss of points would wrap around.
@@ -62,11 +62,11 @@ public partial class CMsgFactory
 			{
 				WinWindow.Instance.InitUI(heroInfo, num, num3, num4);
 			}
-			if (Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey(14))
+			if (Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_ArenaRank))
 			{
 				// Keeps the lower of the new rank and the stored one, so the best rank is kept.
 				// For example, new 800 against stored 1000 stores 800.
-				Single<CAccountData>.Instance.m_TotalCountMap[14] = ((num < num3) ? num : num3);
+				Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_ArenaRank] = ((num < num3) ? num : num3);
 			}
 		}
 		else
@@ -99,11 +99,11 @@ public partial class CMsgFactory
 		// The arena play count is set to 10 here, no matter what the reply holds.
 		Single<CAccountData>.Instance.m_btArenaPlayCount = 10;
 		uint num2 = 10000u;
-		if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey(116))
+		if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_PVPRank))
 		{
-			Single<CAccountData>.Instance.m_TotalCountMap.Add(116, 0u);
+			Single<CAccountData>.Instance.m_TotalCountMap.Add((ushort)eActionCountType.eACT_PVPRank, 0u);
 		}
-		uint num3 = (Single<CAccountData>.Instance.m_TotalCountMap[116] != 0u) ? Single<CAccountData>.Instance.m_TotalCountMap[116] : 1000u;
+		uint num3 = (Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_PVPRank] != 0u) ? Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_PVPRank] : 1000u;
 		if (flag2)
 		{
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_AthleticsWin;
@@ -133,10 +133,10 @@ public partial class CMsgFactory
 			{
 				WinWindow.Instance.InitPvP(m_uiCoinID, m_uiCoinNum, lostCoinID, lostCoinNum, s2CReward);
 			}
-			if (Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey(116))
+			if (Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_PVPRank))
 			{
 				// num2 is always 10000, so this stores the smaller of 10000 and the current value.
-				Single<CAccountData>.Instance.m_TotalCountMap[116] = ((num2 < num3) ? num2 : num3);
+				Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_PVPRank] = ((num2 < num3) ? num2 : num3);
 			}
 		}
 		else
@@ -645,8 +645,8 @@ public partial class CMsgFactory
 		uint num4 = Msg.PopU32();
 		byte value = Msg.PopU8();
 		// Both totals and the sweep count of 13001 are replaced with the server's values.
-		Single<CAccountData>.Instance.m_TotalCountMap[30] = num4;
-		Single<CAccountData>.Instance.m_TotalCountMap[29] = num3;
+		Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_ExpeditionBonus] = num4;
+		Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_Expedition] = num3;
 		Single<CAccountData>.Instance.m_EctypeCountMap[13001] = value;
 		EventManage.Instance.NotfyUI(new object[]
 		{

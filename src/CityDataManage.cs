@@ -303,22 +303,22 @@ public class CityWindow : BaseWindow
 		//膜拜次数
 
 
-		if(!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey(112))
-			Single<CAccountData>.Instance.m_TotalCountMap[112] = 0;
+		if(!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_CityWorshipCount))
+			Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CityWorshipCount] = 0;
 		// Absent keys are seeded with 0 first, so a player with no record reads as zero uses.
-		CityDataManage.Instance.WorshipTimes = Single<CAccountData>.Instance.m_TotalCountMap[112];
+		CityDataManage.Instance.WorshipTimes = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CityWorshipCount];
 		
 		//攻占次数
 
-		if(!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey(110))
-			Single<CAccountData>.Instance.m_TotalCountMap[110] = 0;
-		CityDataManage.Instance.CityTimes = Single<CAccountData>.Instance.m_TotalCountMap[110];
+		if(!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_CityChallengeCount))
+			Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CityChallengeCount] = 0;
+		CityDataManage.Instance.CityTimes = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CityChallengeCount];
 
-		if(!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey(114))
-			Single<CAccountData>.Instance.m_TotalCountMap[114] = 0;
+		if(!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_CitySalary))
+			Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CitySalary] = 0;
 		// Any non-zero count means the salary was already taken, and SetBtnEvent then refuses
 		// another request.
-		CityDataManage.Instance.IsGetGold = Single<CAccountData>.Instance.m_TotalCountMap[114] == 0 ? false : true;
+		CityDataManage.Instance.IsGetGold = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CitySalary] == 0 ? false : true;
 
 
 
@@ -390,12 +390,12 @@ public class CityWindow : BaseWindow
 					_voteObj.SetActive(true);
 					break;
 				case 2:
-					if(!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey(115))
-						Single<CAccountData>.Instance.m_TotalCountMap[115] = 0;
+					if(!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_CityDailyRoll))
+						Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CityDailyRoll] = 0;
 					
 					// A non-zero counter means the reroll was already used, so a message is shown
 					// and no request is sent.
-					if(Single<CAccountData>.Instance.m_TotalCountMap[115] != 0)//是否重置
+					if(Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CityDailyRoll] != 0)//是否重置
 					{
 						MGUtility.Message(Language.Get(10953));
 						return;
@@ -433,10 +433,10 @@ public class CityWindow : BaseWindow
 				//领取俸禄
 				break;
 			case 2:
-				if(!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey(115))
-					Single<CAccountData>.Instance.m_TotalCountMap[115] = 0;
+				if(!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_CityDailyRoll))
+					Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CityDailyRoll] = 0;
 
-				if(Single<CAccountData>.Instance.m_TotalCountMap[115] != 0)//是否重置
+				if(Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CityDailyRoll] != 0)//是否重置
 				{
 					MGUtility.Message(Language.Get(10953));
 					return;
@@ -482,10 +482,10 @@ public class CityWindow : BaseWindow
 			
 				break;
 			case 3:
-				if(!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey(115))
-					Single<CAccountData>.Instance.m_TotalCountMap[115] = 0;
+				if(!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_CityDailyRoll))
+					Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CityDailyRoll] = 0;
 				
-				if(Single<CAccountData>.Instance.m_TotalCountMap[115] != 0)//是否重置
+				if(Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CityDailyRoll] != 0)//是否重置
 				{
 					MGUtility.Message(Language.Get(10953));
 					return;
@@ -817,11 +817,11 @@ public class VoteItem : MonoBehaviour
 		_levelLabel.text = string.Empty + data.ucLevel;
 		
 
-		if(!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey(111))
-			Single<CAccountData>.Instance.m_TotalCountMap[111] = 0;
+		if(!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_CityVoteCount))
+			Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CityVoteCount] = 0;
 		// Read once when the item is built. A non-zero value makes every later click on this item
 		// do nothing.
-		_voteNum = Single<CAccountData>.Instance.m_TotalCountMap[111];
+		_voteNum = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_CityVoteCount];
 
 		UIEventListener.Get(_voteBtn).onClick = (go)=>
 		{

@@ -275,11 +275,11 @@ public class FightLevel : MonoBehaviour
             Debug.Log("DATA == NULL !! page =" + TacticWindow.Instance._fight.Page + "! levelID = " + _levelId);
             return;
         }
-        if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey(81))
+        if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_RobCDTime))
         {
-            Single<CAccountData>.Instance.m_TotalCountMap[81] = 0;
+            Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_RobCDTime] = 0;
         }
-        uint CACHE_TIME = Single<CAccountData>.Instance.m_TotalCountMap[81];
+        uint CACHE_TIME = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_RobCDTime];
         System.DateTime d = GameGlobal.ConvertDateTime(CACHE_TIME);
         // Compares the stored value with the seconds from now until the time it converts to; the
         // cooldown gets the remaining seconds, else 0.

@@ -81,11 +81,11 @@ public class GodTree : MonoBehaviour
     /// </summary>
     private void RefurbishTime(ushort level) {
         // Seed a missing key with 0 so the indexer below does not throw KeyNotFoundException.
-        if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey(80))
+        if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_TreePlantTime))
         {
-            Single<CAccountData>.Instance.m_TotalCountMap[80] = 0;
+            Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TreePlantTime] = 0;
         }
-        uint value = Single<CAccountData>.Instance.m_TotalCountMap[80];
+        uint value = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TreePlantTime];
         
         System.DateTime time = GameGlobal.ConvertDateTime(value);
         if (time > GameGlobal.Now)
@@ -151,7 +151,7 @@ public class GodTree : MonoBehaviour
                 return;
             }
             // Key 82 (free speed-ups used) was seeded by RefurbishInfo during OnEnable.
-            uint times = Single<CAccountData>.Instance.m_TotalCountMap[82];
+            uint times = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TreeFreeTimes];
             uint alltimes = Single<GameConfig>.Instance.m_GodTreeData.FreeTimes;
             if (alltimes - times <= 0)
             {
@@ -170,7 +170,7 @@ public class GodTree : MonoBehaviour
                 Debug.Log("data == null");
                 return;
             }
-            byte times = (byte)Single<CAccountData>.Instance.m_TotalCountMap[83];
+            byte times = (byte)Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TreeFeeTimes];
             // The gem speed-up first goes through the price check and confirmation in ShowTopInfo.
             ShowTopInfo();
         };
@@ -262,17 +262,17 @@ public class GodTree : MonoBehaviour
 			return;
 		}
 
-		if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey(82))
+		if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_TreeFreeTimes))
 		{
-			Single<CAccountData>.Instance.m_TotalCountMap[82] = 0;
+			Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TreeFreeTimes] = 0;
 		}
-		uint times = Single<CAccountData>.Instance.m_TotalCountMap[82];
+		uint times = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TreeFreeTimes];
         uint validity = 0;
         if (Single<GameConfig>.Instance.m_GodTreeData.RefreshTimeDic.ContainsKey((byte)times))
         {
             validity = Single<GameConfig>.Instance.m_GodTreeData.RefreshTimeDic[(byte)times];
         }
-        uint starttime = Single<CAccountData>.Instance.m_TotalCountMap[84];
+        uint starttime = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_FreeCDTime];
         uint endtime = starttime + validity;
         System.DateTime time = GameGlobal.ConvertDateTime(endtime);
         if (endtime > (uint)(time - GameGlobal.Now).TotalSeconds)
@@ -297,21 +297,21 @@ public class GodTree : MonoBehaviour
             Debug.Log(" NULL !!" + k);
             return;
         }
-		if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey(82))
+		if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_TreeFreeTimes))
 		{
-			Single<CAccountData>.Instance.m_TotalCountMap[82] = 0;
+			Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TreeFreeTimes] = 0;
 		}
-		uint times = Single<CAccountData>.Instance.m_TotalCountMap[82];
+		uint times = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TreeFreeTimes];
 
         _treeLevel.text = Language.Get("20338") + data.GodTreeLv.ToString();
         _restTimeLabel.text = Language.Get("20337") + (data.FreeTimes - times) + "/" + data.FreeTimes;
 		
-		if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey(83))
+		if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_TreeFeeTimes))
 		{
-			Single<CAccountData>.Instance.m_TotalCountMap[83] = 0;
+			Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TreeFeeTimes] = 0;
 		}
 		// Key 83 counts gem purchases and serves as the price tier index.
-		byte timeindex = (byte)Single<CAccountData>.Instance.m_TotalCountMap[83];
+		byte timeindex = (byte)Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TreeFeeTimes];
         if (data.DiamondConsumptionDic.ContainsKey(timeindex))
         {
             _priceLabel.text = Language.Get("20340") + data.DiamondConsumptionDic[timeindex];
@@ -404,11 +404,11 @@ public class GodTree : MonoBehaviour
                     this._isRestTiem = false;
                 }
             } else if (!_isRestTiem) {
-				if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey(82))
+				if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_TreeFreeTimes))
 				{
-					Single<CAccountData>.Instance.m_TotalCountMap[82] = 0;
+					Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TreeFreeTimes] = 0;
 				}
-				uint times = Single<CAccountData>.Instance.m_TotalCountMap[82];
+				uint times = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TreeFreeTimes];
                 uint alltimes = Single<GameConfig>.Instance.m_GodTreeData.FreeTimes;
                 _restTimeLabel.text = Language.Get("20337") + (alltimes - times) + "/" + Single<GameConfig>.Instance.m_GodTreeData.FreeTimes;
                 this._isRestTiem = true;
@@ -444,7 +444,7 @@ public class GodTree : MonoBehaviour
 
 		// The tier index is clamped at BuyDiamondMax, the same way RefurbishInfo picks the price
 		// it shows.
-		byte timeindex = (byte)Single<CAccountData>.Instance.m_TotalCountMap[83];
+		byte timeindex = (byte)Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TreeFeeTimes];
         if (timeindex >= data.BuyDiamondMax)
         {
             timeindex = (byte)data.BuyDiamondMax;

@@ -104,11 +104,11 @@ public class LimitLottery_Middle : MonoBehaviour
     /// </summary>
     public void RefreshFreeTime()
     {
-        if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey(31))
+        if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_TimedLotteryFree))
         {
-            Single<CAccountData>.Instance.m_TotalCountMap[31] = 0;
+            Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TimedLotteryFree] = 0;
         }
-        MGUtility.SetCountdown((uint)Single<CAccountData>.Instance.m_TotalCountMap[31], 1, ref m_cdFreeTime);
+        MGUtility.SetCountdown((uint)Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TimedLotteryFree], 1, ref m_cdFreeTime);
     }
 
     /// <summary>

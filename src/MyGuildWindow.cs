@@ -107,9 +107,9 @@ public class MyGuildWindow : MonoBehaviour {
 		m_SpritePlayerIcon.spriteName = m_GuildInfo.GetEmblemName();
 
 		// Makes sure key 93 exists in m_TotalCountMap, so any later read by key does not throw.
-		if(!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)93))
+		if(!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_TotalCon))
 		{
-			Single<CAccountData>.Instance.m_TotalCountMap.Add((ushort)93, 0);
+			Single<CAccountData>.Instance.m_TotalCountMap.Add((ushort)eActionCountType.eACT_TotalCon, 0);
 		}
 		m_LabelPlayerContribute.text = Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_GuildActivity].ToString();
 		m_LabelGuildContribute.text = string.Format("{0}/{1}",m_GuildInfo.uiGuildExp,Single<GameConfig>.Instance.m_guildData.GetNeedExp(m_GuildInfo.ucGuildLevel));

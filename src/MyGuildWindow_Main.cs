@@ -148,12 +148,12 @@ public class MyGuildWindow_Main : MyGuildChild {
 	{
 		// Key 95 is added with the value 0 first, so the indexer below cannot throw for a player
 		// who has no count yet.
-		if(!Single<CAccountData>.Instance.m_GuildCountMap.ContainsKey((ushort)95)){
-			Single<CAccountData>.Instance.m_GuildCountMap.Add((ushort)95,0);
+		if(!Single<CAccountData>.Instance.m_GuildCountMap.ContainsKey((ushort)CountType.COUNT_GUILD_CONTRIBUTION_FROM_LAST_WEI_REWARD)){
+			Single<CAccountData>.Instance.m_GuildCountMap.Add((ushort)CountType.COUNT_GUILD_CONTRIBUTION_FROM_LAST_WEI_REWARD,0);
 		}
 		
 		// Below the contribution threshold, a message pops up and the panel does not open.
-		if(Single<CAccountData>.Instance.m_GuildCountMap[(ushort)95] < Single<GameConfig>.Instance.m_guildData.m_WelfarContributionNeed){
+		if(Single<CAccountData>.Instance.m_GuildCountMap[(ushort)CountType.COUNT_GUILD_CONTRIBUTION_FROM_LAST_WEI_REWARD] < Single<GameConfig>.Instance.m_guildData.m_WelfarContributionNeed){
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Message;
 	        if(MessageWindow.Instance != null){
 	            MessageWindow.Instance.PopupMessage(string.Format(Language.Get("10828"),Single<GameConfig>.Instance.m_guildData.m_WelfarContributionNeed) );
@@ -175,10 +175,10 @@ public class MyGuildWindow_Main : MyGuildChild {
 	
 	void OnClickSuppress(GameObject go)
 	{
-		if(!Single<CAccountData>.Instance.m_GuildCountMap.ContainsKey((ushort)95)){
-			Single<CAccountData>.Instance.m_GuildCountMap.Add((ushort)95,0);
+		if(!Single<CAccountData>.Instance.m_GuildCountMap.ContainsKey((ushort)CountType.COUNT_GUILD_CONTRIBUTION_FROM_LAST_WEI_REWARD)){
+			Single<CAccountData>.Instance.m_GuildCountMap.Add((ushort)CountType.COUNT_GUILD_CONTRIBUTION_FROM_LAST_WEI_REWARD,0);
 		}
-		if(Single<CAccountData>.Instance.m_GuildCountMap[(ushort)95] < Single<GameConfig>.Instance.m_suppress.m_uiNeed){
+		if(Single<CAccountData>.Instance.m_GuildCountMap[(ushort)CountType.COUNT_GUILD_CONTRIBUTION_FROM_LAST_WEI_REWARD] < Single<GameConfig>.Instance.m_suppress.m_uiNeed){
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Message;
 	        if(MessageWindow.Instance != null){
 	            MessageWindow.Instance.PopupMessage(string.Format(Language.Get("10828"),Single<GameConfig>.Instance.m_suppress.m_uiNeed) );
@@ -199,10 +199,10 @@ public class MyGuildWindow_Main : MyGuildChild {
 
 	public void OnClickExploration(GameObject go)
 	{
-		if(!Single<CAccountData>.Instance.m_GuildCountMap.ContainsKey((ushort)95)){
-			Single<CAccountData>.Instance.m_GuildCountMap.Add((ushort)95,0);
+		if(!Single<CAccountData>.Instance.m_GuildCountMap.ContainsKey((ushort)CountType.COUNT_GUILD_CONTRIBUTION_FROM_LAST_WEI_REWARD)){
+			Single<CAccountData>.Instance.m_GuildCountMap.Add((ushort)CountType.COUNT_GUILD_CONTRIBUTION_FROM_LAST_WEI_REWARD,0);
 		}
-		if(Single<CAccountData>.Instance.m_GuildCountMap[(ushort)95] < Single<GameConfig>.Instance.m_guildExploration.m_uiNeed){
+		if(Single<CAccountData>.Instance.m_GuildCountMap[(ushort)CountType.COUNT_GUILD_CONTRIBUTION_FROM_LAST_WEI_REWARD] < Single<GameConfig>.Instance.m_guildExploration.m_uiNeed){
 			Single<CUIManager>.Instance.UIState = eUIState.eUI_Message;
 	        if(MessageWindow.Instance != null){
 	            MessageWindow.Instance.PopupMessage(string.Format(Language.Get("10828"),Single<GameConfig>.Instance.m_guildExploration.m_uiNeed) );

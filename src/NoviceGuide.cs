@@ -346,11 +346,11 @@ public class NoviceGuide
         {
             // The key 95 is inserted as 0 when absent, so the indexer below cannot throw. As a
             // side effect, calling this check adds the entry.
-            if (!Single<CAccountData>.Instance.m_GuildCountMap.ContainsKey(95))
+            if (!Single<CAccountData>.Instance.m_GuildCountMap.ContainsKey((ushort)CountType.COUNT_GUILD_CONTRIBUTION_FROM_LAST_WEI_REWARD))
             {
-                Single<CAccountData>.Instance.m_GuildCountMap[95] = 0u;
+                Single<CAccountData>.Instance.m_GuildCountMap[(ushort)CountType.COUNT_GUILD_CONTRIBUTION_FROM_LAST_WEI_REWARD] = 0u;
             }
-            return Single<CAccountData>.Instance.m_uiGuildID != 0u && Single<CAccountData>.Instance.m_GuildCountMap[95] >= (uint)this.needSuppress;
+            return Single<CAccountData>.Instance.m_uiGuildID != 0u && Single<CAccountData>.Instance.m_GuildCountMap[(ushort)CountType.COUNT_GUILD_CONTRIBUTION_FROM_LAST_WEI_REWARD] >= (uint)this.needSuppress;
         }
 
         private ushort needSuppress;

@@ -40,12 +40,12 @@ public class TacticWindow : BaseWindow
     {
         // A missing entry is seeded with 0 so the indexer read below cannot throw for an absent
         // key.
-        if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)80))
+        if (!Single<CAccountData>.Instance.m_TotalCountMap.ContainsKey((ushort)eActionCountType.eACT_TreePlantTime))
         {
-            Single<CAccountData>.Instance.m_TotalCountMap[(ushort)80] = 0;
+            Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TreePlantTime] = 0;
         }
         
-        uint CD = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)80];
+        uint CD = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_TreePlantTime];
 
         System.DateTime ExpireTime = GameGlobal.ConvertDateTime(CD);
 

@@ -41,7 +41,7 @@ public class TomorronGiftWindow : RewardActivityBase
         // Claimed login gifts are tracked as bits under bonus key 23; without that entry there is
         // nothing to show, so the window stays as it was.
         if (!Single<CAccountData>.Instance.m_BonusDic.InDic(23u)) return;
-        uint iDdata = Single<CAccountData>.Instance.m_BonusDic[23u];
+        uint iDdata = Single<CAccountData>.Instance.m_BonusDic[(uint)eRewardActivityType.eRAT_TomorrowGift];
         // Each set bit is one gift already claimed, so the next gift index is this count plus one;
         // three set bits select gift 4.
         byte count = (byte)GameGlobal.BitOnCount(iDdata);  //玩家数据,1是拿过,0是没拿过 
