@@ -684,7 +684,7 @@ public class CAccountData : IS2C
     public void getSystemInfo()
     {
         setSystem(new string[] { sysType.sysSOUND.ToString(), sysType.sysMUSIC.ToString(), sysType.sysOTHER.ToString(), sysType.sysAutoFriend.ToString() });
-        if (Single<CAccountData>.Instance.isSystem[0])
+        if (Single<CAccountData>.Instance.isSystem[(int)sysType.sysSOUND])
         {
             LevelMusicManager.instance.isOpen = true;
         }
@@ -692,7 +692,7 @@ public class CAccountData : IS2C
         {
             LevelMusicManager.instance.isOpen = false;
         }
-        if (Single<CAccountData>.Instance.isSystem[1])
+        if (Single<CAccountData>.Instance.isSystem[(int)sysType.sysMUSIC])
         {
             if (!GameMain.Instance.GameStageAudioSourceComp.isPlaying)
             {

@@ -1159,7 +1159,7 @@ public class CCityCharacter
             }
             // The main role always sees its own magic circle. Other characters show it only when
             // isSystem[2] is set.
-            m_goMagicArray.SetActive(Single<CAccountData>.Instance.isSystem[2] || Single<CCityManager>.Instance.MainRole == this);
+            m_goMagicArray.SetActive(Single<CAccountData>.Instance.isSystem[(int)sysType.sysOTHER] || Single<CCityManager>.Instance.MainRole == this);
         }, ref usLoadTotalCount, "Default");
     }
 

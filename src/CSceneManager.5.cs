@@ -388,7 +388,7 @@ public partial class CSceneManager : CTimerCallManager
                 // An open door stops blocking, and a closed door blocks again. The door sound
                 // plays only if sound is enabled and a clip is loaded.
                 sceneAction.collider.enabled = false;
-                if(m_SceneData.usDoorSoundID != 0 && Single<CAccountData>.Instance.isSystem[0] && ActionAudioClip != null)
+                if(m_SceneData.usDoorSoundID != 0 && Single<CAccountData>.Instance.isSystem[(int)sysType.sysSOUND] && ActionAudioClip != null)
                 {
                     GameMain.Instance.audio.PlayOneShot(ActionAudioClip);
                 }

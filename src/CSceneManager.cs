@@ -148,7 +148,7 @@ public partial class CSceneManager : CTimerCallManager
     {
         // isSystem[1] gates background music. Playback only restarts a clip that is already
         // assigned, and it loops.
-        if (!Single<CAccountData>.Instance.isSystem[1])
+        if (!Single<CAccountData>.Instance.isSystem[(int)sysType.sysMUSIC])
         {
             return;
         }
@@ -163,7 +163,7 @@ public partial class CSceneManager : CTimerCallManager
     public void StopBackgroundSound()
     {
         // The background clip is stopped and destroyed only while isSystem[1] is off.
-        if (!Single<CAccountData>.Instance.isSystem[1] && GameMain.Instance.GameStageAudioSourceComp.clip != null)
+        if (!Single<CAccountData>.Instance.isSystem[(int)sysType.sysMUSIC] && GameMain.Instance.GameStageAudioSourceComp.clip != null)
         {
             GameMain.Instance.GameStageAudioSourceComp.Stop();
 
@@ -180,7 +180,7 @@ public partial class CSceneManager : CTimerCallManager
     /// </summary>
     public void PlaySound(ushort id)
     {
-        if (!Single<CAccountData>.Instance.isSystem[0])
+        if (!Single<CAccountData>.Instance.isSystem[(int)sysType.sysSOUND])
         {
             return;
         }
@@ -207,7 +207,7 @@ public partial class CSceneManager : CTimerCallManager
     /// </summary>
     public void PlaySound(ushort id, float volume)
     {
-        if (!Single<CAccountData>.Instance.isSystem[0])
+        if (!Single<CAccountData>.Instance.isSystem[(int)sysType.sysSOUND])
         {
             return;
         }

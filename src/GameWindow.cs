@@ -1678,7 +1678,7 @@ public class GameWindow : BaseWindow
         if (target.HP.Value < target.HP.Max * 0.3)
         {
             HPprompt.gameObject.SetActive(true);
-            if (Single<CAccountData>.Instance.isSystem[0])
+            if (Single<CAccountData>.Instance.isSystem[(int)sysType.sysSOUND])
             { this.HPprompt.GetComponent<AudioSource>().Play(); }
         }
         // The blood tween starts from the old fill before the fill jumps to the new value, so it

@@ -30,7 +30,7 @@ public class LoseWindow : BaseWindow
         Single<CUIManager>.Instance.OpenHomeMenuID = 0;
         // Swap the stage audio for menu music only when this system flag is set. Otherwise the
         // stage audio is left running.
-        if (Single<CAccountData>.Instance.isSystem[1])
+        if (Single<CAccountData>.Instance.isSystem[(int)sysType.sysMUSIC])
         {
             GameMain.Instance.GameStageAudioSourceComp.Stop();
             LevelMusicManager.instance.PlayMusic(0, false, MusicTag.menu);

@@ -67,7 +67,7 @@ public class RoleSelectWindow : BaseWindow
         {
             GameMain.Instance.GameStageAudioSourceComp.Stop();
         }
-        if (Single<CAccountData>.Instance.isSystem[1])
+        if (Single<CAccountData>.Instance.isSystem[(int)sysType.sysMUSIC])
         {
             GameMain.Instance.UIAudioSourceComp.Play();
         }
@@ -220,7 +220,7 @@ public class RoleSelectWindow : BaseWindow
     private void PlayMusic(AudioClip clip)
     {
         // isSystem[0] gates class voices; isSystem[1] gates UI audio in Awake.
-        if (!Single<CAccountData>.Instance.isSystem[0])
+        if (!Single<CAccountData>.Instance.isSystem[(int)sysType.sysSOUND])
         {
             return;
         }

@@ -70,7 +70,7 @@ public class WinWindow : BaseWindow
 
         // Battle music is stopped and this window's own clip is played only when system setting
         // index 1 is on.
-        if (CAccountData.Instance.isSystem[1] == true)
+        if (CAccountData.Instance.isSystem[(int)sysType.sysMUSIC] == true)
         {
             GameMain.Instance.GameStageAudioSourceComp.Stop();
             audioSource.Play();
