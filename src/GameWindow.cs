@@ -1288,11 +1288,11 @@ public class GameWindow : BaseWindow
                 return;
             // Slot 8 is the ultimate. In story scenes it comes from the artifact, otherwise from
             // the player's god skill. A missing artifact leaves the slot as it was.
-            SkillArray[8] = info.usSkillID;
+            SkillArray[(int)eSkillType.eST_ARTIFACTSKILL] = info.usSkillID;
         }
         else
         {
-            SkillArray[8] = Single<CAccountData>.Instance.GetGodSkillID();
+            SkillArray[(int)eSkillType.eST_ARTIFACTSKILL] = Single<CAccountData>.Instance.GetGodSkillID();
         }
     }
 
@@ -1347,8 +1347,8 @@ public class GameWindow : BaseWindow
             return;
         }
         // Slot 6 is the dodge button.
-        UISkillSpriteArray[6].atlas = IConManager.Instance.UIAtlas;//6
-        UISkillSpriteArray[6].spriteName = skillInfo.PictureName;
+        UISkillSpriteArray[(int)eSkillType.eST_DODGESKILL].atlas = IConManager.Instance.UIAtlas;//6
+        UISkillSpriteArray[(int)eSkillType.eST_DODGESKILL].spriteName = skillInfo.PictureName;
     }
 
 
@@ -1392,9 +1392,9 @@ public class GameWindow : BaseWindow
     private void InitCriticalStrikeData()
     {
         Effece7.gameObject.SetActive(false);
-        UISkillSpriteArray[5].transform.localScale = Vector3.zero;
+        UISkillSpriteArray[(int)eSkillType.eST_TRANSFORMSKILL].transform.localScale = Vector3.zero;
         hasCriticalSkill = false;
-        SkillArray[5] = 0;
+        SkillArray[(int)eSkillType.eST_TRANSFORMSKILL] = 0;
         //竞技场，城市里都没有宠物转型
         if (Single<CSceneManager>.Instance.IsArena() || Single<CSceneManager>.Instance.IsCityK())
         {
@@ -1405,15 +1405,15 @@ public class GameWindow : BaseWindow
         var skilllInfo = Single<CSkillManager>.Instance.GetSkillInfo(skillId);
         if (skilllInfo == null)
             return;
-        SkillArray[5] = skillId;
+        SkillArray[(int)eSkillType.eST_TRANSFORMSKILL] = skillId;
         hasCriticalSkill = true;
 
-        UISkillSpriteArray[5].width = 80;
-        UISkillSpriteArray[5].height = 80;
+        UISkillSpriteArray[(int)eSkillType.eST_TRANSFORMSKILL].width = 80;
+        UISkillSpriteArray[(int)eSkillType.eST_TRANSFORMSKILL].height = 80;
 
-        UISkillSpriteArray[5].transform.localScale = hasCriticalSkill ? Vector3.one : Vector3.zero;
-        UISkillSpriteArray[5].atlas = IConManager.Instance.UIAtlas;
-        UISkillSpriteArray[5].spriteName = skilllInfo.PictureName;
+        UISkillSpriteArray[(int)eSkillType.eST_TRANSFORMSKILL].transform.localScale = hasCriticalSkill ? Vector3.one : Vector3.zero;
+        UISkillSpriteArray[(int)eSkillType.eST_TRANSFORMSKILL].atlas = IConManager.Instance.UIAtlas;
+        UISkillSpriteArray[(int)eSkillType.eST_TRANSFORMSKILL].spriteName = skilllInfo.PictureName;
 
     }
 
@@ -2513,7 +2513,7 @@ public class GameWindow : BaseWindow
         if (!Single<CFighterManager>.Instance.Player.bIsTranform)
         {
 
-            UISkillSpriteArray[7].transform.parent.localScale = Vector3.zero;
+            UISkillSpriteArray[(int)eSkillType.eST_TRANSFORMULT].transform.parent.localScale = Vector3.zero;
         }
     }
 
@@ -2694,7 +2694,7 @@ public class GameWindow : BaseWindow
             SkillArray[cs.byButtonIndex] = skillId;
         }
 
-        SkillArray[8] = Single<CAccountData>.Instance.GetGodSkillID();
+        SkillArray[(int)eSkillType.eST_ARTIFACTSKILL] = Single<CAccountData>.Instance.GetGodSkillID();
 
     }
     #endregion

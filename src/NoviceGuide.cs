@@ -271,7 +271,7 @@ public class NoviceGuide
         {
             // Short-circuit order matters. The window is null-checked before index 5 of both
             // arrays is read. Index 5 must exist in each array, or this throws.
-            return !(GameWindow.Instance == null) && !(GameWindow.Instance.UISkillSpriteArray[5].transform.parent.localScale == Vector3.zero) && !GameWindow.Instance.skillCDTagArray[5] && Single<CAccountData>.Instance.m_ulCurContractID != 0;
+            return !(GameWindow.Instance == null) && !(GameWindow.Instance.UISkillSpriteArray[(int)eSkillType.eST_TRANSFORMSKILL].transform.parent.localScale == Vector3.zero) && !GameWindow.Instance.skillCDTagArray[(int)eSkillType.eST_TRANSFORMSKILL] && Single<CAccountData>.Instance.m_ulCurContractID != 0;
         }
     }
 
