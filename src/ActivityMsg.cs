@@ -603,11 +603,11 @@ public class ActivityMsg
         Msg.Deserialize(ref temp);
         // The old map is cleared before it is replaced, so any holder of the earlier instance sees
         // it empty.
-        if (Single<CAccountData>.Instance.m_OperateEventDic.ContainsKey((ushort)14))
+        if (Single<CAccountData>.Instance.m_OperateEventDic.ContainsKey((ushort)eRewardActivityType.eRAT_LimitPurchase))
         {
-            Single<CAccountData>.Instance.m_OperateEventDic[(ushort)14].Clear();
+            Single<CAccountData>.Instance.m_OperateEventDic[(ushort)eRewardActivityType.eRAT_LimitPurchase].Clear();
         }
-        Single<CAccountData>.Instance.m_OperateEventDic[(ushort)14] = temp;
+        Single<CAccountData>.Instance.m_OperateEventDic[(ushort)eRewardActivityType.eRAT_LimitPurchase] = temp;
 
         if (RewardActivity_LimitPurchase.Instance != null)
         {

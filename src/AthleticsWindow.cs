@@ -275,7 +275,7 @@ public class AthleticsWindow : BaseWindow
     void sendRankList()
     {
         CMsgPacket msg = new CMsgPacket(eServerPrivate.MSG_CBM_REQ_RANKLIST);
-        msg.SetMsgExtra(1);
+        msg.SetMsgExtra((byte)eRankType.RankType_Arena);
         // Requests one page of ranks. For example, with RankCount 10 and index 1, ranks 11 to 20
         // are asked for. index is never changed here, so it always asks for the first page.
         msg.PushU32((uint)(1 + index * GameGlobal.RankCount));

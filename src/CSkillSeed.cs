@@ -477,7 +477,7 @@ public class CSkillSeed
 				// Particle types below 10 count as carrying the hit. If one exists, DoDamage is
 				// not called directly.
 				if(!haveParticle)
-					haveParticle = (int)RoleParticleItem.ParticleType < 10;
+					haveParticle = RoleParticleItem.ParticleType < eParticleType.eBT_IsBullets;
 			}
 		}else
 		{

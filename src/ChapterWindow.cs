@@ -1354,7 +1354,7 @@ public class ChapterWindow : BaseWindow
         {
             Single<CUIManager>.Instance.UIState = eUIState.eUI_Message;
             if (MessageWindow.Instance != null)
-                MessageWindow.Instance.PopupMessage(Single<CUIManager>.Instance.localText(1420));
+                MessageWindow.Instance.PopupMessage(Single<CUIManager>.Instance.localText(sLocalStrID.eLS_ectypeInfoPlayedOut));
             return;
         }
         // The requested count is clamped to the plays left today before the ticket and diamond

@@ -144,7 +144,7 @@ public class CreateGuildWindow : MonoBehaviour
         SetStateObj(m_currentState, true);
 
         // Active tab uses "ghjm_an", the inactive one "ghjm_an2"; state 0 is compared as Create.
-        CreateItem.ChangeSptName((int)m_currentState == 0 ? "ghjm_an" : "ghjm_an2");
+        CreateItem.ChangeSptName(m_currentState == eCreateGuildState.Create ? "ghjm_an" : "ghjm_an2");
         JoinItem.ChangeSptName(m_currentState == eCreateGuildState.Join ? "ghjm_an" : "ghjm_an2");
     }
 

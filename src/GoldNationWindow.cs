@@ -232,7 +232,7 @@ public class GoldNationWindow : BaseWindow
             Single<CUIManager>.Instance.UIState = eUIState.eUI_Message;
             if (MessageWindow.Instance != null)
             {
-                MessageWindow.Instance.PopupMessage(Single<CUIManager>.Instance.localText((ushort)1420));
+                MessageWindow.Instance.PopupMessage(Single<CUIManager>.Instance.localText(sLocalStrID.eLS_ectypeInfoPlayedOut));
             }
             return;
         }

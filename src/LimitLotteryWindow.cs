@@ -161,7 +161,7 @@ public class LimitLotteryWindow : BaseWindow
     public void CallRank()
     {
         CMsgPacket msg1 = new CMsgPacket(eServerPrivate.MSG_CBM_REQ_RANKLIST);
-        msg1.SetMsgExtra(4);
+        msg1.SetMsgExtra((byte)eRankType.RankType_Point);
         msg1.PushU32((uint)(1 + m_index * GameGlobal.RankCount));
         msg1.PushU32((uint)((1 + m_index) * GameGlobal.RankCount));
         msg1.SendMsgToServer(true);

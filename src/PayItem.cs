@@ -34,7 +34,7 @@ public class PayItem : MonoBehaviour {
     {
         m_PayType = type;
         // Type 0 uses the first background; every other type uses the second.
-        m_spBG.spriteName = (int)m_PayType == 0 ? "cz_bg2" : "cz_bg3";
+        m_spBG.spriteName = m_PayType == PayWindow.ePayType.diamond ? "cz_bg2" : "cz_bg3";
     }
 
 
@@ -67,6 +67,6 @@ public class PayItem : MonoBehaviour {
             }
         }
         // Types 0 and card pass 0 as the last argument; all other types pass 2.
-        GameMain.GetSDKManager().doPay(m_Info.ID, index, true, (int)m_PayType == 0  || m_PayType == PayWindow.ePayType.card? (byte)0 : (byte)2);
+        GameMain.GetSDKManager().doPay(m_Info.ID, index, true, m_PayType == PayWindow.ePayType.diamond  || m_PayType == PayWindow.ePayType.card? (byte)0 : (byte)2);
     }
 }

@@ -120,7 +120,7 @@ public class RankingWindow : BaseWindow
                 CMsgPacket msgLevel = new CMsgPacket(eServerPrivate.MSG_CBM_REQ_RANKLIST);
                 // The extra value picks the board: 3 level, 2 combat power, 1 arena; the reply
                 // carries it back and RefreshRankList casts it to eRankType.
-                msgLevel.SetMsgExtra(3);
+                msgLevel.SetMsgExtra((byte)eRankType.RankType_Level);
                 // With RankCount 10 and m_index 2 this asks for ranks 21 to 30.
                 msgLevel.PushU32((uint)(1 + m_index * GameGlobal.RankCount));
                 msgLevel.PushU32((uint)((1 + m_index) * GameGlobal.RankCount));
@@ -128,14 +128,14 @@ public class RankingWindow : BaseWindow
                 break;
             case eRankType.RankType_BattleValue:
                 CMsgPacket msgRob = new CMsgPacket(eServerPrivate.MSG_CBM_REQ_RANKLIST);
-                msgRob.SetMsgExtra(2);
+                msgRob.SetMsgExtra((byte)eRankType.RankType_BattleValue);
                 msgRob.PushU32((uint)(1 + m_index * GameGlobal.RankCount));
                 msgRob.PushU32((uint)((1 + m_index) * GameGlobal.RankCount));
                 msgRob.SendMsgToServer();
                 break;
             case eRankType.RankType_Arena:
                 CMsgPacket msgArena = new CMsgPacket(eServerPrivate.MSG_CBM_REQ_RANKLIST);
-                msgArena.SetMsgExtra(1);
+                msgArena.SetMsgExtra((byte)eRankType.RankType_Arena);
                 msgArena.PushU32((uint)(1 + m_index * GameGlobal.RankCount));
                 msgArena.PushU32((uint)((1 + m_index) * GameGlobal.RankCount));
                 msgArena.SendMsgToServer();

@@ -159,7 +159,7 @@ public class SNode_AttackSkillIndex : SBehaviorTreeBase
 	{
 		// While auto mode is on and a special skill is locking the fighter, this node yields and
 		// does not cast.
-		if (null != GameWindow.Instance && (int)Single<CAccountData>.Instance.autoState != 0 && Fighter.IsActionLock(eActionLock.eAL_SpecialSkill))
+		if (null != GameWindow.Instance && Single<CAccountData>.Instance.autoState != eAuto.None && Fighter.IsActionLock(eActionLock.eAL_SpecialSkill))
 		{
 			LogMgr.Log("Skill Index:" + this.SkillIndex, LogType.Log);
 			return false;

@@ -392,9 +392,9 @@ public class StorehouseView : BaseWindow
         DevildomPreviewTmp.gameObject.SetActive(false);
         MysticalPreviewTmp.gameObject.SetActive(false);
         //获取商家宝箱展示
-        if (Single<GameConfig>.Instance.m_ShopItemInfoDic.ContainsKey(14))      //是否开启商城
+        if (Single<GameConfig>.Instance.m_ShopItemInfoDic.ContainsKey((byte)eShopType.eST_PetChipsTen))      //是否开启商城
         {
-            CShopItemInfo info = Single<GameConfig>.Instance.m_ShopItemInfoDic[14];
+            CShopItemInfo info = Single<GameConfig>.Instance.m_ShopItemInfoDic[(byte)eShopType.eST_PetChipsTen];
             if (Single<CAccountData>.Instance.m_ucVIPLevel >= info.btVipDemand)//VIP判定
             {
                 MysticalBar.transform.localPosition = new Vector3(-370, 16, 0);

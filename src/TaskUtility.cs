@@ -357,7 +357,7 @@ public class TaskUtility
 		switch (Type)
 		{
 		case eTaskType.eTT_DailyTask:
-			if (Single<CAccountData>.Instance.m_TaskComplete.ContainsKey(2) && Single<CAccountData>.Instance.m_TaskComplete[2].Count != 0)
+			if (Single<CAccountData>.Instance.m_TaskComplete.ContainsKey((byte)eTaskType.eTT_ActivityTask) && Single<CAccountData>.Instance.m_TaskComplete[(byte)eTaskType.eTT_ActivityTask].Count != 0)
 			{
 				return true;
 			}

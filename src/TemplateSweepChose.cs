@@ -187,7 +187,7 @@ public class TemplateSweepChose : BaseWindow
             Single<CUIManager>.Instance.UIState = eUIState.eUI_Message;
             if (null != MessageWindow.Instance)
             {
-                MessageWindow.Instance.PopupMessage(Single<CUIManager>.Instance.localText(1420));
+                MessageWindow.Instance.PopupMessage(Single<CUIManager>.Instance.localText(sLocalStrID.eLS_ectypeInfoPlayedOut));
             }
             return;
         }
