@@ -40,7 +40,7 @@ public class TomorronGiftWindow : RewardActivityBase
     {
         // Claimed login gifts are tracked as bits under bonus key 23; without that entry there is
         // nothing to show, so the window stays as it was.
-        if (!Single<CAccountData>.Instance.m_BonusDic.InDic(23u)) return;
+        if (!Single<CAccountData>.Instance.m_BonusDic.InDic((uint)eRewardActivityType.eRAT_TomorrowGift)) return;
         uint iDdata = Single<CAccountData>.Instance.m_BonusDic[(uint)eRewardActivityType.eRAT_TomorrowGift];
         // Each set bit is one gift already claimed, so the next gift index is this count plus one;
         // three set bits select gift 4.

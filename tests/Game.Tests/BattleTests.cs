@@ -307,7 +307,7 @@ public class CampaignTests
         CFighter wolf = Single<CFighterManager>.Instance.MonsterList.First.Value;
         UnityEngine.Vector3 start = hero.Position;
         m_Scene.Do("press UI_GameWindow/Skill6/SkillIcon6 0.1");
-        Assert.Equal("3", hud.UISkilCDLabelArray[6].text);
+        Assert.Equal("3", hud.UISkilCDLabelArray[(int)eSkillType.eST_DODGESKILL].text);
         Assert.NotEqual(start, hero.Position);
         // the dash locks the input for its time (Skill.xml DeltaTime), the base attack's cast its action's
         m_Scene.m_Player.Wait(0.5f);
