@@ -1,6 +1,6 @@
 /// <summary>
 /// 账号事件标记 CAccountData.m_uiEventFlag 的位序号 (IsEventFinished 检查该位).
-/// eEF_FinishStory 是 6: 完成剧情时置 1 << 6 (CSceneManager.4.cs). 其余位由服务器定义, 活动表的 btEventFlag 也是位序号.
+/// eEF_FinishStory 是 6: 完成剧情时置 1 << 6 (CSceneManager.Events.cs). 其余位由服务器定义, 活动表的 btEventFlag 也是位序号.
 /// </summary>
 public enum EventFlag
 {

@@ -562,7 +562,7 @@ public class PvpTests
     }
 
     // The arena fought by a role with no artifact in use (a new role, the arena first): the start answer's own info is the role's
-    // (no artifact), so the models counted from the account (CSceneManager.2.cs) and loaded from the info (CFighter.cs) meet and
+    // (no artifact), so the models counted from the account (CSceneManager.LoadResource.cs) and loaded from the info (CFighter.cs) meet and
     // the fight loads; Tobin falls to the fireball and the stand-in's result opens the win window with one challenge less.
     [Fact]
     public void ArenaFightOfARoleWithNoArtifactEndsWithItsWinWindow()
