@@ -151,6 +151,13 @@ public class DemonWindow : MonoBehaviour
                 int h = se / 60;
                 // DateTime throws if time[i] + h passes 23.
                 System.DateTime durationTime = new System.DateTime(GameGlobal.Now.Year, GameGlobal.Now.Month, GameGlobal.Now.Day, (int)time[i] + h, min, 59);
+                // Past the end time the fight is over; a later start hour may still be near.
+                if (GameGlobal.Now > durationTime)
+                {
+                    _countdownTime.SetTime(0);
+                    LimitActivityManage.Instance.DemonActiveType = DemonType.DemonClose;
+                    continue;
+                }
                 uint tt = (uint)(durationTime - GameGlobal.Now).TotalSeconds + 1;
                 _countdownTime.SetTime(tt);
                 LimitActivityManage.Instance.DemonActiveType = DemonType.DemonStart;
@@ -766,9 +773,9 @@ public class DemonWindow : MonoBehaviour
         byte currentTiems = (byte)Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_WordBossAttFlag];
         if (!Single<GameConfig>.Instance.m_worldBoss.m_encourageDataDic.ContainsKey(currentTiems))
             return;
-        // The config dictionary itself is assigned, not a copy, so any later change to
-        // AddAttrBuffer changes that config entry.
-        LimitActivityManage.Instance.AddAttrBuffer = Single<GameConfig>.Instance.m_worldBoss.m_encourageDataDic[currentTiems].attChangeDic;
+        // A copy of the config dictionary is assigned, so clearing AddAttrBuffer leaves that config
+        // entry as it is.
+        LimitActivityManage.Instance.AddAttrBuffer = new Dictionary<byte, CSkillConfig.CAttributeChange>(Single<GameConfig>.Instance.m_worldBoss.m_encourageDataDic[currentTiems].attChangeDic);
     }
 
     void Tips(string str)

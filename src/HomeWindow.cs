@@ -3112,6 +3112,14 @@ public class HomeWindow : BaseWindow
                 // adds 1 second to land on the next whole minute. The result is read as minutes
                 // even though the variable is named liveSecond.
                 DateTime finishDemon = new DateTime(GameGlobal.Now.Year, GameGlobal.Now.Month, GameGlobal.Now.Day, (int)nCurWorldTime[i] + liveHour, liveSecond, 59);
+                // Past the finish time the fight is over; a later start hour may still be near.
+                if (GameGlobal.Now > finishDemon)
+                {
+                    m_DemonCountDown.SetTime(0);
+                    LimitActivityManage.Instance.DemonActiveType = DemonType.DemonClose;
+                    DemonButton.SetActive(false);
+                    continue;
+                }
                 uint ntimeDemon = (uint)(finishDemon - GameGlobal.Now).TotalSeconds + 1;               
                          
                 LimitActivityManage.Instance.DemonActiveType = DemonType.DemonStart;

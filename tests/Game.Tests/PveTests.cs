@@ -822,6 +822,9 @@ public class PveTests : IDisposable
         m_Scene.Home();
         CAccountData account = CAccountData.Instance;
         byte ucLevel = account.m_ucLevel;
+        float fDuration = GameConfig.Instance.m_worldBoss.m_fDurationTime;
+        DateTime login = account.LoginDateTime;
+        MethodInfo setDemonLevel = typeof(HomeWindow).GetMethod("SetDemonLevel", BindingFlags.NonPublic | BindingFlags.Instance);
         account.m_ucLevel = 34;
         account.m_TotalCountMap[(ushort)eActionCountType.eACT_WordBossAttFlag] = 0;
         account.m_TotalCountMap[(ushort)eActionCountType.eACT_BigBossCourage] = 1;
@@ -830,7 +833,7 @@ public class PveTests : IDisposable
         LimitActivityManage.Instance.DemonHp = 0;   // the boss's HP unknown, as after a login
         try
         {
-            typeof(HomeWindow).GetMethod("SetDemonLevel", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(HomeWindow.Instance, new object[] { new object[0] });
+            setDemonLevel.Invoke(HomeWindow.Instance, new object[] { new object[0] });
             Assert.True(HomeWindow.Instance.DemonButton.activeSelf);
             using (ModeServer server = new ModeServer(m_Scene.m_Player))
             {
@@ -881,10 +884,20 @@ public class PveTests : IDisposable
                 Assert.False(m_Scene.m_Player.Find(demon + "_levelCDBtnObj").activeSelf);
                 m_Scene.Do("click UI_LimitActivityWindow/_closeBtn");
             }
+            // the cheers' buffs of WorldBoss.xml are whole after the panel dropped the ones bought in another hour
+            Assert.Equal(2, GameConfig.Instance.m_worldBoss.m_encourageDataDic[0].attChangeDic.Count);
+            // a half-hour fight, at minute 45 of its start hour: over, the home's demon button hidden
+            GameConfig.Instance.m_worldBoss.m_fDurationTime = 1800;
+            account.LoginDateTime = account.LoginDateTime.AddMinutes(45 - GameGlobal.Now.Minute);
+            setDemonLevel.Invoke(HomeWindow.Instance, new object[] { new object[0] });
+            Assert.False(HomeWindow.Instance.DemonButton.activeSelf);
         }
         finally
         {
+            GameConfig.Instance.m_worldBoss.m_fDurationTime = fDuration;
+            account.LoginDateTime = login;
             account.m_ucLevel = ucLevel;
+            setDemonLevel.Invoke(HomeWindow.Instance, new object[] { new object[0] });
             if (LimitActivityWindow.Instance != null) LimitActivityWindow.Instance.gameObject.SetActive(false);
         }
     }
