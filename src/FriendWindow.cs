@@ -178,8 +178,8 @@ public class FriendWindow : BaseWindow
     //送心
     void sendHeart(byte extra)
     {
-        // Checks in order: activity cap, daily send limit, already sent to this player. Each
-        // failure shows its own message and nothing is sent.
+        // Checks in order: activity cap, daily send limit, already sent to the chosen player (a
+        // single heart only). Each failure shows its own message and nothing is sent.
         if (Single<CAccountData>.Instance.m_usActivityValue >= GameGlobal.ActivityMAX)
         {
             Single<CUIManager>.Instance.UIState = eUIState.eUI_Message;
@@ -198,7 +198,7 @@ public class FriendWindow : BaseWindow
             }
             return;
         }
-        if (m_character.Info.ucSendState == 1)
+        if (extra == 0 && m_character.Info.ucSendState == 1)
         {
             Single<CUIManager>.Instance.UIState = eUIState.eUI_Message;
             if (MessageWindow.Instance != null)
@@ -210,10 +210,10 @@ public class FriendWindow : BaseWindow
 
         CMsgPacket msg = new CMsgPacket(eServerPrivate.MSG_BMD_REQ_SEND_HEART);
         // The extra byte is 1 for the send-to-all button and 0 for a single heart, so the server
-        // can tell the two apart.
+        // can tell the two apart; the send-to-all names no player.
         msg.SetMsgExtra(extra);
-        msg.PushU32(m_character.Info.uiAccountID);
-        msg.PushU32(m_character.Info.uiCharID);
+        msg.PushU32(extra == 0 ? m_character.Info.uiAccountID : 0);
+        msg.PushU32(extra == 0 ? m_character.Info.uiCharID : 0);
         msg.SendMsgToServer(true, 10.0f);
     }
 

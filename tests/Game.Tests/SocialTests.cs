@@ -155,6 +155,28 @@ public class SocialTests
         m_Scene.m_Player.Do("click UI_FriendWindow/CloseButton");
     }
 
+    // Hearts to all need no friend chosen (none is, after a login): the request goes out to all, naming no one, and its
+    // reply marks the friend not given one yet.
+    [Fact]
+    public void HeartsToAllGoOutWithNoFriendChosen()
+    {
+        m_Scene.Home();
+        m_Scene.m_Player.Do("click UI_Home/ButtonRoot/icon_haoyou");
+        m_Scene.m_Player.Wait(0.5f);
+        FriendWindow.Instance.m_character = null;
+        using (ModeServer server = new ModeServer(m_Scene.m_Player))
+        {
+            m_Scene.m_Player.Do("click UI_FriendWindow/btn_allHeart");
+            CMsg heart = server.Next();
+            Assert.Equal((ushort)eServerPrivate.MSG_BMD_REQ_SEND_HEART, heart.GetMsgType());
+            Assert.Equal(1, heart.GetMsgExtra());
+            Assert.Equal(0u, heart.PopU32());
+            server.Reply(GrowthTests.ReplyOf("MSG_BMD_REQ_SEND_HEART:1"));
+        }
+        Assert.Equal((byte)FriendSys.eHeartState_Recieve, Single<CAccountData>.Instance.FriendList[2002].ucSendState);
+        m_Scene.m_Player.Do("click UI_FriendWindow/CloseButton");
+    }
+
     // Friend applications: the players who asked come with the friend list and show on the
     // applications tab; accepting one moves them into the friends and the count up, refusing one
     // takes their row away.
