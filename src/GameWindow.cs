@@ -716,8 +716,8 @@ public class GameWindow : BaseWindow
     private void ResurrectWithFullState()
     {
         // The request is sent before Resurrect increments m_ResurrectCount, so the server receives
-        // the count for this revive. ResetAttribute runs after the increment and so reads the data
-        // for the next count.
+        // the count for this revive. ResetAttribute runs after the increment and reads the data of
+        // the count before it, this revive's.
         SendResurrectMsg();
        Resurrect();
         ResetAttribute();
@@ -811,7 +811,7 @@ public class GameWindow : BaseWindow
 
     private void ResetAttribute()
     {
-        CResurrectData data = Single<GameConfig>.Instance.GetResurrectData((eCampaignType)Single<CSceneManager>.Instance.m_SceneData.type, Single<CSceneManager>.Instance.m_ResurrectCount);
+        CResurrectData data = Single<GameConfig>.Instance.GetResurrectData((eCampaignType)Single<CSceneManager>.Instance.m_SceneData.type, (ushort)(Single<CSceneManager>.Instance.m_ResurrectCount - 1));
         if (null == data)
             return;
         foreach (KeyValuePair<byte, CSkillConfig.CAttributeChange> pair in data.attChangeDic)

@@ -28,10 +28,10 @@ public class SweepingItem : MonoBehaviour {
 
 
 	public void InitItem( uint p1,uint p2,int leng){
-		// The total row multiplies the per-round exp and coin by the round count; the title shows
-		// only when that count is zero.
+		// The total row multiplies the per-round exp by the round count and shows the coin total as
+		// given; the title shows only when that count is zero.
 		lbl_exp.text = string.Format("{0}", p1 * leng);
-		lbl_coin.text = string.Format("{0}", p2 * leng);
+		lbl_coin.text = string.Format("{0}", p2);
 		lbl_title.SetActive (leng == 0);
 	}
 

@@ -241,11 +241,12 @@ public class SweepingWindow : BaseWindow {
 		GameObject sweetItemGo = create ();
 		count = itemList.Count;
 		exp = rewardList [0].uiGetExp;
-		// Gold comes from the combined rewards when present, otherwise from the first round.
+		// The gold total comes from the combined rewards when present, otherwise from the first
+		// round times the rounds.
 		if (allReawardDic.ContainsKey (GameGlobal.goldItemID)) {
 			gold = allReawardDic [GameGlobal.goldItemID];
 		} else {
-			gold = rewardList [0].uiGold;
+			gold = rewardList [0].uiGold * (uint)count;
 		}
 		
 		

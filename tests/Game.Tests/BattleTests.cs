@@ -81,11 +81,15 @@ public class CampaignTests
         int stars = 0;
         int tickets = Single<CAccountData>.Instance.ItemCount(102);
         bool refused = false;
+        float fAttack = 0f;
         foreach (string line in lines[Array.FindIndex(lines, l => l.Contains("icon_zhanyi"))..])
         {
             // the run's last stage (its two waves) is SecondWaveSpawnsAfterTheFirstDies'
             if (line.StartsWith("quit") || (line.Contains("icon_zhanyi") && screen.Contains("clicked UI_LoseWindow/ButtonOk"))) break;
+            bool bRevive = line == "click UI_MessageWindow/OkButton";
+            if (bRevive) fAttack = -Single<CFighterManager>.Instance.Player.GetAttribute(eAttribute.eAT_Attack);
             screen += m_Scene.Do(line) + "\n";
+            if (bRevive) fAttack += Single<CFighterManager>.Instance.Player.GetAttribute(eAttribute.eAT_Attack);
             if (WinWindow.Instance != null) stars = Array.FindAll(WinWindow.Instance.StarArray, s => s.activeSelf).Length;
             if (line.EndsWith("combatO")) refused = GameScene.Popped("Sweeping five times needs VIP 2 and level 20.");
         }
@@ -133,12 +137,14 @@ public class CampaignTests
         Assert.Matches("enimyHUDManager/HUDText: \"-[0-9]+\"", battle);
         Assert.Contains("GameTimeLabel: \"02:5", battle);
         // At 0 HP the die window offers a revive for the gems of Resurrected.xml; it is asked for
-        // (CBM_REQ_RESURRECTION), the hero stands up with full HP and the reply takes the gems.
+        // (CBM_REQ_RESURRECTION), the hero stands up with full HP and the first revive's buff (attack
+        // +100), and the reply takes the gems.
         string die = battle.Substring(battle.IndexOf("Root_Die/UIStretchX/lb_Des"));
         Assert.Contains("Root_Die/UIStretchX/lb_MaterialNum: \"20\"", die);
         Assert.Contains("LabelMessage: \"Revive for 20 gems?\"", die);
         string revived = battle.Substring(battle.IndexOf("clicked UI_MessageWindow/OkButton"));
         Assert.DoesNotMatch("playerHpLabel: \"0/", revived.Substring(0, revived.IndexOf("GameTimeLabel")));
+        Assert.Equal(100f, fAttack);
         Assert.Equal(980u, Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);
         Assert.Contains("== UI_LoseWindow", battle);
         Assert.Contains("== UI_Home", screen.Substring(screen.LastIndexOf("clicked UI_LoseWindow/ButtonOk")));
@@ -147,7 +153,8 @@ public class CampaignTests
 
     // A sweep's reply that raises the role a level (its own reply: 800 EXP past the 1000 of level 1, Hero.txt 200, and
     // the hero of the next level, Hero.txt 201): OnSweepEctype keeps the old and new hero and sets the level, and the
-    // sweeping window's total opens the level-up window with the new level and the attack, armour and HP of both heroes.
+    // sweeping window's total (the two rounds' 50 gold drops: 100) opens the level-up window with the new level and the
+    // attack, armour and HP of both heroes.
     [Fact]
     public void SweepThatRaisesTheLevelOpensTheLevelUpWindow()
     {
@@ -163,12 +170,17 @@ public class CampaignTests
         if (!account.m_EctypeCountMap.ContainsKey(10001)) account.m_EctypeCountMap[10001] = 0;
         CMsgPacket reply = new CMsgPacket(eServerPrivate.MSG_MB_ACK_SWEEP_ECTYPE);
         reply.SetMsgExtra((byte)eCampaignType.eCT_ECTYPE);
-        reply.PushU8(1);                                                            // one round
-        reply.PushU32(800);
-        reply.PushU32(50);                                                          // EXP got, EXP now
-        reply.PushU32(account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
-        reply.PushU32(account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);    // gold and gems as they are
-        reply.PushU16(0);                                                           // no items
+        reply.PushU8(2);                                                            // two rounds
+        for (int i = 0; i < 2; i++)
+        {
+            reply.PushU32(800);
+            reply.PushU32(50);                                                      // EXP got, EXP now
+            reply.PushU32(account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
+            reply.PushU32(account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gem]);// gold and gems as they are
+            reply.PushU16(1);
+            reply.PushU16(GameGlobal.goldItemID);
+            reply.PushU16(50);                                                      // 50 gold as a drop
+        }
         reply.PushU16(10001);
         reply.PushU16(0);                                                           // scene, no ticket
         reply.PushU16(account.m_usActivityValue);
@@ -182,6 +194,7 @@ public class CampaignTests
         m_Scene.m_Player.Wait(2.5f);
         string screen = m_Scene.m_Player.Screen();
         Assert.Equal(level + 1, account.m_ucLevel);
+        Assert.Contains("sweepTotal/lbl_coin: \"100\"", screen);
         Assert.Contains("== UI_PlayerLevelUP", screen);
         string up = screen.Substring(screen.IndexOf("== UI_PlayerLevelUP"));
         Assert.Contains("curLevel: \"" + (level + 1) + "\"", up);
