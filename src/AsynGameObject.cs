@@ -78,7 +78,13 @@ public class AsynGameObject : AsynLoader
         yield return assetsWWW;
         if (assetsWWW.error != null)
         {
-            Debug.LogError(" WWW Server not Conection " + assetsWWW.url); yield break;
+            Debug.LogError(" WWW Server not Conection " + assetsWWW.url);
+            // A failed object is counted and skipped with its children, so the queue goes on.
+            if (!bSingleMode) CurrentCount++;
+            if (Father != null) Father.ChildFinished();
+            else if (Next != null) Next.StartLoad();
+            else if (!bSingleMode && AllDoneCallBall != null) AllDoneCallBall();
+            yield break;
         }
         CurrentObject = MonoBehaviour.Instantiate(assetsWWW.assetBundle.mainAsset,
             InitPos, InitQua) as GameObject;
@@ -126,8 +132,7 @@ public class AsynGameObject : AsynLoader
                 if (CallBack != null) CallBack(CurrentObject);
 
                 // The last child to finish advances the father's Next, so the queue waits for all
-                // the siblings. A child that fails never increments the count, which stalls the
-                // chain.
+                // the siblings. A child that fails to download counts as finished.
                 Father.ChildFinished();
             }
         }

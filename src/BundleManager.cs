@@ -45,12 +45,19 @@ public class BundleManager
 
         /// <summary>
         /// The first callback is the main body and becomes the root; each later one is a part hung
-        /// on its node, then the next part is requested, so parts load strictly in list order.
+        /// on its node, then the next part is requested, so parts load strictly in list order. A
+        /// main body that failed to download (no object) ends the model with nothing built; a
+        /// part that failed is left out.
         /// </summary>
         internal void LoadDone(GameObject obj, CBundleBase bundleBase)
         {
             if (Parent.m_Obj == null)
             {
+                if (obj == null)
+                {
+                    IsLoadComplete = true;
+                    return;
+                }
                 Parent.m_Obj = obj;
 
                 if (PartList.Count == 0)
@@ -66,19 +73,22 @@ public class BundleManager
             }
             else
             {
-                obj.name = PartList[LoadComplete].Key;
-                if (!string.IsNullOrEmpty(PartList[LoadComplete].Value))
+                if (obj != null)
                 {
-                    // Transform.Find returns null when the node is missing, which leaves the part
-                    // unparented at the scene root.
-                    obj.transform.parent = Parent.m_Obj.transform.Find(PartList[LoadComplete].Value);
+                    obj.name = PartList[LoadComplete].Key;
+                    if (!string.IsNullOrEmpty(PartList[LoadComplete].Value))
+                    {
+                        // Transform.Find returns null when the node is missing, which leaves the
+                        // part unparented at the scene root.
+                        obj.transform.parent = Parent.m_Obj.transform.Find(PartList[LoadComplete].Value);
+                    }
+                    else
+                    {
+                        obj.transform.parent = Parent.m_Obj.transform;
+                    }
+                    obj.transform.localRotation = Quaternion.identity;
+                    obj.transform.localPosition = Vector3.zero;
                 }
-                else
-                {
-                    obj.transform.parent = Parent.m_Obj.transform;
-                }
-                obj.transform.localRotation = Quaternion.identity;
-                obj.transform.localPosition = Vector3.zero;
 
                 // The callback fires only after the last part is attached.
                 if (++LoadComplete == PartList.Count)
@@ -132,8 +142,8 @@ public class BundleManager
     public bool CreateObject(string path, string name, CBundleBase bundleBase, Action<GameObject, CBundleBase> Callback)
     {
         BundleCounter bundleRefCounter = null;
-        // A recorded entry whose bundle is still null is either still loading or failed; returning
-        // false lets Update requeue the request.
+        // A recorded entry whose bundle is still null is still loading; returning false lets
+        // Update requeue the request.
         if (m_BundleDic.TryGetValue(name, out bundleRefCounter))
         {
             if (bundleRefCounter.assetBundle == null)
@@ -165,11 +175,13 @@ public class BundleManager
         WWW assetsWWW = new WWW(fullpath);
         yield return assetsWWW;
 
-        // On error the entry stays with a null bundle, so later requests for this name keep
-        // returning false.
+        // On error the entry is dropped, so a later request for this name downloads it again, and
+        // the model is told with no object, so it finishes without it.
         if (assetsWWW.error != null)
         {
             Debug.LogError(" WWW Server not Conection " + assetsWWW.url);
+            m_BundleDic.Remove(name);
+            Callback(null, bundleBase);
             yield break;
         }
 

@@ -202,13 +202,13 @@ public class CAsyncLoader
         assetsWWW = new WWW(URLPath);
         yield return assetsWWW;
 
+        // A failed download gets no callback but still completes, so the brothers and the child
+        // chain go on.
         if (assetsWWW.error != null)
         {
             Debug.LogError(" WWW Server not Conection " + assetsWWW.url);
-            yield break;
         }
-
-        if (m_Type == eType.eRT_Scene)
+        else if (m_Type == eType.eRT_Scene)
         {
             AssetBundle data = assetsWWW.assetBundle;
             yield return Application.LoadLevelAsync(DataName);
