@@ -132,10 +132,8 @@ public class BossTowerBar : MonoBehaviour
         {
             lblCount.text = (tmpData.btPlayCount - count).ToString();
             lblCount.gameObject.SetActive(false);
-            // The unavailable overlay is updated only when lblCount exists, unlike in
-            // SetLableCount.
-            m_goUnavailabel.SetActive(tmpData.btPlayCount - count <= 0 ? true : false);
         }
+        m_goUnavailabel.SetActive(tmpData.btPlayCount - count <= 0 ? true : false);
     }
 
     internal void Lock(CBossTowerInfo tmpData, int idx)
