@@ -1834,7 +1834,7 @@ public class CCityCharacter
         bundle.petId = petId;
         CPetInfo petInfo = Single<GameConfig>.Instance.GetPetInfo(petId);
 
-        BundleManager.PartObject partObject = new BundleManager.PartObject();
+        BundleManager.PartObject partObject = new BundleManager.PartObject(bundle);
         partObject.AddMain("H" + petInfo.usModelID);
         partObject.StartLoading(LoadPetCallBack);
     }
