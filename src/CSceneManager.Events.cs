@@ -227,14 +227,13 @@ public partial class CSceneManager : CTimerCallManager
                             {
                                 Single<CFighterManager>.Instance.Player.m_TestPet[j].ActionLock(eActionLock.eAL_AI_Input, LocalTrigger.fDelayTime + fTimeScale + fCameraTime);
                                 Single<CFighterManager>.Instance.Player.m_TestPet[j].Stop();
-                                // The transform lock is only extended when the player is
-                                // mid-transform. It is checked once per pet, so with two pets it
-                                // is extended twice.
-                                if (Single<CFighterManager>.Instance.Player.IsActionLock(eActionLock.eAL_HeroTransform))
-                                {
-                                    Single<CFighterManager>.Instance.Player.AddActionLock(eActionLock.eAL_HeroTransform, LocalTrigger.fDelayTime + fTimeScale + fCameraTime);
-                                    GameWindow.Instance.AddXP(LocalTrigger.fDelayTime + fTimeScale + fCameraTime);
-                                }
+                            }
+                            // The transform lock is only extended when the player is
+                            // mid-transform, once for the cut-scene.
+                            if (Single<CFighterManager>.Instance.Player.IsActionLock(eActionLock.eAL_HeroTransform))
+                            {
+                                Single<CFighterManager>.Instance.Player.AddActionLock(eActionLock.eAL_HeroTransform, LocalTrigger.fDelayTime + fTimeScale + fCameraTime);
+                                GameWindow.Instance.AddXP(LocalTrigger.fDelayTime + fTimeScale + fCameraTime);
                             }
                             // The game timer stays paused until OnCameraVP's inner delay restores
                             // it.
