@@ -261,7 +261,8 @@ public static class GameGlobal
         Vector3 dirVertical = dirWeight - side2;
         float distance = Vector3.Magnitude(dirVertical);
 
-        return distance <= fDistance;
+        // The target's foot on the line must lie between the start and the end point.
+        return distance <= fDistance && dot >= 0 && dot <= Vector3.Dot(side1, side1);
     }
 
     /// <summary>
