@@ -336,14 +336,14 @@ public class StoreWindow : BaseWindow
                 useValue = 0;
                 break;
             case eShopType.eST_CrystalShop:  //水晶商店
-                lblTitle.text = Language.Get("EXPEDITION_SHOP");
-                sptCoin.spriteName = "yzhb";
+                lblTitle.text = Language.Get("CRYSTAL_SHOP");
+                sptCoin.spriteName = "crystal";
                 lblValue.text = Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Crystal].ToString();
                 useValue = 0;
                 break;
             case eShopType.eST_Feather:  //羽毛商店
-                lblTitle.text = Language.Get("EXPEDITION_SHOP");
-                sptCoin.spriteName = "yzhb";
+                lblTitle.text = Language.Get("FEATHER_SHOP");
+                sptCoin.spriteName = "feather";
                 lblValue.text = Single<CAccountData>.Instance.m_CoinArray[(int)CAccountData.eCoinType.eCT_Feather].ToString();
                 useValue = 0;
                 break;
