@@ -232,7 +232,7 @@ public class DemonWindow : MonoBehaviour
         System.DateTime time = GameGlobal.ConvertDateTime(fightCoolTime);
         // The stored value becomes a DateTime. When this test holds, the timer gets the seconds
         // left until it; otherwise the timer is stopped.
-        if (fightCoolTime > (uint)(time - GameGlobal.Now).TotalSeconds)
+        if (time > GameGlobal.Now)
         {
             uint tt = (uint)(time - GameGlobal.Now).TotalSeconds;
             _refurbishTime.SetTime(tt);
@@ -435,6 +435,7 @@ public class DemonWindow : MonoBehaviour
         {
             _hurtRankObj.SetActive(true);
             _awardRankObj.SetActive(false);
+            _hurtScrollView.onDragFinished -= OnDragFinished;
             _hurtScrollView.onDragFinished += OnDragFinished;
         };
     }

@@ -281,9 +281,9 @@ public class FightLevel : MonoBehaviour
         }
         uint CACHE_TIME = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_RobCDTime];
         System.DateTime d = GameGlobal.ConvertDateTime(CACHE_TIME);
-        // Compares the stored value with the seconds from now until the time it converts to; the
-        // cooldown gets the remaining seconds, else 0.
-        if (CACHE_TIME > (uint)(d - GameGlobal.Now).TotalSeconds)
+        // The cooldown gets the seconds left until the time the stored value converts to, or 0
+        // once that time has passed.
+        if (d > GameGlobal.Now)
         {
             uint a = (uint)(d - GameGlobal.Now).TotalSeconds;
             _refurbishTime.SetTime(a);

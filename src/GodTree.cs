@@ -275,7 +275,7 @@ public class GodTree : MonoBehaviour
         uint starttime = Single<CAccountData>.Instance.m_TotalCountMap[(ushort)eActionCountType.eACT_FreeCDTime];
         uint endtime = starttime + validity;
         System.DateTime time = GameGlobal.ConvertDateTime(endtime);
-        if (endtime > (uint)(time - GameGlobal.Now).TotalSeconds)
+        if (time > GameGlobal.Now)
         {
             uint st = (uint)(time - GameGlobal.Now).TotalSeconds;
             this._restTime.SetTime(st);

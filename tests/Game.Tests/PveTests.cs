@@ -860,6 +860,14 @@ public class PveTests : IDisposable
                 Assert.Equal("20%", rank.GetChild(0).GetComponent<DemonHurtRankItem>()._hurtLabel.text);
                 Assert.Equal("6.67%", Label(demon + "_hurtRankObj/_myHurtLabel").text);
                 Assert.Equal(1, LimitActivityWindow.Instance._demonWindow._demonAwardInfo._lastGrid.transform.childCount);
+                // the hurt tab clicked while it is shown, then the list dragged to its end: ranks 11 to 20 asked for once
+                m_Scene.Do("click " + demon + "_hurtRankBtn");
+                LimitActivityWindow.Instance._demonWindow._hurtScrollView.onDragFinished();
+                CMsg page = server.Next();
+                Assert.Equal((ushort)eServerPrivate.MSG_CBMR_REQ_BIGBOSS_INFO, page.GetMsgType());
+                Assert.Equal(11u, page.PopU32());
+                Assert.Equal(20u, page.PopU32());
+                server.Reply(GrowthTests.ReplyOf("MSG_CBMR_REQ_BIGBOSS_INFO"));
 
                 m_Scene.Do("click " + demon + "_bufferBtn");
                 m_Scene.Do("click UI_MessageWindow/OkButton");
