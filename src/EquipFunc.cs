@@ -7,13 +7,13 @@ public class EquipFunc : IEquip
     /// <summary>
     /// Scans from the current level for the first row whose Through exceeds the current
     /// breakthrough level, and returns that row's Level as the cap until the next breakthrough.
-    /// Returns 0 when there is no such row. Example: Through values [0,0,1,0,2], breakthrough 0,
-    /// level 1: row 2 is found.
+    /// Returns the top level (the last row) when there is no such row, as every breakthrough is
+    /// done. Example: Through values [0,0,1,0,2], breakthrough 0, level 1: row 2 is found.
     /// </summary>
     public byte GetCurrentMaxLevel(CEquipData data)
     {
         var level = Single<GameConfig>.Instance.GetEquipList(data.usEquipID);
-        byte lv = 0;
+        byte lv = (byte)(level.Count - 1);
         for (int i = data.ucEquipLevel; i < level.Count; i++)
         {
             if (level[i].Through != 0 && level[i].Through > data.ucThroughLv)

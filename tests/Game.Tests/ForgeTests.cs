@@ -100,6 +100,9 @@ public class ForgeTests
             Assert.Equal(uiGold - 500, account.m_CoinArray[(int)CAccountData.eCoinType.eCT_Gold]);
             Assert.Contains("UIStretch/cur/Intensify/value: \"+1\"", m_Scene.m_Player.Screen());
 
+            // with the sword's breakthrough at +1 done, no breakthrough is left to cap the auto enhance
+            GameConfig.Instance.GetEquipList(7101)[1].Through = 1;
+            account.m_EquipMap[1001].ucThroughLv = 1;
             UICamera.Click(m_Scene.m_Player.Find(strPath + "btnAuto/Btn"));
             Assert.True(GameMain.Instance.loadData.activeSelf);
             Reply(GrowthTests.ReplyOf("MSG_CBM_REQ_ONEKEY_EQUIP_UP?sword.one.level=1"));
@@ -117,6 +120,8 @@ public class ForgeTests
         }
         finally
         {
+            GameConfig.Instance.GetEquipList(7101)[1].Through = 0;
+            if (account.m_EquipMap.ContainsKey(1001)) account.m_EquipMap[1001].ucThroughLv = 0;
             CloseForge();
         }
     }
