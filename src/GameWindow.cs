@@ -2494,11 +2494,11 @@ public class GameWindow : BaseWindow
                 {
                     this.m_btnAutoCombat[i].SetActive(Single<CSceneManager>.Instance.bIsFightingStart);
                 }
-            }
 
-            // Overrides the loop above for slot 0: the main auto button depends only on the player
-            // level, even before the fight starts.
-            m_btnAutoCombat[0].SetActive((Single<CAccountData>.Instance.m_ucLevel >= GameGlobal.AutoCombatLevel));
+                // Overrides the loop above for slot 0: the main auto button depends only on the player
+                // level, even before the fight starts.
+                m_btnAutoCombat[0].SetActive((Single<CAccountData>.Instance.m_ucLevel >= GameGlobal.AutoCombatLevel));
+            }
         }
     }
 

@@ -939,6 +939,8 @@ public class PveTests : IDisposable
         m_Scene.m_Player.Wait(3f);
         try
         {
+            // the gold stage keeps auto combat off: its auto button stays hidden at level 34 too
+            Assert.False(GameWindow.Instance.m_btnAutoCombat[0].activeSelf);
             using (ModeServer server = new ModeServer(m_Scene.m_Player))
             {
                 m_Scene.Do("click UI_GameWindow/Skill1/SkillIcon1");
